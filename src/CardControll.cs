@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class CardControll : MonoBehaviour
+{
+    public GameObject CardCover;
+    public GameObject PrizePic;
+    public Text PrizeText;
+
+
+    private Animator CardInto;//添加卡片进入动画
+    private static CardControll _instance;
+
+    /// <summary>
+    /// Creates the component with new instead of AddComponent, so a lazily made instance has no
+    /// GameObject and its CardInto and PrizeText stay unset.
+    /// </summary>
+    public static CardControll GetInstance()
+    {
+        if (_instance == null)
+        {
+            _instance = new CardControll();
+        }
+        return _instance;
+    }
+
+    /// <summary>
+    /// prizePic is accepted but not applied; only the name is written after the enter trigger.
+    /// </summary>
+    public void GetWinCard(string prizeName,Texture prizePic)//设定奖品的时候，把卡片显示出来。卡片名字一开始是空的，卡片信息也是空的
+    {
+        CardInto.SetTrigger("Enter");
+        PrizeText.text = prizeName;
+    }
+    
+    public void GetLoseCard()
+    {
+        
+    }
+
+    void CardEnter()
+    {
+        CardInto.SetTrigger("Enter");
+    }
+
+
+
+	// Use this for initialization
+	void Start ()
+    {
+        
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+    }
+}

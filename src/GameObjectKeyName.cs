@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Shared string keys, so names are never spelled twice.
+/// </summary>
+public class GameObjectKeyName
+{
+
+    public static readonly string Level = "level";
+    public static readonly string LevelLiving = "level_living";
+    public static readonly string LevelDead = "level_dead";
+    public static readonly string FadeOut = "fadeOut";
+}

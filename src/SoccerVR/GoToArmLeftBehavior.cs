@@ -1,0 +1,15 @@
+using use_R;
+using SoccerVR;
+
+
+namespace SoccerVR
+{
+    public class GoToArmLeftBehavior : Behavior
+    {
+        override public void Eval()
+        {
+            var fbCamSlot = SceneManager.CurScene.Get<FootballCameraSlot>();
+            fbCamSlot.SwithSlot(VisualBackgroundType.ArmLeft);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using use_R;
+using UnityEngine;
+using SoccerVR;
+using UnityEngine.Video;
+
+namespace SoccerVR
+{
+    public class GoToSliderCameraBehavior : Behavior
+    {
+        override public void Eval()
+        {
+            var fbCamSlot = SceneManager.CurScene.Get<FootballCameraSlot>();
+            fbCamSlot.SwithSlot(VisualBackgroundType.SlideCamera);
+        }
+    }
+}

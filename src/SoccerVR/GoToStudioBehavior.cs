@@ -1,0 +1,14 @@
+using SoccerVR;
+using use_R;
+
+namespace SoccerVR
+{
+    public class GoToStudioBehavior : Behavior
+    {
+        override public void Eval()
+        {
+            var fbCamSlot = SceneManager.CurScene.Get<FootballCameraSlot>();
+            fbCamSlot.SwithSlot(VisualBackgroundType.Studio);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SoccerVR
+{
+    public class SpidercamBehavior : Behavior
+    {
+        override public void Eval()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SoccerVR
+{
+	/// <summary>
+	/// Empty marker component.
+	/// </summary>
+	public class VipInteract : MonoBehaviour
+	{
+	}
+}

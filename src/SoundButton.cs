@@ -1,0 +1,66 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+[RequireComponent (typeof (UnityEngine.UI.Button))]
+public class SoundButton : MonoBehaviour, IPointerEnterHandler, IPointerClickHandler
+{
+	#region Variables
+	
+	/// <summary>
+	/// The sound each style plays is swapped in OnPointerEnter. Hover plays the bounce clip and
+	/// Bounce plays the hover clip.
+	/// </summary>
+	public EnterStyle style = EnterStyle.Hover;
+	
+	///The cached version of the button
+	protected Button button;
+	
+	#endregion
+	
+	// Use this for initialization
+	void Awake ()
+	{
+		button = GetComponent<Button> ();
+	}
+	
+	#region IPointerClickHandler implementation
+	
+	/// <summary>
+	/// The click sound only plays while the button is interactable, so a disabled button stays
+	/// silent.
+	/// </summary>
+	public void OnPointerClick (PointerEventData eventData)
+	{
+        if (button.IsInteractable()) {
+			Singleton<AudioManager>.Instance.PlaySound(RallaLia.ResourceDefine.Audio_PressDown);
+		}
+    }
+	
+	#endregion
+	
+	#region IPointerEnterHandler implementation
+	
+	public void OnPointerEnter (PointerEventData eventData)
+	{
+		if(button.IsInteractable()){
+			if(style==EnterStyle.Bounce){
+				Singleton<AudioManager>.Instance.PlaySound(RallaLia.ResourceDefine.Audio_Hover);
+			}else if(style==EnterStyle.Hover){
+				Singleton<AudioManager>.Instance.PlaySound(RallaLia.ResourceDefine.Audio_Bounce);
+			}
+		}
+	}
+	
+	#endregion
+	
+	#region Enumerations
+	
+	///The sound style to play when the pointer is entered
+	public enum EnterStyle{
+		Hover,
+		Bounce
+	}
+	
+	#endregion
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty base type for UI components.
+/// </summary>
+public class UIBase: MonoBehaviour
+{
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using VideoPlayer;
+
+/// <summary>
+/// Empty placeholder test with no checks.
+/// </summary>
+public class VideoPlayerTests_testGetTimeCode : MonoBehaviour
+{
+
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+    }
+
+}
