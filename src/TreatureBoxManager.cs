@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using System;
-using MiniJSON;
 using RallaLia;
 using RallaLia.UI;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using SoccerVR;
-using XLua;
 
 /// <summary>
 /// 横屏竖屏窗口大小等
