@@ -1,4 +1,3 @@
-using UnityEngine.VR;
 using RallaLia;
 using RallaLia.UI;
 
@@ -118,6 +117,14 @@ public class HttpUrlDef
         get
         {
             return "https://account.vr-account.example/unify/login/shortcut.do";
+        }
+    }
+
+    public virtual string GetUserInfo
+    {
+        get
+        {
+            return "https://account.vr-account.example/unify/user/info.do";
         }
     }
 

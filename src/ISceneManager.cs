@@ -2,7 +2,6 @@
 #define DEBUG_TESTCASE_CHANGEPOSITION
 using UnityEngine;
 using System.Collections;
-using UnityEngine.VR;
 
 /// <summary>
 /// State carried between scene loads through ObjectCache: saved in OnDestroy, restored in Start.

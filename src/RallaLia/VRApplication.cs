@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using UnityEngine.VR;
 using RallaLia.UI;
 using RallaLia;
 

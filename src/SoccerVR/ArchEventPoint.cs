@@ -2,7 +2,6 @@ using SoccerVR.LitJson;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 
 namespace SoccerVR

@@ -1,7 +1,6 @@
 using use_R;
 using UnityEngine;
 using SoccerVR;
-using UnityEngine.Video;
 
 namespace SoccerVR
 {

@@ -99,6 +99,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             if (componentType.IsAbstract) { Debug.LogError("Cannot add an abstract component " + componentType); return null; }
+            if (componentType == typeof(RectTransform)) return transform as RectTransform ?? ToRectTransform();
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (req != null && GetComponent(req) == null && !typeof(Transform).IsAssignableFrom(req)) AddComponent(req);
@@ -111,6 +112,17 @@ namespace UnityEngine
                 if (c is Behaviour b && b.m_Enabled && !b.m_Destroyed && activeInHierarchy) b.Enabled();
             }
             return c;
+        }
+
+        RectTransform ToRectTransform()
+        {
+            Transform old = transform;
+            var rt = new RectTransform { m_GameObject = this, m_Parent = old.m_Parent, m_LocalPosition = old.m_LocalPosition, m_LocalRotation = old.m_LocalRotation, m_LocalScale = old.m_LocalScale };
+            rt.m_Children.AddRange(old.m_Children);
+            foreach (Transform c in rt.m_Children) c.m_Parent = rt;
+            if (old.m_Parent != null) old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = rt;
+            m_Components[0] = rt;
+            return rt;
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -39,4 +39,10 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Listeners<UnityAction<T0, T1>>()) a(arg0, arg1); }
     }
+
+    [Serializable] public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> a in Listeners<UnityAction<T0, T1, T2>>()) a(arg0, arg1, arg2); }
+    }
 }

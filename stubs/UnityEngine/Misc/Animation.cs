@@ -35,7 +35,6 @@ namespace UnityEngine
         public void Play(string stateName) { m_State = stateName; }
         public void SetTrigger(string name) { m_Parameters[name] = true; }
         public void SetBool(string name, bool value) { m_Parameters[name] = value; }
-        public bool GetBool(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is bool b && b; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State }; }
     }
 }

@@ -8,14 +8,10 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        int m_Samples, m_Frequency = 44100, m_Channels = 1;
-
         AudioClip() { }
 
-        public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-        public int samples { get { return m_Samples; } }
-        public int frequency { get { return m_Frequency; } }
-        public int channels { get { return m_Channels; } }
+        /// A clip's sound data is an engine asset: the placeholder clips hold none.
+        public float length { get; private set; }
     }
 
     public sealed class AudioSource : Behaviour
@@ -26,7 +22,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
@@ -38,25 +33,25 @@ namespace UnityEngine
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         AnimationCurve m_RolloffCurve;
 
-        float Length(AudioClip c) { return c == null ? 0f : c.length / Mathf.Max(Mathf.Abs(pitch), 0.01f); }
-
         /// Playing from Play() until the clip's length has passed in game time (never ending while looping), or a one-shot is sounding.
         public bool isPlaying
         {
             get
             {
                 if (!isActiveAndEnabled) return false;
-                bool main = m_Playing && clip != null && (loop || Time.time - m_StartTime < Length(clip));
+                bool main = m_Playing && clip != null && (loop || Time.time - m_StartTime < clip.length);
                 return main || Time.time < m_OneShotEnd;
             }
         }
 
-        public void Play() { m_StartTime = Time.time; m_Playing = true; }
+        public void Play() { Play(0); }
+        /// The delay is in samples at 44.1 kHz.
+        public void Play(ulong delay) { m_StartTime = Time.time + delay / 44100f; m_Playing = true; }
         public void Stop() { m_Playing = false; m_OneShotEnd = float.MinValue; }
         public void PlayOneShot(AudioClip clip)
         {
             if (clip == null || !isActiveAndEnabled) return;
-            m_OneShotEnd = Mathf.Max(m_OneShotEnd, Time.time + Length(clip));
+            m_OneShotEnd = Mathf.Max(m_OneShotEnd, Time.time + clip.length);
         }
         public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) { m_RolloffCurve = curve; }
 

@@ -1,9 +1,15 @@
 // Stand-in for the Unity engine: the immediate-mode GUI and Gizmos, which draw nothing; buttons are never pressed.
 namespace UnityEngine
 {
+    public class GUIStyleState
+    {
+        public Color textColor { get; set; }
+    }
+
     public class GUIStyle
     {
         public int fontSize { get; set; }
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
     }
 
     public static class GUILayout

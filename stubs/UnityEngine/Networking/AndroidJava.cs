@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        static readonly Dictionary<string, Type> s_Classes = new Dictionary<string, Type>();
+        static readonly Dictionary<string, Type> s_Classes = new Dictionary<string, Type>(Android.Launcher.Classes);
         static readonly HashSet<string> s_Logged = new HashSet<string>();
         readonly string m_ClassName;
         readonly Type m_Type;

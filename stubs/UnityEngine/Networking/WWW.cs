@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: WWW and WWWForm, downloading for real.
+using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Text;
 using UnityEngine.Networking;
@@ -17,8 +17,8 @@ namespace UnityEngine
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            var sent = new Dictionary<string, string>(headers ?? new Dictionary<string, string>());
-            if (postData != null && !sent.Keys.Any(k => k.ToLowerInvariant() == "content-type")) sent["Content-Type"] = "application/x-www-form-urlencoded";
+            var sent = new Dictionary<string, string>(headers ?? new Dictionary<string, string>(), StringComparer.OrdinalIgnoreCase);
+            if (postData != null && !sent.ContainsKey("Content-Type")) sent["Content-Type"] = "application/x-www-form-urlencoded";
             m_Transfer = new WebTransfer(url, postData == null ? "GET" : "POST", postData, sent);
         }
 

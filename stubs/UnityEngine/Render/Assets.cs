@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: asset types (sprites, materials, shaders, meshes, fonts). Nothing is drawn.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,16 +7,10 @@ namespace UnityEngine
     {
         internal Sprite() { }
 
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
-        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { rect = rect }; }
     }
 
     public sealed class Shader : Object
@@ -33,7 +26,7 @@ namespace UnityEngine
         public static Shader Find(string name)
         {
             Shader s;
-            if (!s_Shaders.TryGetValue(name, out s) || !s) s_Shaders[name] = s = new Shader { name = name };
+            if (!s_Shaders.TryGetValue(name, out s)) s_Shaders[name] = s = new Shader { name = name };
             return s;
         }
 
@@ -47,7 +40,6 @@ namespace UnityEngine
 
         public static void EnableKeyword(string keyword) { s_Keywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { s_Keywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return s_Keywords.Contains(keyword); }
         public static void WarmupAllShaders() { }
     }
 
@@ -77,7 +69,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         void Set(string property, object value)
         {
@@ -90,35 +81,26 @@ namespace UnityEngine
             return i >= 0 && m_Values[i] is T v ? v : fallback;
         }
 
-        public bool HasProperty(string propertyName) { return m_Names.Contains(propertyName) || m_Names.Contains(propertyName + "_ST"); }
         public void SetFloat(string propertyName, float value) { Set(propertyName, value); }
         public void SetFloat(int nameID, float value) { SetFloat(Shader.NameOf(nameID), value); }
-        public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-        public float GetFloat(int nameID) { return GetFloat(Shader.NameOf(nameID)); }
         public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
-        public void SetInt(int nameID, int value) { SetFloat(nameID, value); }
-        public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
+        public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
         public void SetColor(string propertyName, Color value) { Set(propertyName, value); }
         public void SetColor(int nameID, Color value) { SetColor(Shader.NameOf(nameID), value); }
-        public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
-        public Color GetColor(int nameID) { return GetColor(Shader.NameOf(nameID)); }
-        public void SetVector(string propertyName, Vector4 value) { Set(propertyName, value); }
-        public void SetVector(int nameID, Vector4 value) { SetVector(Shader.NameOf(nameID), value); }
-        public Vector4 GetVector(string propertyName) { return Get(propertyName, new Vector4(0, 0, 0, 0)); }
+        Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
+        public void SetVector(int nameID, Vector4 value) { Set(Shader.NameOf(nameID), value); }
         public void SetTexture(string propertyName, Texture value) { Set(propertyName, value); }
         public void SetTexture(int nameID, Texture value) { SetTexture(Shader.NameOf(nameID), value); }
         public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
-        public Texture GetTexture(int nameID) { return GetTexture(Shader.NameOf(nameID)); }
 
+        /// Scale and offset are kept as Unity keeps them, in the "<name>_ST" vector (scale x, y, offset x, y).
         Vector4 ST(string propertyName) { return Get(propertyName + "_ST", new Vector4(1, 1, 0, 0)); }
         public void SetTextureOffset(string propertyName, Vector2 offset) { Vector4 st = ST(propertyName); Set(propertyName + "_ST", new Vector4(st.x, st.y, offset.x, offset.y)); }
-        public Vector2 GetTextureOffset(string propertyName) { Vector4 st = ST(propertyName); return new Vector2(st.z, st.w); }
+        Vector2 GetTextureOffset(string propertyName) { Vector4 st = ST(propertyName); return new Vector2(st.z, st.w); }
         public void SetTextureScale(string propertyName, Vector2 scale) { Vector4 st = ST(propertyName); Set(propertyName + "_ST", new Vector4(scale.x, scale.y, st.z, st.w)); }
-        public Vector2 GetTextureScale(string propertyName) { Vector4 st = ST(propertyName); return new Vector2(st.x, st.y); }
 
         public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
     }
 
     public sealed class Mesh : Object
@@ -132,20 +114,14 @@ namespace UnityEngine
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = (Vector3[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = (Vector2[])value.Clone(); } }
         public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = (int[])value.Clone(); } }
-        public int vertexCount { get { return m_Vertices.Length; } }
 
         public void SetVertices(List<Vector3> inVertices) { m_Vertices = inVertices.ToArray(); }
-        public void SetTriangles(int[] triangles, int submesh) { m_Triangles = (int[])triangles.Clone(); }
         public void SetTriangles(List<int> triangles, int submesh) { m_Triangles = triangles.ToArray(); }
         public void RecalculateBounds() { }
-        public void Clear() { m_Vertices = new Vector3[0]; m_Uv = new Vector2[0]; m_Triangles = new int[0]; }
     }
 
     public struct CharacterInfo
     {
-        public int index;
-        public int size;
-        public FontStyle style;
         public int advance { get; set; }
     }
 
@@ -164,7 +140,7 @@ namespace UnityEngine
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
         {
-            info = new CharacterInfo { index = ch, size = size, advance = Advance(ch, size) };
+            info = new CharacterInfo { advance = Advance(ch, size) };
             return true;
         }
     }

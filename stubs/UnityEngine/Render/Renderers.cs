@@ -14,7 +14,13 @@ namespace UnityEngine
         public bool receiveShadows { get; set; } = true;
         public bool useLightProbes { get; set; } = true;
 
-        bool Instanced(int i) { return m_Instanced != null && i < m_Instanced.Length && m_Instanced[i]; }
+        Material Own(int i)
+        {
+            if (m_Instanced.Length != m_Materials.Length) Array.Resize(ref m_Instanced, m_Materials.Length);
+            if (m_Materials[i] != null && !m_Instanced[i]) m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
+            m_Instanced[i] = true;
+            return m_Materials[i];
+        }
 
         void Assign(Material[] materials, bool instanced)
         {
@@ -28,25 +34,19 @@ namespace UnityEngine
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set { Assign(new[] { value }, false); }
         }
-        public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { Assign(value, false); } }
+        public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } }
 
-        /// The renderer's own copy of its first material, made on first use as Unity does.
+        /// The renderer's own copies of its materials, made on first use as Unity does.
         public Material material
         {
-            get { return m_Materials.Length > 0 ? materials[0] : null; }
+            get { return m_Materials.Length > 0 ? Own(0) : null; }
             set { Assign(new[] { value }, true); }
         }
         public Material[] materials
         {
             get
             {
-                bool[] owned = new bool[m_Materials.Length];
-                for (int i = 0; i < m_Materials.Length; i++)
-                {
-                    if (m_Materials[i] != null && !Instanced(i)) m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
-                    owned[i] = true;
-                }
-                m_Instanced = owned;
+                for (int i = 0; i < m_Materials.Length; i++) Own(i);
                 return (Material[])m_Materials.Clone();
             }
             set { Assign(value, true); }
@@ -60,8 +60,6 @@ namespace UnityEngine
     {
         Mesh m_Mesh;
         [NonSerialized] bool m_Instanced;
-
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; m_Instanced = false; } }
 
         /// The filter's own copy of its mesh, made on first use as Unity does.
         public Mesh mesh
@@ -98,13 +96,12 @@ namespace UnityEngine
     {
         float m_StartTime;
         bool m_Playing;
-        float m_Duration = 5f, m_StartLifetime = 5f;
+        const float Duration = 5f, StartLifetime = 5f;
 
         public bool loop { get; set; } = true;
 
-        /// Playing from Play() until it stops, or, unless it loops, until the last particle's lifetime has run out.
-        public bool isPlaying { get { return m_Playing && (loop || Time.time - m_StartTime < m_Duration + m_StartLifetime); } }
+        /// Playing from Play() on; unless it loops, until the emission and the last particle's lifetime (Unity's defaults) have run out.
+        public bool isPlaying { get { return m_Playing && (loop || Time.time - m_StartTime < Duration + StartLifetime); } }
         public void Play() { m_StartTime = Time.time; m_Playing = true; }
-        public void Stop() { m_Playing = false; }
     }
 }

@@ -14,8 +14,8 @@ namespace UnityEngine
 
         protected Texture() { }
 
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        public int width { get { return m_Width; } }
+        public int height { get { return m_Height; } }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
         public IntPtr GetNativeTexturePtr() { return new IntPtr(GetInstanceID()); }
@@ -130,9 +130,8 @@ namespace UnityEngine
     public sealed class RenderTexture : Texture
     {
         RenderTexture() { }
-        public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
 
-        public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public bool isCubemap { get; set; }
         public bool isPowerOfTwo { get; set; }
