@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mivetix.PluginInterface;
 
 /**
  * android application 消息传递，用于与native app通信

@@ -26,6 +26,7 @@ public class BrowsHistoryData : ShopWindowData
     {
         Invalid = 0,
         Effective = 1,
+        DOWN = Invalid, //已下架
     }
 
     public override void ParseJson(JsonData jdata)

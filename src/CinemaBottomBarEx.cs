@@ -8,6 +8,7 @@ using Mivetix.Seldador;
 using RallaLia.Danmaku;
 using RallaLia;
 using RallaLia.Data;
+using FunCanleAndConfirm = ToastViewManager.FunCanleAndConfirm;
 
 public class CinemaBottomBarEx : MonoBehaviour, IExceptionHandler
 {

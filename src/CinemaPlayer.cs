@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System;
 using RallaLia.Media;
 using RallaLia.VR;
+using FunCanleAndConfirm = ToastViewManager.FunCanleAndConfirm;
 
 public class CinemaPlayer : Singleton_Des<CinemaPlayer>, IExceptionHandler
 {

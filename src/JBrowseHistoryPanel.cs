@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening.Plugins.Core.PathCore;
 using UnityEngine;
 using UnityEngine.UI;
 using RallaLia.UI;
@@ -190,7 +189,7 @@ public class JBrowseHistoryPanel: UITransitionView,CustomEvent.ISlideHandler
             ids.Add(data.Id.ToString());
         }
 
-        PayMediaWarningManager.Instance.ConfirmAndCancleShow(PayMediaWarningManager.showType.BROWSEHISTORYREMOVE, "确定要移除选中视频吗？", delegate ()
+        PayMediaWarningManager.Instance.ConfirmAndCancleShow(showType.BROWSEHISTORYREMOVE, "确定要移除选中视频吗？", delegate ()
         {
             BrowsHistoryModel.Instance.DeleteCacheByIds(ids, delegate (bool isSuccess, string data)
            {

@@ -7,6 +7,7 @@ using RallaLia.UI;
 using RallaLia.Data;
 using Mivetix;
 using UnityEngine.SceneManagement;
+using FunCanleAndConfirm = ToastViewManager.FunCanleAndConfirm;
 
 public class MovieMgr : SynSingleton<MovieMgr>
 // 1、ShopWindow==>globalmovieController==>Playxx==>CinemaPlayer==>TranslateURL ==>MovieMgr   --》 LoadmovieOnUGUI handle numerous workthen  call =》CinemaController

@@ -7,7 +7,7 @@ using RallaLia.Media;
 /// <summary>
 /// Back-end built on the AVPro Video MediaPlayer component, which is added to this GameObject.
 /// </summary>
-public class NewWindowsMediaPlayer : MonoBehaviour, IMediaPlayer
+public class NewWindowsMediaPlayer : MonoBehaviour, RallaLia.Media.IMediaPlayer
 {
     public string m_strFileName;
     public GameObject[] m_TargetMaterial = null;

@@ -414,4 +414,49 @@ public class NotificationDefine
 
 	//系统升级口令控制界面状态 敏感操作判断 status为0：表示普通操作 为1：表示开机等敏感操作
 	public static readonly int ON_SYSTEM_STATUS = "AppStatus".GetHashCode();
+
+	//影院播放与宝箱倒计时
+	public static readonly int BACK_HOME_WHEN_WAITING_COUTDOWN = "BACK_HOME_WHEN_WAITING_COUTDOWN".GetHashCode();
+	public static readonly int CHANGE_MODEL_TYPE = "CHANGE_MODEL_TYPE".GetHashCode();
+	public static readonly int CHANGE_MOVIE_CONTROLLER_LENGTH = "CHANGE_MOVIE_CONTROLLER_LENGTH".GetHashCode();
+	public static readonly int CINEMACONTROL_MOVIE_END = "CINEMACONTROL_MOVIE_END".GetHashCode();
+	public static readonly int INFO_BUFFERING_END = "INFO_BUFFERING_END".GetHashCode();
+	public static readonly int LOCKSCREEN = "LOCKSCREEN".GetHashCode();
+	public static readonly int MOVIE_END = "MOVIE_END".GetHashCode();
+	public static readonly int MOVIE_OPEN_COUNT = "MOVIE_OPEN_COUNT".GetHashCode();
+	public static readonly int MOVIE_RESOLUTION_CHANGE = "MOVIE_RESOLUTION_CHANGE".GetHashCode();
+	public static readonly int MOVIE_TIME_PROGRESS = "MOVIE_TIME_PROGRESS".GetHashCode();
+	public static readonly int NETWORK_NoREACHABLE = "NETWORK_NoREACHABLE".GetHashCode();
+	public static readonly int NOTICE_MEDIA_INFO = "NOTICE_MEDIA_INFO".GetHashCode();
+	public static readonly int NOTICE_MEDIA_PLAY = "NOTICE_MEDIA_PLAY".GetHashCode();
+	public static readonly int NOTICE_MEDIA_PREPARED = "NOTICE_MEDIA_PREPARED".GetHashCode();
+	public static readonly int NOTICE_MEDIA_RESUMED = "NOTICE_MEDIA_RESUMED".GetHashCode();
+	public static readonly int NOTICE_MEDIA_STOP = "NOTICE_MEDIA_STOP".GetHashCode();
+	public static readonly int NOTICE_MOUSE_IN = "NOTICE_MOUSE_IN".GetHashCode();
+	public static readonly int NOTICE_MOUSE_OUT = "NOTICE_MOUSE_OUT".GetHashCode();
+	public static readonly int NOTICE_WINDOW_OPEN = "NOTICE_WINDOW_OPEN".GetHashCode();
+	public static readonly int PLAY_BUFFERING = "PLAY_BUFFERING".GetHashCode();
+	public static readonly int PLAY_BUTTON = "PLAY_BUTTON".GetHashCode();
+	public static readonly int RESUME_WAITING_COUNTDOWN = "RESUME_WAITING_COUNTDOWN".GetHashCode();
+	public static readonly int ROTATESCREEN = "ROTATESCREEN".GetHashCode();
+	public static readonly int SET_MOVIE_TITLE = "SET_MOVIE_TITLE".GetHashCode();
+	public static readonly int SET_NEXT_QUALITY_SUCCESS = "SET_NEXT_QUALITY_SUCCESS".GetHashCode();
+	public static readonly int SET_PROGRESS = "SET_PROGRESS".GetHashCode();
+	public static readonly int SET_RESET_UI = "SET_RESET_UI".GetHashCode();
+	public static readonly int SHOW_VR_HELP = "SHOW_VR_HELP".GetHashCode();
+	public static readonly int SPACE_CHANGE = "SPACE_CHANGE".GetHashCode();
+	public static readonly int STOP_PROPROGRESS = "STOP_PROPROGRESS".GetHashCode();
+	public static readonly int STOP_UPDATE_ANDROID_FRAME = "STOP_UPDATE_ANDROID_FRAME".GetHashCode();
+	public static readonly int SWITCH_PLAY_MODE = "SWITCH_PLAY_MODE".GetHashCode();
+	public static readonly int TRYSEE_VEDIOPLAY = "TRYSEE_VEDIOPLAY".GetHashCode();
+	public static readonly int UNITY_PAUSE = "UNITY_PAUSE".GetHashCode();
+	public static readonly int UNITY_RESUME = "UNITY_RESUME".GetHashCode();
+	public static readonly int UNLOCKSCREEN = "UNLOCKSCREEN".GetHashCode();
+	public static readonly int UPDATE_RECONNECT_UI = "UPDATE_RECONNECT_UI".GetHashCode();
+	public static readonly int WAITING_MEDIA = "WAITING_MEDIA".GetHashCode();
+	public static readonly int WAITING_MEDIA_OVER = "WAITING_MEDIA_OVER".GetHashCode();
+	public static readonly int eCommentShow = "eCommentShow".GetHashCode();
+	public static readonly int eResetCinemaModeSelection = "eResetCinemaModeSelection".GetHashCode();
+	public static readonly int eSetScreenMode = "eSetScreenMode".GetHashCode();
+	public static readonly int eShowCustomScreen = "eShowCustomScreen".GetHashCode();
 }

@@ -137,7 +137,7 @@ public class PageSliderInitData
     public Action<int> openPageEvent;
     public bool isQuiet = false;
 
-    public PageSliderInitData(int max, int current, Action<int> callBack, bool quiet = false)
+    public PageSliderInitData(int max, int current, Action<int> callBack = null, bool quiet = false)
     {
         maxPageNum = max;
         currentNum = current;

@@ -7,6 +7,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Mivetix;
 using RallaLia.UI;
+using FunCanleAndConfirm = ToastViewManager.FunCanleAndConfirm;
 
 public class PayMediaWarningManager : Singleton<PayMediaWarningManager>
 {

@@ -64,7 +64,7 @@ public class RecticleController:IExceptionHandler{
 	}
 
 	public void SetExceptionMode(ErrorInfo error){
-		if (error == ErrorInfo.NoError) {
+		if (error == ErrorInfo.EI_NOERROR) {
 			exceptionMode = false;
 			SetMode (exceptionMode);
 		} else { 

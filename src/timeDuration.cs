@@ -9,7 +9,7 @@ public class timeDuration : MonoBehaviour
     public Text Textshow;
     int mcount = 0;
 
-    public int count
+    public virtual int count
     {
         get
         {

@@ -3,6 +3,7 @@ using UnityEngine;
 
 using RallaLia.UI;
 using RallaLia;
+using FunCanleAndConfirm = ToastViewManager.FunCanleAndConfirm;
 
 namespace RallaLia
 {

@@ -63,6 +63,10 @@ public enum showType
     Nor_ThreeTipDisappearWindow, //机顶盒提示
 
     Nor_ConfirmWindow, //只有确认
+
+    ShowType3 = Nor_ConfirmAndCancleWindow, //移除选中视频（确认与取消）
+
+    BROWSEHISTORYREMOVE = Nor_ConfirmAndCancleWindow, //移除选中的观看历史
 }
 
 /// <summary>
@@ -74,6 +78,7 @@ public delegate int TestOutDelegate(HotfixCalc calc, int a, out double b, ref st
 
 public enum TextState
 {
+    StateNull = 0,
     IlegalPhoneNumber = 12,
     IlegalSafeCode = 13,
 }

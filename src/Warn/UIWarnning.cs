@@ -10,6 +10,25 @@ namespace Warn
 	{
 		#region API
 		/// <summary>
+		/// Shows text on the "WarningInfo" panel, made from its prefab when none is active, and
+		/// hides it after seconds. No caller passes arg; it is not read.
+		/// </summary>
+		public static void Show(string text, object arg = null, float seconds = 3)
+		{
+			UIWarnning warnning = GetPanel();
+			if (!warnning)
+			{
+				warnning = CreatePanel();
+			}
+			warnning.gameObject.SetActive(true);
+			warnning.GetComponentInChildren<Text>().text = text;
+			UIFullScreenMask.Show();
+			wait = new WaitForSeconds(seconds);
+			warnning.StopAllCoroutines();
+			warnning.StartCoroutine(waitToHide(warnning));
+		}
+
+		/// <summary>
 		/// Hides the given panel, or the one named "WarningInfo" in the scene when given none; does
 		/// nothing if neither exists.
 		/// </summary>

@@ -1,4 +1,4 @@
-// Stand-in for the app's servers: the account service (password and SMS sign-in, token refresh, user info).
+// Stand-in for the app's servers: the account service (password and SMS sign-in, token refresh, user info, avatars).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +10,7 @@ namespace Stubs.Server
     /// <summary>
     /// Users come from Data/users.json; an SMS sign-in with an unknown mobile registers a new user.
     /// Any SMS code is accepted. Answers use the account envelope {code, msg, data}, code "000" on success.
+    /// Every avatar address answers the one picture in Data/avatar.png.
     /// </summary>
     public sealed class AccountService
     {
@@ -59,6 +60,8 @@ namespace Stubs.Server
                         return Answer("111", "accesstoken invalid", null);
                 return Answer("000", "success", UserData(s, "old"));
             });
+            byte[] avatar = File.ReadAllBytes(Path.Combine(server.DataDir, "avatar.png"));
+            server.Map("GET", new[] { "img.mediahost.example" }, "/avatar/{file}", q => new StubResponse { ContentType = "image/png", Body = avatar });
         }
 
         /// <summary>Signs in by mobile or user name and password; null when they match no user.</summary>

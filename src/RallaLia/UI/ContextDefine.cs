@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using RallaLia.Module;
 using RallaLia.ResourceManage;
 
 namespace RallaLia.UI

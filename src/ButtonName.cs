@@ -1,0 +1,8 @@
+/// <summary>
+/// Buttons of the login views that LightButtons turns on and off.
+/// </summary>
+public enum ButtonName
+{
+    NextStep,
+    SendSafeCode,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Corner badge of a shop-window item (VideoPayTag).
+/// </summary>
+public enum CornerType
+{
+    None,
+    AlreadyBuy,
+    CompilationPay,
+    ProgramPackagePay,
+    ProgramPay,
+    DynamicProgram,
+}

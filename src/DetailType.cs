@@ -1,0 +1,8 @@
+/// <summary>
+/// Which detail layout FilmDetailPanel shows.
+/// </summary>
+public enum DetailType
+{
+    FilmDetailPanel,
+    VideoDetailPanel,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Progress of a scene bundle download.
+/// </summary>
+public enum DownState
+{
+    DownStart,
+    Downing,
+    DownFinished,
+}

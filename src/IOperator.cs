@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IOperator
+{
+    void Stay(GameObject target);
+
+    void Exit(GameObject target);
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Layout of the login soft keyboard.
+/// </summary>
+public enum KeyBoardType
+{
+    Normal,
+    NumberOrSign,
+    OnlyNumber,
+}

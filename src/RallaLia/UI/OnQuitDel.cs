@@ -1,0 +1,4 @@
+namespace RallaLia.UI
+{
+    public delegate void OnQuitDel();
+}

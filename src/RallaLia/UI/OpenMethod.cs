@@ -1,0 +1,8 @@
+namespace RallaLia.UI
+{
+    public enum OpenMethod
+    {
+        OpenMethod_Normal,
+        OpenMethod_Modal
+    }
+}
