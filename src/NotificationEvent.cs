@@ -1,10 +1,11 @@
 /// <summary>
-/// Event keys of the head-tracking and danmaku buttons, made like NotificationDefine's.
+/// Event keys made like NotificationDefine's, from their own names, so a plugin message of that
+/// name (posted by PluginMessageCenter) reaches the same listeners.
 /// </summary>
 public class NotificationEvent
 {
-    public static readonly int RecenterUI = "recenter_ui".GetHashCode();
-    public static readonly int ControllerHomeClick = "controller_home_click".GetHashCode();
-    public static readonly int OnAutoDisplayDanmu = "on_auto_display_danmu".GetHashCode();
-    public static readonly int OnAutoDisplayDanmuHover = "on_auto_display_danmu_hover".GetHashCode();
+    public static readonly int RecenterUI = "RecenterUI".GetHashCode();
+    public static readonly int ControllerHomeClick = "ControllerHomeClick".GetHashCode();
+    public static readonly int OnAutoDisplayDanmu = "OnAutoDisplayDanmu".GetHashCode();
+    public static readonly int OnAutoDisplayDanmuHover = "OnAutoDisplayDanmuHover".GetHashCode();
 }
