@@ -17,7 +17,6 @@ using System.Text;
 using System.Linq;
 
 using LitJson;
-using RallaLia.Logger;
 using System.IO;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
+using static BrowsHistoryData;
 
 /// <summary>
 /// One entry in the viewing-history list, showing name, total time, a progress bar and a delisted

@@ -633,7 +633,7 @@ public class MovieMgr : SynSingleton<MovieMgr>
         if (!this.CurrentUserData.MovieEnd)
         {
             SynSingleton<ActivityLogMgr>.Instance.BuidMovieLog("endplay");
-            if (SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSourceMode == EnumConfig.SourceMode.SM_LIVE)
+            if (SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSourceMode == SourceMode.SM_LIVE)
             {
                 SynSingleton<MovieMgr>.Instance.LiveMovieData(0);
             }
@@ -654,7 +654,7 @@ public class MovieMgr : SynSingleton<MovieMgr>
         if (!this.CurrentUserData.MovieEnd)
         {
             SynSingleton<ActivityLogMgr>.Instance.BuidMovieLog("endplay");
-            if (SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSourceMode == EnumConfig.SourceMode.SM_LIVE)
+            if (SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSourceMode == SourceMode.SM_LIVE)
             {
                 SynSingleton<MovieMgr>.Instance.LiveMovieData(0);
             }
@@ -752,14 +752,14 @@ public class MovieMgr : SynSingleton<MovieMgr>
                 {
                     // A live item that is still pending or already ended shows a tip and stops.
                     // The current detail and the refresh callback are left untouched.
-                    if (vd.VideoFrom == EnumConfig.VideoFrom.Live)
+                    if (vd.VideoFrom == VideoFrom.Live)
                     {
-                        if (vd.LivingStatus == EnumConfig.LiveStatus.Pending)
+                        if (vd.LivingStatus == LiveStatus.Pending)
                         {
                             Singleton<PayMediaWarningManager>.Instance.CheckPaycallBack(showType.Nor_ThreeTipDisappearWindow, "该直播未开始", 3);
                             return;
                         }
-                        else if (vd.LivingStatus == EnumConfig.LiveStatus.Review)
+                        else if (vd.LivingStatus == LiveStatus.Review)
                         {
                             Singleton<PayMediaWarningManager>.Instance.CheckPaycallBack(showType.Nor_ThreeTipDisappearWindow, "该直播已结束", 3);
                             return;
@@ -1353,7 +1353,7 @@ public class MovieMgr : SynSingleton<MovieMgr>
     {
         bool ret = false;
         Debug.LogError("m_iCurrentSeekPosition_CurrentSourceMode0 = " + SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSourceMode);
-        if (SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSourceMode != EnumConfig.SourceMode.SM_LIVE)
+        if (SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSourceMode != SourceMode.SM_LIVE)
         {
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {

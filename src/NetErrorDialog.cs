@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RallaLia.Logger;
 using RallaLia.UI;
 
 /// <summary>

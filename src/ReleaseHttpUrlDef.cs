@@ -1,5 +1,3 @@
-using RallaLia.RallaLiaNet;
-
 public class ReleaseHttpUrlDef : HttpUrlDef
 {
     public override string Texture

@@ -8,6 +8,7 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        /// Starts with the launcher's classes (Android/Launcher.cs).
         static readonly Dictionary<string, Type> s_Classes = new Dictionary<string, Type>(Android.Launcher.Classes);
         static readonly HashSet<string> s_Logged = new HashSet<string>();
         readonly string m_ClassName;
