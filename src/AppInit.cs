@@ -6,7 +6,6 @@ using RallaLia.Data;
 using LitJson;
 using RallaLia.UI;
 using Mivetix.Seldador;
-using Data = RallaLia.Data;
 
 public class AppInit : MonoBehaviour {
 
@@ -39,7 +38,7 @@ public class AppInit : MonoBehaviour {
             UserText = m_SplashLoginAni.transform.Find("LoginIcon/Welcome").gameObject.GetComponent<Text>();
         }
 
-        if (!Data.PluginDataManager.GetInstance().isLogin())
+        if (!PluginDataManager.GetInstance().isLogin())
             this.Login();
 
         PluginInterface.InitConfigure("LocalMediaTool");
@@ -107,8 +106,8 @@ public class AppInit : MonoBehaviour {
                 string url = param[2];
                 string Json = param[3];
                 GetAppToUnityMovieInfo(Json);
-                Debug.LogError("MediaInfo =" + Data.PluginDataManager.GetInstance().mediaInfo.ToString());
-                MovieMgr.Instance.PlayVideoFromCallback(Data.PluginDataManager.GetInstance().mediaInfo);
+                Debug.LogError("MediaInfo =" + PluginDataManager.GetInstance().mediaInfo.ToString());
+                MovieMgr.Instance.PlayVideoFromCallback(PluginDataManager.GetInstance().mediaInfo);
                 break;
             case "startSoccerVR":
                 StartCoroutine("DelayUrlSoccer", param);
@@ -146,7 +145,7 @@ public class AppInit : MonoBehaviour {
         isStartPlayer = true;
         yield return new WaitForSeconds(2);
 
-        if (Data.PluginDataManager.GetInstance().isLogin())
+        if (PluginDataManager.GetInstance().isLogin())
         {
             if (m_SplashLoginAni != null)
             {
@@ -170,71 +169,71 @@ public class AppInit : MonoBehaviour {
     void GetAppToUnityMovieInfo(string Json)
     {
         JsonData MovieInfo = JsonMapper.ToObject(Json);        
-        Data.PluginDataManager.GetInstance().mediaInfo = new Data.MediaInfo();
-        Data.PluginDataManager.GetInstance().mediaInfo.movieFormat = MovieInfo["movieFormat"].ToString();
-        Data.PluginDataManager.GetInstance().mediaInfo.movieMode = MovieInfo["movieMode"].ToString();
-        Data.PluginDataManager.GetInstance().mediaInfo.movieQuality = MovieInfo["movieQuality"].ToString();
-        Data.PluginDataManager.GetInstance().mediaInfo.movieSource = MovieInfo["movieSource"].ToString();
-        Data.PluginDataManager.GetInstance().mediaInfo.progress = float.Parse(MovieInfo["progress"].ToString());
+        PluginDataManager.GetInstance().mediaInfo = new MediaInfo();
+        PluginDataManager.GetInstance().mediaInfo.movieFormat = MovieInfo["movieFormat"].ToString();
+        PluginDataManager.GetInstance().mediaInfo.movieMode = MovieInfo["movieMode"].ToString();
+        PluginDataManager.GetInstance().mediaInfo.movieQuality = MovieInfo["movieQuality"].ToString();
+        PluginDataManager.GetInstance().mediaInfo.movieSource = MovieInfo["movieSource"].ToString();
+        PluginDataManager.GetInstance().mediaInfo.progress = float.Parse(MovieInfo["progress"].ToString());
         if (JsonDataExt.ContainsKey(MovieInfo, "renderType"))
         {
-            Data.PluginDataManager.GetInstance().mediaInfo.renderType = MovieInfo["renderType"].ToString();
+            PluginDataManager.GetInstance().mediaInfo.renderType = MovieInfo["renderType"].ToString();
         }
-        Data.PluginDataManager.GetInstance().mediaInfo.sid = MovieInfo["sid"].ToString();
-        Data.PluginDataManager.GetInstance().mediaInfo.title = MovieInfo["title"].ToString();
+        PluginDataManager.GetInstance().mediaInfo.sid = MovieInfo["sid"].ToString();
+        PluginDataManager.GetInstance().mediaInfo.title = MovieInfo["title"].ToString();
 
 		if (JsonDataExt.ContainsKey(MovieInfo, "videoTag"))
 		{
-			Data.PluginDataManager.GetInstance().mediaInfo.videoTag = MovieInfo["videoTag"].ToString();
+			PluginDataManager.GetInstance().mediaInfo.videoTag = MovieInfo["videoTag"].ToString();
 		}
 		else
 		{
-            Data.PluginDataManager.GetInstance().mediaInfo.videoTag = "";
+            PluginDataManager.GetInstance().mediaInfo.videoTag = "";
 		}
 
-		Data.PluginDataManager.GetInstance().mediaInfo.videoType = MovieInfo["videoType"].ToString();
+		PluginDataManager.GetInstance().mediaInfo.videoType = MovieInfo["videoType"].ToString();
         string strurl = MovieInfo["path"].ToJson();
         JsonData PathData = JsonMapper.ToObject(strurl);
         for (int i = 0; i < PathData.Count; i++)
         {
-            Data.PlayModelApp play;
-            play = new Data.PlayModelApp();
+            PlayModelApp play;
+            play = new PlayModelApp();
             play.Quality = PathData[i]["bittype"].ToString();
             play.Url = PathData[i]["url"].ToString();
             play.renderType = PathData[i]["renderType"].ToString();
-            Data.PluginDataManager.GetInstance().mediaInfo.PathUrls.Add(play);
+            PluginDataManager.GetInstance().mediaInfo.PathUrls.Add(play);
         }
 
         if (MovieInfo["movieSource"].ToString().Equals("DRAMA"))
         {
-            Data.PluginDataManager.GetInstance().mediaInfo.dramaInfo = MovieInfo["dramaInfo"].ToJson();
-            Debug.Log("dramaInfo = " + Data.PluginDataManager.GetInstance().mediaInfo.dramaInfo);
+            PluginDataManager.GetInstance().mediaInfo.dramaInfo = MovieInfo["dramaInfo"].ToJson();
+            Debug.Log("dramaInfo = " + PluginDataManager.GetInstance().mediaInfo.dramaInfo);
         }
         Debug.Log("payModel = ");
         if (JsonDataExt.ContainsKey(MovieInfo, "payModel"))
         {
-            Data.PluginDataManager.GetInstance().mediaInfo.payModel = MovieInfo["payModel"].ToJson();
-            Debug.Log("dramaInfo = " + Data.PluginDataManager.GetInstance().mediaInfo.payModel);
+            PluginDataManager.GetInstance().mediaInfo.payModel = MovieInfo["payModel"].ToJson();
+            Debug.Log("dramaInfo = " + PluginDataManager.GetInstance().mediaInfo.payModel);
         }
 
         if (JsonDataExt.ContainsKey(MovieInfo, "playCount"))
         {
-            Data.PluginDataManager.GetInstance().mediaInfo.playCount = int.Parse(MovieInfo["playCount"].ToString());
+            PluginDataManager.GetInstance().mediaInfo.playCount = int.Parse(MovieInfo["playCount"].ToString());
         }
 
         if (JsonDataExt.ContainsKey(MovieInfo, "isChargeable"))
         {
-            Data.PluginDataManager.GetInstance().mediaInfo.isChargeable = int.Parse(MovieInfo["isChargeable"].ToString());
+            PluginDataManager.GetInstance().mediaInfo.isChargeable = int.Parse(MovieInfo["isChargeable"].ToString());
         }
 
         if(JsonDataExt.ContainsKey(MovieInfo,"videoFormat"))
         {
-            Data.PluginDataManager.GetInstance().mediaInfo.videoFormat = MovieInfo["videoFormat"].ToString();
+            PluginDataManager.GetInstance().mediaInfo.videoFormat = MovieInfo["videoFormat"].ToString();
         }
 
         if (JsonDataExt.ContainsKey(MovieInfo, "contentType"))
         {
-            Data.PluginDataManager.GetInstance().mediaInfo.contentType = MovieInfo["contentType"].ToString();
+            PluginDataManager.GetInstance().mediaInfo.contentType = MovieInfo["contentType"].ToString();
         }
     }
 
@@ -255,12 +254,12 @@ public class AppInit : MonoBehaviour {
 
     void SetUserInfo()
     {
-        if (Data.PluginDataManager.GetInstance().userInfo != null)
+        if (PluginDataManager.GetInstance().userInfo != null)
         {
-            UserText.text = string.Format("{0}, 欢 迎 回 来", appendSpace(Data.PluginDataManager.GetInstance().userInfo.nickname));
+            UserText.text = string.Format("{0}, 欢 迎 回 来", appendSpace(PluginDataManager.GetInstance().userInfo.nickname));
 
 
-            string strurl = Data.PluginDataManager.GetInstance().userInfo.avater;
+            string strurl = PluginDataManager.GetInstance().userInfo.avater;
             Debug.Log("解码前url===>" + strurl);
             string url = WWW.UnEscapeURL(strurl);
             Debug.Log("解码后ur==>" + url);

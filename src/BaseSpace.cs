@@ -2,13 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using RallaLia.Navigation;
 using RallaLia.UI;
-using RallaLia.CineAndCinemas.PlayerAndScreen;
 using RallaLia.ResourceManage;
 using RallaLia;
 using UnityEngine.UI;
-using RallaLia.Common;
 /// <summary>
 /// Holds one themed viewing space; on lock it reparents itself under the main camera, and on unlock
 /// back under the player's space object.

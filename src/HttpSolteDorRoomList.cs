@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Networking;
 using RallaLia.Data;
-using RallaLia.RepositoryForWhvr;
-using RallaLia.Util;
 
 public class HttpSolteDorRoomList : HttpSignedSendBase
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using Mivetix.Analysis;
 using Mivetix.Seldador;
 using RallaLia;
 

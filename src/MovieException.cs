@@ -19,7 +19,8 @@ public enum ErrorInfo
     EI_CHANNELERROE = 10,
     EI_LOADFAILURE = 11,
     EI_PLAYERROR = 12,
-    EI_URLEMPTY = 13
+    EI_URLEMPTY = 13,
+    EI_DESTROY = 14
 }
 
 /// <summary>

@@ -116,27 +116,3 @@ public class PlaySetting
         URLList.Clear();
     }
 }
-
-public class PayModel
-{
-    /// <summary>
-    /// 观影券张数
-    /// </summary>
-    public int VouCount;
-
-    /// <summary>
-    /// 私影厅门票张数
-    /// </summary>
-    public int TicketCount;
-
-    /// <summary>
-    /// 影视全屏授权
-    /// </summary>
-    public bool AllMoviesAuthorization;
-
-    /// <summary>
-    /// 播放源是否是付费的
-    /// </summary>
-    public bool IsTicket;
-
-}

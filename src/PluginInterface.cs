@@ -835,6 +835,15 @@ public class PluginInterface : Singleton<PluginInterface> {
         AndroidJavaClass _Convertor3DToolandroid = getAndroidPlayer("Convertor3DTool");
         return _Convertor3DToolandroid.CallStatic<string>("GetAbsolutionPath", vid, name, url);
     }
+
+    /// <summary>
+    /// Play address of a Wasu (HuaShu) source, as the launcher's convertor gives it for the player.
+    /// </summary>
+    public static string HuaShuConvertor(string vid, string name, string url)
+    {
+        AndroidJavaClass _HuaShuandroid = getAndroidPlayer("HuaShuConvertor");
+        return _HuaShuandroid.CallStatic<string>("ConvertMovie", vid, name, url);
+    }
     #endregion
 
     #region--------系统平台操作------------

@@ -173,7 +173,7 @@ public class ProgramDetails: WData {
         {
             
            
-            VideoDetail.Media media ;
+            VideoDetail.Media media = new VideoDetail.Media();
             media.Format = "";
             media.BitRate = "";
             media.Url = "";
@@ -203,7 +203,7 @@ public class ProgramDetails: WData {
         videoDetail.VideoFrom = VideoFrom.Wasu;
         for (int i = 0; i < MediaDtos.Count; i++)
         {
-            VideoDetail.Media media;
+            VideoDetail.Media media = new VideoDetail.Media();
             media.Format = "";
             media.BitRate = "";
             media.Url = "";

@@ -1,6 +1,5 @@
 using LitJson;
 using System.Collections.Generic;
-using RallaLia.MovieElite;
 
 /// <summary>
 /// One storefront tile parsed from a single JSON object; stype, operating, playUrl and the CType

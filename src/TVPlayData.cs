@@ -145,7 +145,7 @@ public class DramaItem:WData
         if (VideoType == "moretv_2d")
         {
             LitJson.JsonData mediaItem = jsonData;
-            VideoDetail.Media media;
+            VideoDetail.Media media = new VideoDetail.Media();
             media.Format = "2d";
             media.BitRate = resolution.ToUpper();
             media.Url = mediaItem.GetValue("playUrl", "");

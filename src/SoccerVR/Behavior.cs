@@ -1,5 +1,4 @@
 using System;
-using use_R;
 using UnityEngine;
 
 namespace SoccerVR

@@ -1,4 +1,3 @@
-using use_R;
 using SoccerVR;
 
 

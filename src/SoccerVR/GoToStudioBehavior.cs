@@ -1,5 +1,4 @@
 using SoccerVR;
-using use_R;
 
 namespace SoccerVR
 {

@@ -6,6 +6,7 @@ using RallaLia.VR;
 using RallaLia.UI;
 using ICustomEvent = RallaLia.VR.CustomEvent;
 using RallaLia;
+using GlobalUIManageSystem = SoccerVR;
 
 namespace SoccerVR
 {

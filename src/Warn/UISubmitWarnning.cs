@@ -3,10 +3,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using RallaLia;
-using RallaLia.CommonUtility;
 using RallaLia.UI;
-using Warn.SingleTon;
-using Warn.Util;
 
 namespace Warn
 {

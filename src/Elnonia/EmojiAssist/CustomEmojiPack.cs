@@ -127,8 +127,8 @@ namespace Elnonia.EmojiAssist
 									// Read in order to reach the length field that follows.
 									glyphMetrics.height = binReader.ReadByte();
 									glyphMetrics.width = binReader.ReadByte();
-									glyphMetrics.BearingX = binReader.ReadChar();
-									glyphMetrics.BearingY = binReader.ReadChar();
+									glyphMetrics.BearingX = binReader.ReadSByte();
+									glyphMetrics.BearingY = binReader.ReadSByte();
 									glyphMetrics.Advance = binReader.ReadByte();
 
 

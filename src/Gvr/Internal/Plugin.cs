@@ -27,7 +27,9 @@ public enum VideoFrom
     Lewo,
     Local,
     DownLoad,
-    Tv
+    Tv,
+    Evsaza,
+    Unknown
 }
 
 /// <summary>
@@ -334,6 +336,7 @@ public enum SpaceMode
     SM_Pano,
     SM_SEMISPHERE,
     SM_IMAX,
+    SM_M,
     SM_HOME,
     SM_OUTDOOR,
     SM_CHURCH,

@@ -72,6 +72,11 @@ public class JSONObject
         AddField(name, new JSONObject { type = Type.NUMBER, n = val });
     }
 
+    public void AddField(string name, long val)
+    {
+        AddField(name, new JSONObject { type = Type.NUMBER, n = val });
+    }
+
     public void AddField(string name, JSONObject obj)
     {
         if (type != Type.OBJECT)

@@ -122,7 +122,8 @@ namespace UnityEngine
             GameObject root = CloneGo(src, map, pairs);
             foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
             root.name = src.name + "(Clone)";
-            root.transform.SetParent(parent, worldPositionStays && parent != null);
+            if (parent != null) root.transform.SetParent(parent, worldPositionStays);
+            else UnityEngine.SceneManagement.SceneManager.AddRoot(root);
             if (parent == null) { root.transform.localPosition = src.transform.localPosition; }
             root.ActivateTree();
             return root;

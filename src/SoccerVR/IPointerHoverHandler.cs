@@ -1,0 +1,8 @@
+using UnityEngine.EventSystems;
+
+namespace SoccerVR
+{
+    public interface IPointerHoverHandler : IEventSystemHandler
+    {
+    }
+}

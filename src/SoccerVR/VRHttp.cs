@@ -1,0 +1,7 @@
+namespace SoccerVR
+{
+    public static class VRHttp
+    {
+        public static string BaseUrl = "https://vrtest-api.example/sport/";
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SoccerVR
+{
+    public class VRReticle : MonoBehaviour
+    {
+    }
+}
