@@ -1,6 +1,7 @@
 // The start: does the Unity player's part for the first scene, "Splash", and the launcher's first message.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,13 +24,9 @@ static class Program
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "vrcinema-persistent"));
 
-        Type appInit = typeof(NotificationCenter).Assembly.GetType("AppInit");
-        if (appInit == null)
-        {
-            Console.WriteLine("[Host] AppInit is not in the build yet (see README: files left out)");
-            return 1;
-        }
-        PlayerLoop.Scenes["Splash"] = scene => BuildSplash(appInit);
+        PlayerLoop.Prefabs["Prefabs/SvrMain"] = BuildRig;
+        PlayerLoop.Scenes["Splash"] = scene => BuildSplash();
+        PlayerLoop.Scenes["VRPlayer"] = scene => new GameObject("VRPlayer");
         UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
 
         bool sent = false;
@@ -40,7 +37,9 @@ static class Program
             if (!sent && clock.Elapsed.TotalSeconds > 1.0)
             {
                 sent = true;
-                UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^" + sceneType);
+                Console.WriteLine("[Host] running: " + string.Join(", ", Object.FindObjectsOfType<MonoBehaviour>().Select(b => b.GetType().Name)));
+                Console.WriteLine("[Host] launcher -> PluginInterface.MessageFromPlugin(\"StartScene^" + sceneType + "\")");
+                UnityEngine.Android.UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^" + sceneType);
             }
             System.Threading.Thread.Sleep(16);
         }
@@ -50,7 +49,7 @@ static class Program
     }
 
     // The scene "Splash": its root carries AppInit and the children AppInit looks up.
-    static void BuildSplash(Type appInit)
+    static void BuildSplash()
     {
         var root = new GameObject("Splash");
         root.SetActive(false);
@@ -59,8 +58,26 @@ static class Program
         Transform inner = Child(login, "LoginIcon");
         Child(Child(inner, "User_iconMask"), "User_icon").gameObject.AddComponent<RawImage>();
         Child(inner, "Welcome").gameObject.AddComponent<Text>();
-        root.AddComponent(appInit);
+        root.AddComponent<AppInit>();
         root.SetActive(true);
+    }
+
+    // The prefab "Prefabs/SvrMain": the GVR rig, a viewer with the head, its camera and the gaze reticle.
+    static GameObject BuildRig()
+    {
+        var rig = new GameObject("SvrMain");
+        rig.AddComponent<GvrViewer>();
+        Transform head = Child(rig.transform, "Head");
+        head.gameObject.AddComponent<GvrHead>();
+        GameObject camera = Child(head, "Main Camera").gameObject;
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<StereoController>();
+        GameObject reticle = Child(camera.transform, "GvrReticle").gameObject;
+        reticle.AddComponent<MeshFilter>();
+        reticle.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+        reticle.AddComponent<RallaLia.VR.GazeReticle>();
+        return rig;
     }
 
     static Transform Child(Transform parent, string name)
@@ -68,14 +85,5 @@ static class Program
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
         return go.transform;
-    }
-
-    // What the launcher's UnitySendMessage does: a message to the named object, on the main thread.
-    static void UnitySendMessage(string objectName, string method, string message)
-    {
-        Console.WriteLine("[Host] launcher -> " + objectName + "." + method + "(\"" + message + "\")");
-        GameObject target = GameObject.Find(objectName);
-        if (target == null) { Console.WriteLine("[Host] no object named " + objectName); return; }
-        target.SendMessage(method, message);
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using RallaLia.UI;
-using RallaLia.GameSetting;
 
 public class AppThreaterScene : UIScene
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using SoccerVR;
 using System.Collections;
-using SoccerVR.Network.Message;
 
 public class ArchSliderTest : BaseScene<ArchSliderTest>
 {

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using SoccerVR;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -56,6 +56,7 @@ public class TextureInfo{
 }
 public class TexureResult:CustomYieldInstruction{
 	public Texture texture=null; public Texture2D texture2D=null;
+	public Texture result{ get { return texture; } }
 	public string error=string.Empty;
 	public bool isDone=false;
 	/// <summary>

@@ -6,7 +6,6 @@ using System.Collections;
 using System;
 using VideoPlayer;
 using SoccerVR;
-using SoccerVR.StreamingEngine;
 
 /// <summary>
 /// Test scene that loads a time-coded video through the full scene lifecycle and shows the decoded

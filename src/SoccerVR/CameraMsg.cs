@@ -1,11 +1,11 @@
 namespace SoccerVR
 {
 	/// <summary>
-	/// Camera entry with the background type kept as a string.
+	/// Camera slot of a match; the background type is read from its name.
 	/// </summary>
-	public class CameraMsg
+	public class CameraSlot
 	{
-		public string VisualBackgroundType;
+		public VisualBackgroundType VisualBackgroundType;
 		public string Name;
 		public int VideoStreamID = 0;
 	}

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using SoccerVR.LitJson;
 using UnityEngine;
 using UnityEngine.UI;
+using UIController;
 
 namespace SoccerVR{
 	

@@ -2,6 +2,7 @@ using SoccerVR.LitJson;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using UIController;
 namespace SoccerVR
 {
     /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using RallaLia;
 using RallaLia.UI;
 using RallaLia.VR;
-using RallaLia.VR.Entities;
 
 namespace SoccerVR
 {

@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using RallaLia.VR;
 using RallaLia.UI;
-using ICustomEvent = RallaLia.VR.CustomEvent;
 using RallaLia;
 using GlobalUIManageSystem = SoccerVR;
 
@@ -81,7 +80,7 @@ namespace SoccerVR
             Singleton<RallaLia.UI.ContextManager>.Instance.OnCustomBack = OnCustomBack;
             NotificationCenter.GetInstance().AddObsever(NotificationDefine.UNITY_BACKTO_MANAGER, BackManagerCallback);
             // Debug is on when either the HttpDebug setting is set or a debug file exists.
-            VRApplication.IsDebug = Singleton<SingletonInit.ApplicationSetting>.Instance.HttpDebug || VRDebug.HasDebugFile();
+            VRApplication.IsDebug = Singleton<ApplicationSetting>.Instance.HttpDebug || VRDebug.HasDebugFile();
             if (ContextDefine.scene_soccerVR_Splash.ExistBundle("initData"))
             {
                 var parms = ContextDefine.scene_soccerVR_Splash.GetBundle("initData");

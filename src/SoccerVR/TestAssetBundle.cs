@@ -1,4 +1,3 @@
-using SoccerVR.GC.Util;
 using System.Collections;
 using UnityEngine;
 namespace SoccerVR

@@ -461,15 +461,15 @@ namespace SoccerVR
     public enum WindowMsgDef
     {
         /// <summary>
-        /// Later members count up from 0x10000, so SETTINGVOLUME is 0x10001 and EXIT is 0x10007.
+        /// Later members count up from 0x10000, so Setting_Sound is 0x10001 and EXIT is 0x10007.
         /// Inserting a member shifts every one after it.
         /// </summary>
-        SETTINGBRIGHT = 0x10000,
-        SETTINGVOLUME,
-        PAGE_1,
-        PAGE_2,
-        TEAM_1,
-        TEAM_2,
+        Setting_Brightness = 0x10000,
+        Setting_Sound,
+        StaticOfHost,
+        StaticOfVisitor,
+        PlayerInfoOfHost,
+        PlayerInfoOfVisitor,
         NAVIGATION,
         EXIT,
     }

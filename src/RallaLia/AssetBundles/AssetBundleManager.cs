@@ -64,6 +64,26 @@ namespace RallaLia.AssetBundles
             return bundle;
         }
 
+        /// <summary>
+        /// Read from this platform's manifest bundle once it is loaded; null before.
+        /// </summary>
+        public static AssetBundleManifest AssetBundleManifestObject
+        {
+            get
+            {
+                string error;
+                LoadedAssetBundle loaded = GetLoadedAssetBundle(Utility.GetPlatformName(), out error);
+                return loaded == null ? null : loaded.m_AssetBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+            }
+        }
+
+        public static LoadedAssetBundle GetLoadedAssetBundle(string assetBundleName, out string error)
+        {
+            AssetBundle bundle = assetBundleName == null ? null : GetLoadedAssetBundle(assetBundleName);
+            error = bundle == null ? "AssetBundle " + assetBundleName + " is not loaded." : null;
+            return bundle == null ? null : new LoadedAssetBundle(bundle);
+        }
+
         internal static AssetBundle AddDownloadedBundle(string assetBundleName, byte[] bytes)
         {
             string path = CachePath(assetBundleName);

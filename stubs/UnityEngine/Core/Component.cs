@@ -38,7 +38,7 @@ namespace UnityEngine
             if (m_Destroyed) return;
             if (this is Transform) { m_GameObject.DestroyNow(); return; }
             if (this is Behaviour b && b.m_Enabled && m_GameObject.activeInHierarchy) b.Disabled(true);
-            if (this is MonoBehaviour mb && m_GameObject.m_Awoken) mb.CallMessage("OnDestroy");
+            if (this is MonoBehaviour mb && mb.m_Awoken) mb.CallMessage("OnDestroy");
             m_Destroyed = true;
             m_GameObject.m_Components.Remove(this);
         }

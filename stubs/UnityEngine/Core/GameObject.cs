@@ -201,7 +201,7 @@ namespace UnityEngine
             foreach (Transform t in transform.m_Children.ToArray()) t.gameObject.DestroyTree();
             foreach (Component c in m_Components.ToArray())
             {
-                if (c is MonoBehaviour mb && m_Awoken) mb.CallMessage("OnDestroy");
+                if (c is MonoBehaviour mb && mb.m_Awoken) mb.CallMessage("OnDestroy");
                 c.m_Destroyed = true;
             }
             m_Destroyed = true;

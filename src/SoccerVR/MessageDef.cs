@@ -1,0 +1,7 @@
+namespace SoccerVR
+{
+    public enum MessageDef
+    {
+        ShowControlPannel = 0x30000,
+    }
+}
