@@ -37,7 +37,7 @@ static class Program
             if (!sent && clock.Elapsed.TotalSeconds > 1.0)
             {
                 sent = true;
-                Console.WriteLine("[Host] running: " + string.Join(", ", Object.FindObjectsOfType<MonoBehaviour>().Select(b => b.GetType().Name)));
+                Console.WriteLine("[Host] running: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Select(b => b.GetType().Name)));
                 Console.WriteLine("[Host] launcher -> PluginInterface.MessageFromPlugin(\"StartScene^" + sceneType + "\")");
                 UnityEngine.Android.UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^" + sceneType);
             }
