@@ -17,12 +17,11 @@ namespace RallaLia.AssetBundles
         static Dictionary<string, AssetBundle> loadedBundles = new Dictionary<string, AssetBundle>();
 
         /// <summary>
-        /// The server URL comes from the text asset Resources/AssetBundleServerURL.
+        /// The server URL is the download head that ApplicationSetting got from the server.
         /// </summary>
         public static void SetDevelopmentAssetBundleServer()
         {
-            TextAsset urlFile = Resources.Load("AssetBundleServerURL") as TextAsset;
-            string url = (urlFile != null) ? urlFile.text.Trim() : null;
+            string url = CinemaSceneManager.URL;
             if (string.IsNullOrEmpty(url))
                 Debug.LogError("Development Server URL could not be found.");
             else
