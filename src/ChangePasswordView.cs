@@ -1,14 +1,10 @@
 using System;
-using Lottery.UI;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using RallaLia;
 using RallaLia.UI;
-using Lottery.Widget;
 using UIController;
-using Google.ProtocolBuffers.Collections;
-using RallaLia.Module;
 using Ionic.Zlib;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using RallaLia.Util;
 using System;
 
 

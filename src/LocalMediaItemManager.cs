@@ -7,7 +7,6 @@ using CustomEvent;
 using UnityEngine.EventSystems;
 using RallaLia;
 using RallaLia.UI;
-using RallaLia.MovieHall;
 
 
 /// <summary>

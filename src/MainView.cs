@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Google.ProtocolBuffers;
 using UnityEngine;
 using UnityEngine.UI;
 using RallaLia;

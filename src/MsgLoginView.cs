@@ -22,7 +22,7 @@ public class MsgLoginView : ViewUIInteract
     {
 
         Debug.Log("MsgLogin");
-        HttpMsgLogin.an msg = new HttpMsgLogin.an();
+        HttpMsgLogin.SendData msg = new HttpMsgLogin.SendData();
         msg.device_id = PluginInterface.getDeviceToken();
         msg.from = "rallaLia";
         msg.mobile = username.text;

@@ -146,7 +146,7 @@ public class UserLoginView : UITransitionView_enableRightpart
             return;
         }
         Debug.Log("HttpUserLogin SendRequest");
-        HttpUserLogin.aq sendData = new HttpUserLogin.aq();
+        HttpUserLogin.SendData sendData = new HttpUserLogin.SendData();
         sendData.username = username.text;
         sendData.password = password.text;
         sendData.device_id = PluginInterface.getDeviceToken();

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using CustomEvent;
 using DG.Tweening;
 using Mivetix;
-using Mivetix.UIFramework;
 
 public class ViewTitle :MonoBehaviour
 {

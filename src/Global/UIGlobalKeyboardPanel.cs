@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;                           //Required when using UI elements.
 using UnityEngine.EventSystems;  //Required when using Event data
 using Warn;
-using RallaLia.Util;
 using RallaLia.UI;
 using RallaLia;
 

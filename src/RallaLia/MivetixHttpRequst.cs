@@ -4,7 +4,6 @@ using Warn;
 using LitJson;
 using UnityEngine;
 using RallaLia.Data;
-using RallaLia.VideoPlayerApp;
 
 namespace RallaLia
 {

@@ -46,6 +46,8 @@ namespace Stubs.Server
             Accounts = new AccountService(this);
             new ContentService(this);
             new LogService(this);
+            new MoneyService(this);
+            new MediaService(this);
         }
 
         /// <summary>Port 0 picks a free port; dataDir defaults to the Data folder beside the assembly.</summary>

@@ -14,6 +14,9 @@ namespace UnityEngine.Android
             { "com.dorvera.tools.AndroidMessageCenter", typeof(AndroidMessageCenter) },
             { "com.dorvera.tools.LocalMediaTool", typeof(LocalMediaTool) },
             { "com.dorvera.tools.Convertor3DTool", typeof(Convertor3DTool) },
+            { "com.dorvera.tools.CatMovieConvertor", typeof(CatMovieConvertor) },
+            { "com.EasyMovieTexture.EasyMovieTexture", typeof(EasyMovieTexture) },
+            { "com.rallalia.biz.unity.vrone.SplitPlayerTool", typeof(SplitPlayerTool) },
         };
 
         /// A message to the plugin object (PluginInterface's singleton), "Name^a^b".
@@ -66,5 +69,40 @@ namespace UnityEngine.Android
     public static class Convertor3DTool
     {
         public static void InitConfigure() { }
+    }
+
+    /// The launcher's address service: "0^url" goes back unchanged, answered as "LoadMovie^count^url^algorithm^quality".
+    public static class CatMovieConvertor
+    {
+        static string Address(string request) { return request.Substring(request.IndexOf('^') + 1); }
+
+        public static void ConvertMovie(string request) { Launcher.Send("LoadMovie^1^" + Address(request) + "^_sphere^ST"); }
+        public static void ConverMovieWithEncryptedURL(string request) { ConvertMovie(request); }
+        public static string ConvertChargableMovie(string request) { return Address(request); }
+    }
+
+    /// The launcher's player window: it keeps the player events it is told, "name^arg^...", in order.
+    public class SplitPlayerTool
+    {
+        static readonly SplitPlayerTool s_Instance = new SplitPlayerTool();
+        public static readonly List<string> Events = new List<string>();
+
+        public static SplitPlayerTool getInstance() { return s_Instance; }
+
+        static void Event(params object[] e) { lock (Events) Events.Add(string.Join("^", e)); }
+
+        public void onPreparing() { Event("onPreparing"); }
+        public void onPrepared(long duration, long progress) { Event("onPrepared", duration, progress); }
+        public void onProgress(long progress) { Event("onProgress", progress); }
+        public void onCompleted() { Event("onCompleted"); }
+        public void onPaused() { Event("onPaused"); }
+        public void onStarted() { Event("onStarted"); }
+        public void onDefinitionChange(string definition) { Event("onDefinitionChange", definition); }
+        public void onBufferingUpdate(long progress) { Event("onBufferingUpdate", progress); }
+        public void onBuffering(string speed) { Event("onBuffering", speed); }
+        public void onBufferingOff() { Event("onBufferingOff"); }
+        public void onError(string tip) { Event("onError", tip); }
+        public void onToast(string tip, string color, bool temporary) { Event("onToast", tip); }
+        public void onClearToast() { Event("onClearToast"); }
     }
 }

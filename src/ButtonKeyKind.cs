@@ -1,0 +1,11 @@
+namespace RallaLia.MySearchPage
+{
+    public enum ButtonKeyKind
+    {
+        number,
+        letter,
+        punctuationLock,
+        capsLock,
+        space
+    }
+}

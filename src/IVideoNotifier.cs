@@ -1,0 +1,6 @@
+/// <summary>
+/// A data model that posts its results through its own NotificationCenter.
+/// </summary>
+public interface IVideoNotifier
+{
+}

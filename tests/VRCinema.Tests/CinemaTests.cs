@@ -1,0 +1,89 @@
+using UnityEngine;
+using UnityEngine.Android;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class CinemaTests : EngineTest
+{
+    public CinemaTests()
+    {
+        EasyMovieTexture.Length = 2000;
+        SplitPlayerTool.Events.Clear();
+        PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => Space(SpaceMode.SM_IMAX);
+        PlayerLoop.Scenes["new_theater"] = scene =>
+        {
+            var root = new GameObject("CinemaPlayer");
+            root.SetActive(false);
+            CinemaPlayer player = root.AddComponent<CinemaPlayer>();
+            player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
+            player.space = new GameObject("Space");
+            root.SetActive(true);
+        };
+    }
+
+    public override void Dispose()
+    {
+        EasyMovieTexture.Length = 120000;
+        base.Dispose();
+    }
+
+    /// A space prefab as the scene's art holds it: a first mesh and the flat screen "Sreen".
+    static GameObject Space(SpaceMode mode)
+    {
+        var space = new GameObject(mode.ToString());
+        space.SetActive(false);
+        TestStart.Child(space.transform, "SpaceLow").gameObject.AddComponent<MeshRenderer>();
+        GameObject screen = TestStart.Child(space.transform, "Sreen").gameObject;
+        screen.AddComponent<MeshFilter>();
+        CinemaScreen flat = screen.AddComponent<CinemaScreen>();
+        flat.cinemaScreen = screen.AddComponent<MeshRenderer>();
+        flat.cinemaScreen.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+        flat.space = mode;
+        space.AddComponent<BaseSpace>().spaceMode = mode;
+        return space;
+    }
+
+    [Fact]
+    public void StartPlayerPlaysTheFilmToItsEnd()
+    {
+        TestStart.Splash();
+        const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"SD\",\"movieSource\":\"ONLINE\",\"progress\":0," +
+            "\"sid\":\"film-1\",\"title\":\"Film\",\"videoType\":\"movie\",\"path\":[{\"bittype\":\"SD\",\"url\":\"http://media.example/film-1.mp4\",\"renderType\":\"PLANE_2D\"}]}";
+
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://media.example/film-1.mp4^" + media);
+
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        PlaySetting ps = MovieMgr.Instance.CurrentPlaySetting;
+        Assert.Equal(SpaceMode.SM_IMAX, ps.CurrentSpaceMode);
+        Assert.Equal("SD", ps.CurrentQuality);
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        Assert.Equal("http://media.example/film-1.mp4", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+        MeshRenderer screen = GameObject.Find("Sreen").GetComponent<MeshRenderer>();
+        Assert.True(PlayerLoop.RunUntil(() => screen.material.mainTexture != null, 2f));
+        Assert.Same(CinemaPlayer.Instance.AndroidPlugin.GetVideoTexture(), screen.material.mainTexture);
+
+        Assert.True(PlayerLoop.RunUntil(() => MovieMgr.Instance.currentPos > 500, 3f));
+        Assert.Equal(2000f, CinemaPlayer.Instance.MovieLength);
+        Assert.True(PlayerLoop.RunUntil(() => MovieMgr.Instance.CurrentUserData.MovieEnd, 5f));
+        Assert.Equal(MEDIAPLAYER_STATE.END, CinemaPlayer.Instance.AndroidPlugin.GetCurrentState());
+        Assert.Equal(new[] { "onPreparing", "onPrepared^2000^0" }, SplitPlayerTool.Events.GetRange(0, 2));
+        Assert.Contains(SplitPlayerTool.Events, e => e.StartsWith("onProgress^") && e != "onProgress^0");
+        Assert.Equal("onCompleted", SplitPlayerTool.Events[SplitPlayerTool.Events.Count - 1]);
+    }
+
+    [Fact]
+    public void AnOnlineFilmPlaysFromTheAddressTheLauncherTranslates()
+    {
+        TestStart.Splash();
+        var detail = new VideoDetail { Id = "film-2", Title = "Film 2", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-2.mp4" };
+        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
+
+        MovieMgr.Instance.PlayVideo(detail);
+
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        Assert.Equal("ST", MovieMgr.Instance.CurrentPlaySetting.CurrentQuality);
+        Assert.Equal(SpaceMode.SM_IMAX, MovieMgr.Instance.CurrentPlaySetting.CurrentSpaceMode);
+        Assert.Equal("http://media.example/film-2.mp4", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+    }
+}

@@ -1,0 +1,103 @@
+using System.Linq;
+using RallaLia.Data;
+using RallaLia.UI;
+using Stubs.Server;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CoinsTests : EngineTest
+{
+    static T Part<T>(Transform parent, string name) where T : Component
+    {
+        return TestStart.Child(parent, name).gameObject.AddComponent<T>();
+    }
+
+    static void Home()
+    {
+        PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<UIView>(); return go; };
+        PlayerLoop.Scenes["VRPlayer"] = scene =>
+        {
+            UINormalScene s = new GameObject("VRPlayer").AddComponent<UINormalScene>();
+            s.rootView = TestStart.Child(s.transform, "Views");
+            s.rootDialog = TestStart.Child(s.transform, "Dialogs");
+        };
+        ContextManager.Instance.Show(ContextDefine.scene_VRPlayer);
+        Assert.True(PlayerLoop.RunUntil(() => ContextManager.Instance.ActiveContext == ContextDefine.page_Home, 5f));
+    }
+
+    static void SignIn(string name, string password)
+    {
+        AccountService.Session s = TestStart.Server.Accounts.SignIn(name, password);
+        PluginDataManager.GetInstance().userInfo = new UserInfo
+        {
+            mwid = long.Parse(s.user.heliosid), nickname = s.user.username, mobile = s.user.mobile,
+            access_token = s.accesstoken, avater = s.user.avatar
+        };
+    }
+
+    [Fact]
+    public void CoinViewShowsTheBalanceAndSendsTheTopUpLink()
+    {
+        TestStart.Splash();
+        Home();
+        SignIn("Tester", "abc12345");
+        try
+        {
+            var right = new GameObject("RightPanel");
+            right.SetActive(false);
+            HomePageRightView home = right.AddComponent<HomePageRightView>();
+            home.Username = TestStart.Child(right.transform, "Username").gameObject;
+            home.Username.AddComponent<Image>();
+            Part<Text>(home.Username.transform, "Name");
+            home.androidBtnRoot = TestStart.Child(right.transform, "Android").gameObject;
+            home.iosBtnRoot = TestStart.Child(right.transform, "IOS").gameObject;
+            home.UserIcon = Part<RawImage>(right.transform, "Icon");
+            home.Login_Btn = Part<Button>(right.transform, "Login");
+            home.Registe_Btn = Part<Button>(right.transform, "Registe");
+            home.CalmenixCoinText = Part<Text>(right.transform, "Coin");
+            home.NewUpdata_img = Part<Image>(right.transform, "New");
+            home.Whaleycoin_btn = Part<Image>(right.transform, "CoinBtn").gameObject.AddComponent<SelectedableBtn>();
+            right.SetActive(true);
+            Assert.True(PlayerLoop.RunUntil(() => home.CalmenixCoinText.text != "", 5f));
+            Assert.Equal("鲸币(余额1234)", home.CalmenixCoinText.text);
+
+            PlayerLoop.Prefabs["UI/Userlogin/mivetixCoin"] = () =>
+            {
+                var go = new GameObject("mivetixCoin");
+                go.AddComponent<RectTransform>();
+                MivetixCoinView v = go.AddComponent<MivetixCoinView>();
+                v.coinvalue = Part<Text>(go.transform, "Value");
+                v.notceString = Part<Text>(go.transform, "Notice");
+                v.sectext = Part<Text>(go.transform, "Sec");
+                v.sendmsgbtn = Part<Image>(go.transform, "Send").gameObject.AddComponent<Button>();
+                v.notion = TestStart.Child(go.transform, "Notion").gameObject;
+                return go;
+            };
+            home.OnMivetixCoinButton();
+            PlayerLoop.RunFrames(2);
+            Assert.Same(ContextDefine.panel_MivetixCoin, ContextManager.Instance.ActiveContext);
+            MivetixCoinView view = (MivetixCoinView)ContextManager.Instance.GetViewByContext(ContextDefine.panel_MivetixCoin);
+            Assert.Equal("鲸币余额：1234", view.coinvalue.text);
+
+            view.SendMsgButton();
+            Assert.True(PlayerLoop.RunUntil(() => !view.sendmsgbtn.enabled, 5f));
+            StubRequest sms = TestStart.Server.Received.Last(r => r.Path.EndsWith("/sendUserPayMsg"));
+            Assert.Equal("13800000001", sms.Param("mobileNum"));
+            Assert.Contains("13800000001", view.notceString.text);
+            Assert.Equal("30", view.sectext.text);
+            Assert.True(view.notion.activeSelf);
+            PlayerLoop.RunFrames(10, 1f);
+            Assert.Equal("20", view.sectext.text);
+            Assert.False(view.sendmsgbtn.enabled);
+            PlayerLoop.RunFrames(21, 1f);
+            Assert.Equal("00", view.sectext.text);
+            Assert.True(view.sendmsgbtn.enabled);
+            Assert.False(view.notion.activeSelf);
+        }
+        finally
+        {
+            PluginDataManager.GetInstance().userInfo = null;
+        }
+    }
+}
