@@ -62,7 +62,7 @@ static class Program
         root.SetActive(true);
     }
 
-    // The prefab "Prefabs/SvrMain": the GVR rig, a viewer with the head, its camera and the gaze reticle.
+    // The prefab "Prefabs/SvrMain": the GVR rig, a viewer with the head, its camera with the eye cameras, and the gaze reticle.
     static GameObject BuildRig()
     {
         var rig = new GameObject("SvrMain");
@@ -72,6 +72,8 @@ static class Program
         GameObject camera = Child(head, "Main Camera").gameObject;
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
+        Child(camera.transform, "Main Camera Left").gameObject.AddComponent<Camera>();
+        Child(camera.transform, "Main Camera Right").gameObject.AddComponent<Camera>();
         camera.AddComponent<StereoController>();
         GameObject reticle = Child(camera.transform, "GvrReticle").gameObject;
         reticle.AddComponent<MeshFilter>();

@@ -195,7 +195,7 @@ public class ChangePasswordView : CurrentView
         Singleton<PayMediaWarningManager>.Instance.CheckPaycallBack(showType.Nor_ThreeTipDisappearWindow, "修改成功", 2);
 
         Debug.Log("HttpUserLogin SendRequest");
-        HttpUserLogin.LoginRequest SendData = new HttpUserLogin.LoginRequest();
+        HttpUserLogin.SendData SendData = new HttpUserLogin.SendData();
         SendData.username = phoneNum;
         SendData.password = passwordDown.text;
         SendData.device_id = PluginInterface.getDeviceToken();

@@ -45,7 +45,7 @@ public class KeyboardManager_new : MonoBehaviour
     /// </summary>
     public void TransformKeyboardShape(KeyBoardType type)
     {
-        if ((type == KeyBoardType.NumberOrSign || type == KeyBoardType.OnlyNumber) && !isNumberKeyboard)
+        if (type == KeyBoardType.NumberOrSign && !isNumberKeyboard)
         {
             // Number layout: keyboard flat, middle keys hidden, side parts moved next to each
             // other.

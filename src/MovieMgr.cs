@@ -559,7 +559,7 @@ public class MovieMgr : SynSingleton<MovieMgr>
             }
 
             ps_.CurrentQuality = MovieHelper.GetUsableQuality();
-            APPMessageOperate.mInstance.SendChangeQuality(ps_.CurrentQuality);
+            APPMessageOperate.getInstace().SendChangeQuality(ps_.CurrentQuality);
             // When 4K is unsupported and the chosen quality contains "TD", only a tip is shown.
             // The context is not shown and no replay or next-episode step runs.
             if (!PluginInterface.Is4kSupported() && ps_.CurrentQuality.Contains("TD"))

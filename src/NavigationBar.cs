@@ -32,7 +32,7 @@ public class NavigationBar : MonoBehaviour,IPointerEnterHandler,IPointerExitHand
     {
         get
         {
-            return transform.GetComponentInChildren<VRScrollRect>().verticalNormalizedPosition;
+            return transform.GetComponentInChildren<VRScrollRect>(true).verticalNormalizedPosition;
         }
     }
 

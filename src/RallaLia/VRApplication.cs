@@ -51,6 +51,18 @@ namespace RallaLia
         /// </summary>
         private DeviceOrientation m_curOrientation = DeviceOrientation.Unknown;
 
+        /// <summary>
+        /// SoccerVR: true once it runs inside this launcher.
+        /// </summary>
+        public static bool isInLauncher = false;
+
+        public static bool IsDebug = false;
+
+        /// <summary>
+        /// SoccerVR's first scene when set; Welcome otherwise.
+        /// </summary>
+        public static Action ChangeFirstScene;
+
         public static string SystemName
         {
             get

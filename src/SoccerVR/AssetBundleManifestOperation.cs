@@ -1,4 +1,5 @@
 using UnityEngine;
+using RallaLia;
 using UnityEngine.Networking;
 
 namespace SoccerVR

@@ -1,4 +1,5 @@
 using UnityEngine;
+using RallaLia;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;

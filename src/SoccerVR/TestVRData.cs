@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SoccerVR.LitJson;
 using UnityEngine;
+using RallaLia;
 
 namespace SoccerVR
 {

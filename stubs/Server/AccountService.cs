@@ -9,7 +9,7 @@ namespace Stubs.Server
 {
     /// <summary>
     /// Users come from Data/users.json; an SMS sign-in with an unknown mobile registers a new user.
-    /// Any SMS code is accepted. Answers use the account envelope {code, msg, data}, code "000" on success.
+    /// The SMS code is logged instead of sent. Answers use the account envelope {code, msg, data}, code "000" on success.
     /// Every avatar address answers the one picture in Data/avatar.png.
     /// </summary>
     public sealed class AccountService
@@ -37,6 +37,8 @@ namespace Stubs.Server
         readonly List<User> users;
         readonly Dictionary<string, Session> byAccess = new Dictionary<string, Session>();
         readonly Dictionary<string, Session> byRefresh = new Dictionary<string, Session>();
+        readonly Dictionary<string, string> smsCodes = new Dictionary<string, string>();
+        readonly Random random = new Random();
         long nextId;
 
         public AccountService(StubServer server)
@@ -49,9 +51,43 @@ namespace Stubs.Server
                 return s == null ? Answer("109", "username or password error", null) : Answer("000", "success", UserData(s, "old"));
             });
             server.Map("POST", Hosts, "/unify/sms/gettoken.do", q => Answer("000", "success", new { sms_token = Guid.NewGuid().ToString("N") }));
-            server.Map("POST", Hosts, "/unify/sms/login-code.do", q => Answer("000", "success", null));
+            server.Map("POST", Hosts, "/unify/sms/login-code.do", q =>
+            {
+                string code;
+                lock (gate)
+                    smsCodes[q.Param("mobile") ?? ""] = code = random.Next(1000000).ToString("D6");
+                Console.WriteLine("SMS code for {0}: {1}", q.Param("mobile"), code);
+                return Answer("000", "success", null);
+            });
             server.Map("POST", Hosts, "/unify/login/shortcut.do", SmsSignIn);
             server.Map("POST", Hosts, "/unify/login/refresh-token.do", Refresh);
+            server.Map("POST", Hosts, "/unify/user/nickname-and-pwd.do", q =>
+            {
+                Session s;
+                lock (gate)
+                {
+                    if (!byAccess.TryGetValue(q.Param("accesstoken") ?? "", out s))
+                        return Answer("111", "accesstoken invalid", null);
+                    if (users.Exists(u => u != s.user && u.username == q.Param("nickname")))
+                        return Answer("115", "nickname exists", null);
+                    s.user.username = q.Param("nickname");
+                    s.user.password = q.Param("password");
+                }
+                return Answer("000", "success", null);
+            });
+            server.Map("POST", Hosts, "/unify/user/reset-pwd.do", q =>
+            {
+                lock (gate)
+                {
+                    string mobile = smsCodes.FirstOrDefault(c => c.Value == q.Param("code")).Key;
+                    User u = mobile == null ? null : users.Find(x => x.mobile == mobile);
+                    if (u == null)
+                        return Answer("104", "sms code error", null);
+                    u.password = q.Param("password");
+                    smsCodes.Remove(mobile);
+                }
+                return Answer("000", "success", null);
+            });
             server.Map(null, Hosts, "/unify/user/info.do", q =>
             {
                 Session s;
@@ -74,13 +110,22 @@ namespace Stubs.Server
             }
         }
 
+        /// <summary>The last SMS code sent to the mobile; null when none was.</summary>
+        public string SmsCode(string mobile)
+        {
+            string code;
+            lock (gate)
+                return smsCodes.TryGetValue(mobile, out code) ? code : null;
+        }
+
         StubResponse SmsSignIn(StubRequest q)
         {
             string mobile = q.Param("mobile");
-            if (string.IsNullOrEmpty(mobile) || string.IsNullOrEmpty(q.Param("code")))
-                return Answer("108", "sms code error", null);
             lock (gate)
             {
+                string sent;
+                if (string.IsNullOrEmpty(mobile) || !smsCodes.TryGetValue(mobile, out sent) || sent != q.Param("code"))
+                    return Answer("104", "sms code error", null);
                 string regType = "old";
                 User u = users.Find(x => x.mobile == mobile);
                 if (u == null)

@@ -2,13 +2,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Stubs.Server
 {
     /// <summary>
-    /// Balances come from Data/money.json (an unknown user has none). The top-up link goes to a
-    /// mobile at most once in 30 s. Answers use the content envelope {code, msg, data}, code "200" on success.
+    /// Balances and coupons come from Data/money.json (an unknown user has none). The top-up link
+    /// goes to a mobile at most once in 30 s. Coupon lists are paged from 0. Answers use the content envelope {code, msg, data}, code "200" on success.
     /// </summary>
     public sealed class MoneyService
     {
@@ -17,6 +18,7 @@ namespace Stubs.Server
 
         readonly object gate = new object();
         readonly Dictionary<string, int> coins = new Dictionary<string, int>();
+        readonly Dictionary<string, List<JsonObject>> coupons = new Dictionary<string, List<JsonObject>>();
         readonly Dictionary<string, DateTime> linkSent = new Dictionary<string, DateTime>();
 
         public MoneyService(StubServer server)
@@ -24,6 +26,8 @@ namespace Stubs.Server
             JsonObject money = JsonNode.Parse(File.ReadAllText(Path.Combine(server.DataDir, "money.json"))).AsObject();
             foreach (KeyValuePair<string, JsonNode> c in money["coins"].AsObject())
                 coins[c.Key] = (int)c.Value;
+            foreach (KeyValuePair<string, JsonNode> c in money["coupons"].AsObject())
+                coupons[c.Key] = c.Value.AsArray().Select(x => x.AsObject()).ToList();
             server.Map("GET", Hosts, Report + "/mivetixCurrency/userAmount", q =>
             {
                 int amount;
@@ -31,6 +35,13 @@ namespace Stubs.Server
                 return Answer("200", "success", amount);
             });
             server.Map("POST", Hosts, Report + "/mivetixCurrency/sendUserPayMsg", SendLink);
+            server.Map("POST", Hosts, Report + "/userCoupon/couponList", CouponPage);
+            server.Map("GET", Hosts, "/newVR-service/appservice/coupon/findByCode", q =>
+            {
+                JsonObject c;
+                lock (gate) c = coupons.Values.SelectMany(x => x).FirstOrDefault(x => (string)x["couponCode"] == q.Param("code"));
+                return c == null ? Answer("400", "coupon not found", null) : Answer("200", "success", new { relatedCode = (string)c["relatedCode"], relatedType = (string)c["relatedType"] });
+            });
         }
 
         StubResponse SendLink(StubRequest q)
@@ -47,6 +58,23 @@ namespace Stubs.Server
                 linkSent[mobile] = DateTime.UtcNow;
             }
             return Answer("200", "success", 30);
+        }
+
+        StubResponse CouponPage(StubRequest q)
+        {
+            int page, size;
+            if (!int.TryParse(q.Param("page"), out page) || !int.TryParse(q.Param("size"), out size) || page < 0 || size < 1)
+                return Answer("400", "page or size invalid", null);
+            List<JsonObject> all;
+            lock (gate) coupons.TryGetValue(q.Param("uid") ?? "", out all);
+            all = all ?? new List<JsonObject>();
+            List<JsonObject> content = all.Skip(page * size).Take(size).ToList();
+            int totalPages = (all.Count + size - 1) / size;
+            return Answer("200", "success", new
+            {
+                content, totalElements = all.Count, totalPages, number = page, size, numberOfElements = content.Count,
+                first = page == 0, last = page >= totalPages - 1
+            });
         }
 
         static StubResponse Answer(string code, string msg, object data)

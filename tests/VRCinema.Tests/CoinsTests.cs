@@ -15,6 +15,12 @@ public class CoinsTests : EngineTest
 
     static void Home()
     {
+        PlayerLoop.Prefabs["Prefabs/Dialogs/WaittingPanel"] = () =>
+        {
+            var go = new GameObject("WaittingPanel");
+            go.AddComponent<Http.HttpWaitting>().image = Part<Image>(go.transform, "Spinner");
+            return go;
+        };
         PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<UIView>(); return go; };
         PlayerLoop.Scenes["VRPlayer"] = scene =>
         {
@@ -58,6 +64,7 @@ public class CoinsTests : EngineTest
             home.CalmenixCoinText = Part<Text>(right.transform, "Coin");
             home.NewUpdata_img = Part<Image>(right.transform, "New");
             home.Whaleycoin_btn = Part<Image>(right.transform, "CoinBtn").gameObject.AddComponent<SelectedableBtn>();
+            home.Whaleycoin_btn.btnText = Part<Text>(home.Whaleycoin_btn.transform, "Text");
             right.SetActive(true);
             Assert.True(PlayerLoop.RunUntil(() => home.CalmenixCoinText.text != "", 5f));
             Assert.Equal("鲸币(余额1234)", home.CalmenixCoinText.text);
@@ -94,9 +101,79 @@ public class CoinsTests : EngineTest
             Assert.Equal("00", view.sectext.text);
             Assert.True(view.sendmsgbtn.enabled);
             Assert.False(view.notion.activeSelf);
+            Assert.Empty(TestStart.Exceptions);
         }
         finally
         {
+            PluginDataManager.GetInstance().userInfo = null;
+        }
+    }
+
+    [Fact]
+    public void MyCouponsPageFourAtATimeAndOpenTheirPackage()
+    {
+        TestStart.Splash();
+        Home();
+        SignIn("Tester", "abc12345");
+        PageSliderInitData slider = null;
+        object opened = null;
+        System.Action<object> onSlider = x => slider = x as PageSliderInitData;
+        System.Action<object> onOpen = x => opened = x;
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.INIT_PAGESLIDER_EVENT, onSlider);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.OPEN_COMPILCATION_PANEL, onOpen);
+        try
+        {
+            PlayerLoop.Prefabs["UI/Page_new/RedeemCodePanel"] = () =>
+            {
+                var go = new GameObject("RedeemCodePanel", typeof(RectTransform));
+                go.SetActive(false);
+                RedeemPageManager page = go.AddComponent<RedeemPageManager>();
+                page.RedeemItem_content = Part<GridLayoutGroup>(go.transform, "Grid");
+                page.NullItemTips = TestStart.Child(go.transform, "NullTips").gameObject;
+                page.RedeemItem_Prefab = PlayerLoop.BuildAsset(() =>
+                {
+                    var item = new GameObject("RedeemItem");
+                    RedeemItemManager m = item.AddComponent<RedeemItemManager>();
+                    m.itemName_text = Part<Text>(item.transform, "Name");
+                    m.itemPrice_text = Part<Text>(item.transform, "Price");
+                    m.buytime_text = Part<Text>(item.transform, "Time");
+                    m.ItemState_Text = Part<Text>(item.transform, "State");
+                    m.Redeemcode_text = Part<Text>(item.transform, "Code");
+                    m.NewItem_bg = Part<Image>(item.transform, "New");
+                    return item;
+                });
+                go.SetActive(true);
+                return go;
+            };
+            ContextManager.Instance.Show(ContextDefine.page_RedeemCode);
+            RedeemPageManager view = (RedeemPageManager)ContextManager.Instance.GetViewByContext(ContextDefine.page_RedeemCode);
+            Assert.True(PlayerLoop.RunUntil(() => slider != null, 5f));
+            Assert.Equal(2, slider.maxPageNum);
+            RedeemItemManager[] items = view.RedeemItem_content.GetComponentsInChildren<RedeemItemManager>(true);
+            Assert.Equal(new[] { "Ocean Deep", "Night Concert", "Mountain Trails", "City Lights" }, items.Select(i => i.itemName_text.text));
+            Assert.Equal("￥12", items[1].itemPrice_text.text);
+            Assert.Equal("未开播", items[1].ItemState_Text.text);
+            Assert.Equal("RC8F3K2M9Q", items[1].Redeemcode_text.text);
+            Assert.True(items[1].NewItem_bg.gameObject.activeSelf);
+            Assert.False(items[0].NewItem_bg.gameObject.activeSelf);
+
+            slider.openPageEvent(2);
+            Assert.True(PlayerLoop.RunUntil(() => !items[2].gameObject.activeSelf, 5f));
+            Assert.Equal(new[] { "Travel Pack", "Desert Race" }, items.Where(i => i.gameObject.activeSelf).Select(i => i.itemName_text.text));
+            Assert.Equal("", items[1].Redeemcode_text.text);
+
+            items[0].OnitemClick();
+            Assert.True(PlayerLoop.RunUntil(() => opened != null, 5f));
+            MainView.OpenPanelArgs args = (MainView.OpenPanelArgs)opened;
+            Assert.Equal(ShopWindowType.ContentPackage, args.windowType);
+            Assert.Equal("pack_001", args.linkCode);
+            Assert.Same(ContextDefine.page_Home, ContextManager.Instance.ActiveContext);
+            Assert.Empty(TestStart.Exceptions);
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.INIT_PAGESLIDER_EVENT, onSlider);
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.OPEN_COMPILCATION_PANEL, onOpen);
             PluginDataManager.GetInstance().userInfo = null;
         }
     }

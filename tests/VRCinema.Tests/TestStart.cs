@@ -69,6 +69,8 @@ static class TestStart
         GameObject camera = Child(head, "Main Camera").gameObject;
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
+        Child(camera.transform, "Main Camera Left").gameObject.AddComponent<Camera>();
+        Child(camera.transform, "Main Camera Right").gameObject.AddComponent<Camera>();
         camera.AddComponent<StereoController>();
         GameObject reticle = Child(camera.transform, "GvrReticle").gameObject;
         reticle.AddComponent<MeshFilter>();

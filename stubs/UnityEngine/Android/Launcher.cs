@@ -61,11 +61,6 @@ namespace UnityEngine.Android
         }
     }
 
-    public static class LocalMediaTool
-    {
-        public static void InitConfigure() { }
-    }
-
     public static class Convertor3DTool
     {
         public static void InitConfigure() { }
