@@ -5,7 +5,8 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-static class Program
+/// The host's builders are also what the tests put in for the start.
+public static class Program
 {
     // Usage: VRCinemaHost [seconds] [sceneType] — e.g. 15 startScene
     static int Main(string[] args)
@@ -49,7 +50,7 @@ static class Program
     }
 
     // The scene "Splash": its root carries AppInit and the children AppInit looks up.
-    static void BuildSplash()
+    public static GameObject BuildSplash()
     {
         var root = new GameObject("Splash");
         root.SetActive(false);
@@ -60,10 +61,11 @@ static class Program
         Child(inner, "Welcome").gameObject.AddComponent<Text>();
         root.AddComponent<AppInit>();
         root.SetActive(true);
+        return root;
     }
 
     // The prefab "Prefabs/SvrMain": the GVR rig, a viewer with the head, its camera with the eye cameras, and the gaze reticle.
-    static GameObject BuildRig()
+    public static GameObject BuildRig()
     {
         var rig = new GameObject("SvrMain");
         rig.AddComponent<GvrViewer>();
@@ -82,7 +84,7 @@ static class Program
         return rig;
     }
 
-    static Transform Child(Transform parent, string name)
+    public static Transform Child(Transform parent, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
