@@ -3,12 +3,9 @@ using System.Collections;
 using UnityEngine.UI;
 using System.IO;
 using System.Diagnostics;
-using AssetBundles;
 using System;
 using System.Collections.Generic;
-using RallaLia.SpriteAnim;
 using UIController;
-using RallaLia.CastScreen;
 using LitJson;
 using RallaLia.Danmaku;
 

@@ -39,6 +39,7 @@ namespace Stubs.Server
         public string Url { get { return "http://127.0.0.1:" + Port; } }
         public string DataDir { get; private set; }
         public AccountService Accounts { get; private set; }
+        public ShowService Show { get; private set; }
 
         StubServer(string dataDir)
         {
@@ -48,6 +49,7 @@ namespace Stubs.Server
             new LogService(this);
             new MoneyService(this);
             new MediaService(this);
+            Show = new ShowService(this);
         }
 
         /// <summary>Port 0 picks a free port; dataDir defaults to the Data folder beside the assembly.</summary>
