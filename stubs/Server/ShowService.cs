@@ -99,7 +99,7 @@ namespace Stubs.Server
 
         void Run(Stream stream)
         {
-            Client c = new Client { Socket = WebSocket.CreateFromStream(new Duplex(stream), true, null, Timeout.InfiniteTimeSpan) };
+            Client c = new Client { Socket = WebSocket.CreateFromStream(stream, true, null, Timeout.InfiniteTimeSpan) };
             string sid = Guid.NewGuid().ToString("N");
             lock (clients) clients.Add(c);
             using (Timer ping = new Timer(_ => Send(c, Encoding.ASCII.GetBytes("2")), null, 25000, 25000))
@@ -155,27 +155,6 @@ namespace Stubs.Server
                 catch (IOException) { }
                 catch (ObjectDisposedException) { }
             }
-        }
-    
-        /// <summary>Reads and writes straight through, so a send is not held up by a pending receive (the base Stream's async calls take turns).</summary>
-        sealed class Duplex : Stream
-        {
-            readonly Stream inner;
-
-            public Duplex(Stream inner) { this.inner = inner; }
-
-            public override ValueTask<int> ReadAsync(Memory<byte> buffer, CancellationToken cancellationToken = default) { return new ValueTask<int>(inner.Read(buffer.Span)); }
-            public override ValueTask WriteAsync(ReadOnlyMemory<byte> buffer, CancellationToken cancellationToken = default) { inner.Write(buffer.Span); inner.Flush(); return default; }
-            public override int Read(byte[] b, int offset, int count) { return inner.Read(b, offset, count); }
-            public override void Write(byte[] b, int offset, int count) { inner.Write(b, offset, count); }
-            public override void Flush() { inner.Flush(); }
-            public override bool CanRead { get { return true; } }
-            public override bool CanWrite { get { return true; } }
-            public override bool CanSeek { get { return false; } }
-            public override long Length { get { throw new NotSupportedException(); } }
-            public override long Position { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
-            public override long Seek(long offset, SeekOrigin origin) { throw new NotSupportedException(); }
-            public override void SetLength(long value) { throw new NotSupportedException(); }
         }
     }
 }

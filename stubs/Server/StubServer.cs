@@ -9,6 +9,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Stubs.Server
 {
@@ -270,7 +271,8 @@ namespace Stubs.Server
             }
         }
 
-        /// <summary>A read-buffered connection stream: lines and bodies are read from the buffer, writes go straight through.</summary>
+        /// <summary>A read-buffered connection stream: lines and bodies are read from the buffer, writes go straight through.
+        /// Its async calls run straight through too, so a send is not held up by a pending receive (the base Stream's take turns).</summary>
         sealed class Conn : Stream
         {
             readonly Stream inner;
@@ -342,6 +344,8 @@ namespace Stubs.Server
             }
 
             public override void Write(byte[] b, int offset, int count) { inner.Write(b, offset, count); }
+            public override ValueTask<int> ReadAsync(Memory<byte> b, CancellationToken cancellationToken = default) { return new ValueTask<int>(Read(b.Span)); }
+            public override ValueTask WriteAsync(ReadOnlyMemory<byte> b, CancellationToken cancellationToken = default) { inner.Write(b.Span); inner.Flush(); return default; }
             public override void Flush() { inner.Flush(); }
             public override bool CanRead { get { return true; } }
             public override bool CanWrite { get { return true; } }
