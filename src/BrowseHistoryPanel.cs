@@ -3,7 +3,6 @@ using Mivetix;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Mivetix.UIFramework;
 
 public class BrowseHistoryPanel : ListDataDoubleRollPanel, ISlideHandler
 {

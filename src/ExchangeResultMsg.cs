@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RallaLia.UI;
 using UIController;
-using Lottery.Widget;
 
 /// <summary>
 /// A plain data holder for one exchange result. Every field is a string.

@@ -4,7 +4,6 @@ using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using RallaLia.Util;
 
 public class HistoryList : MonoBehaviour
 {

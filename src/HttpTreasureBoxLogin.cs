@@ -3,7 +3,6 @@ using System.Net;
 using LitJson;
 using UnityEngine;
 using RallaLia.Data;
-using RallaLia.Logger;
 
 
 public class HttpTreasureBoxLogin : HttpSignedSendBase

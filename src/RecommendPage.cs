@@ -8,7 +8,6 @@ using RallaLia.UI;
 using UnityEngine.EventSystems;
 using CustomEvent;
 using DG.Tweening;
-using RallaLia.Logger;
 
 /// <summary>
 /// Shows the recommended publishers six per page, reusing one fixed set of item objects and slicing

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Mivetix.Seldador;
 using RallaLia.Data;
-using RallaLia.Logger;
 
 /// <summary>
 /// Wraps the HTTP calls for the subscribe screens and turns their JSON into SubscribeData and

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using RallaLia.UI;
 using UnityEngine.EventSystems;
-using RallaLia.Logger;
 
 /// <summary>
 /// One program tile: play count, pay tag, and the play and details buttons shown on hover.

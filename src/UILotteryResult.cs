@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using RallaLia;
-using RallaLia.CommonUtility;
 using RallaLia.UI;
 
 public class UILotteryResult : MonoBehaviour {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using RallaLia.UI;
 using RallaLia;
-using RallaLia.Plugin.VRActivation;
 using FunCanleAndConfirm = ToastViewManager.FunCanleAndConfirm;
 /// <summary>
 /// 场景为 主场景的
