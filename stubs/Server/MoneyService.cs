@@ -42,6 +42,10 @@ namespace Stubs.Server
                 lock (gate) c = coupons.Values.SelectMany(x => x).FirstOrDefault(x => (string)x["couponCode"] == q.Param("code"));
                 return c == null ? Answer("400", "coupon not found", null) : Answer("200", "success", new { relatedCode = (string)c["relatedCode"], relatedType = (string)c["relatedType"] });
             });
+            // Nothing is bought through this stand-in, so every goods check answers unpaid.
+            server.Map("POST", Hosts, Report + "/order/goodsPayed", q => string.IsNullOrEmpty(q.Param("goodsNo"))
+                ? Answer("400", "goodsNo missing", null)
+                : Answer("200", "success", new { result = false, goodsType = q.Param("goodsType"), goodsNo = q.Param("goodsNo") }));
         }
 
         StubResponse SendLink(StubRequest q)
