@@ -213,7 +213,7 @@ public class CinemaBottomBarEx : MonoBehaviour, IExceptionHandler
                 string Id = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id;
                 string Title = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Title;
                 RoomModel.Instance.ExitRoom();
-                RoomModel.Instance.EnterRoomVideo(Id, Title);
+                RoomModel.Instance.EnterRoomVideo(Id, Title, null);
             });
         }
     }
@@ -641,7 +641,7 @@ public class CinemaBottomBarEx : MonoBehaviour, IExceptionHandler
         Debug.LogError("登录成功");
         PluginInterface.setVolumn((int)volume, false);
 
-        NotificationCenter.getSingleton().RemoveObsever(NotificationDefine.PLUGIN_LOGIN_DIALOG_EVENT, LoginConfirmCB);//移除 插件登陆的监听
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.PLUGIN_LOGIN_DIALOG_EVENT, LoginConfirmCB);//移除 插件登陆的监听
 
         voiceBtn.GetComponent<Button>().interactable = true;
         if (PluginDataManager.GetInstance().isLogin())
@@ -661,7 +661,7 @@ public class CinemaBottomBarEx : MonoBehaviour, IExceptionHandler
         // starts.
         Invoke("StartVoiceRecording", 3f);
 
-        NotificationCenter.getSingleton().RemoveObsever(NotificationDefine.PLUGIN_DATA_USERINFO_CHANGED, SuccessLoginback);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.PLUGIN_DATA_USERINFO_CHANGED, SuccessLoginback);
     }
 
     void StopVoiceRecording()
@@ -756,8 +756,8 @@ public class CinemaBottomBarEx : MonoBehaviour, IExceptionHandler
     public void OnDestroy()
     {
         TimeManager.Instance.DetachOneFun(StopVoiceRecording);
-        NotificationCenter.getSingleton().RemoveObsever(NotificationDefine.NOTICE_DANMU_OPEN, ProcessCommentCB);
-        NotificationCenter.getSingleton().RemoveObsever(NotificationDefine.DANMAKU_VOICE_LOGIN_REQUEST, LoginConfirmCB);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_DANMU_OPEN, ProcessCommentCB);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.DANMAKU_VOICE_LOGIN_REQUEST, LoginConfirmCB);
         NotificationCenter.GetInstance().RemoveObsever(Notice_Type.NT_UI_TO_RETANDLOCK, SetRetAndUnLockState);
         NotificationCenter.GetInstance().RemoveObsever(Notice_Type.NT_UI_CHECKBOXOPEN, CheckBoxOpen);
         NotificationCenter.GetInstance().RemoveObsever(Notice_Type.NT_UI_RESETUI, ResetUIView);

@@ -638,7 +638,7 @@ public class CinemaErrorWindowEx : MonoBehaviour
         if (0 != Time.frameCount % 6)
             return;
 
-        if (MovieException.Instance.GetLastError() != ErrorInfo.EI_NONE)
+        if (MovieException.Instance.GetLastError() != (int)ErrorInfo.EI_NONE)
         {
             switch (MovieException.Instance.GetErrorCode())
             {

@@ -20,7 +20,9 @@ public enum ErrorInfo
     EI_LOADFAILURE = 11,
     EI_PLAYERROR = 12,
     EI_URLEMPTY = 13,
-    EI_DESTROY = 14
+    EI_DESTROY = 14,
+    EI_CHARGABLEERROR = 15,
+    EI_NONE = EI_NOERROR
 }
 
 /// <summary>

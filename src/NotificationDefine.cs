@@ -417,7 +417,8 @@ public class NotificationDefine
 
 	//影院播放与宝箱倒计时
 	public static readonly int BACK_HOME_WHEN_WAITING_COUTDOWN = "BACK_HOME_WHEN_WAITING_COUTDOWN".GetHashCode();
-	public static readonly int CHANGE_MODEL_TYPE = "CHANGE_MODEL_TYPE".GetHashCode();
+	// MovieScreenMgr listens for the mesh and format switches on 8 and 18.
+	public static readonly int CHANGE_MODEL_TYPE = 8;
 	public static readonly int CHANGE_MOVIE_CONTROLLER_LENGTH = "CHANGE_MOVIE_CONTROLLER_LENGTH".GetHashCode();
 	public static readonly int CINEMACONTROL_MOVIE_END = "CINEMACONTROL_MOVIE_END".GetHashCode();
 	public static readonly int INFO_BUFFERING_END = "INFO_BUFFERING_END".GetHashCode();
@@ -427,8 +428,8 @@ public class NotificationDefine
 	public static readonly int MOVIE_RESOLUTION_CHANGE = "MOVIE_RESOLUTION_CHANGE".GetHashCode();
 	public static readonly int MOVIE_TIME_PROGRESS = "MOVIE_TIME_PROGRESS".GetHashCode();
 	public static readonly int NETWORK_NoREACHABLE = "NETWORK_NoREACHABLE".GetHashCode();
-	public static readonly int NOTICE_MEDIA_INFO = "NOTICE_MEDIA_INFO".GetHashCode();
-	public static readonly int NOTICE_MEDIA_PLAY = "NOTICE_MEDIA_PLAY".GetHashCode();
+	public static readonly int NOTICE_MEDIA_INFO = "SET_MOVIE_TITLE".GetHashCode();
+	public static readonly int NOTICE_MEDIA_PLAY = "PLAY_BUTTON".GetHashCode();
 	public static readonly int NOTICE_MEDIA_PREPARED = "NOTICE_MEDIA_PREPARED".GetHashCode();
 	public static readonly int NOTICE_MEDIA_RESUMED = "NOTICE_MEDIA_RESUMED".GetHashCode();
 	public static readonly int NOTICE_MEDIA_STOP = "NOTICE_MEDIA_STOP".GetHashCode();
@@ -458,5 +459,5 @@ public class NotificationDefine
 	public static readonly int eCommentShow = "eCommentShow".GetHashCode();
 	public static readonly int eResetCinemaModeSelection = "eResetCinemaModeSelection".GetHashCode();
 	public static readonly int eSetScreenMode = "eSetScreenMode".GetHashCode();
-	public static readonly int eShowCustomScreen = "eShowCustomScreen".GetHashCode();
+	public static readonly int eShowCustomScreen = 18;
 }

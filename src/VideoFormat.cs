@@ -25,4 +25,6 @@ public class VideoFormat
     public const string FORMAT_180_3D_UD = "180_3D_UD";
     public const string FORMAT_180_3D_LF = "180_3D_LF";
     public const string FORMAT_OTC_3D_LF = "OTC_3D_LF";
+    /// <summary>The screen format of a local file played as it is: flat 2D.</summary>
+    public const FormatMode NATIVE = FormatMode.FM_2D;
 }

@@ -344,7 +344,8 @@ public enum SpaceMode
     SM_SUBWAY,
     SM_GALLEY,
     SM_NOSET,
-    SM_TOTAL
+    SM_TOTAL,
+    SM_PLAYROOM
 }
 
 namespace SoccerVR

@@ -1,0 +1,22 @@
+/// <summary>
+/// Event keys of the cinema's error, end-of-film and pay windows. Keys with a sender elsewhere take
+/// the sender's key: 71 and 72 are the play and pause requests, 50 the try-see countdown that
+/// CinemaAllTipWindow listens on.
+/// </summary>
+public class UIEvent
+{
+    public static readonly int SHOW_ERROR = "SHOW_ERROR".GetHashCode();
+    public static readonly int SHOW_MOVIEEND = "SHOW_MOVIEEND".GetHashCode();
+    public static readonly int SET_CHARGEABLE = "SET_CHARGEABLE".GetHashCode();
+    public static readonly int SET_LIVEBUFFER = "SET_LIVEBUFFER".GetHashCode();
+    public static readonly int NOTICE_ReceivDATA_PLAY = 71;
+    public static readonly int NOTICE_ReceivDATA_PAUSE = 72;
+    public static readonly int TRYSEE_REPLAYBTN = "TRYSEE_REPLAYBTN".GetHashCode();
+    public static readonly int SET_IS_SEE = "SET_IS_SEE".GetHashCode();
+    public static readonly int SHOW_PAYTIP = "SHOW_PAYTIP".GetHashCode();
+    public static readonly int SET_REPLAY = "SET_REPLAY".GetHashCode();
+    public static readonly int NOTICE_CONTINUE_PLAY = "NOTICE_CONTINUE_PLAY".GetHashCode();
+    public static readonly int TRYSEE_UTIL_PLAYER = 50;
+    public static readonly int INTERACT_END_BACK = "INTERACT_END_BACK".GetHashCode();
+    public static readonly int INTERACT_REPLAY = "INTERACT_REPLAY".GetHashCode();
+}
