@@ -429,7 +429,7 @@ public class NotificationDefine
 	public static readonly int MOVIE_TIME_PROGRESS = "MOVIE_TIME_PROGRESS".GetHashCode();
 	public static readonly int NETWORK_NoREACHABLE = "NETWORK_NoREACHABLE".GetHashCode();
 	public static readonly int NOTICE_MEDIA_INFO = "SET_MOVIE_TITLE".GetHashCode();
-	public static readonly int NOTICE_MEDIA_PLAY = "PLAY_BUTTON".GetHashCode();
+	public static readonly int NOTICE_MEDIA_PLAY = "NOTICE_MEDIA_PLAY".GetHashCode();
 	public static readonly int NOTICE_MEDIA_PREPARED = "NOTICE_MEDIA_PREPARED".GetHashCode();
 	public static readonly int NOTICE_MEDIA_RESUMED = "NOTICE_MEDIA_RESUMED".GetHashCode();
 	public static readonly int NOTICE_MEDIA_STOP = "NOTICE_MEDIA_STOP".GetHashCode();

@@ -7,7 +7,7 @@ namespace RallaLia
     /// </summary>
     public class Notification
     {
-        public static readonly int PLAYGIF = NotificationDefine.PLAY_BUTTON;
+        public static readonly int PLAYGIF = "PLAYGIF".GetHashCode();
         public static readonly int MOVIEEND = NotificationDefine.MOVIE_END;
         public static readonly int GearVRResume = NotificationDefine.UNITY_RESUME;
         public static readonly int GearVRStop = NotificationDefine.UNITY_PAUSE;

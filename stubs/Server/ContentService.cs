@@ -1,4 +1,5 @@
 // Stand-in for the app's servers: the content service (channels, recommend pages, scene download-URL prefix).
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -10,6 +11,8 @@ namespace Stubs.Server
     {
         const string Root = "/newVR-service/appservice";
         readonly JsonObject content;
+        /// <summary>Viewing history by user id (or device id for a guest), newest first, kept while the server runs.</summary>
+        readonly Dictionary<string, List<JsonObject>> history = new Dictionary<string, List<JsonObject>>();
 
         public ContentService(StubServer server)
         {
@@ -26,6 +29,40 @@ namespace Stubs.Server
                 string link = (string)content["treeNodes"][q.Param("code") ?? ""];
                 return Ok(new JsonObject { ["content"] = link == null ? new JsonArray() : new JsonArray(new JsonObject { ["linkId"] = link }) });
             });
+            server.Map("POST", null, Root + "/userHistory/add", AddHistory);
+        }
+
+        /// <summary>A program's entry replaces its earlier one and goes to the top of that viewer's history.</summary>
+        StubResponse AddHistory(StubRequest q)
+        {
+            string code = q.Param("programCode");
+            if (string.IsNullOrEmpty(code)) return StubResponse.Json(new JsonObject { ["code"] = "400", ["msg"] = "programCode missing" });
+            JsonObject entry = new JsonObject
+            {
+                ["programCode"] = code,
+                ["programType"] = q.Param("programType"),
+                ["playStatus"] = int.Parse(q.Param("playStatus") ?? "0"),
+                ["playTime"] = int.Parse(q.Param("playTime") ?? "0"),
+                ["totalPlayTime"] = int.Parse(q.Param("totalPlayTime") ?? "0")
+            };
+            List<JsonObject> list = History(q.Param("uid") ?? q.Param("devideId") ?? "");
+            lock (list)
+            {
+                list.RemoveAll(e => (string)e["programCode"] == code);
+                list.Insert(0, entry);
+            }
+            return Ok(null);
+        }
+
+        /// <summary>One viewer's history, newest first.</summary>
+        public List<JsonObject> History(string viewer)
+        {
+            lock (history)
+            {
+                List<JsonObject> list;
+                if (!history.TryGetValue(viewer, out list)) history[viewer] = list = new List<JsonObject>();
+                return list;
+            }
         }
 
         static StubResponse Ok(JsonNode data)

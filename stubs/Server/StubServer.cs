@@ -41,12 +41,13 @@ namespace Stubs.Server
         public string DataDir { get; private set; }
         public AccountService Accounts { get; private set; }
         public ShowService Show { get; private set; }
+        public ContentService Content { get; private set; }
 
         StubServer(string dataDir)
         {
             DataDir = dataDir;
             Accounts = new AccountService(this);
-            new ContentService(this);
+            Content = new ContentService(this);
             new LogService(this);
             new MoneyService(this);
             new MediaService(this);

@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class CinemaTests : EngineTest
@@ -85,5 +87,85 @@ public class CinemaTests : EngineTest
         Assert.Equal("ST", MovieMgr.Instance.CurrentPlaySetting.CurrentQuality);
         Assert.Equal(SpaceMode.SM_IMAX, MovieMgr.Instance.CurrentPlaySetting.CurrentSpaceMode);
         Assert.Equal("http://media.example/film-2.mp4", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+    }
+
+    /// The control window as the cinema prefab holds it: play, pause, previous/next with their tips, quality, setting and sound.
+    /// (The class is internal to the program, so its Inspector fields are set by name.)
+    static GameObject ControlWindow()
+    {
+        var window = new GameObject("CinemaControlWindow");
+        window.SetActive(false);
+        System.Type type = typeof(CinemaPlayer).Assembly.GetType("CinemaControlWindowEx");
+        Component control = window.AddComponent(type);
+        void Set(string field, object value) { type.GetField(field).SetValue(control, value); }
+        Set("playBtn", IconButton(window.transform, "PlayBtn").gameObject);
+        Set("pauseBtn", IconButton(window.transform, "PauseBtn").gameObject);
+        Set("commentBtn", TestStart.Child(window.transform, "CommentBtn").gameObject);
+        Set("prevBtn", TipButton(window.transform, "PrevBtn"));
+        Set("nextBtn", TipButton(window.transform, "NextBtn"));
+        GameObject quality = IconButton(window.transform, "QualityBtn").gameObject;
+        TestStart.Child(quality.transform, "Img_Icon").gameObject.AddComponent<Text>();
+        quality.AddComponent<EventTrigger>();
+        Set("qualityBtn", quality);
+        GameObject setting = IconButton(window.transform, "SettingBtn").gameObject;
+        setting.AddComponent<EventTrigger>();
+        Set("settingBtn", setting);
+        GameObject sound = IconButton(window.transform, "SoundBtn").gameObject;
+        TestStart.Child(sound.transform, "Img_IconNovoice");
+        Set("soundBtn", sound);
+        return window;
+    }
+
+    static NewButton IconButton(Transform parent, string name)
+    {
+        Transform t = TestStart.Child(parent, name).gameObject.AddComponent<RectTransform>();
+        t.gameObject.AddComponent<Image>();
+        if (name != "QualityBtn") TestStart.Child(t, "Img_Icon").gameObject.AddComponent<Image>();
+        return t.gameObject.AddComponent<NewButton>();
+    }
+
+    static NewButtonHoverTip TipButton(Transform parent, string name)
+    {
+        Transform t = TestStart.Child(parent, name).gameObject.AddComponent<RectTransform>();
+        t.gameObject.AddComponent<Image>();
+        TestStart.Child(t, "Img_Icon").gameObject.AddComponent<Image>();
+        Transform tip = TestStart.Child(t, "Tip_Img");
+        TestStart.Child(tip, "Tip_Text").gameObject.AddComponent<Text>();
+        GameObject img = TestStart.Child(tip, "Img").gameObject;
+        img.AddComponent<RawImage>();
+        img.AddComponent<WebImage>();
+        TestStart.Child(tip, "Imgtip_bk");
+        return t.gameObject.AddComponent<NewButtonHoverTip>();
+    }
+
+    [Fact]
+    public void ThePlayerKeepsTheViewingAndAnswersTheLaunchersPauseAndPlay()
+    {
+        TestStart.Splash();
+        GameObject window = null;
+        PlayerLoop.Scenes["new_theater"] += scene => { window = ControlWindow(); window.SetActive(true); };
+        const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"SD\",\"movieSource\":\"ONLINE\",\"progress\":0," +
+            "\"sid\":\"film-5\",\"title\":\"Film 5\",\"videoType\":\"movie\",\"path\":[{\"bittype\":\"SD\",\"url\":\"http://media.example/film-5.mp4\",\"renderType\":\"PLANE_2D\"}]}";
+        EasyMovieTexture.Length = 60000;
+
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://media.example/film-5.mp4^" + media);
+
+        Assert.True(PlayerLoop.RunUntil(() => SplitPlayerTool.Events.Contains("onPrepared^60000^0"), 8f));
+        string viewer = MovieMgr.Instance.deviceId;
+        Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Content.History(viewer).Exists(e => (string)e["programCode"] == "film-5"), 5f));
+        Assert.Equal(0, (int)TestStart.Server.Content.History(viewer)[0]["playStatus"]);
+
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "split_pause^true");
+        Assert.True(PlayerLoop.RunUntil(() => SplitPlayerTool.Events.Contains("onPaused"), 3f));
+        int paused = CinemaPlayer.Instance.AndroidPlugin.GetSeekPosition();
+        PlayerLoop.RunFrames(20);
+        Assert.Equal(paused, CinemaPlayer.Instance.AndroidPlugin.GetSeekPosition());
+        Assert.True(window.transform.Find("PlayBtn").gameObject.activeSelf);
+
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "split_start^true");
+        Assert.True(PlayerLoop.RunUntil(() => SplitPlayerTool.Events.Contains("onStarted"), 3f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.GetSeekPosition() > paused, 3f));
+        Assert.True(window.transform.Find("PauseBtn").gameObject.activeSelf);
+        Assert.False(window.transform.Find("PlayBtn").gameObject.activeSelf);
     }
 }
