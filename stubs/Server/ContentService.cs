@@ -1,4 +1,4 @@
-// Stand-in for the app's servers: the content service (channels, recommend pages, programme/live/arrange/package details, publisher follows, scene download-URL prefix).
+// Stand-in for the app's servers: the content service (channels, recommend pages, programme/live/arrange/package details, publisher follows, viewing history, scene download-URL prefix).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,6 +12,8 @@ namespace Stubs.Server
         const string Root = "/newVR-service/appservice";
         readonly JsonObject content;
         readonly HashSet<string> follows = new HashSet<string>();
+        /// <summary>Viewing history by user id (or device id for a guest), newest first, kept while the server runs.</summary>
+        readonly Dictionary<string, List<JsonObject>> history = new Dictionary<string, List<JsonObject>>();
 
         public ContentService(StubServer server)
         {
@@ -33,6 +35,7 @@ namespace Stubs.Server
             server.Map("GET", null, Root + "/arrangeTree/findTreeNodeCode/{code}", q => ArrangeNode(q.RouteValues["code"]));
             server.Map("GET", null, Root + "/pack/findByCode", Pack);
             server.Map("POST", null, Root + "/cprel/follow", Follow);
+            server.Map("POST", null, Root + "/userHistory/add", AddHistory);
         }
 
         static StubResponse NotFound()
@@ -182,6 +185,39 @@ namespace Stubs.Server
                 else follows.Remove(user + "|" + cp);
             }
             return StubResponse.Json(new JsonObject { ["code"] = "200", ["msg"] = "success" });
+        }
+
+        /// <summary>A program's entry replaces its earlier one and goes to the top of that viewer's history.</summary>
+        StubResponse AddHistory(StubRequest q)
+        {
+            string code = q.Param("programCode");
+            if (string.IsNullOrEmpty(code)) return StubResponse.Json(new JsonObject { ["code"] = "400", ["msg"] = "programCode missing" });
+            JsonObject entry = new JsonObject
+            {
+                ["programCode"] = code,
+                ["programType"] = q.Param("programType"),
+                ["playStatus"] = int.Parse(q.Param("playStatus") ?? "0"),
+                ["playTime"] = int.Parse(q.Param("playTime") ?? "0"),
+                ["totalPlayTime"] = int.Parse(q.Param("totalPlayTime") ?? "0")
+            };
+            List<JsonObject> list = History(q.Param("uid") ?? q.Param("devideId") ?? "");
+            lock (list)
+            {
+                list.RemoveAll(e => (string)e["programCode"] == code);
+                list.Insert(0, entry);
+            }
+            return Ok(null);
+        }
+
+        /// <summary>One viewer's history, newest first.</summary>
+        public List<JsonObject> History(string viewer)
+        {
+            lock (history)
+            {
+                List<JsonObject> list;
+                if (!history.TryGetValue(viewer, out list)) history[viewer] = list = new List<JsonObject>();
+                return list;
+            }
         }
 
         static StubResponse Ok(JsonNode data)
