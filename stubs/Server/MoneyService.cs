@@ -20,6 +20,8 @@ namespace Stubs.Server
         readonly Dictionary<string, int> coins = new Dictionary<string, int>();
         readonly Dictionary<string, List<JsonObject>> coupons = new Dictionary<string, List<JsonObject>>();
         readonly Dictionary<string, DateTime> linkSent = new Dictionary<string, DateTime>();
+        readonly Dictionary<string, JsonObject> redeemCodes = new Dictionary<string, JsonObject>();
+        readonly Dictionary<string, string> redeemedBy = new Dictionary<string, string>();
 
         public MoneyService(StubServer server)
         {
@@ -28,6 +30,8 @@ namespace Stubs.Server
                 coins[c.Key] = (int)c.Value;
             foreach (KeyValuePair<string, JsonNode> c in money["coupons"].AsObject())
                 coupons[c.Key] = c.Value.AsArray().Select(x => x.AsObject()).ToList();
+            foreach (KeyValuePair<string, JsonNode> c in money["redeemCodes"].AsObject())
+                redeemCodes[c.Key] = c.Value.AsObject();
             server.Map("GET", Hosts, Report + "/mivetixCurrency/userAmount", q =>
             {
                 int amount;
@@ -36,6 +40,7 @@ namespace Stubs.Server
             });
             server.Map("POST", Hosts, Report + "/mivetixCurrency/sendUserPayMsg", SendLink);
             server.Map("POST", Hosts, Report + "/userCoupon/couponList", CouponPage);
+            server.Map("POST", Hosts, Report + "/redeemCode/userDoRedeem", Redeem);
             server.Map("GET", Hosts, "/newVR-service/appservice/coupon/findByCode", q =>
             {
                 JsonObject c;
@@ -58,6 +63,40 @@ namespace Stubs.Server
                 linkSent[mobile] = DateTime.UtcNow;
             }
             return Answer("200", "success", 30);
+        }
+
+        /// A code gives its coupon once: the user's list gains it, a second try says who redeemed it.
+        StubResponse Redeem(StubRequest q)
+        {
+            string uid = q.Param("uid"), code = (q.Param("redeemCode") ?? "").ToUpperInvariant();
+            if (string.IsNullOrEmpty(uid)) return Redeemed("400", "001", "uid missing", null);
+            if (string.IsNullOrEmpty(q.Param("sign"))) return Redeemed("400", "014", "sign missing", null);
+            if (code == "") return Redeemed("400", "032", "redeemCode missing", null);
+            lock (gate)
+            {
+                JsonObject offer;
+                if (!redeemCodes.TryGetValue(code, out offer)) return Redeemed("400", "033", "redeemCode not found", null);
+                string by;
+                if (redeemedBy.TryGetValue(code, out by))
+                    return by == uid ? Redeemed("400", "034", "redeemed by this user", null) : Redeemed("400", "035", "redeemed by another user", null);
+                List<JsonObject> mine;
+                if (!coupons.TryGetValue(uid, out mine)) coupons[uid] = mine = new List<JsonObject>();
+                if (mine.Any(c => (string)c["relatedCode"] == (string)offer["relatedCode"])) return Redeemed("400", "036", "coupon owned already", null);
+                JsonObject coupon = (JsonObject)offer.DeepClone();
+                coupon["couponCode"] = "CP" + (2000 + coupons.Values.Sum(x => x.Count));
+                coupon["couponSource"] = "redeemCode";
+                coupon["couponSourceCode"] = code;
+                coupon["couponStatus"] = 0;
+                coupon["createTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                mine.Insert(0, coupon);
+                redeemedBy[code] = uid;
+                return Redeemed("200", "000", "success", coupon.DeepClone());
+            }
+        }
+
+        static StubResponse Redeemed(string code, string subCode, string msg, object data)
+        {
+            return StubResponse.Json(new { code, subCode, msg, data });
         }
 
         StubResponse CouponPage(StubRequest q)

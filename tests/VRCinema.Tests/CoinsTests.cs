@@ -8,12 +8,12 @@ using Xunit;
 
 public class CoinsTests : EngineTest
 {
-    static T Part<T>(Transform parent, string name) where T : Component
+    internal static T Part<T>(Transform parent, string name) where T : Component
     {
         return TestStart.Child(parent, name).gameObject.AddComponent<T>();
     }
 
-    static void Home()
+    internal static void Home()
     {
         PlayerLoop.Prefabs["Prefabs/Dialogs/WaittingPanel"] = () =>
         {
@@ -32,13 +32,40 @@ public class CoinsTests : EngineTest
         Assert.True(PlayerLoop.RunUntil(() => ContextManager.Instance.ActiveContext == ContextDefine.page_Home, 5f));
     }
 
-    static void SignIn(string name, string password)
+    internal static void SignIn(string name, string password)
     {
         AccountService.Session s = TestStart.Server.Accounts.SignIn(name, password);
         PluginDataManager.GetInstance().userInfo = new UserInfo
         {
             mwid = long.Parse(s.user.heliosid), nickname = s.user.username, mobile = s.user.mobile,
             access_token = s.accesstoken, avater = s.user.avatar
+        };
+    }
+
+    /// page_RedeemCode as its prefab holds it.
+    internal static void RedeemPage()
+    {
+        PlayerLoop.Prefabs["UI/Page_new/RedeemCodePanel"] = () =>
+        {
+            var go = new GameObject("RedeemCodePanel", typeof(RectTransform));
+            go.SetActive(false);
+            RedeemPageManager page = go.AddComponent<RedeemPageManager>();
+            page.RedeemItem_content = Part<GridLayoutGroup>(go.transform, "Grid");
+            page.NullItemTips = TestStart.Child(go.transform, "NullTips").gameObject;
+            page.RedeemItem_Prefab = PlayerLoop.BuildAsset(() =>
+            {
+                var item = new GameObject("RedeemItem");
+                RedeemItemManager m = item.AddComponent<RedeemItemManager>();
+                m.itemName_text = Part<Text>(item.transform, "Name");
+                m.itemPrice_text = Part<Text>(item.transform, "Price");
+                m.buytime_text = Part<Text>(item.transform, "Time");
+                m.ItemState_Text = Part<Text>(item.transform, "State");
+                m.Redeemcode_text = Part<Text>(item.transform, "Code");
+                m.NewItem_bg = Part<Image>(item.transform, "New");
+                return item;
+            });
+            go.SetActive(true);
+            return go;
         };
     }
 
@@ -123,28 +150,7 @@ public class CoinsTests : EngineTest
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.OPEN_COMPILCATION_PANEL, onOpen);
         try
         {
-            PlayerLoop.Prefabs["UI/Page_new/RedeemCodePanel"] = () =>
-            {
-                var go = new GameObject("RedeemCodePanel", typeof(RectTransform));
-                go.SetActive(false);
-                RedeemPageManager page = go.AddComponent<RedeemPageManager>();
-                page.RedeemItem_content = Part<GridLayoutGroup>(go.transform, "Grid");
-                page.NullItemTips = TestStart.Child(go.transform, "NullTips").gameObject;
-                page.RedeemItem_Prefab = PlayerLoop.BuildAsset(() =>
-                {
-                    var item = new GameObject("RedeemItem");
-                    RedeemItemManager m = item.AddComponent<RedeemItemManager>();
-                    m.itemName_text = Part<Text>(item.transform, "Name");
-                    m.itemPrice_text = Part<Text>(item.transform, "Price");
-                    m.buytime_text = Part<Text>(item.transform, "Time");
-                    m.ItemState_Text = Part<Text>(item.transform, "State");
-                    m.Redeemcode_text = Part<Text>(item.transform, "Code");
-                    m.NewItem_bg = Part<Image>(item.transform, "New");
-                    return item;
-                });
-                go.SetActive(true);
-                return go;
-            };
+            RedeemPage();
             ContextManager.Instance.Show(ContextDefine.page_RedeemCode);
             RedeemPageManager view = (RedeemPageManager)ContextManager.Instance.GetViewByContext(ContextDefine.page_RedeemCode);
             Assert.True(PlayerLoop.RunUntil(() => slider != null, 5f));

@@ -826,7 +826,7 @@ namespace Mivetix.Seldador
         private Action<LitJson.JsonData> onFailedToConnect = (js) =>
         {
             Warn.UIWarnning.Show("网络连接失败，检查网络连接后<color=red>重试</color>?", null, 3);
-            Debug.Log(js.ToJson());
+            if (js != null) Debug.Log(js.ToJson());
         };
     }
 }

@@ -1,0 +1,178 @@
+using System.Linq;
+using RallaLia.Data;
+using RallaLia.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class RedeemTests : EngineTest
+{
+    static T Part<T>(Transform parent, string name) where T : Component
+    {
+        return CoinsTests.Part<T>(parent, name);
+    }
+
+    static Button LitButton(Transform parent, string name)
+    {
+        Button button = Part<Button>(parent, name);
+        button.gameObject.AddComponent<Image>();
+        Part<Text>(button.transform, "Label");
+        return button;
+    }
+
+    static void Click(Component c)
+    {
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    static int Redeems()
+    {
+        return TestStart.Server.Received.Count(r => r.Path.EndsWith("/redeemCode/userDoRedeem"));
+    }
+
+    /// panel_ExchangeCodeInput and panel_SuccessExchange as their prefabs hold them.
+    static void Prefabs()
+    {
+        PlayerLoop.Prefabs["UI/Userlogin/ExchangeCodeInput"] = () =>
+        {
+            var go = new GameObject("ExchangeCodeInput", typeof(RectTransform));
+            go.SetActive(false);
+            ExchangeCodeInputView v = go.AddComponent<ExchangeCodeInputView>();
+            v.keyboard = Part<KeyboardManager_new>(go.transform, "Keyboard");
+            v.keyboard.gameObject.AddComponent<CanvasGroup>();
+            v.keyboard.enterKeyobj = Part<Button>(v.keyboard.transform, "Enter").gameObject;
+            Part<Image>(v.keyboard.enterKeyobj.transform, "Imagecircle");
+            v.keyboard.inputobj = TestStart.Child(go.transform, "Input").gameObject;
+            v.keyboard.leftPart = TestStart.Child(v.keyboard.transform, "Left").gameObject;
+            v.keyboard.middlePart = TestStart.Child(v.keyboard.transform, "Middle").gameObject;
+            v.keyboard.rightPart = TestStart.Child(v.keyboard.transform, "Right").gameObject;
+            v.textmark = Part<TextMark>(go.transform, "Mark");
+            v.textmark.markPos = TestStart.Child(go.transform, "MarkPos").gameObject.AddComponent<RectTransform>();
+            v.exchangeCode = Part<InputField>(go.transform, "Code");
+            InputTextControl_exchangeCode control = v.exchangeCode.gameObject.AddComponent<InputTextControl_exchangeCode>();
+            control.deleteicon = Part<Button>(v.exchangeCode.transform, "Delete").gameObject;
+            v.exchangeBtn = LitButton(go.transform, "Exchange");
+            v.stateshow = Part<Text>(go.transform, "State");
+            go.SetActive(true);
+            return go;
+        };
+        PlayerLoop.Prefabs["UI/Userlogin/ExchangeSuccess"] = () =>
+        {
+            var go = new GameObject("ExchangeSuccess", typeof(RectTransform));
+            go.SetActive(false);
+            SuccessExchangeView v = go.AddComponent<SuccessExchangeView>();
+            v.videoName = Part<Text>(go.transform, "Name");
+            v.price = Part<Text>(go.transform, "Price");
+            v.buyDate = Part<Text>(go.transform, "Date");
+            v.valideState = Part<Text>(go.transform, "State");
+            v.exchangeCodeText = Part<Text>(go.transform, "Code");
+            v.WatchButton = LitButton(go.transform, "Watch").gameObject;
+            go.SetActive(true);
+            return go;
+        };
+    }
+
+    static ExchangeCodeInputView ShowInput()
+    {
+        ContextManager.Instance.Show(ContextDefine.panel_ExchangeCodeInput);
+        PlayerLoop.RunFrames(2);
+        return (ExchangeCodeInputView)ContextManager.Instance.GetViewByContext(ContextDefine.panel_ExchangeCodeInput);
+    }
+
+    [Fact]
+    public void ARedeemCodeGivesItsCouponAndWatchOpensThePackage()
+    {
+        TestStart.Splash();
+        CoinsTests.Home();
+        CoinsTests.SignIn("Viewer", "pass6789");
+        object opened = null;
+        System.Action<object> onOpen = x => opened = x;
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.OPEN_COMPILCATION_PANEL, onOpen);
+        try
+        {
+            CoinsTests.RedeemPage();
+            Prefabs();
+            ContextManager.Instance.Show(ContextDefine.page_RedeemCode);
+            PlayerLoop.RunFrames(2);
+            ExchangeCodeInputView input = ShowInput();
+            Assert.False(input.exchangeBtn.enabled);
+
+            input.exchangeCode.text = "p4n8t";
+            Assert.False(input.exchangeBtn.enabled);
+            input.exchangeCode.text = "p4n8tz";
+            Assert.True(input.exchangeBtn.enabled);
+            Assert.True(input.exchangeCode.GetComponent<InputTextControl_exchangeCode>().deleteicon.activeSelf);
+            Click(input.exchangeBtn);
+            Assert.True(PlayerLoop.RunUntil(() => ContextManager.Instance.ActiveContext == ContextDefine.panel_SuccessExchange, 5f));
+            Assert.Equal("P4N8TZ", TestStart.Server.Received.Last(r => r.Path.EndsWith("/redeemCode/userDoRedeem")).Param("redeemCode"));
+
+            SuccessExchangeView success = (SuccessExchangeView)ContextManager.Instance.GetViewByContext(ContextDefine.panel_SuccessExchange);
+            Assert.Equal("Island Pack", success.videoName.text);
+            Assert.Equal("￥25", success.price.text);
+            Assert.Equal("P4N8TZ", success.exchangeCodeText.text);
+            Assert.Equal("查看", success.valideState.text);
+            Assert.StartsWith("购买于" + System.DateTime.UtcNow.Year + "年", success.buyDate.text);
+            Assert.True(success.WatchButton.activeSelf);
+
+            success.WatchVideo();
+            Assert.True(PlayerLoop.RunUntil(() => opened != null, 5f));
+            MainView.OpenPanelArgs args = (MainView.OpenPanelArgs)opened;
+            Assert.Equal(ShopWindowType.ContentPackage, args.windowType);
+            Assert.Equal("p001", args.linkCode);
+            Assert.Same(ContextDefine.page_Home, ContextManager.Instance.ActiveContext);
+            Assert.Empty(TestStart.Exceptions);
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.OPEN_COMPILCATION_PANEL, onOpen);
+            PluginDataManager.GetInstance().userInfo = null;
+        }
+    }
+
+    [Fact]
+    public void AMalformedCodeIsRefusedAndTheServersAnswerIsShown()
+    {
+        TestStart.Splash();
+        CoinsTests.Home();
+        CoinsTests.SignIn("Viewer", "pass6789");
+        try
+        {
+            Prefabs();
+            ExchangeCodeInputView input = ShowInput();
+            int before = Redeems();
+
+            input.exchangeCode.text = "AB-12!";
+            Assert.True(input.exchangeBtn.enabled);
+            Click(input.exchangeBtn);
+            Assert.Equal("兑换码格式错误", input.stateshow.text);
+            PlayerLoop.RunFrames(5);
+            Assert.Equal(before, Redeems());
+
+            input.exchangeCode.text = "ZZZZZZ";
+            Click(input.exchangeBtn);
+            Assert.True(PlayerLoop.RunUntil(() => input.stateshow.text == "兑换码不存在", 5f));
+            Assert.True(input.exchangeBtn.enabled);
+
+            input.exchangeCode.text = "k7m2qx";
+            Click(input.exchangeBtn);
+            Assert.True(PlayerLoop.RunUntil(() => ContextManager.Instance.ActiveContext == ContextDefine.panel_SuccessExchange, 5f));
+            SuccessExchangeView success = (SuccessExchangeView)ContextManager.Instance.GetViewByContext(ContextDefine.panel_SuccessExchange);
+            Assert.Equal("未开播", success.valideState.text);
+            Assert.False(success.WatchButton.activeSelf);
+
+            ContextManager.Instance.OnBack();
+            Assert.Same(ContextDefine.page_Home, ContextManager.Instance.ActiveContext);
+            input = ShowInput();
+            input.exchangeCode.text = "K7M2QX";
+            Click(input.exchangeBtn);
+            Assert.True(PlayerLoop.RunUntil(() => input.stateshow.text == "兑换码已被本人兑换", 5f));
+            Assert.Same(ContextDefine.panel_ExchangeCodeInput, ContextManager.Instance.ActiveContext);
+            Assert.Empty(TestStart.Exceptions);
+        }
+        finally
+        {
+            PluginDataManager.GetInstance().userInfo = null;
+        }
+    }
+}
