@@ -49,8 +49,7 @@ namespace Warn
 
                 icon.gameObject.SetActive(false);//by default not show
                 btn.GetComponentInChildren<Text>().text = buttonText;
-                // Listeners stack on a reused panel, so one click can run Hide for several earlier
-                // IDs.
+                btn.onClick.RemoveAllListeners();
                 btn.onClick.AddListener(
                     ()=>
                     {

@@ -94,4 +94,170 @@ public class UiPartsTests : EngineTest
         keyboard.OnCloseKeyboard();
         Assert.False(root.GetComponent<CanvasGroup>().blocksRaycasts);
     }
+
+    [Fact]
+    public void WarningToastsHideThemselvesAndTheGlobalWarningPostsItsIdOnHide()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Prefabs/Items/FullScreenMask"] = () => new GameObject("FullScreenMask").AddComponent<UIFullScreenMask>().gameObject;
+        PlayerLoop.Prefabs["Prefabs/Items/WarningInfo"] = () =>
+        {
+            var go = new GameObject("WarningInfo", typeof(RectTransform));
+            go.AddComponent<UIWarnning>();
+            UiChild(go.transform, "Text").gameObject.AddComponent<Text>();
+            return go;
+        };
+        PlayerLoop.Prefabs["Prefabs/Items/GlobalWarningInfo"] = () =>
+        {
+            var go = new GameObject("GlobalWarningInfo", typeof(RectTransform));
+            go.AddComponent<UIGlobalWarning>();
+            Transform bg = UiChild(go.transform, "Bg");
+            Transform button = UiChild(bg, "Button");
+            button.gameObject.AddComponent<Button>();
+            UiChild(button, "Label").gameObject.AddComponent<Text>();
+            UiChild(bg, "TopText").gameObject.AddComponent<Text>();
+            UiChild(bg, "BtnText").gameObject.AddComponent<Text>();
+            Transform icon = UiChild(bg, "Icon");
+            icon.gameObject.AddComponent<Image>();
+            UiChild(icon, "Image").gameObject.AddComponent<Image>();
+            return go;
+        };
+        const int timedId = 9101, buttonId = 9102, replacedId = 9103;
+        var posted = new List<int>();
+        foreach (int id in new[] { timedId, buttonId, replacedId })
+        {
+            int i = id;
+            NotificationCenter.GetInstance().AddObsever(i, n => posted.Add(i));
+        }
+
+        UIWarnning.Show("网络连接失败", null, 2);
+        GameObject info = GameObject.Find("WarningInfo");
+        Assert.Equal("网络连接失败", info.GetComponentInChildren<Text>().text);
+        Assert.NotNull(GameObject.Find("FullScreenMask"));
+        PlayerLoop.RunFrames(25, 0.1f);
+        Assert.False(info.activeSelf);
+        Assert.Null(GameObject.Find("FullScreenMask"));
+
+        Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        UIGlobalWarning.Show("coins +10", false, "", sprite, null, 1, timedId);
+        GameObject global = GameObject.Find("GlobalWarningInfo");
+        Assert.Equal("coins +10", global.transform.FindChild("Bg/BtnText").GetComponent<Text>().text);
+        Assert.True(global.transform.FindChild("Bg/Icon").gameObject.activeSelf);
+        Assert.False(global.transform.FindChild("Bg/Button").gameObject.activeSelf);
+        PlayerLoop.RunFrames(15, 0.1f);
+        Assert.Equal(new[] { timedId }, posted);
+        Assert.Null(GameObject.Find("GlobalWarningInfo"));
+
+        UIGlobalWarning.Show("first", true, "OK", null, null, 3, replacedId);
+        UIGlobalWarning.Show("second", true, "OK", null, null, 3, buttonId);
+        global = GameObject.Find("GlobalWarningInfo");
+        Assert.Equal("second", global.transform.FindChild("Bg/TopText").GetComponent<Text>().text);
+        Assert.Equal("OK", global.transform.FindChild("Bg/Button/Label").GetComponent<Text>().text);
+        global.GetComponentInChildren<Button>().onClick.Invoke();
+        Assert.Equal(new[] { timedId, buttonId }, posted);
+        Assert.False(global.activeSelf);
+        NotificationCenter.GetInstance().RemoveObsever(replacedId, null);
+    }
+
+    [Fact]
+    public void DialogsAndToastsRunTheirCallbacksAndCloseThemselves()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<RallaLia.UI.UIView>(); return go; };
+        PlayerLoop.Prefabs["UI/HomeView/GlobalWarning"] = () =>
+        {
+            var go = new GameObject("GlobalWarning");
+            go.AddComponent<WarningDialog>().warringText = UiChild(go.transform, "Text").gameObject.AddComponent<Text>();
+            return go;
+        };
+        PlayerLoop.Prefabs["Prefabs/Dialogs/WaittingPanel"] = () =>
+        {
+            var go = new GameObject("WaittingPanel");
+            go.AddComponent<Http.HttpWaitting>().image = UiChild(go.transform, "Spinner").gameObject.AddComponent<Image>();
+            return go;
+        };
+        PlayerLoop.Prefabs["Normal/View_new/ToastViewManage"] = () =>
+        {
+            var go = new GameObject("ToastViewManage", typeof(RectTransform));
+            var t = go.AddComponent<ToastViewManager>();
+            t.mMaskAnimation = UiChild(go.transform, "Mask").gameObject.AddComponent<MeshRenderer>();
+            t.TwoButtonItem = UiChild(go.transform, "TwoButton").gameObject;
+            t.SingleBTnItem = UiChild(go.transform, "SingleButton").gameObject;
+            t.AutoDisappearItem = UiChild(go.transform, "AutoDisappear").gameObject;
+            t.TakeOffItem = UiChild(go.transform, "TakeOff").gameObject;
+            foreach (string f in new[] { "TwobtnTitle", "TwoBtnContext", "singleBtnTitle", "singleBtnContext", "AutoBtnContext", "TwoSurebtnText", "TwocanclBtnText", "singleBTntext" })
+                Set(t, f, UiChild(go.transform, f).gameObject.AddComponent<Text>());
+            foreach (GameObject item in new[] { t.TwoButtonItem, t.SingleBTnItem, t.AutoDisappearItem, t.TakeOffItem }) item.SetActive(false);
+            return go;
+        };
+        PlayerLoop.Prefabs["Prefabs/Items/MessageBox"] = () =>
+        {
+            var go = new GameObject("MessageBox", typeof(RectTransform));
+            var box = go.AddComponent<UIMessageBox>();
+            box.buttonWithCancelPanel = UiChild(go.transform, "OkCancel").gameObject;
+            box.buttonOnlyOKPanel = UiChild(go.transform, "Ok").gameObject;
+            box.message = UiChild(go.transform, "Message").gameObject.AddComponent<Text>();
+            return go;
+        };
+        PlayerLoop.Scenes["VRPlayer"] = scene =>
+        {
+            RallaLia.UI.UINormalScene s = new GameObject("VRPlayer").AddComponent<RallaLia.UI.UINormalScene>();
+            s.rootView = TestStart.Child(s.transform, "Views");
+            s.rootDialog = TestStart.Child(s.transform, "Dialogs");
+        };
+        RallaLia.UI.ContextManager cm = RallaLia.UI.ContextManager.Instance;
+        cm.Show(RallaLia.UI.ContextDefine.scene_VRPlayer);
+        Assert.True(PlayerLoop.RunUntil(() => cm.ActiveContext == RallaLia.UI.ContextDefine.page_Home, 5f));
+        var mainCanvas = new List<bool>();
+        System.Action<object> onCanvas = n => mainCanvas.Add((bool)n);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.ENABLE_MAINCANVAS_EVENT, onCanvas);
+        var calls = new List<string>();
+        try
+        {
+            int first = GlobalUI.ShowWaiting(), second = GlobalUI.ShowWaiting();
+            GameObject waiting = GameObject.Find("WattingPanel");
+            PlayerLoop.RunFrames(5, 0.1f);
+            Assert.NotEqual(Quaternion.identity, waiting.GetComponent<Http.HttpWaitting>().image.transform.localRotation);
+            GlobalUI.HideWaiting(first);
+            Assert.True(waiting.activeSelf);
+            GlobalUI.HideWaiting(second);
+            Assert.False(waiting.activeSelf);
+
+            var warning = (WarningDialog)cm.ShowDialog(RallaLia.UI.ContextDefine.dialog_Warning, true);
+            warning.SetWarringText("购买失败");
+            Assert.Equal("购买失败", warning.warringText.text);
+            warning.OnClickOverBtn();
+            Assert.Same(RallaLia.UI.ContextDefine.page_Home, cm.ActiveContext);
+
+            mainCanvas.Clear();
+            ToastViewManager.GetInstence().ShowTwoBtnDialog("删除提示", "确定要删除吗？", "确定", "取消", () => calls.Add("confirm"), () => calls.Add("cancel"));
+            GameObject toast = GameObject.Find("ToastViewManage");
+            Assert.True(toast.GetComponent<ToastViewManager>().TwoButtonItem.activeSelf);
+            Assert.Equal("确定要删除吗？", toast.GetComponent<ToastViewManager>().TwoBtnContext.text);
+            PlayerLoop.RunFrames(12, 0.1f);
+            Assert.Equal(2.5f, toast.transform.localPosition.z, 3);
+            toast.GetComponent<ToastViewManager>().ConfirmBtnCallback();
+            PlayerLoop.RunFrames(1);
+            Assert.Equal(new[] { "confirm" }, calls);
+            Assert.Null(GameObject.Find("ToastViewManage"));
+            Assert.Equal(new[] { false, true }, mainCanvas);
+
+            ToastViewManager.GetInstence().ShowAutoDisappearDialog("缓存错误，无法继续下载", 2);
+            Assert.NotNull(GameObject.Find("ToastViewManage"));
+            PlayerLoop.RunFrames(25, 0.1f);
+            Assert.Null(GameObject.Find("ToastViewManage"));
+
+            UIMessageBox.Show("退出登录?", () => calls.Add("ok"), () => calls.Add("no"), 2);
+            GameObject box = GameObject.Find("MessageBox");
+            Assert.True(box.GetComponent<UIMessageBox>().buttonWithCancelPanel.activeSelf);
+            Assert.False(box.GetComponent<UIMessageBox>().buttonOnlyOKPanel.activeSelf);
+            PlayerLoop.RunFrames(25, 0.1f);
+            Assert.Equal(new[] { "confirm", "no" }, calls);
+            Assert.Null(GameObject.Find("MessageBox"));
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.ENABLE_MAINCANVAS_EVENT, onCanvas);
+        }
+    }
 }
