@@ -1,4 +1,4 @@
-// Stand-in for Google VR: the viewer of a headset with no motion sensor; the back button is the Escape key.
+// Stand-in for Google VR: the viewer of a headset whose motion sensor reading a host or test sets; the back button is the Escape key.
 using System;
 using UnityEngine;
 
@@ -66,5 +66,11 @@ public class GvrViewer : MonoBehaviour
     public void Recenter()
     {
         HeadPose = new Pose3D();
+    }
+
+    /// The motion sensor's reading: a host or test turns the head through it.
+    public void SetHeadOrientation(Quaternion orientation)
+    {
+        HeadPose = new Pose3D(Vector3.zero, orientation);
     }
 }

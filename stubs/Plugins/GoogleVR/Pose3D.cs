@@ -9,4 +9,9 @@ public class Pose3D
     {
         Orientation = Quaternion.identity;
     }
+
+    public Pose3D(Vector3 position, Quaternion orientation)
+    {
+        Orientation = orientation;
+    }
 }
