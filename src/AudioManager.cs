@@ -29,6 +29,7 @@ public class AudioManager : Singleton<AudioManager>
         set
         {
             volume = value;
+            foreach (AudioSource player in GetComponentsInChildren<AudioSource>(true)) player.volume = volume;
         }
     }
 
@@ -42,6 +43,7 @@ public class AudioManager : Singleton<AudioManager>
         set
         {
             mute = value;
+            foreach (AudioSource player in GetComponentsInChildren<AudioSource>(true)) player.mute = mute;
         }
     }
     #endregion
@@ -59,8 +61,9 @@ public class AudioManager : Singleton<AudioManager>
             musicPlayer = CreateAudioObject("Music");
         }
         musicPlayer.clip = (AudioClip) Singleton<VRResourceManager>.Instance.Load(audio);
-        musicPlayer.DOFade(1, fadeTime);
+        musicPlayer.DOFade(volume, fadeTime);
         musicPlayer.loop = loop;
+        musicPlayer.Play();
     }
 
     /// <summary>
@@ -190,8 +193,13 @@ public class AudioManager : Singleton<AudioManager>
     //创建AudioObject
     protected AudioSource CreateAudioObject(string name = "AudioObject")
     {
-        return null;
-       
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(transform, false);
+        AudioSource player = go.AddComponent<AudioSource>();
+        player.playOnAwake = false;
+        player.volume = volume;
+        player.mute = mute;
+        return player;
     }
 
     //获取一个空闲的AudioSource

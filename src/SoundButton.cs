@@ -7,10 +7,6 @@ public class SoundButton : MonoBehaviour, IPointerEnterHandler, IPointerClickHan
 {
 	#region Variables
 	
-	/// <summary>
-	/// The sound each style plays is swapped in OnPointerEnter. Hover plays the bounce clip and
-	/// Bounce plays the hover clip.
-	/// </summary>
 	public EnterStyle style = EnterStyle.Hover;
 	
 	///The cached version of the button
@@ -45,9 +41,9 @@ public class SoundButton : MonoBehaviour, IPointerEnterHandler, IPointerClickHan
 	{
 		if(button.IsInteractable()){
 			if(style==EnterStyle.Bounce){
-				Singleton<AudioManager>.Instance.PlaySound(RallaLia.ResourceDefine.Audio_Hover);
-			}else if(style==EnterStyle.Hover){
 				Singleton<AudioManager>.Instance.PlaySound(RallaLia.ResourceDefine.Audio_Bounce);
+			}else if(style==EnterStyle.Hover){
+				Singleton<AudioManager>.Instance.PlaySound(RallaLia.ResourceDefine.Audio_Hover);
 			}
 		}
 	}

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: AudioSource and AudioClip, keeping play state against the game clock. Nothing is heard.
+// Stand-in for the Unity engine: AudioSource and AudioClip, keeping play state against the game clock. Nothing is heard; each source lists what it sounded.
+using System.Collections.Generic;
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -33,6 +34,9 @@ namespace UnityEngine
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         AnimationCurve m_RolloffCurve;
 
+        /// Stands in for the speaker: each clip this source started, with the volume it sounded at (0 when muted).
+        public readonly List<KeyValuePair<AudioClip, float>> Sounded = new List<KeyValuePair<AudioClip, float>>();
+
         /// Playing from Play() until the clip's length has passed in game time (never ending while looping), or a one-shot is sounding.
         public bool isPlaying
         {
@@ -46,12 +50,13 @@ namespace UnityEngine
 
         public void Play() { Play(0); }
         /// The delay is in samples at 44.1 kHz.
-        public void Play(ulong delay) { m_StartTime = Time.time + delay / 44100f; m_Playing = true; }
+        public void Play(ulong delay) { m_StartTime = Time.time + delay / 44100f; m_Playing = true; Sounded.Add(new KeyValuePair<AudioClip, float>(clip, mute ? 0f : volume)); }
         public void Stop() { m_Playing = false; m_OneShotEnd = float.MinValue; }
         public void PlayOneShot(AudioClip clip)
         {
             if (clip == null || !isActiveAndEnabled) return;
             m_OneShotEnd = Mathf.Max(m_OneShotEnd, Time.time + clip.length);
+            Sounded.Add(new KeyValuePair<AudioClip, float>(clip, mute ? 0f : volume));
         }
         public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) { m_RolloffCurve = curve; }
 
