@@ -79,7 +79,7 @@ public class ContentPage : BrandZoneData
         // Both "items" and "content" must exist, or the indexer throws before the null check
         // below.
         LitJson.JsonData items = jdata["items"]["content"];
-        stype = Type == 0 ? ShopWindowType.ContentPageMovie : ShopWindowType.ContentPageNonMovie;
+        stype = Type == 0 ? ShopWindowType.ContentPackage : ShopWindowType.SingleBuyContentPackage;
         Medias = new WData();
         if (items != null && items.Count > 0)
         {

@@ -59,6 +59,112 @@ public class PanelTests : EngineTest
         return panel.GetComponentsInChildren<ListDataRenderer>().Sum(r => r.ItemCount);
     }
 
+
+    /// A tile as the panels' prefabs hold it: a MovieItem whose overlay prefab is an ItemMark with its buttons.
+    static GameObject Tile()
+    {
+        return PlayerLoop.BuildAsset(() =>
+        {
+            var tile = new GameObject("Tile");
+            MovieItem m = tile.AddComponent<MovieItem>();
+            m.movieImage = Picture(tile.transform, "Image");
+            m.movieName = Part<MaskScrollText>(tile.transform, "Name");
+            Part<Text>(m.movieName.transform, "Text");
+            m.detailCount = Part<Text>(tile.transform, "Count");
+            m.leftTagsRoot = TestStart.Child(tile.transform, "LeftTags");
+            m.rightTagsRoot = TestStart.Child(tile.transform, "RightTags");
+            var mark = new GameObject("ItemMark");
+            mark.AddComponent<Image>();
+            ItemMark im = mark.AddComponent<ItemMark>();
+            im.btnRoot = TestStart.Child(mark.transform, "Buttons").gameObject;
+            im.playBtn = Btn(im.btnRoot.transform, "Play").gameObject;
+            im.detailBtn = Btn(im.btnRoot.transform, "Detail").gameObject;
+            im.downloadBtn = Btn(im.btnRoot.transform, "Download").gameObject;
+            im.enterBtn = Btn(im.btnRoot.transform, "Enter").gameObject;
+            m.itemMarkPrefab = mark;
+            return tile;
+        });
+    }
+
+    static WebImage Picture(Transform parent, string name)
+    {
+        TestStart.Child(parent, name).gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 120);
+        parent.Find(name).gameObject.AddComponent<RawImage>();
+        return parent.Find(name).gameObject.AddComponent<WebImage>();
+    }
+
+    static Text Label(Transform parent, string name, float width = 300, float height = 40)
+    {
+        TestStart.Child(parent, name).gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+        return parent.Find(name).gameObject.AddComponent<Text>();
+    }
+
+    static ListDataRenderer List(Transform parent)
+    {
+        ListDataRenderer r = Part<ListDataRenderer>(parent, "List");
+        r.classItem = Tile();
+        r.gameObject.AddComponent<GridLayoutGroup>();
+        return r;
+    }
+
+    /// The panels' prefabs with real tiles (the home page's own builders give blank ones), and the second-level panels.
+    static void WithTiles(MainView home)
+    {
+        if (home.GetComponent<Canvas>() == null) home.gameObject.AddComponent<Canvas>();
+        foreach (string path in new[] { "MovieListPanel", "RecommendPanel", "TVListPanel", "OnePicPanel" })
+            Resources.Load<GameObject>("Normal/LevelOnePanels/" + path).GetComponentInChildren<ListDataRenderer>(true).classItem = Tile();
+        PlayerLoop.Prefabs["Normal/LevelTwoPanels/CompilationPanel"] = () =>
+        {
+            var go = new GameObject("CompilationPanel");
+            CompilationPanel c = go.AddComponent<CompilationPanel>();
+            c.compilationName = Label(go.transform, "Name");
+            c.brief = Label(go.transform, "Brief", 370, 120);
+            c.countText = Label(go.transform, "Count");
+            c.playInOrderBtn = Btn(go.transform, "PlayInOrder").gameObject;
+            c.buyBtn = Btn(go.transform, "Buy").gameObject;
+            Part<Text>(c.buyBtn.transform, "Text");
+            List(go.transform);
+            return go;
+        };
+        PlayerLoop.Prefabs["Normal/LevelTwoPanels/TVDetailPanel"] = () =>
+        {
+            var go = new GameObject("TVDetailPanel");
+            TVDetailPanel t = go.AddComponent<TVDetailPanel>();
+            t.tvImage = Picture(go.transform, "Image");
+            t.tvTitle = Label(go.transform, "Title");
+            t.tvBrief = Label(go.transform, "Brief");
+            t.episodeIndex = TestStart.Child(go.transform, "Groups");
+            t.bigIndexBtn = TestStart.Child(go.transform, "Group").gameObject;
+            t.bigIndexBtn.AddComponent<EventTrigger>();
+            Part<Text>(t.bigIndexBtn.transform, "Text");
+            t.bigIndexBtn.SetActive(false);
+            t.episodes = TestStart.Child(go.transform, "Episodes");
+            t.singleBtn = Btn(go.transform, "Episode").gameObject;
+            Part<Text>(t.singleBtn.transform, "Text");
+            t.singleBtn.SetActive(false);
+            return go;
+        };
+    }
+
+    static GameObject[] Tiles(ListDataBasePanel panel)
+    {
+        ListDataRenderer r = panel.GetComponentsInChildren<ListDataRenderer>().First(x => x.ItemCount > 0);
+        return Enumerable.Range(0, r.ItemCount).Select(r.GetItemByIndex).ToArray();
+    }
+
+    /// Hovers the tile and wires its overlay's buttons to the ItemMark, as the overlay prefab's listeners do.
+    static ItemMark Hover(GameObject tile)
+    {
+        ExecuteEvents.Execute(tile, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        ItemMark m = tile.GetComponentInChildren<ItemMark>();
+        foreach (var b in new[] { (m.playBtn, (UnityEngine.Events.UnityAction)m.OnClickPlayBtn), (m.detailBtn, m.OnClickDetailBtn), (m.enterBtn, m.OnClickEnterBtn), (m.downloadBtn, m.OnClickDownloadBtn) })
+        {
+            b.Item1.GetComponent<Button>().onClick.RemoveAllListeners();
+            b.Item1.GetComponent<Button>().onClick.AddListener(b.Item2);
+        }
+        return m;
+    }
+
     [Fact]
     public void EachLayoutOpensItsPanelAndSlidesTurnTheFilmPages()
     {
@@ -94,6 +200,76 @@ public class PanelTests : EngineTest
             Assert.Equal("1/2", home.pageSlider.currentPageNumText.text);
             Assert.Equal(6, Shown(films));
             Assert.Empty(TestStart.Exceptions);
+        }
+        finally { Home("Leave"); }
+    }
+
+    [Fact]
+    public void TilesOpenTheirSecondLevelPanelsOrPlayAndBackClosesThePanel()
+    {
+        TestStart.Splash();
+        MainView home = (MainView)Home("Home");
+        try
+        {
+            WithTiles(home);
+            GameObject[] tags = Tags(home);
+            Click(tags[1]);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<MovieListPanel>(home) != null, 5f));
+            Click(tags[0]);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<RecommendPanel>(home) != null, 5f));
+            RecommendPanel featured = Panel<RecommendPanel>(home);
+            GameObject[] tiles = Tiles(featured);
+            Assert.Equal(new[] { "Ocean Deep", "Harbour Days", "Evening Concert", "Nature Collection", "Wild Places" }, tiles.Select(t => t.GetComponent<MovieItem>().movieName.RealText));
+
+            ItemMark pack = Hover(tiles[3]);
+            Assert.True(pack.btnRoot.activeSelf);
+            Assert.True(pack.enterBtn.activeSelf);
+            Assert.False(pack.playBtn.activeSelf);
+            Click(pack.enterBtn);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<CompilationPanel>(home) != null, 5f));
+            CompilationPanel c = Panel<CompilationPanel>(home);
+            Assert.Equal("Nature Collection", c.compilationName.text);
+            Assert.Equal("共3个视频", c.countText.text);
+            Assert.True(c.buyBtn.activeSelf);
+            Assert.Equal("购买合集观看券￥12", c.buyBtn.GetComponentInChildren<Text>().text);
+            // The package's films carry it as their container, from which playback fetches the next and previous films.
+            Assert.All(c.GetComponentsInChildren<MovieItem>(), t => Assert.Equal(ShopWindowType.ContentPackage, ((ShopWindowData)t.data).ContainerStype));
+            Assert.Equal(0.01f, featured.GetComponent<CanvasGroup>().alpha);
+            Assert.True(home.returnBtn.activeSelf);
+            ContextManager.Instance.OnBack();
+            PlayerLoop.RunFrames(3);
+            Assert.Null(Panel<CompilationPanel>(home));
+            Assert.Equal(1f, featured.GetComponent<CanvasGroup>().alpha);
+            Assert.True(home.exitBtn.activeSelf);
+
+            Click(Hover(tiles[4]).enterBtn);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<CompilationPanel>(home) != null, 5f));
+            c = Panel<CompilationPanel>(home);
+            Assert.Equal("Wild Places", c.compilationName.text);
+            Assert.True(c.playInOrderBtn.activeSelf);
+            Assert.Equal(3, c.GetComponentInChildren<ListDataRenderer>().ItemCount);
+            ContextManager.Instance.OnBack();
+            PlayerLoop.RunFrames(3);
+
+            home.panelsManager.OpenLevel2Panel((ShopWindowData)tiles[1].GetComponent<MovieItem>().data);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<TVDetailPanel>(home) != null, 5f));
+            TVDetailPanel tv = Panel<TVDetailPanel>(home);
+            Assert.Equal("Harbour Days", tv.tvTitle.text);
+            Assert.Equal(new[] { "1", "2", "3" }, tv.episodes.GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text));
+            ContextManager.Instance.OnBack();
+            PlayerLoop.RunFrames(3);
+            Assert.Null(Panel<TVDetailPanel>(home));
+
+            ItemMark live = Hover(tiles[2]);
+            Assert.True(live.playBtn.activeSelf);
+            Assert.False(live.detailBtn.activeSelf);
+            Click(live.playBtn);
+            Assert.True(PlayerLoop.RunUntil(() => MovieMgr.Instance.CurrentUserData.CurrentVideoDetail != null, 5f));
+            VideoDetail playing = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail;
+            Assert.Equal("l001", playing.Id);
+            Assert.Equal("http://vod.media-cdn.example/vod/evening_concert.m3u8", playing.Url);
+            Assert.Equal("l001", playing.linkValueInContainer);
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
         }
         finally { Home("Leave"); }
     }
