@@ -10,7 +10,7 @@ public class UEventType
     /// trigger that compares against it.
     /// </summary>
     public static string NONE = "None";
-    public static string CLICK = "Click";
+    public static string CLICK = "click";
     public static string SELECTED = "Selected";
     public static string ITEM_CLICK = "ItemClick";
 
@@ -18,6 +18,6 @@ public class UEventType
     public static string UP = "Up";
     public static string MOVE = "Move";
     public static string SUBMIT = "Submit";
-    public static string ENTER = "Enter";
-    public static string EXIT = "Exit";
+    public static string ENTER = "enter";
+    public static string EXIT = "exit";
 }

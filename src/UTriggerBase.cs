@@ -2,12 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the UTrigger components: each turns one EventSystem callback into an event that goes
-/// up from this object through its parents to the first IUEventListener that handles it. The event
-/// carries m_eventName when the Inspector sets one, otherwise the trigger's own type.
+/// up from this object through its parents to the first IUEventListener that handles it.
 /// </summary>
 public abstract class UTriggerBase : MonoBehaviour
 {
-    public string m_eventName = string.Empty;
     public string m_eventArg = string.Empty;
 
     public virtual string GetDefaultEventName()
@@ -17,7 +15,6 @@ public abstract class UTriggerBase : MonoBehaviour
 
     protected void BubbleEvent(string eventType, UEventData data)
     {
-        if (!string.IsNullOrEmpty(m_eventName)) eventType = m_eventName;
         for (Transform t = transform; t != null; t = t.parent)
         {
             foreach (IUEventListener listener in t.GetComponents<IUEventListener>())

@@ -1,4 +1,6 @@
 // Stand-in for the app's servers: the content service (channels, recommend pages, scene download-URL prefix).
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -15,6 +17,7 @@ namespace Stubs.Server
         {
             content = JsonNode.Parse(File.ReadAllText(Path.Combine(server.DataDir, "content.json"))).AsObject();
             server.Map("GET", null, Root + "/scene/getDownloadUrlPrefix", q => StubResponse.Json(new { code = "200", msg = "success", data = (string)content["downloadUrlPrefix"] }));
+            MapUserRoutes(server);
             // The launcher version ends these paths; it is empty before the settings have named it.
             foreach (string ver in new[] { "/{ver}", "" })
             {
@@ -62,6 +65,164 @@ namespace Stubs.Server
             }
             JsonObject area = new JsonObject { ["layout"] = page["layout"].DeepClone(), ["recommendElements"] = tiles };
             return Ok(new JsonObject { ["name"] = page["name"].DeepClone(), ["recommendAreas"] = new JsonArray(area) });
+        }
+
+        // Per-user state kept while the server runs: viewing history (by uid, else the device id) and follows (by user id).
+        readonly Dictionary<string, List<JsonObject>> histories = new Dictionary<string, List<JsonObject>>();
+        readonly Dictionary<string, HashSet<string>> follows = new Dictionary<string, HashSet<string>>();
+        int lastHistoryId;
+
+        /// <summary>History, program detail, search by title, publishers and follows; the recommended publishers' page comes before the other recommend pages.</summary>
+        void MapUserRoutes(StubServer server)
+        {
+            foreach (string ver in new[] { "/{ver}", "" })
+                server.Map("GET", null, Root + "/recommendPage/findPageByCode/tuijian_guanzhu/launcher" + ver, q => Locked(() => Ok(new JsonObject
+                {
+                    ["recommendAreas"] = new JsonArray(new JsonObject { ["recommendElements"] = new JsonArray(Publishers().Select(p => (JsonNode)new JsonObject
+                    {
+                        ["cpInfo"] = CpInfo(p), ["cpFollow"] = Follows(q.Param("uid")).Contains((string)p["code"]) ? 1 : 0
+                    }).ToArray()) })
+                })));
+            server.Map("POST", null, Root + "/userHistory/add", q => Locked(() =>
+            {
+                List<JsonObject> list = History(q);
+                JsonObject p = Program(q.Param("programCode"));
+                list.RemoveAll(h => (string)h["programCode"] == q.Param("programCode"));
+                list.Insert(0, new JsonObject
+                {
+                    ["id"] = ++lastHistoryId, ["programCode"] = q.Param("programCode"), ["programType"] = q.Param("programType"),
+                    ["programName"] = p == null ? "" : (string)p["displayName"], ["programImgUrl"] = "http://img.mediahost.example/pic/" + q.Param("programCode") + ".png",
+                    ["playTime"] = int.Parse(q.Param("playTime") ?? "0"), ["playStatus"] = int.Parse(q.Param("playStatus") ?? "0"),
+                    ["totalPlayTime"] = int.Parse(q.Param("totalPlayTime") ?? "0"), ["programStatus"] = p == null ? 0 : 1
+                });
+                return Ok(null);
+            }));
+            server.Map("POST", null, Root + "/userHistory/pageSearch", q => Locked(() =>
+            {
+                List<JsonObject> list = History(q);
+                int page = int.Parse(q.Param("page") ?? "0"), size = Math.Max(1, int.Parse(q.Param("size") ?? "10"));
+                return Ok(new JsonObject
+                {
+                    ["content"] = new JsonArray(list.Skip(page * size).Take(size).Select(h => h.DeepClone()).ToArray()),
+                    ["totalPages"] = (list.Count + size - 1) / size, ["totalElements"] = list.Count
+                });
+            }));
+            server.Map("POST", null, Root + "/userHistory/delByIds", q => Locked(() =>
+            {
+                string[] ids = (q.Param("delIds") ?? "").Split(',');
+                History(q).RemoveAll(h => ids.Contains(h["id"].ToString()));
+                return Ok(null);
+            }));
+            server.Map("POST", null, Root + "/userHistory/del", q => Locked(() => { History(q).Clear(); return Ok(null); }));
+            server.Map("GET", null, Root + "/program/findByCode", q => Locked(() =>
+            {
+                JsonObject p = Program(q.Param("code"));
+                if (p == null) return StubResponse.Json(new JsonObject { ["code"] = "404", ["msg"] = "no such program" });
+                JsonObject cp = Publishers().FirstOrDefault(c => c["programs"].AsArray().Any(x => (string)x == (string)p["code"]));
+                string video = (string)p["videoType"];
+                JsonObject d = Tile(p);
+                d["description"] = p["description"].DeepClone();
+                d["type"] = p["programType"].DeepClone();
+                d["price"] = p["price"].DeepClone();
+                d["duration"] = p["duration"]?.DeepClone();
+                d["cpCode"] = cp == null ? "" : (string)cp["code"];
+                d["isFollow"] = cp != null && Follows(q.Param("uid")).Contains((string)cp["code"]) ? 1 : 0;
+                d["mediaDtos"] = new JsonArray(new JsonObject
+                {
+                    ["playUrl"] = p["videoUrl"]?.DeepClone(), ["renderType"] = video == "vr" ? "360_2D" : video == "3d" ? "PLANE_3D_LR" : "PLANE_2D",
+                    ["resolution"] = "HD", ["source"] = video == "vr" ? "vr" : "wasu", ["videoType"] = video.ToUpperInvariant()
+                });
+                return Ok(d);
+            }));
+            server.Map("GET", null, Root + "/search/bytitle", q =>
+            {
+                string key = (q.Param("keyWord") ?? "").Trim();
+                JsonNode[] found = content["programs"].AsArray().Where(p => key.Length > 0 && ((string)p["displayName"]).IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0)
+                    .Select(p => (JsonNode)new JsonObject
+                    {
+                        ["code"] = p["code"].DeepClone(), ["display_name"] = p["displayName"].DeepClone(),
+                        ["small_pic"] = "http://img.mediahost.example/pic/" + (string)p["code"] + ".png", ["program_type"] = p["linkType"].DeepClone()
+                    }).ToArray();
+                return Ok(new JsonObject { ["status"] = "ok", ["message"] = found.Length + " found", ["useTime"] = "1", ["program"] = new JsonArray(found) });
+            });
+            server.Map("POST", null, Root + "/cprel/follow", q => Locked(() =>
+            {
+                string code = q.Param("cpCode");
+                if (!Publishers().Any(c => (string)c["code"] == code)) return StubResponse.Json(new JsonObject { ["code"] = "404", ["msg"] = "no such publisher" });
+                if (q.Param("status") == "1") Follows(q.Param("userId") ?? q.Param("uid")).Add(code);
+                else Follows(q.Param("userId") ?? q.Param("uid")).Remove(code);
+                return StubResponse.Json(new JsonObject { ["code"] = "200", ["msg"] = "success" });
+            }));
+            server.Map("GET", null, Root + "/cprel/myfollow", q => Locked(() =>
+            {
+                HashSet<string> mine = Follows(q.Param("userId"));
+                int page = int.Parse(q.Param("page") ?? "0"), size = Math.Max(1, int.Parse(q.Param("size") ?? "20"));
+                JsonNode[] list = Publishers().Where(c => mine.Contains((string)c["code"])).Select(c => (JsonNode)CpInfo(c)).ToArray();
+                if (list.Length == 0) return Ok(new JsonObject());
+                return Ok(new JsonObject { ["cpList"] = new JsonArray(list.Skip(page * size).Take(size).Select(c => c.DeepClone()).ToArray()), ["total"] = list.Length });
+            }));
+            server.Map("GET", null, Root + "/program/findByCpCode", q => Locked(() =>
+            {
+                JsonObject cp = Publishers().FirstOrDefault(c => (string)c["code"] == q.Param("cpCode"));
+                IEnumerable<JsonObject> list = cp == null ? Enumerable.Empty<JsonObject>() : cp["programs"].AsArray().Select(x => Program((string)x)).Where(p => p != null);
+                if (q.Param("sortCol") == "playCount") list = list.OrderByDescending(p => Plays((string)p["code"]));
+                int page = int.Parse(q.Param("page") ?? "0"), size = Math.Max(1, int.Parse(q.Param("size") ?? "50"));
+                JsonNode[] programs = list.Skip(page * size).Take(size).Select(p => (JsonNode)Tile(p)).ToArray();
+                return Ok(new JsonObject { ["programs"] = new JsonArray(programs), ["total"] = list.Count() });
+            }));
+        }
+
+        StubResponse Locked(Func<StubResponse> answer)
+        {
+            lock (histories) return answer();
+        }
+
+        IEnumerable<JsonObject> Publishers()
+        {
+            return content["publishers"].AsArray().Select(c => c.AsObject());
+        }
+
+        List<JsonObject> History(StubRequest q)
+        {
+            string user = q.Param("uid") ?? q.Param("devideId") ?? "";
+            if (!histories.ContainsKey(user)) histories[user] = new List<JsonObject>();
+            return histories[user];
+        }
+
+        HashSet<string> Follows(string user)
+        {
+            user = user ?? "";
+            if (!follows.ContainsKey(user)) follows[user] = new HashSet<string>();
+            return follows[user];
+        }
+
+        /// <summary>How many viewers have the program in their history.</summary>
+        int Plays(string code)
+        {
+            return histories.Values.Count(l => l.Any(h => (string)h["programCode"] == code));
+        }
+
+        JsonObject CpInfo(JsonObject cp)
+        {
+            string code = (string)cp["code"];
+            return new JsonObject
+            {
+                ["id"] = cp["id"].DeepClone(), ["code"] = code, ["name"] = cp["name"].DeepClone(), ["available"] = 1, ["info"] = cp["info"].DeepClone(),
+                ["headPic"] = "http://img.mediahost.example/pic/" + code + ".png", ["backgroundPic"] = "",
+                ["fansCount"] = (int)cp["fansCount"] + follows.Values.Count(f => f.Contains(code)), ["createTime"] = 1500000000000L, ["updateTime"] = 1500000000000L
+            };
+        }
+
+        JsonObject Tile(JsonObject p)
+        {
+            string code = (string)p["code"];
+            JsonObject cp = Publishers().FirstOrDefault(c => c["programs"].AsArray().Any(x => (string)x == code));
+            return new JsonObject
+            {
+                ["code"] = code, ["displayName"] = p["displayName"].DeepClone(), ["videoType"] = p["videoType"].DeepClone(), ["isChargeable"] = p["isChargeable"].DeepClone(),
+                ["cpCode"] = cp == null ? "" : (string)cp["code"], ["smallPic"] = "http://img.mediahost.example/pic/" + code + ".png",
+                ["bigPic"] = "http://img.mediahost.example/pic/" + code + ".png", ["stat"] = new JsonObject { ["playCount"] = Plays(code) }
+            };
         }
     }
 }
