@@ -1,4 +1,5 @@
-// Stand-in for the app's servers: the content service (channels, recommend pages, programme/live/arrange/package details, publisher follows, viewing history, scene download-URL prefix).
+// // Stand-in for the app's servers: the content service (channels, recommend pages, programme/live/arrange/package details, publisher follows, viewing history, search, scene download-URL prefix).
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,13 +13,12 @@ namespace Stubs.Server
         const string Root = "/newVR-service/appservice";
         readonly JsonObject content;
         readonly HashSet<string> follows = new HashSet<string>();
-        /// <summary>Viewing history by user id (or device id for a guest), newest first, kept while the server runs.</summary>
-        readonly Dictionary<string, List<JsonObject>> history = new Dictionary<string, List<JsonObject>>();
 
         public ContentService(StubServer server)
         {
             content = JsonNode.Parse(File.ReadAllText(Path.Combine(server.DataDir, "content.json"))).AsObject();
             server.Map("GET", null, Root + "/scene/getDownloadUrlPrefix", q => StubResponse.Json(new { code = "200", msg = "success", data = (string)content["downloadUrlPrefix"] }));
+            MapUserRoutes(server);
             // The launcher version ends these paths; it is empty before the settings have named it.
             foreach (string ver in new[] { "/{ver}", "" })
             {
@@ -35,7 +35,6 @@ namespace Stubs.Server
             server.Map("GET", null, Root + "/arrangeTree/findTreeNodeCode/{code}", q => ArrangeNode(q.RouteValues["code"]));
             server.Map("GET", null, Root + "/pack/findByCode", Pack);
             server.Map("POST", null, Root + "/cprel/follow", Follow);
-            server.Map("POST", null, Root + "/userHistory/add", AddHistory);
         }
 
         static StubResponse NotFound()
@@ -187,35 +186,13 @@ namespace Stubs.Server
             return StubResponse.Json(new JsonObject { ["code"] = "200", ["msg"] = "success" });
         }
 
-        /// <summary>A program's entry replaces its earlier one and goes to the top of that viewer's history.</summary>
-        StubResponse AddHistory(StubRequest q)
-        {
-            string code = q.Param("programCode");
-            if (string.IsNullOrEmpty(code)) return StubResponse.Json(new JsonObject { ["code"] = "400", ["msg"] = "programCode missing" });
-            JsonObject entry = new JsonObject
-            {
-                ["programCode"] = code,
-                ["programType"] = q.Param("programType"),
-                ["playStatus"] = int.Parse(q.Param("playStatus") ?? "0"),
-                ["playTime"] = int.Parse(q.Param("playTime") ?? "0"),
-                ["totalPlayTime"] = int.Parse(q.Param("totalPlayTime") ?? "0")
-            };
-            List<JsonObject> list = History(q.Param("uid") ?? q.Param("devideId") ?? "");
-            lock (list)
-            {
-                list.RemoveAll(e => (string)e["programCode"] == code);
-                list.Insert(0, entry);
-            }
-            return Ok(null);
-        }
-
         /// <summary>One viewer's history, newest first.</summary>
         public List<JsonObject> History(string viewer)
         {
-            lock (history)
+            lock (histories)
             {
                 List<JsonObject> list;
-                if (!history.TryGetValue(viewer, out list)) history[viewer] = list = new List<JsonObject>();
+                if (!histories.TryGetValue(viewer, out list)) histories[viewer] = list = new List<JsonObject>();
                 return list;
             }
         }
@@ -254,6 +231,140 @@ namespace Stubs.Server
             }
             JsonObject area = new JsonObject { ["layout"] = page["layout"].DeepClone(), ["recommendElements"] = tiles };
             return Ok(new JsonObject { ["name"] = page["name"].DeepClone(), ["recommendAreas"] = new JsonArray(area) });
+        }
+
+        // Per-user viewing history (by uid, else the device id), kept while the server runs.
+        readonly Dictionary<string, List<JsonObject>> histories = new Dictionary<string, List<JsonObject>>();
+        int lastHistoryId;
+
+        /// <summary>History, program detail, search by title, publishers and follows; the recommended publishers' page comes before the other recommend pages.</summary>
+        void MapUserRoutes(StubServer server)
+        {
+            foreach (string ver in new[] { "/{ver}", "" })
+                server.Map("GET", null, Root + "/recommendPage/findPageByCode/tuijian_guanzhu/launcher" + ver, q => Locked(() => Ok(new JsonObject
+                {
+                    ["recommendAreas"] = new JsonArray(new JsonObject { ["recommendElements"] = new JsonArray(Publishers().Select(p => (JsonNode)new JsonObject
+                    {
+                        ["cpInfo"] = CpInfo(p), ["cpFollow"] = Follows(q.Param("uid")).Contains((string)p["code"]) ? 1 : 0
+                    }).ToArray()) })
+                })));
+            server.Map("POST", null, Root + "/userHistory/add", q => Locked(() =>
+            {
+                List<JsonObject> list = History(q);
+                JsonObject p = Program(q.Param("programCode"));
+                list.RemoveAll(h => (string)h["programCode"] == q.Param("programCode"));
+                list.Insert(0, new JsonObject
+                {
+                    ["id"] = ++lastHistoryId, ["programCode"] = q.Param("programCode"), ["programType"] = q.Param("programType"),
+                    ["programName"] = p == null ? "" : (string)p["displayName"], ["programImgUrl"] = "http://img.mediahost.example/pic/" + q.Param("programCode") + ".png",
+                    ["playTime"] = int.Parse(q.Param("playTime") ?? "0"), ["playStatus"] = int.Parse(q.Param("playStatus") ?? "0"),
+                    ["totalPlayTime"] = int.Parse(q.Param("totalPlayTime") ?? "0"), ["programStatus"] = p == null ? 0 : 1
+                });
+                return Ok(null);
+            }));
+            server.Map("POST", null, Root + "/userHistory/pageSearch", q => Locked(() =>
+            {
+                List<JsonObject> list = History(q);
+                int page = int.Parse(q.Param("page") ?? "0"), size = Math.Max(1, int.Parse(q.Param("size") ?? "10"));
+                return Ok(new JsonObject
+                {
+                    ["content"] = new JsonArray(list.Skip(page * size).Take(size).Select(h => h.DeepClone()).ToArray()),
+                    ["totalPages"] = (list.Count + size - 1) / size, ["totalElements"] = list.Count
+                });
+            }));
+            server.Map("POST", null, Root + "/userHistory/delByIds", q => Locked(() =>
+            {
+                string[] ids = (q.Param("delIds") ?? "").Split(',');
+                History(q).RemoveAll(h => ids.Contains(h["id"].ToString()));
+                return Ok(null);
+            }));
+            server.Map("POST", null, Root + "/userHistory/del", q => Locked(() => { History(q).Clear(); return Ok(null); }));
+            server.Map("GET", null, Root + "/search/bytitle", q =>
+            {
+                string key = (q.Param("keyWord") ?? "").Trim();
+                JsonNode[] found = content["programs"].AsArray().Where(p => key.Length > 0 && ((string)p["displayName"]).IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0)
+                    .Select(p => (JsonNode)new JsonObject
+                    {
+                        ["code"] = p["code"].DeepClone(), ["display_name"] = p["displayName"].DeepClone(),
+                        ["small_pic"] = "http://img.mediahost.example/pic/" + (string)p["code"] + ".png", ["program_type"] = p["linkType"].DeepClone()
+                    }).ToArray();
+                return Ok(new JsonObject { ["status"] = "ok", ["message"] = found.Length + " found", ["useTime"] = "1", ["program"] = new JsonArray(found) });
+            });
+            server.Map("GET", null, Root + "/cprel/myfollow", q => Locked(() =>
+            {
+                HashSet<string> mine = Follows(q.Param("userId"));
+                int page = int.Parse(q.Param("page") ?? "0"), size = Math.Max(1, int.Parse(q.Param("size") ?? "20"));
+                JsonNode[] list = Publishers().Where(c => mine.Contains((string)c["code"])).Select(c => (JsonNode)CpInfo(c)).ToArray();
+                if (list.Length == 0) return Ok(new JsonObject());
+                return Ok(new JsonObject { ["cpList"] = new JsonArray(list.Skip(page * size).Take(size).Select(c => c.DeepClone()).ToArray()), ["total"] = list.Length });
+            }));
+            server.Map("GET", null, Root + "/program/findByCpCode", q => Locked(() =>
+            {
+                JsonObject cp = Publishers().FirstOrDefault(c => (string)c["code"] == q.Param("cpCode"));
+                IEnumerable<JsonObject> list = cp == null ? Enumerable.Empty<JsonObject>() : cp["programs"].AsArray().Select(x => Program((string)x)).Where(p => p != null);
+                if (q.Param("sortCol") == "playCount") list = list.OrderByDescending(p => Plays((string)p["code"]));
+                int page = int.Parse(q.Param("page") ?? "0"), size = Math.Max(1, int.Parse(q.Param("size") ?? "50"));
+                JsonNode[] programs = list.Skip(page * size).Take(size).Select(p => (JsonNode)Tile(p)).ToArray();
+                return Ok(new JsonObject { ["programs"] = new JsonArray(programs), ["total"] = list.Count() });
+            }));
+        }
+
+        StubResponse Locked(Func<StubResponse> answer)
+        {
+            lock (histories) return answer();
+        }
+
+        IEnumerable<JsonObject> Publishers()
+        {
+            return content["publishers"].AsArray().Select(c => c.AsObject());
+        }
+
+        List<JsonObject> History(StubRequest q)
+        {
+            string user = q.Param("uid") ?? q.Param("devideId") ?? "";
+            if (!histories.ContainsKey(user)) histories[user] = new List<JsonObject>();
+            return histories[user];
+        }
+
+        /// <summary>The publishers a user follows.</summary>
+        HashSet<string> Follows(string user)
+        {
+            string prefix = (user ?? "") + "|";
+            lock (follows) return new HashSet<string>(follows.Where(f => f.StartsWith(prefix)).Select(f => f.Substring(prefix.Length)));
+        }
+
+        int Fans(string code)
+        {
+            lock (follows) return follows.Count(f => f.EndsWith("|" + code));
+        }
+
+        /// <summary>How many viewers have the program in their history.</summary>
+        int Plays(string code)
+        {
+            return histories.Values.Count(l => l.Any(h => (string)h["programCode"] == code));
+        }
+
+        JsonObject CpInfo(JsonObject cp)
+        {
+            string code = (string)cp["code"];
+            return new JsonObject
+            {
+                ["id"] = cp["id"].DeepClone(), ["code"] = code, ["name"] = cp["name"].DeepClone(), ["available"] = 1, ["info"] = cp["info"].DeepClone(),
+                ["headPic"] = cp["headPic"].DeepClone(), ["backgroundPic"] = "",
+                ["fansCount"] = (int)cp["fansCount"] + Fans(code), ["createTime"] = 1500000000000L, ["updateTime"] = 1500000000000L
+            };
+        }
+
+        JsonObject Tile(JsonObject p)
+        {
+            string code = (string)p["code"];
+            JsonObject cp = Publishers().FirstOrDefault(c => c["programs"].AsArray().Any(x => (string)x == code));
+            return new JsonObject
+            {
+                ["code"] = code, ["displayName"] = p["displayName"].DeepClone(), ["videoType"] = p["videoType"].DeepClone(), ["isChargeable"] = p["isChargeable"].DeepClone(),
+                ["cpCode"] = cp == null ? "" : (string)cp["code"], ["smallPic"] = "http://img.mediahost.example/pic/" + code + ".png",
+                ["bigPic"] = "http://img.mediahost.example/pic/" + code + ".png", ["stat"] = new JsonObject { ["playCount"] = Plays(code) }
+            };
         }
     }
 }
