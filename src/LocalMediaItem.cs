@@ -110,9 +110,8 @@ public class LocalMediaItem : MonoBehaviour, ISelect, IData, IUEventListener, IL
     {
         var media = (LocalMediaWData)data;
         Name.RealText = media.Title;
-        // The integer division happens first, so the result has one decimal place; for example
-        // 2,088,960 / 104448 = 20, shown as "2M".
-        SizeText.text = (media.Size / 104448 / 10.0f) + "M";
+        // Whole tenths of a MB: 2,088,960 bytes show as "1.9M".
+        SizeText.text = (media.Size * 10 / 1048576 / 10.0f) + "M";
         if (LocalMediaPage.selectStatu)
             StatuChange("selecting");
         else StatuChange("normal");

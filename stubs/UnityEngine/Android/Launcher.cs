@@ -17,6 +17,7 @@ namespace UnityEngine.Android
             { "com.dorvera.tools.CatMovieConvertor", typeof(CatMovieConvertor) },
             { "com.EasyMovieTexture.EasyMovieTexture", typeof(EasyMovieTexture) },
             { "com.rallalia.biz.unity.vrone.SplitPlayerTool", typeof(SplitPlayerTool) },
+            { "com.dorvera.tools.StorageManager", typeof(StorageManager) },
         };
 
         /// A message to the plugin object (PluginInterface's singleton), "Name^a^b".
@@ -53,11 +54,13 @@ namespace UnityEngine.Android
 
     public static class AndroidMessageCenter
     {
-        /// "GetMetaData" is answered with a new session id (yyyyMMdd-UUID); other events need no answer.
+        /// "GetMetaData" is answered with a new session id (yyyyMMdd-UUID), "operation_localvideo" by the media library; other events need no answer.
         public static void SendMessageToAndroid(string eventName, string dataType, string jsonData)
         {
             if (eventName == "GetMetaData")
                 Launcher.Send("MetaDataValue^" + dataType + "^{\"sessionId\":\"" + DateTime.Now.ToString("yyyyMMdd") + "-" + Guid.NewGuid().ToString("N") + "\"}");
+            else if (eventName == "operation_localvideo")
+                LocalMediaTool.OperateLocalVideo(dataType, jsonData);
         }
     }
 

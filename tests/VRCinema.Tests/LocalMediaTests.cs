@@ -1,0 +1,246 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Android;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// The headset's own videos: importing and removing them, the Cache/Local tabs, covers and playing a file.
+public class LocalMediaTests : EngineTest
+{
+    readonly string m_Folder;
+
+    public LocalMediaTests()
+    {
+        m_Folder = Path.Combine(PersistentPath, "Movies");
+        Directory.CreateDirectory(m_Folder);
+        LocalMediaTool.MediaFolder = m_Folder;
+    }
+
+    public override void Dispose()
+    {
+        LocalMediaTool.MediaFolder = null;
+        NotificationCenter.GetInstance().RemoveObsever("LoadThumbNail".GetHashCode(), null);
+        base.Dispose();
+    }
+
+    void Videos(params string[] names)
+    {
+        foreach (string name in names) File.WriteAllBytes(Path.Combine(m_Folder, name), new byte[2088960]);
+    }
+
+    static T Part<T>(Transform parent, string name) where T : Component
+    {
+        return TestStart.Child(parent, name).gameObject.AddComponent<T>();
+    }
+
+    static Button Btn(Transform parent, string name)
+    {
+        Button b = Part<Button>(parent, name);
+        b.targetGraphic = b.gameObject.AddComponent<Image>();
+        return b;
+    }
+
+    static void Click(Component c)
+    {
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    /// The page "Local" of Prefab_new/Local_manager/LocalManager: its state panels, buttons and the 9-a-page list of LocalMediaItem tiles.
+    static LocalMediaPage LocalPage(Transform parent)
+    {
+        GameObject go = new GameObject("LocalMediaPage", typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        go.SetActive(false);
+        LocalMediaPage page = go.AddComponent<LocalMediaPage>();
+        page.NoVideInput = TestStart.Child(go.transform, "NoVideo").gameObject;
+        page.NoVideoImportBtn = Btn(page.NoVideInput.transform, "Import");
+        page.VideoInfo = TestStart.Child(go.transform, "VideoInfo").gameObject;
+        page.NormalStatus = TestStart.Child(page.VideoInfo.transform, "Normal").gameObject;
+        page.NormalInputBtn = Btn(page.NormalStatus.transform, "Import");
+        page.NormalEditorBtn = Btn(page.NormalStatus.transform, "Edit");
+        page.ImportStatus = TestStart.Child(page.VideoInfo.transform, "Importing").gameObject;
+        page.InputVideo = Btn(page.ImportStatus.transform, "Import");
+        page.InputCancel = Btn(page.ImportStatus.transform, "Cancel");
+        page.ImporAll = Btn(page.ImportStatus.transform, "All");
+        page.ImportSelectInfo = Part<Text>(page.ImporAll.transform, "Text");
+        page.EditorStatus = TestStart.Child(page.VideoInfo.transform, "Editor").gameObject;
+        page.EditorDeleteBtn = Btn(page.EditorStatus.transform, "Delete");
+        page.EditorCancelBtn = Btn(page.EditorStatus.transform, "Cancel");
+        page.EditorAll = Btn(page.EditorStatus.transform, "All");
+        page.EditorSelectInfo = Part<Text>(page.EditorAll.transform, "Text");
+        page.Title = Part<Text>(go.transform, "Title");
+        page.List = Part<SelectList>(page.VideoInfo.transform, "List");
+        page.List.PageItemCount = 9;
+        page.List.Renderer = Part<ListDataRendererPelsavo>(page.List.transform, "Grid");
+        page.List.Renderer.selectedType = SelectedType.Multiple;
+        page.List.Renderer.itemClass = PlayerLoop.BuildAsset(() =>
+        {
+            GameObject item = new GameObject("LocalMediaItem", typeof(RectTransform));
+            LocalMediaItem tile = item.AddComponent<LocalMediaItem>();
+            item.AddComponent<UTriggerClick>();
+            item.AddComponent<UTriggerEnter>().m_eventName = "enter";
+            item.AddComponent<UTriggerExit>().m_eventName = "exit";
+            tile.Bg = Part<RawImage>(item.transform, "Cover");
+            tile.DefaultImgage = TestStart.Child(item.transform, "DefaultCover").gameObject;
+            tile.Name = Part<MaskScrollText>(item.transform, "Name");
+            Part<Text>(tile.Name.transform, "Text");
+            tile.SizeText = Part<Text>(item.transform, "Size");
+            tile.SelectStatu = Part<RectTransform>(item.transform, "Selecting");
+            tile.SelectItem = TestStart.Child(tile.SelectStatu, "Tick").gameObject;
+            tile.NomalStatu = Part<RectTransform>(item.transform, "Normal");
+            tile.PlayBtn = Btn(tile.NomalStatu, "Play");
+            tile.PlayBtn.gameObject.SetActive(false);
+            return item;
+        });
+        return page;
+    }
+
+    /// Normal/View_new/PayMediaWarningView: the window that asks to confirm.
+    static void ConfirmWindow()
+    {
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = () =>
+        {
+            var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
+            go.SetActive(false);
+            PayMeidaWarningView v = go.AddComponent<PayMeidaWarningView>();
+            v.rootGo = Part<RectTransform>(go.transform, "Root").gameObject;
+            v.rootGo.AddComponent<CanvasGroup>();
+            v.mMaskAnimation = Part<MeshRenderer>(go.transform, "Mask");
+            v.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+            foreach (string name in new[] { "PayMentTipWindow", "PayMentSuccessWindow", "TakeOffPhoneTip", "ThreeBuyTip", "CommonTipWindow", "ConfirmAndCancleWindow", "ThreeTipDisappearWindow" })
+            {
+                Transform window = Part<RectTransform>(go.transform, name);
+                Part<Image>(window, "Panel");
+                typeof(PayMeidaWarningView).GetField(name).SetValue(v, window.gameObject);
+            }
+            return go;
+        };
+    }
+
+    static string[] Shown(LocalMediaPage page)
+    {
+        return page.List.Renderer.ItemList.Select(i => i.GetComponent<LocalMediaItem>().Name.RealText).ToArray();
+    }
+
+    [Fact]
+    public void VideosFoundOnTheHeadsetAreImportedThenRemovedFromTheLibrary()
+    {
+        Videos("beach.mp4", "city.mp4", "forest.mp4");
+        using (FileStream big = File.OpenWrite(Path.Combine(m_Folder, "beach.mp4"))) big.SetLength(1L << 30);
+        TestStart.Splash();
+        ConfirmWindow();
+        LocalMediaPage page = LocalPage(null);
+        page.gameObject.SetActive(true);
+        Assert.True(PlayerLoop.RunUntil(() => !page.VideoInfo.activeSelf));
+        Assert.True(page.NoVideInput.activeSelf);
+
+        Click(page.NoVideoImportBtn);
+        Assert.True(page.ImportStatus.activeSelf);
+        Assert.Equal("视频导入", page.Title.text);
+        Assert.Equal(new[] { "beach", "city", "forest" }, Shown(page));
+        Assert.Equal(new[] { "1024M", "1.9M" }, page.List.Renderer.ItemList.Take(2).Select(i => i.GetComponent<LocalMediaItem>().SizeText.text));
+        Assert.False(page.InputVideo.interactable);
+        Click(page.List.Renderer.ItemList[0].transform);
+        Click(page.List.Renderer.ItemList[2].transform);
+        Assert.Equal("全选 (2/3)", page.ImportSelectInfo.text);
+        Assert.True(page.List.Renderer.ItemList[2].GetComponent<LocalMediaItem>().SelectItem.activeSelf);
+
+        Click(page.InputVideo);
+        Assert.True(PlayerLoop.RunUntil(() => page.NormalStatus.activeSelf && Shown(page).Length == 2));
+        Assert.Equal(new[] { "beach", "forest" }, Shown(page));
+        Assert.False(page.ImportStatus.activeSelf);
+
+        Click(page.NormalEditorBtn);
+        Assert.True(page.EditorStatus.activeSelf);
+        Click(page.List.Renderer.ItemList[0].transform);
+        Assert.Equal("全选 (1/2)", page.EditorSelectInfo.text);
+        Click(page.EditorDeleteBtn);
+        PayMeidaWarningView window = Object.FindObjectOfType<PayMeidaWarningView>();
+        Assert.True(window.ConfirmAndCancleWindow.activeSelf);
+        Assert.True(Singleton<PayMediaWarningManager>.Instance.ConfirmBtnCallback());
+        Assert.True(PlayerLoop.RunUntil(() => page.NormalStatus.activeSelf && Shown(page).Length == 1));
+        Assert.Equal(new[] { "forest" }, Shown(page));
+        Assert.True(File.Exists(Path.Combine(m_Folder, "beach.mp4")));
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
+    }
+
+    /// The "VRPlayer" scene with a plain home page, as the player holds it.
+    static RallaLia.UI.ContextManager Scene()
+    {
+        PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<RallaLia.UI.UIView>(); return go; };
+        PlayerLoop.Scenes["VRPlayer"] = scene =>
+        {
+            RallaLia.UI.UINormalScene s = new GameObject("VRPlayer").AddComponent<RallaLia.UI.UINormalScene>();
+            s.rootView = TestStart.Child(s.transform, "Views");
+            s.rootDialog = TestStart.Child(s.transform, "Dialogs");
+        };
+        RallaLia.UI.ContextManager cm = RallaLia.UI.ContextManager.Instance;
+        cm.Show(RallaLia.UI.ContextDefine.scene_VRPlayer);
+        Assert.True(PlayerLoop.RunUntil(() => cm.ActiveContext == RallaLia.UI.ContextDefine.page_Home, 5f));
+        return cm;
+    }
+
+    [Fact]
+    public void TheLocalManagerOpensOnTheTabLastChosen()
+    {
+        Videos("beach.mp4");
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Prefab_new/Local_manager/LocalManager"] = () =>
+        {
+            GameObject go = new GameObject("LocalManager", typeof(RectTransform));
+            LocalMediaManager m = go.AddComponent<LocalMediaManager>();
+            m.Cache = Part<Toggle>(go.transform, "CacheTab");
+            m.CacheText = Part<Text>(m.Cache.transform, "Text");
+            m.Local = Part<Toggle>(go.transform, "LocalTab");
+            m.LocalText = Part<Text>(m.Local.transform, "Text");
+            m.CacheMediaPage = TestStart.Child(go.transform, "CacheMediaPage").gameObject;
+            m.CacheMediaPage.SetActive(false);
+            m.LocalMediaPage = LocalPage(go.transform).gameObject;
+            return go;
+        };
+        bool highlighted = false;
+        System.Action<object> highlight = on => highlighted = (bool)on;
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.ACTIVE_LOCALMEDIA_TOOGLE, highlight);
+        try
+        {
+            RallaLia.UI.ContextManager cm = Scene();
+            cm.Show(RallaLia.UI.ContextDefine.page_LocalManager);
+            PlayerLoop.RunFrames(2);
+            LocalMediaManager view = (LocalMediaManager)cm.GetViewByContext(RallaLia.UI.ContextDefine.page_LocalManager);
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
+            Assert.Same(RallaLia.UI.ContextDefine.page_LocalManager, cm.ActiveContext);
+            Assert.True(highlighted);
+            Assert.True(view.CacheMediaPage.activeSelf);
+            Assert.False(view.LocalMediaPage.activeSelf);
+            Assert.True(view.Cache.isOn);
+            Assert.Equal(20, view.CacheText.fontSize);
+
+            Click(view.Local);
+            Assert.False(view.CacheMediaPage.activeSelf);
+            Assert.True(view.LocalMediaPage.activeSelf);
+            Assert.False(view.Cache.isOn);
+            Assert.Equal(new[] { 20, 18 }, new[] { view.LocalText.fontSize, view.CacheText.fontSize });
+            Assert.False(LocalDataCache.GetInstance.cacheButtonSelect);
+            LocalMediaPage page = view.LocalMediaPage.GetComponent<LocalMediaPage>();
+            Assert.True(PlayerLoop.RunUntil(() => page.NoVideInput.activeSelf && !page.VideoInfo.activeSelf));
+
+            Assert.True(cm.PopView());
+            PlayerLoop.RunFrames(2);
+            Assert.False(highlighted);
+            cm.Show(RallaLia.UI.ContextDefine.page_LocalManager);
+            PlayerLoop.RunFrames(2);
+            view = (LocalMediaManager)cm.GetViewByContext(RallaLia.UI.ContextDefine.page_LocalManager);
+            Assert.True(view.Local.isOn);
+            Assert.True(view.LocalMediaPage.activeSelf);
+            Assert.False(view.CacheMediaPage.activeSelf);
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.ACTIVE_LOCALMEDIA_TOOGLE, highlight);
+            LocalDataCache.GetInstance.cacheButtonSelect = true;
+        }
+    }
+}
