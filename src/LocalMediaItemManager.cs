@@ -41,17 +41,16 @@ public class LocalMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
         Debug.Log("localPath==> " + detail.LocalPath);
 
         string title = detail.Title;
-        // Titles with "_F" always play as 2D panoramic whatever their 3DUD/3DLR tag; the inner
-        // branches currently pass identical arguments.
+        // Titles with "_F" play panoramic, in the 3D layout their tag names.
         if (title.Contains("_F"))
         {   
             if (title.Contains("3DUD_F"))
             {
-                SynSingleton<MovieMgr>.Instance.PlayMediaVideo(new string[] { "file://" + detail.LocalPath }, detail, SourceMode.SM_OFFLINE, ContextDefine.scene_movie, FormatMode.FM_2D, SpaceMode.SM_Pano, detail.Title);
+                SynSingleton<MovieMgr>.Instance.PlayMediaVideo(new string[] { "file://" + detail.LocalPath }, detail, SourceMode.SM_OFFLINE, ContextDefine.scene_movie, FormatMode.FM_3DUD, SpaceMode.SM_Pano, detail.Title);
             }
             else if (title.Contains("3DLR_F"))
             {
-                SynSingleton<MovieMgr>.Instance.PlayMediaVideo(new string[] { "file://" + detail.LocalPath }, detail, SourceMode.SM_OFFLINE, ContextDefine.scene_movie, FormatMode.FM_2D, SpaceMode.SM_Pano, detail.Title);
+                SynSingleton<MovieMgr>.Instance.PlayMediaVideo(new string[] { "file://" + detail.LocalPath }, detail, SourceMode.SM_OFFLINE, ContextDefine.scene_movie, FormatMode.FM_3DLR, SpaceMode.SM_Pano, detail.Title);
             }
             else
             {

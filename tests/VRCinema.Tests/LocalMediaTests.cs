@@ -163,6 +163,18 @@ public class LocalMediaTests : EngineTest
         Assert.True(PlayerLoop.RunUntil(() => page.NormalStatus.activeSelf && Shown(page).Length == 1));
         Assert.Equal(new[] { "forest" }, Shown(page));
         Assert.True(File.Exists(Path.Combine(m_Folder, "beach.mp4")));
+
+        PlayerLoop.Scenes["new_theater"] = scene => new GameObject("new_theater");
+        GameObject tile = page.List.Renderer.ItemList[0];
+        ExecuteEvents.Execute(tile, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        LocalMediaItem forest = tile.GetComponent<LocalMediaItem>();
+        Assert.True(forest.PlayBtn.gameObject.activeSelf);
+        Click(forest.PlayBtn);
+        PlaySetting ps = MovieMgr.Instance.CurrentPlaySetting;
+        Assert.Equal("file://" + Path.Combine(m_Folder, "forest.mp4"), ps.URLList["ST"]);
+        Assert.Equal(new object[] { SourceMode.SM_OFFLINE, FormatMode.FM_2D, SpaceMode.SM_DEFAULT }, new object[] { ps.CurrentSourceMode, ps.CurrentFormatMode, ps.CurrentSpaceMode });
+        Assert.Same(RallaLia.UI.ContextDefine.scene_movie, ps.Context);
+        Assert.Equal(ShopWindowType.LocalMedia, MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.ContainerStype);
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
     }
 
@@ -242,5 +254,64 @@ public class LocalMediaTests : EngineTest
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.ACTIVE_LOCALMEDIA_TOOGLE, highlight);
             LocalDataCache.GetInstance.cacheButtonSelect = true;
         }
+    }
+
+    static GridLayoutGroup Grid(Transform parent, string name)
+    {
+        GameObject grid = new GameObject(name, typeof(RectTransform));
+        grid.transform.SetParent(parent, false);
+        grid.AddComponent<UIDoubleRollController>();
+        return grid.AddComponent<GridLayoutGroup>();
+    }
+
+    [Fact]
+    public void TilesGetTheCoversTheHeadsetMakesAndPlayTheirFileInTheLayoutTheTitleNames()
+    {
+        Videos("alps_3DUD_F.mp4", "lake_3DLR.mp4", "street.mp4");
+        TestStart.Splash();
+        Scene();
+        PlayerLoop.Scenes["new_theater"] = scene => new GameObject("new_theater");
+        GameObject view = new GameObject("LocalMedia", typeof(RectTransform));
+        view.SetActive(false);
+        LocalMediaPageManager page = view.AddComponent<LocalMediaPageManager>();
+        page.ItemViewContent_1 = Grid(view.transform, "Grid1");
+        page.ItemViewContent_2 = Grid(view.transform, "Grid2");
+        page.NullItemTips = TestStart.Child(view.transform, "NullTips").gameObject;
+        page.localMediaItem_Prefab = PlayerLoop.BuildAsset(() =>
+        {
+            GameObject item = new GameObject("LocalMediaItem", typeof(RectTransform));
+            LocalMediaItemManager tile = item.AddComponent<LocalMediaItemManager>();
+            tile.MediaAppImge = Part<RawImage>(item.transform, "Icon");
+            tile.default_texture = TestStart.Child(item.transform, "DefaultIcon").gameObject;
+            tile.MediaAppName = Part<MaskScrollText>(item.transform, "Name");
+            Part<Text>(tile.MediaAppName.transform, "Text");
+            tile.playBtn = Btn(item.transform, "Play").gameObject;
+            tile.playBtn.SetActive(false);
+            return item;
+        });
+        view.SetActive(true);
+        LocalMediaItemManager[] tiles = page.Items.Take(3).Select(i => i.GetComponent<LocalMediaItemManager>()).ToArray();
+        foreach (LocalMediaItemManager t in tiles) t.playBtn.GetComponent<Button>().onClick.AddListener(t.OnItemClicked);
+
+        Assert.True(PlayerLoop.RunUntil(() => tiles.All(t => t.gameObject.activeSelf && t.MediaAppImge.texture != null)));
+        Assert.All(tiles, t => Assert.False(t.default_texture.activeSelf));
+        Assert.Equal(160, tiles[0].MediaAppImge.texture.width);
+        Assert.True(File.Exists(Path.Combine(PersistentPath, "CoverFolder", "LocalMedia3.png")));
+
+        ExecuteEvents.Execute(tiles[0].gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Assert.True(tiles[0].playBtn.activeSelf);
+        PlaySetting ps = MovieMgr.Instance.CurrentPlaySetting;
+        Click(tiles[0].playBtn.transform);
+        Assert.Equal("file://" + Path.Combine(m_Folder, "alps_3DUD_F.mp4"), ps.URLList["ST"]);
+        Assert.Equal(new object[] { SourceMode.SM_OFFLINE, FormatMode.FM_3DUD, SpaceMode.SM_Pano }, new object[] { ps.CurrentSourceMode, ps.CurrentFormatMode, ps.CurrentSpaceMode });
+        Assert.Equal(ShopWindowType.LocalMedia, MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.ContainerStype);
+        ExecuteEvents.Execute(tiles[1].gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Click(tiles[1].playBtn.transform);
+        Assert.Equal("file://" + Path.Combine(m_Folder, "lake_3DLR.mp4"), ps.URLList["ST"]);
+        Assert.Equal(new object[] { FormatMode.FM_3DLR, SpaceMode.SM_DEFAULT }, new object[] { ps.CurrentFormatMode, ps.CurrentSpaceMode });
+        Assert.Same(tiles[1].item, RallaLia.UI.ContextDefine.page_MovieSceneSelection.GetBundle("LocalBrief"));
+        Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "new_theater", 5f));
+        RallaLia.UI.ContextDefine.page_MovieSceneSelection.ClearBundles();
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
     }
 }
