@@ -274,8 +274,10 @@ public class CacheMediaPageManager : UITransitionView
         DownLoadManager.Instance.DeleteListItem(DeleteList);
         SelectNum = 0;
         isSelectAll = false;
-        // Reload after deleting so counts, page total and edit button reflect the shorter list.
+        // Reload after deleting so counts, page total and edit button reflect the shorter list; back
+        // on page one, which also gives the page slider the new page count.
         GetTotalData();
+        PageIndex = 1;
         RequestData(PageIndex);
         DeleteList.Clear();
         SetStoreSpace();

@@ -1,8 +1,10 @@
+using System;
 using System.IO;
 using System.Linq;
 using Stubs.Server;
 using UnityEngine;
 using UnityEngine.Android;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -82,5 +84,174 @@ public class MediaTests : EngineTest
         grid.transform.SetParent(parent, false);
         grid.AddComponent<UIDoubleRollController>();
         return grid.AddComponent<GridLayoutGroup>();
+    }
+
+    static T Part<T>(Transform parent, string name) where T : Component
+    {
+        return TestStart.Child(parent, name).gameObject.AddComponent<T>();
+    }
+
+    static Button Btn(Transform parent, string name)
+    {
+        Button b = Part<Button>(parent, name);
+        b.targetGraphic = b.gameObject.AddComponent<Image>();
+        return b;
+    }
+
+    static void Click(Component c)
+    {
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    /// The cache page of Prefab_new/Local_manager/LocalManager, its buttons wired as the prefab wires them; tiles are CacheMediaItem.
+    static CacheMediaPageManager CachePage()
+    {
+        GameObject go = new GameObject("CacheMediaPage", typeof(RectTransform));
+        go.SetActive(false);
+        go.AddComponent<Canvas>();
+        CacheMediaPageManager page = go.AddComponent<CacheMediaPageManager>();
+        page.EditBtn = Btn(go.transform, "Edit");
+        page.EditBtn.onClick.AddListener(page.OnEditBtnFun);
+        page.EditObj = TestStart.Child(go.transform, "Editing").gameObject;
+        page.EditObj.SetActive(false);
+        page.SelectAllBtn = Btn(page.EditObj.transform, "All");
+        page.SelectAllBtn.onClick.AddListener(page.OnSelectAllBtnFun);
+        page.SelectText = Part<Text>(page.SelectAllBtn.transform, "Text");
+        page.DeletBtn = Btn(page.EditObj.transform, "Delete");
+        page.DeletBtn.onClick.AddListener(page.OnDeleteBtnFun);
+        page.CancleBtn = Btn(page.EditObj.transform, "Cancel");
+        page.CancleBtn.onClick.AddListener(page.OnCanclebtnFun);
+        page.LeftStorage_text = Part<Text>(go.transform, "Storage");
+        page.slider = Part<Slider>(go.transform, "StorageBar");
+        page.NullTipObj = TestStart.Child(go.transform, "NullTips").gameObject;
+        page.CacheContent = Part<GridLayoutGroup>(go.transform, "Grid");
+        page.CacheItemPrefab = PlayerLoop.BuildAsset(() =>
+        {
+            GameObject item = new GameObject("CacheMediaItem", typeof(RectTransform));
+            CacheMediaItemManager tile = item.AddComponent<CacheMediaItemManager>();
+            Part<RectTransform>(item.transform, "Cover").gameObject.AddComponent<RawImage>();
+            tile.ItemTexture = item.transform.Find("Cover").gameObject.AddComponent<WebImage>();
+            tile.MediaName = Part<MaskScrollText>(item.transform, "Name");
+            Part<Text>(tile.MediaName.transform, "Text");
+            tile.MediaSize = Part<Text>(item.transform, "Size");
+            tile.ItemPrefab = Btn(item.transform, "Item");
+            tile.maskImage = TestStart.Child(item.transform, "Mask").gameObject;
+            tile.status_img = Part<Image>(item.transform, "Status");
+            tile.waitingSprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
+            tile.stopSprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
+            tile.OtherBtnObj = TestStart.Child(item.transform, "Buttons").gameObject;
+            tile.downloadBtn = Btn(tile.OtherBtnObj.transform, "Pause");
+            tile.loadbtnPer_img = Part<Image>(tile.downloadBtn.transform, "Progress");
+            tile.continueBtn = Btn(tile.OtherBtnObj.transform, "Continue");
+            tile.contibtnPer_img = Part<Image>(tile.continueBtn.transform, "Progress");
+            tile.ErrorBtn = Btn(tile.OtherBtnObj.transform, "Retry");
+            tile.playBtn = Btn(tile.OtherBtnObj.transform, "Play");
+            tile.Select_btn = Btn(item.transform, "Select");
+            tile.selectImg = TestStart.Child(tile.Select_btn.transform, "Tick").gameObject;
+            tile.selectbtnPer_img = Part<Image>(tile.Select_btn.transform, "Ticked");
+            tile.Select_whiteImg = TestStart.Child(item.transform, "White").gameObject;
+            tile.Select_maskImg = TestStart.Child(item.transform, "Shade").gameObject;
+            return item;
+        });
+        return page;
+    }
+
+    /// The prefab's persistent calls of a tile's buttons.
+    static CacheMediaItemManager[] Tiles(CacheMediaPageManager page)
+    {
+        CacheMediaItemManager[] tiles = page.CacheContent.GetComponentsInChildren<CacheMediaItemManager>(true);
+        foreach (CacheMediaItemManager t in tiles)
+        {
+            t.Select_btn.onClick.AddListener(t.OnSelectBtnFun);
+            t.playBtn.onClick.AddListener(t.OnItemClick);
+            t.ErrorBtn.onClick.AddListener(t.OnDownloadError);
+        }
+        return tiles;
+    }
+
+    /// Normal/View_new/ToastViewManage: the two-button dialog.
+    static void Dialog()
+    {
+        PlayerLoop.Prefabs["Normal/View_new/ToastViewManage"] = () =>
+        {
+            GameObject go = new GameObject("ToastViewManage", typeof(RectTransform));
+            ToastViewManager t = go.AddComponent<ToastViewManager>();
+            t.mMaskAnimation = Part<MeshRenderer>(go.transform, "Mask");
+            t.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+            t.TwoButtonItem = TestStart.Child(go.transform, "TwoButtons").gameObject;
+            t.TwobtnTitle = Part<Text>(t.TwoButtonItem.transform, "Title");
+            t.TwoBtnContext = Part<Text>(t.TwoButtonItem.transform, "Text");
+            t.TwoSurebtnText = Part<Text>(t.TwoButtonItem.transform, "Sure");
+            t.TwocanclBtnText = Part<Text>(t.TwoButtonItem.transform, "Cancel");
+            t.AutoDisappearItem = TestStart.Child(go.transform, "Auto").gameObject;
+            t.AutoBtnContext = Part<Text>(t.AutoDisappearItem.transform, "Text");
+            foreach (GameObject part in new[] { t.TwoButtonItem, t.AutoDisappearItem }) part.SetActive(false);
+            return go;
+        };
+    }
+
+    static string Downloaded(string name, int statu)
+    {
+        return "{\"downUrl\":\"http://vod.media-cdn.example/vod/" + name + "\",\"picUrl\":\"\",\"name\":\"" + name + "\",\"totalSize\":3145728,\"videoType\":\"2D\"," +
+            "\"renderType\":\"360_2D\",\"code\":\"" + Path.GetFileNameWithoutExtension(name) + "\",\"statu\":" + statu + ",\"loadedSize\":3145728}";
+    }
+
+    [Fact]
+    public void CacheScreenPagesTheDownloadsNineAPageAndDeletesTheSelectedWithTheirFiles()
+    {
+        string store = Path.Combine(PersistentPath, "store");
+        Directory.CreateDirectory(store);
+        string[] names = Enumerable.Range(1, 11).Select(i => "film-" + i.ToString("00") + ".mp4").ToArray();
+        foreach (string n in names) File.WriteAllBytes(Path.Combine(store, n), new byte[16]);
+        PlayerPrefs.SetString("downLoadList", "[" + string.Join(",", names.Select(n => Downloaded(n, 3))) + "]");
+        TestStart.Splash();
+        Dialog();
+        PageSliderInitData slider = null;
+        Action<object> pages = o => slider = (PageSliderInitData)o;
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.INIT_PAGESLIDER_EVENT, pages);
+        try
+        {
+            CacheMediaPageManager page = CachePage();
+            page.gameObject.SetActive(true);
+            CacheMediaItemManager[] tiles = Tiles(page);
+            Assert.True(PlayerLoop.RunUntil(() => tiles[0].gameObject.activeSelf));
+            Assert.Equal(names.Take(9), tiles.Select(t => t.MediaName.RealText));
+            Assert.Equal("3M", tiles[0].MediaSize.text);
+            Assert.False(tiles[0].maskImage.activeSelf);
+            Assert.Equal("全选 (0/11)", page.SelectText.text);
+            Assert.False(page.DeletBtn.interactable);
+            DriveInfo disk = new DriveInfo(Path.GetPathRoot(PersistentPath));
+            string shown = page.LeftStorage_text.text;
+            Assert.StartsWith("剩余存储空间：", shown);
+            Assert.InRange(double.Parse(shown.Substring(7).TrimEnd('G', 'M')), disk.AvailableFreeSpace / 1073741824.0 - 0.5, disk.AvailableFreeSpace / 1048576.0 + 512);
+            Assert.InRange(page.slider.value, (float)disk.AvailableFreeSpace / disk.TotalSize - 0.01f, (float)disk.AvailableFreeSpace / disk.TotalSize + 0.01f);
+
+            Assert.Equal(2, slider.maxPageNum);
+            slider.openPageEvent(2);
+            Assert.True(PlayerLoop.RunUntil(() => !tiles[2].gameObject.activeSelf), string.Join("\n", TestStart.Exceptions));
+            Assert.Equal(new[] { "film-10.mp4", "film-11.mp4" }, tiles.Where(t => t.gameObject.activeSelf).Select(t => t.MediaName.RealText));
+
+            Click(page.EditBtn);
+            Click(page.SelectAllBtn);
+            Assert.True(PlayerLoop.RunUntil(() => tiles[1].Select_btn.gameObject.activeSelf));
+            Assert.True(tiles[1].selectImg.activeSelf);
+            Assert.False(tiles[1].OtherBtnObj.activeSelf);
+            Assert.Equal("取消全选", page.SelectText.text);
+            Click(tiles[1].Select_btn);
+            Assert.Equal("全选 (10/11)", page.SelectText.text);
+            Click(page.DeletBtn);
+            Assert.Equal("确定要删除吗？", ToastViewManager.GetInstence().TwoBtnContext.text);
+            ToastViewManager.GetInstence().ConfirmBtnCallback();
+            Assert.True(PlayerLoop.RunUntil(() => !tiles[1].gameObject.activeSelf));
+            Assert.Equal(new[] { "film-11.mp4" }, tiles.Where(t => t.gameObject.activeSelf).Select(t => t.MediaName.RealText));
+            Assert.Equal(1, slider.maxPageNum);
+            Assert.Equal(new[] { "film-11.mp4" }, Directory.GetFiles(store).Select(Path.GetFileName));
+            Assert.Equal("[" + Downloaded("film-11.mp4", 3) + "]", PlayerPrefs.GetString("downLoadList"));
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.INIT_PAGESLIDER_EVENT, pages);
+        }
     }
 }
