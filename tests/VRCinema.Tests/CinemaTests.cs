@@ -168,4 +168,96 @@ public class CinemaTests : EngineTest
         Assert.True(window.transform.Find("PauseBtn").gameObject.activeSelf);
         Assert.False(window.transform.Find("PlayBtn").gameObject.activeSelf);
     }
+
+    /// The panoramic space: a sphere screen.
+    static GameObject PanoSpace()
+    {
+        var space = new GameObject("Pano");
+        space.SetActive(false);
+        TestStart.Child(space.transform, "SpaceLow").gameObject.AddComponent<MeshRenderer>();
+        GameObject screen = TestStart.Child(space.transform, "Sphere").gameObject;
+        screen.AddComponent<MeshFilter>();
+        CinemaPanoScreen sphere = screen.AddComponent<CinemaPanoScreen>();
+        sphere.cinemaScreen = screen.AddComponent<MeshRenderer>();
+        sphere.cinemaScreen.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+        sphere.space = SpaceMode.SM_Pano;
+        space.AddComponent<BaseSpace>().spaceMode = SpaceMode.SM_Pano;
+        return space;
+    }
+
+    [Fact]
+    public void ADownloadedFilmPlaysFromItsStoredFileOnTheSphere()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/Cinema/Pano"] = PanoSpace;
+        DownloadData data = DownLoadManager.Instance.DownLoad("http://vod.media-cdn.example/vod/film-7.mp4", "film-7.mp4", "", "2D", "360_2D", "film-7");
+        Assert.True(PlayerLoop.RunUntil(() => data.DType == DownloadStatu.Complete, 10f));
+        var tile = new GameObject("CacheMediaItem");
+        tile.SetActive(false);
+        CacheMediaItemManager item = tile.AddComponent<CacheMediaItemManager>();
+        item.data = data;
+
+        item.OnItemClick();
+
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        string stored = System.IO.Path.Combine(PersistentPath, "store", "film-7.mp4");
+        Assert.Equal("file://" + stored, CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+        Assert.Equal(VideoFrom.DownLoad, MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.VideoFrom);
+        Assert.Equal(SpaceMode.SM_Pano, MovieMgr.Instance.CurrentPlaySetting.CurrentSpaceMode);
+        MeshRenderer sphere = GameObject.Find("Sphere").GetComponent<MeshRenderer>();
+        Assert.True(PlayerLoop.RunUntil(() => sphere.material.mainTexture != null, 2f));
+        Assert.Same(CinemaPlayer.Instance.AndroidPlugin.GetVideoTexture(), sphere.material.mainTexture);
+    }
+
+    [Fact]
+    public void ChoosingThreeDLeftRightPutsTheFilmOnTheTwoEyeScreens()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () =>
+        {
+            GameObject space = Space(SpaceMode.SM_IMAX);
+            GameObject stereo = TestStart.Child(space.transform, "3DScreenLR").gameObject;
+            MeshRenderer Eye(string name)
+            {
+                GameObject eye = TestStart.Child(stereo.transform, name).gameObject;
+                eye.AddComponent<MeshFilter>();
+                MeshRenderer r = eye.AddComponent<MeshRenderer>();
+                r.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+                return r;
+            }
+            Cinema3DScreenLR lr = stereo.AddComponent<Cinema3DScreenLR>();
+            lr.leftScreen = Eye("Left");
+            lr.rightSceen = Eye("Right");
+            lr.space = SpaceMode.SM_IMAX;
+            return space;
+        };
+        CinemaFormatEx format = null;
+        PlayerLoop.Scenes["new_theater"] += scene =>
+        {
+            var menu = new GameObject("CinemaFormat");
+            Transform group = TestStart.Child(menu.transform, "Buttons");
+            foreach (string name in new[] { "2D", "3DLR", "3DUD" }) TestStart.Child(group, name).gameObject.AddComponent<Button>();
+            format = menu.AddComponent<CinemaFormatEx>();
+        };
+        var detail = new VideoDetail { Id = "film-8", Title = "Film 8", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-8.mp4" };
+        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
+        MovieMgr.Instance.PlayVideo(detail);
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+        MeshRenderer flat = GameObject.Find("Sreen").GetComponent<MeshRenderer>();
+        Assert.True(PlayerLoop.RunUntil(() => flat.material.mainTexture != null, 2f));
+
+        format.On3DLRBtn();
+        PlayerLoop.RunFrames(3);
+
+        Texture film = CinemaPlayer.Instance.AndroidPlugin.GetVideoTexture();
+        Cinema3DScreenLR stereoScreen = Object.FindObjectOfType<Cinema3DScreenLR>();
+        Assert.Same(stereoScreen, MovieScreenMgr.GetCurrentActiveScreen());
+        Assert.False(flat.gameObject.activeInHierarchy);
+        Assert.True(PlayerLoop.RunUntil(() => stereoScreen.leftScreen.material.mainTexture == film && stereoScreen.rightSceen.material.mainTexture == film, 2f));
+        Assert.Equal(new Vector2(0.5f, 0f), stereoScreen.rightSceen.material.mainTextureOffset);
+        Assert.Equal(0, RallaLia.VrInterface.GetLeftCamera().cullingMask & (1 << LayerMask.NameToLayer("ScreenLeft")));
+        Assert.False(format.transform.Find("Buttons/3DLR").GetComponent<Button>().interactable);
+    }
 }
