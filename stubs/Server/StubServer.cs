@@ -42,13 +42,14 @@ namespace Stubs.Server
         public AccountService Accounts { get; private set; }
         public ShowService Show { get; private set; }
         public ContentService Content { get; private set; }
+        public LogService Log { get; private set; }
 
         StubServer(string dataDir)
         {
             DataDir = dataDir;
             Accounts = new AccountService(this);
             Content = new ContentService(this);
-            new LogService(this);
+            Log = new LogService(this);
             new MoneyService(this);
             new MediaService(this);
             Show = new ShowService(this);

@@ -260,4 +260,51 @@ public class CinemaTests : EngineTest
         Assert.Equal(0, RallaLia.VrInterface.GetLeftCamera().cullingMask & (1 << LayerMask.NameToLayer("ScreenLeft")));
         Assert.False(format.transform.Find("Buttons/3DLR").GetComponent<Button>().interactable);
     }
+
+    [Fact]
+    public void ALiveProgrammePlaysItsTwoKStreamAndReportsItsViewerUntilTheLauncherClosesIt()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/Cinema/Pano"] = PanoSpace;
+        var live = new VideoDetail { Id = "live-1", Title = "Live 1", VideoFrom = VideoFrom.Live, LivingStatus = LiveStatus.Living };
+        live.Medias.Add(new VideoDetail.Media { Format = "360_2D", BitRate = "4K", Url = "http://live.example/live-1-4k.m3u8" });
+        live.Medias.Add(new VideoDetail.Media { Format = "360_2D", BitRate = "2K", Url = "http://live.example/live-1-2k.m3u8" });
+
+        EasyMovieTexture.Length = 120000;
+        MovieMgr.Instance.PlayVideo(live);
+
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        PlaySetting ps = MovieMgr.Instance.CurrentPlaySetting;
+        Assert.Equal(SourceMode.SM_LIVE, ps.CurrentSourceMode);
+        Assert.Equal(SpaceMode.SM_Pano, ps.CurrentSpaceMode);
+        Assert.Equal("http://live.example/live-1-4k.m3u8", ps.URLList["HD"]);
+        Assert.Equal("ST", ps.CurrentQuality);
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        Assert.Equal("http://live.example/live-1-2k.m3u8", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+        string device = ApplicationSetting.Instance.ManagerDeviceId;
+        Assert.True(PlayerLoop.RunUntil(() => System.Array.IndexOf(TestStart.Server.Log.Watching("live-1"), device) >= 0, 5f));
+
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "split_destroy^false^0");
+
+        Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Log.Watching("live-1").Length == 0, 5f));
+        Assert.Contains(TestStart.Server.Received, q => q.Path == "/newVR-report-service/report/statDataUpload" && q.Param("contentType") == "live" && q.Param("type") == "0");
+    }
+
+    [Fact]
+    public void AFinishedBroadcastPlaysItsRecordingOnDemand()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/Cinema/Pano"] = PanoSpace;
+        var live = new VideoDetail { Id = "live-2", Title = "Live 2", VideoFrom = VideoFrom.Live, LivingStatus = LiveStatus.Review, Url = "http://vod.media-cdn.example/vod/live-2.mp4" };
+        live.Medias.Add(new VideoDetail.Media { Format = "360_2D", BitRate = "2K", Url = "http://live.example/live-2-2k.m3u8" });
+
+        MovieMgr.Instance.PlayVideo(live);
+
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        Assert.Equal(SourceMode.SM_ONLINE, MovieMgr.Instance.CurrentPlaySetting.CurrentSourceMode);
+        Assert.Equal("http://vod.media-cdn.example/vod/live-2.mp4", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+        PlayerLoop.RunFrames(5);
+        Assert.Empty(TestStart.Server.Log.Watching("live-2"));
+    }
 }
