@@ -307,4 +307,27 @@ public class CinemaTests : EngineTest
         PlayerLoop.RunFrames(5);
         Assert.Empty(TestStart.Server.Log.Watching("live-2"));
     }
+
+    [Fact]
+    public void ALocalFilePlaysInTheDefaultCinemaAndAMissingOneIsAnAddressError()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/Cinema/DefaultCinema"] = () => Space(SpaceMode.SM_DEFAULT);
+        string file = System.IO.Path.Combine(PersistentPath, "clip.mp4");
+        System.IO.File.WriteAllBytes(file, new byte[1000]);
+        var clip = new VideoDetail { Id = "clip", Title = "clip", VideoFrom = VideoFrom.Local, LocalPath = file };
+
+        MovieMgr.Instance.PlayMediaVideo(new[] { "file://" + file }, clip, SourceMode.SM_OFFLINE, RallaLia.UI.ContextDefine.scene_movie, FormatMode.FM_2D, SpaceMode.SM_DEFAULT, clip.Title);
+
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        Assert.Equal("file://" + file, CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+        Assert.Equal(ErrorInfo.EI_NOERROR, MovieException.Instance.GetErrorCode());
+
+        System.IO.File.Delete(file);
+        MovieMgr.Instance.PlayMediaVideo(new[] { "file://" + file }, clip, SourceMode.SM_OFFLINE, null, FormatMode.FM_2D, SpaceMode.SM_DEFAULT, clip.Title);
+
+        Assert.True(PlayerLoop.RunUntil(() => MovieException.Instance.GetErrorCode() == ErrorInfo.EI_URLERROR, 3f));
+        Assert.Equal(ErrorInfo.EI_URLERROR, MovieMgr.Instance.CurrentUserData.errorInfo);
+    }
 }
