@@ -988,7 +988,8 @@ public class CinemaPlayer : Singleton_Des<CinemaPlayer>, IExceptionHandler
                     NotificationCenter.GetInstance().PostNotification(NotificationDefine.TRYSEE_VEDIOPLAY);
                     CurrentPos = (int)SynSingleton<MovieMgr>.Instance.SeeTime * 10;
                     NotificationCenter.GetInstance().PostNotification(NotificationDefine.MOVIE_TIME_PROGRESS, CurrentPos + "&" + MovieLength);
-
+                    PauseMovie();
+                    Singleton<PayMediaWarningManager>.Instance.ShowSomeTipWindow(showType.Pay_SeeOverBuyType);
                 }
                 NotificationCenter.GetInstance().PostNotification(NotificationDefine.SET_PROGRESS, CurrentPos);
             }

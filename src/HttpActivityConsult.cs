@@ -96,6 +96,7 @@ public class HttpActivityConsult : HttpSignedSendBase
             local_danmu_num = m_stReceiveData.data.danmu;
             Debug.Log("宝盒加载");
             TreatureBoxManager.Getinstance().Enable_TreasureBox(m_stReceiveData.data.lottery == 1);
+            NotificationCenter.GetInstance().PostNotification(NotificationDefine.NOTICE_TREASUREBOX_OPEN, m_stReceiveData.data.lottery == 1);
             NotificationCenter.GetInstance().PostNotification(NotificationDefine.NOTICE_DANMU_OPEN, m_stReceiveData.data.danmu == 1);
             first_consult = false;
         }

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using LitJson;
 using UnityEngine;
+using RallaLia;
 using RallaLia.Data;
 
 

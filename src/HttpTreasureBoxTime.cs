@@ -1,5 +1,6 @@
 using LitJson;
 using UnityEngine;
+using RallaLia;
 
 public class HttpTreasureBoxTime : HttpSignedSendBase
 {

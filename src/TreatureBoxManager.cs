@@ -92,6 +92,7 @@ public class TreatureBoxManager {
     /// </summary>
     /// <param name="enable"></param>
     public void Enable_TreasureBox(bool enable) {
+        if (null != treasureBox) treasureBox.SetActive(enable);
     }
 
     /// <summary>

@@ -26,6 +26,11 @@ namespace Stubs.Server
                 string link = (string)content["treeNodes"][q.Param("code") ?? ""];
                 return Ok(new JsonObject { ["content"] = link == null ? new JsonArray() : new JsonArray(new JsonObject { ["linkId"] = link }) });
             });
+            server.Map("GET", null, Root + "/program/findByCode", q =>
+            {
+                JsonObject p = Program(q.Param("code") ?? "");
+                return p == null ? StubResponse.Json(new JsonObject { ["code"] = "404", ["msg"] = "no such program" }) : Ok(p.DeepClone());
+            });
         }
 
         static StubResponse Ok(JsonNode data)

@@ -58,6 +58,8 @@ namespace UnityEngine.Android
         {
             if (eventName == "GetMetaData")
                 Launcher.Send("MetaDataValue^" + dataType + "^{\"sessionId\":\"" + DateTime.Now.ToString("yyyyMMdd") + "-" + Guid.NewGuid().ToString("N") + "\"}");
+            else if (eventName == "videoPayment" || eventName == "programSetPayment")
+                Billing.Pay(dataType, jsonData);
         }
     }
 
@@ -99,5 +101,23 @@ namespace UnityEngine.Android
         public void onError(string tip) { Event("onError", tip); }
         public void onToast(string tip, string color, bool temporary) { Event("onToast", tip); }
         public void onClearToast() { Event("onClearToast"); }
+    }
+
+    /// The launcher's billing: a purchase is made on the phone, which no test does, so every goods
+    /// answers unpaid unless the test's own call has put its code in Paid.
+    public static class Billing
+    {
+        public static readonly HashSet<string> Paid = new HashSet<string>();
+        public static readonly List<string> Asked = new List<string>();
+
+        internal static void Pay(string dataType, string jsonData)
+        {
+            string code = (string)System.Text.Json.Nodes.JsonNode.Parse(jsonData)?["code"] ?? "";
+            bool paid;
+            lock (Paid) { Asked.Add(code); paid = Paid.Contains(code); }
+            Launcher.Send("videoPaymentCallback^" + dataType + "^" + (paid
+                ? "{\"code\":\"" + code + "\",\"result\":true,\"errorMsg\":\"isPayed\",\"errorCode\":\"\"}"
+                : "{\"code\":\"" + code + "\",\"result\":false,\"errorMsg\":\"unpaid\",\"errorCode\":\"-1\"}"));
+        }
     }
 }

@@ -245,6 +245,9 @@ namespace UnityEngine
             go.AddComponent<MeshRenderer>();
             return go;
         }
+
+        /// Unity's old form of SetActive and activeInHierarchy.
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
