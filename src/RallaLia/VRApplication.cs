@@ -63,6 +63,50 @@ namespace RallaLia
         /// </summary>
         public static Action ChangeFirstScene;
 
+        /// <summary>
+        /// SoccerVR: its managers come up; the viewer made for this platform sets the first scene.
+        /// </summary>
+        public static void Start()
+        {
+            CreateSingleton();
+        }
+
+        public static void CreateSingleton()
+        {
+            SoccerVR.VRSingleton<SoccerVR.VRManager>.Create();
+            SoccerVR.VRSingleton<SoccerVR.SceneManager>.Create();
+            SoccerVR.VRSingleton<SoccerVR.TimerExecutor>.Create();
+            SoccerVR.VRSingleton<SoccerVR.NetworkManager>.Create();
+            SoccerVR.VRSingleton<SoccerVR.VRData>.Create();
+        }
+
+        public static void Destroysingleton()
+        {
+            SoccerVR.VRSingleton<SoccerVR.VRData>.Destroy();
+            SoccerVR.VRSingleton<SoccerVR.NetworkManager>.Destroy();
+            SoccerVR.VRSingleton<SoccerVR.TimerExecutor>.Destroy();
+            SoccerVR.VRSingleton<SoccerVR.SceneManager>.Destroy();
+            SoccerVR.VRSingleton<SoccerVR.VRManager>.Destroy();
+        }
+
+        public static void GotoFirstScene()
+        {
+            if (ChangeFirstScene != null)
+                ChangeFirstScene();
+            else
+                SoccerVR.BaseScene<SoccerVR.SceneWelcome>.Goto("SoccerVR/Scenes/Welcome");
+        }
+
+        public static void BackToLauncher()
+        {
+            SoccerVR.VRManager.Viewer.BackToLauncher();
+        }
+
+        public static void ForceQuit()
+        {
+            SoccerVR.VRManager.Viewer.ForceQuit();
+        }
+
         public static string SystemName
         {
             get

@@ -127,7 +127,7 @@ namespace SoccerVR
 
             this.stringRadiusRate = Mathf.Cos(this.AngleFOV * .5f * this._RadRate);
             circlePoint = new Vector3(0, - stringRadiusRate * Radius, 0);
-            Gizmos.DrawSphere(this.circlePoint + this.transform.position, 10);
+            Gizmos.DrawSphere(circlePoint + this.transform.position, 10);
 
             // Needs at least three points, so the line is drawn only when SplitFactor is 2 or
             // more.

@@ -88,6 +88,20 @@ namespace SoccerVR{
 		}
 		
 		
+		/// <summary>
+		/// The trailer's LiveStartTime (Unix milliseconds): its local time of day, and whether it
+		/// has passed.
+		/// </summary>
+		private bool GetTimeInfo(LitJson.JsonData trailer, out TimeSpan time){
+			time=new TimeSpan();
+			long start;
+			if(!trailer.Keys.Contains("LiveStartTime") || !long.TryParse(trailer["LiveStartTime"].ToString(),out start)){
+				return false;
+			}
+			time=TimerExecutor.UnixToLocalTime(start).TimeOfDay;
+			return TimerExecutor.GetNowLocalUnixTime()>start;
+		}
+		
 		private void UnfresszeFromWarning(){
 			AddFreeze=false;
 		}

@@ -30,8 +30,15 @@ namespace SoccerVR
         {
             int splitResultLength = splitter.Split(path, SEPARATOR);
             
-            // First write: the value must be JSON text and becomes the whole tree. Every segment
-            // after the first is ignored.
+            // A first write below the model name starts from an empty tree.
+            if (root == null && splitResultLength > 1)
+            {
+                modelName = splitter.Results[0];
+                root = new JsonData();
+            }
+
+            // First write of the model name itself: the value must be JSON text and becomes the
+            // whole tree.
             if (root == null)
             {
                 modelName = splitter.Results[0];
@@ -60,6 +67,8 @@ namespace SoccerVR
                     for (i = 1; i < splitResultLength - 1; ++i)
                     {
                         index = -1;
+                        if (!int.TryParse(splitter.Results[i], out index) && !current.Keys.Contains(splitter.Results[i]))
+                            current[splitter.Results[i]] = new JsonData();
                         current = int.TryParse(splitter.Results[i], out index) ? current[index] : current[splitter.Results[i]];
                     }
 

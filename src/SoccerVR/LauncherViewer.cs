@@ -101,9 +101,9 @@ namespace SoccerVR
                         int matchId = 0;
                         if (int.TryParse(strArr[1], out matchId))
                         {
-                            // Review mode follows the replay prefix. The slot is looked up by name
+                            // Review mode follows the replay prefix. The slot is looked up by name or number
                             // and defaults to "Public".
-                            var match = new MatchInfo(matchId, param.IsReview, CameraSlotEnumHelper.GetCameraSlotByName(param.defaultSlot),param.currentProgress);
+                            var match = new MatchInfo(matchId, param.IsReview, CameraSlotEnumHelper.GetCameraSlotByName(param.defaultSlot.ToString()),param.currentProgress);
                             BaseScene<SceneFootball, MatchInfo>.Goto("SoccerVR/Scenes/Football", match);
                         }
                         else
@@ -178,7 +178,8 @@ namespace SoccerVR
             public const string PREFIX_REVIEW = "replay://replay?MatchID=";
             public int matchId;
             public string behaviour = "";
-            public string defaultSlot = Enum.GetName(typeof(VisualBackgroundType), VisualBackgroundType.Public);
+            // The launcher sends the slot's number; a name is read as well.
+            public LitJson.JsonData defaultSlot = Enum.GetName(typeof(VisualBackgroundType), VisualBackgroundType.Public);
             public int currentProgress;
 
             public bool IsReview

@@ -51,6 +51,7 @@ namespace Stubs.Server
             new MoneyService(this);
             new MediaService(this);
             Show = new ShowService(this);
+            new SoccerService(this);
         }
 
         /// <summary>Port 0 picks a free port; dataDir defaults to the Data folder beside the assembly.</summary>
