@@ -42,6 +42,9 @@ namespace VideoPlayer {
 				case RendererType.Sphere180:
 					videoRenderer = go.AddComponent<VideoRendererSphere180>();
 					break;
+				case RendererType.Octahedron360:
+					videoRenderer = go.AddComponent<VideoRenderOctahedron360>();
+					break;
 				case RendererType.Plane:
 					videoRenderer = go.AddComponent<VideoRendererVirtualScreen>();
 					break;

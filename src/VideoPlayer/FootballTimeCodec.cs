@@ -147,8 +147,23 @@ namespace VideoPlayer{
 				TargetMaterial.SetTexture ("_MainTex" , SourceTexture);
 		}
 
+		/// <summary>
+		/// After the camera has drawn the time-code quad: its picture is read back and decoded, the
+		/// public slot's digit code by FetchTimeData, the others' colour code by FetchColorData.
+		/// </summary>
 		private void OnFetchPixel(Camera cam)
 		{
+			if (ForbinFetch || SourceTexture == null)
+				return;
+			RenderTexture.active = Target;
+			RenderTarget.ReadPixels(rFetch, 0, 0);
+			RenderTarget.Apply();
+			RenderTexture.active = null;
+			if (IsPublicCode)
+				FetchTimeData();
+			else
+				FetchColorData();
+			timeCodeResult = tempResult;
 		}
 
 		private void FetchColorData()
@@ -166,7 +181,7 @@ namespace VideoPlayer{
             }
             
 			NewDecoder.UpdateColorList (Buffers);
-			this.tempResult = (long)NewDecoder.DecodedData.TimeData.TotalMilliseconds;
+			this.tempResult = (long)(new TimeSpan(this.StartupDay, 0, 0, 0) + NewDecoder.DecodedData.TimeData + CaptionTimeOffset).TotalMilliseconds;
 			
 			// An event is forwarded only when the decoded string changes, so a repeated event
 			// string is queued once.
@@ -286,9 +301,7 @@ namespace VideoPlayer{
 
 		public override void GetTime(ref Func<long> _FetchAction)
 		{
-			// The delegate is replaced only when the caller passes a non-null one. A null
-			// reference stays null.
-			if(null != _FetchAction )_FetchAction = GetFetchResult;
+			_FetchAction = GetFetchResult;
    
 		}
 

@@ -542,6 +542,13 @@ namespace VideoPlayer
         bool AutoPlay { get; set; }
 
         bool IsLocalUrl { get; }
+
+        public static class Event
+        {
+            public const string EVENT_READY = "EVENT_READY";
+            public const string EVENT_ERROR = "EVENT_ERROR";
+            public const string EVENT_FIRSTFRAME = "EVENT_FIRSTFRAME";
+        }
     }
 
     /// <summary>

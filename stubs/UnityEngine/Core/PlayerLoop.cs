@@ -53,6 +53,7 @@ namespace UnityEngine
             RunStarts();
             foreach (MonoBehaviour mb in LiveBehaviours()) if (mb.m_Started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
             Guard(Canvas.SendWillRenderCanvases);
+            Guard(Camera.RenderAll);
             ResumeCoroutines(true);
             RunDestroys();
             SceneManager.RunPendingLoads();

@@ -98,6 +98,8 @@ namespace UnityEngine
         public void SetTextureOffset(string propertyName, Vector2 offset) { Vector4 st = ST(propertyName); Set(propertyName + "_ST", new Vector4(st.x, st.y, offset.x, offset.y)); }
         Vector2 GetTextureOffset(string propertyName) { Vector4 st = ST(propertyName); return new Vector2(st.z, st.w); }
         public void SetTextureScale(string propertyName, Vector2 scale) { Vector4 st = ST(propertyName); Set(propertyName + "_ST", new Vector4(scale.x, scale.y, st.z, st.w)); }
+        Vector2 GetTextureScale(string propertyName) { Vector4 st = ST(propertyName); return new Vector2(st.x, st.y); }
+        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }

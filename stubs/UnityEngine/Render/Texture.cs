@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: textures (Texture, Texture2D with a real pixel buffer, RenderTexture). Nothing is drawn.
+// Stand-in for the Unity engine: textures (Texture, Texture2D with a real pixel buffer, RenderTexture with what cameras draw into it).
 using System;
 
 namespace UnityEngine
@@ -125,12 +125,28 @@ namespace UnityEngine
         }
 
         public void Apply() { }
+
+        /// Copies a block of RenderTexture.active (what the cameras drew into it) to (destX, destY).
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            RenderTexture rt = RenderTexture.active;
+            if (rt == null) return;
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, rt.GetPixel((int)source.x + x, (int)source.y + y));
+        }
     }
 
     public sealed class RenderTexture : Texture
     {
         RenderTexture() { }
         public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
+
+        public static RenderTexture active { get; set; }
+
+        Color[] m_Pixels;
+        internal Color[] Pixels { get { return m_Pixels ?? (m_Pixels = new Color[m_Width * m_Height]); } }
+        internal Color GetPixel(int x, int y) { return x < 0 || y < 0 || x >= m_Width || y >= m_Height ? new Color(0f, 0f, 0f, 0f) : Pixels[y * m_Width + x]; }
 
         public RenderTextureFormat format { get; set; }
         public bool isCubemap { get; set; }

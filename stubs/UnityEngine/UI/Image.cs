@@ -29,5 +29,6 @@ namespace UnityEngine.UI
         [SerializeField] Texture m_Texture;
 
         public Texture texture { get { return m_Texture; } set { if (m_Texture == value) return; m_Texture = value; SetVerticesDirty(); } }
+        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
     }
 }
