@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using SoccerVR;
 using UnityEngine;
 using UnityEngine.Android;
 using VideoPlayer;
@@ -15,6 +16,7 @@ public class VideoTimeCodeTests : EngineTest
 
     public override void Dispose()
     {
+        TimerExecutor.TimeProducer = TimerExecutor.GetNowLocalUnixTime;
         EasyMovieTexture.Length = 120000;
         base.Dispose();
     }
@@ -157,4 +159,74 @@ public class VideoTimeCodeTests : EngineTest
         Assert.Null(decoder.DecodedData.EventString);
         Assert.Equal(new TimeSpan(20, 31, 7), decoder.DecodedData.TimeData);
     }
+
+#if SOCCERVR_FRAMEWORK
+    // Builder and FootballTimeCodec compile once the framework's SceneManager/IScene/UIManager and VRData are in.
+
+    /// The decoder's part: the encoder's nine blocks, 64 pixels square, side by side from (x, y) of the frame.
+    static void PaintTimeCode(Texture2D frame, int x, int y, DateTime captionTime)
+    {
+        QuaternaryEncodingUtilities encoder = Encoder();
+        encoder.EncodingTime(captionTime);
+        encoder.EncodingScore(1, 0);
+        encoder.EncodingEvent(0, true);
+        encoder.EncodingEventMember(0, 0);
+        List<Color> blocks = encoder.GetColorBlockList();
+        for (int i = 0; i < blocks.Count; i++)
+            for (int py = 0; py < 64; py++)
+                for (int px = 0; px < 64; px++)
+                    frame.SetPixel(x + i * 64 + px, y + py, blocks[i]);
+        frame.Apply();
+    }
+
+    [Fact]
+    public void ABuiltVideoPlaysAndItsTimeCodeGivesTheMatchClock()
+    {
+        TestStart.Splash();
+        VideoInterface video = Builder.BuildInstance(PlayerType.IjkPlayer, RendererType.Sphere180, ColorFetcherType.Liner);
+        video.gameObject.transform.localScale = Vector3.one * 200;
+        IVideoPlayer player = video.VideopPlayer;
+        player.AutoPlay = true;
+        bool firstFrame = false;
+        player.Events.AddListener(IVideoPlayer.Event.EVENT_FIRSTFRAME, p => firstFrame = true);
+
+        // As FootballPlayer sets a slot's time code: the strip's rect in the 1920 by 1080 frame, the match's day, the clock.
+        long liveStart = (long)(new DateTime(2026, 12, 13, 11, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+        video.VideoTimeCodec.SetCodecRect(new Vector2(0, 1016), new Vector2(576, 64), new Vector2(1920, 1080));
+        video.VideoTimeCodec.SetTimeOffset(liveStart);
+        video.VideoTimeCodec.GetTime(ref TimerExecutor.TimeProducer);
+        player.Load("http://media.example/live/match-1.m3u8");
+
+        Assert.True(PlayerLoop.RunUntil(() => firstFrame, 3f));
+        Assert.Equal(PlayState.PLAYING, player.CurState());
+        Texture2D frame = (Texture2D)player.GetTexture();
+        Assert.Same(frame, video.VideoRenderer.GetMaterial().mainTexture);
+        Assert.True(PlayerLoop.RunUntil(() => player.CurPos() > 100, 2f));
+
+        // The caption shows Beijing time (UTC+8): 20:31:07 there is 12:31:07 UTC on the match's day.
+        PaintTimeCode(frame, 0, 1016, new DateTime(2026, 12, 13, 20, 31, 7));
+        PlayerLoop.RunFrames(2);
+        long expected = liveStart + (long)new TimeSpan(1, 31, 7).TotalMilliseconds;
+        Assert.Equal(expected, TimerExecutor.TimeProducer());
+
+        PaintTimeCode(frame, 0, 1016, new DateTime(2026, 12, 13, 20, 31, 8));
+        PlayerLoop.RunFrames(1);
+        Assert.Equal(expected + 1000, TimerExecutor.TimeProducer());
+    }
+
+    [Fact]
+    public void SwitchingToAnOctahedralStreamReplacesTheRendererAndTheCodec()
+    {
+        VideoInterface video = Builder.BuildInstance(PlayerType.IjkPlayer, RendererType.Sphere180, ColorFetcherType.Liner);
+        PlayerLoop.RunFrames(1);
+
+        Builder.ChangeRendererType(video, RendererType.Octahedron360);
+        Builder.ChangeTimecodeType(video, ColorFetcherType.Liner);
+        PlayerLoop.RunFrames(1);
+
+        Assert.IsType<VideoRenderOctahedron360>(video.VideoRenderer);
+        Assert.Single(video.gameObject.GetComponentsInChildren<IVideoRenderer>());
+        Assert.Same(video.VideoTimeCodec, Assert.Single(video.gameObject.GetComponentsInChildren<ITimeCodec>()));
+    }
+#endif
 }
