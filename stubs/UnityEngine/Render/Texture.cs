@@ -142,15 +142,15 @@ namespace UnityEngine
         RenderTexture() { }
         public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
 
+        public RenderTextureFormat format { get; set; }
+        public bool isCubemap { get; set; }
+        public bool isPowerOfTwo { get; set; }
+        public bool useMipMap { get; set; }
+
         public static RenderTexture active { get; set; }
 
         Color[] m_Pixels;
         internal Color[] Pixels { get { return m_Pixels ?? (m_Pixels = new Color[m_Width * m_Height]); } }
         internal Color GetPixel(int x, int y) { return x < 0 || y < 0 || x >= m_Width || y >= m_Height ? new Color(0f, 0f, 0f, 0f) : Pixels[y * m_Width + x]; }
-
-        public RenderTextureFormat format { get; set; }
-        public bool isCubemap { get; set; }
-        public bool isPowerOfTwo { get; set; }
-        public bool useMipMap { get; set; }
     }
 }
