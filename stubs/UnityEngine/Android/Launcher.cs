@@ -17,6 +17,8 @@ namespace UnityEngine.Android
             { "com.dorvera.tools.CatMovieConvertor", typeof(CatMovieConvertor) },
             { "com.EasyMovieTexture.EasyMovieTexture", typeof(EasyMovieTexture) },
             { "com.rallalia.biz.unity.vrone.SplitPlayerTool", typeof(SplitPlayerTool) },
+            { "com.dorvera.tools.MediaProjector", typeof(MediaProjector) },
+            { "com.dorvera.tools.LocalApplicationTool", typeof(LocalApplicationTool) },
         };
 
         /// A message to the plugin object (PluginInterface's singleton), "Name^a^b".
@@ -49,6 +51,17 @@ namespace UnityEngine.Android
         }
 
         public static void CloseApplication() { Application.Quit(); }
+
+        /// The headset's media volume (0 to MaxVolume) and screen brightness (0 to 255), kept as they are set.
+        public static int MaxVolume = 15;
+        public static int Volume = 7;
+        public static int Brightness = 128;
+
+        public static int getMaxVolume() { return MaxVolume; }
+        public static int getCurrentVolume() { return Volume; }
+        public static void setVolumn(int volume, bool isSilent) { Volume = Mathf.Clamp(volume, 0, MaxVolume); }
+        public static float getScreenBrightness() { return Brightness; }
+        public static void setBrightness(int value) { Brightness = Mathf.Clamp(value, 0, 255); }
     }
 
     public static class AndroidMessageCenter

@@ -85,6 +85,7 @@ namespace UnityEngine
         public void SetFloat(int nameID, float value) { SetFloat(Shader.NameOf(nameID), value); }
         public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
         public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
+        public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
         public void SetColor(string propertyName, Color value) { Set(propertyName, value); }
         public void SetColor(int nameID, Color value) { SetColor(Shader.NameOf(nameID), value); }
         Color GetColor(string propertyName) { return Get(propertyName, Color.white); }

@@ -49,7 +49,7 @@ namespace UnityEngine.UI
         [NonSerialized] bool isPointerInside, isPointerDown, hasSelection;
 
         public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; OnSetProperty(); } }
-        public SpriteState spriteState { get { return m_SpriteState; } }
+        public SpriteState spriteState { get { return m_SpriteState; } set { m_SpriteState = value; } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
         public Image image { get { return m_TargetGraphic as Image; } }
 
