@@ -30,8 +30,12 @@ public class TimeManager : SynSingleton<TimeManager>
     /// </summary>
     object lockerRecyle = new object();
 
+    int steppedFrame = -1;
+
     public void Update()
     {
+        if (steppedFrame == Time.frameCount) return;
+        steppedFrame = Time.frameCount;
         UpdateOneInvoke();
         ControlClickDelay();
         //每三帧执行一次

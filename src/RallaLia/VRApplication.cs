@@ -238,6 +238,7 @@ namespace RallaLia
                 // routes to ContextManager.OnBack.
                 NotificationCenter.GetInstance().PostNotification(NotificationDefine.GLOBAL_ONBACK, null);
             }
+            SynSingleton<TimeManager>.Instance.Update();
         }
 
         /// <summary>
