@@ -80,8 +80,8 @@ public class LocalMediaTests : EngineTest
             GameObject item = new GameObject("LocalMediaItem", typeof(RectTransform));
             LocalMediaItem tile = item.AddComponent<LocalMediaItem>();
             item.AddComponent<UTriggerClick>();
-            item.AddComponent<UTriggerEnter>().m_eventName = "enter";
-            item.AddComponent<UTriggerExit>().m_eventName = "exit";
+            item.AddComponent<UTriggerEnter>();
+            item.AddComponent<UTriggerExit>();
             tile.Bg = Part<RawImage>(item.transform, "Cover");
             tile.DefaultImgage = TestStart.Child(item.transform, "DefaultCover").gameObject;
             tile.Name = Part<MaskScrollText>(item.transform, "Name");
