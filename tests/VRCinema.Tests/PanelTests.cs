@@ -264,7 +264,7 @@ public class PanelTests : EngineTest
             Assert.True(live.playBtn.activeSelf);
             Assert.False(live.detailBtn.activeSelf);
             Click(live.playBtn);
-            Assert.True(PlayerLoop.RunUntil(() => MovieMgr.Instance.CurrentUserData.CurrentVideoDetail != null, 5f));
+            Assert.True(PlayerLoop.RunUntil(() => MovieMgr.Instance.CurrentUserData.CurrentVideoDetail?.Id == "l001", 5f));
             VideoDetail playing = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail;
             Assert.Equal("l001", playing.Id);
             Assert.Equal("http://vod.media-cdn.example/vod/evening_concert.m3u8", playing.Url);
