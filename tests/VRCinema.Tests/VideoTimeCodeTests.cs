@@ -160,8 +160,6 @@ public class VideoTimeCodeTests : EngineTest
         Assert.Equal(new TimeSpan(20, 31, 7), decoder.DecodedData.TimeData);
     }
 
-#if SOCCERVR_FRAMEWORK
-    // Builder and FootballTimeCodec compile once the framework's SceneManager/IScene/UIManager and VRData are in.
 
     /// The decoder's part: the encoder's nine blocks, 64 pixels square, side by side from (x, y) of the frame.
     static void PaintTimeCode(Texture2D frame, int x, int y, DateTime captionTime)
@@ -228,5 +226,4 @@ public class VideoTimeCodeTests : EngineTest
         Assert.Single(video.gameObject.GetComponentsInChildren<IVideoRenderer>());
         Assert.Same(video.VideoTimeCodec, Assert.Single(video.gameObject.GetComponentsInChildren<ITimeCodec>()));
     }
-#endif
 }
