@@ -98,6 +98,7 @@ public class CinemaQualityEx : MonoBehaviour {
     }
 
 	private void ResetQualityView(object msg){
+        if (msg is string) { CurrentBtnHighLight(MovieMgr.getSingleton().CurrentPlaySetting.CurrentQuality); return; }
         InvokeMsg(MovieMgr.getSingleton().CurrentPlaySetting.CurrentQuality);
 	}
 

@@ -458,6 +458,6 @@ public class NotificationDefine
 	public static readonly int WAITING_MEDIA_OVER = "WAITING_MEDIA_OVER".GetHashCode();
 	public static readonly int eCommentShow = "eCommentShow".GetHashCode();
 	public static readonly int eResetCinemaModeSelection = "eResetCinemaModeSelection".GetHashCode();
-	public static readonly int eSetScreenMode = "eSetScreenMode".GetHashCode();
+	public static readonly int eSetScreenMode = "SWITCH_PLAY_MODE".GetHashCode();
 	public static readonly int eShowCustomScreen = 18;
 }

@@ -6,5 +6,5 @@ public class NotificationType
     public static readonly int LightOn = "LightOn".GetHashCode();
     public static readonly int LightOff = "LightOff".GetHashCode();
     public static readonly int InitAnim = "InitAnim".GetHashCode();
-    public static readonly int CHANGE_SPACEMODE = "CHANGE_SPACEMODE".GetHashCode();
+    public static readonly int CHANGE_SPACEMODE = NotificationDefine.SWITCH_PLAY_MODE;
 }

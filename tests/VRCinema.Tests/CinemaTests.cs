@@ -25,6 +25,12 @@ public class CinemaTests : EngineTest
 
     public override void Dispose()
     {
+        // Leaving the cinema as the program does, so the player ends (history, observers) while the app's managers still live.
+        if (SceneManager.GetActiveScene().name == "new_theater")
+        {
+            SceneManager.LoadScene("Empty");
+            PlayerLoop.RunFrames(2);
+        }
         EasyMovieTexture.Length = 120000;
         base.Dispose();
     }
@@ -329,5 +335,123 @@ public class CinemaTests : EngineTest
 
         Assert.True(PlayerLoop.RunUntil(() => MovieException.Instance.GetErrorCode() == ErrorInfo.EI_URLERROR, 3f));
         Assert.Equal(ErrorInfo.EI_URLERROR, MovieMgr.Instance.CurrentUserData.errorInfo);
+    }
+
+    /// The quality menu as the cinema prefab holds it: buttons Q2 (ST), Q3 (SD), Q4 (HD) with their labels.
+    static CinemaQualityEx QualityMenu()
+    {
+        var menu = new GameObject("CinemaQuality");
+        menu.SetActive(false);
+        Transform control = TestStart.Child(menu.transform, "Control");
+        foreach (string[] q in new[] { new[] { "Q2", "高 清" }, new[] { "Q3", "超 清" }, new[] { "Q4", "原 画" } })
+        {
+            Transform btn = TestStart.Child(TestStart.Child(control, q[0]), "Img_btn").gameObject.AddComponent<RectTransform>();
+            btn.gameObject.AddComponent<Button>();
+            TestStart.Child(btn, "Img_Icon").gameObject.AddComponent<Text>().text = q[1];
+        }
+        CinemaQualityEx quality = menu.AddComponent<CinemaQualityEx>();
+        menu.SetActive(true);
+        return quality;
+    }
+
+    [Fact]
+    public void ChoosingAnotherQualityReloadsItsAddressAndRelabelsTheControls()
+    {
+        TestStart.Splash();
+        GameObject window = null;
+        CinemaQualityEx menu = null;
+        PlayerLoop.Scenes["new_theater"] += scene => { window = ControlWindow(); window.SetActive(true); menu = QualityMenu(); };
+        const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"ST\",\"movieSource\":\"ONLINE\",\"progress\":0," +
+            "\"sid\":\"film-9\",\"title\":\"Film 9\",\"videoType\":\"movie\",\"path\":[{\"bittype\":\"ST\",\"url\":\"http://media.example/film-9-st.mp4\",\"renderType\":\"PLANE_2D\"}," +
+            "{\"bittype\":\"SD\",\"url\":\"http://media.example/film-9-sd.mp4\",\"renderType\":\"PLANE_2D\"}]}";
+        EasyMovieTexture.Length = 60000;
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://media.example/film-9-st.mp4^" + media);
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        Assert.Equal("http://media.example/film-9-st.mp4", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+        Text label = window.transform.Find("QualityBtn/Img_Icon").GetComponent<Text>();
+        Assert.Equal("高 清", label.text);
+        PlayerLoop.RunFrames(30);
+
+        menu.HDResolution();
+
+        Assert.Equal("SD", MovieMgr.Instance.CurrentPlaySetting.CurrentQuality);
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.m_strFileName == "http://media.example/film-9-sd.mp4" && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        Assert.Equal("超 清", label.text);
+        Assert.Contains("onDefinitionChange^SD", SplitPlayerTool.Events);
+        Assert.False(menu.transform.Find("Control/Q3/Img_btn").GetComponent<Button>().interactable);
+        Assert.True(menu.transform.Find("Control/Q2/Img_btn").GetComponent<Button>().interactable);
+    }
+
+    /// The progress bar as the control window holds it: the bar, the hover bar, the times and the hover cursor.
+    static CinemaProgressEx ProgressBar()
+    {
+        var bar = new GameObject("CinemaProgress", typeof(RectTransform));
+        bar.SetActive(false);
+        CinemaProgressEx progress = bar.AddComponent<CinemaProgressEx>();
+        progress.cursor_ = TestStart.Child(TestStart.Child(bar.transform, "CursorRoot"), "Cursor").gameObject;
+        TestStart.Child(progress.cursor_.transform, "Time").gameObject.AddComponent<Text>();
+        progress.slider = TestStart.Child(bar.transform, "Slider").gameObject.AddComponent<Slider>();
+        progress.movSlider = TestStart.Child(bar.transform, "HoverSlider").gameObject.AddComponent<Slider>();
+        progress.currentTime = TestStart.Child(bar.transform, "CurrentTime").gameObject.AddComponent<Text>();
+        progress.totalTime = TestStart.Child(bar.transform, "TotalTime").gameObject.AddComponent<Text>();
+        progress.liveTime = TestStart.Child(bar.transform, "LiveTime").gameObject.AddComponent<RectTransform>().gameObject.AddComponent<Text>();
+        progress.bgTransform = TestStart.Child(bar.transform, "Bg").gameObject.AddComponent<RectTransform>();
+        bar.SetActive(true);
+        return progress;
+    }
+
+    [Fact]
+    public void TheProgressBarFollowsTheFilmAndDraggingItSeeks()
+    {
+        TestStart.Splash();
+        CinemaProgressEx progress = null;
+        PlayerLoop.Scenes["new_theater"] += scene => progress = ProgressBar();
+        var detail = new VideoDetail { Id = "film-10", Title = "Film 10", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-10.mp4" };
+        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
+        EasyMovieTexture.Length = 60000;
+        MovieMgr.Instance.PlayVideo(detail);
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => progress.slider.value > 0f, 5f));
+        Assert.Equal("01:00", progress.totalTime.text);
+        Assert.InRange(progress.slider.value, 0f, 0.1f);
+
+        progress.slider.value = 0.5f;
+        progress.OnDragCB();
+
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.GetSeekPosition() >= 30000, 3f));
+        Assert.True(PlayerLoop.RunUntil(() => progress.currentTime.text.StartsWith("00:3"), 3f));
+        Assert.InRange(progress.slider.value, 0.5f, 0.6f);
+    }
+
+    [Fact]
+    public void ChoosingTheSphereModeMovesTheFilmIntoThePanoramicSpace()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/Cinema/Pano"] = PanoSpace;
+        CinemaModeEx mode = null;
+        PlayerLoop.Scenes["new_theater"] += scene =>
+        {
+            var menu = new GameObject("CinemaMode");
+            Transform group = TestStart.Child(menu.transform, "Buttons");
+            foreach (string name in new[] { "Plane", "Sphere", "SemiSphere" }) TestStart.Child(group, name).gameObject.AddComponent<Button>();
+            mode = menu.AddComponent<CinemaModeEx>();
+        };
+        var detail = new VideoDetail { Id = "film-11", Title = "Film 11", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-11.mp4" };
+        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
+        MovieMgr.Instance.PlayVideo(detail);
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
+        GameObject imax = CinemaPlayer.Instance.space.GetComponentInChildren<BaseSpace>().gameObject;
+        Assert.Equal(SpaceMode.SM_IMAX, imax.GetComponent<BaseSpace>().spaceMode);
+
+        mode.OnPanoPlay();
+        PlayerLoop.RunFrames(3);
+
+        Assert.Equal(SpaceMode.SM_Pano, MovieMgr.Instance.CurrentPlaySetting.CurrentSpaceMode);
+        Assert.False(imax.activeSelf);
+        MeshRenderer sphere = CinemaPlayer.Instance.space.GetComponentInChildren<CinemaPanoScreen>().cinemaScreen;
+        Assert.Same(CinemaPlayer.Instance.AndroidPlugin.GetVideoTexture(), sphere.material.mainTexture);
+        Assert.False(mode.transform.Find("Buttons/Sphere").GetComponent<Button>().interactable);
     }
 }
