@@ -1,14 +1,15 @@
 /// <summary>
 /// Event keys of the cinema's error, end-of-film and pay windows. Keys with a sender elsewhere take
-/// the sender's key: 71 and 72 are the play and pause requests, 50 the try-see countdown that
-/// CinemaAllTipWindow listens on.
+/// the sender's key: the end-of-film panel opens on what the player posts when a film ends, the live
+/// network tip on MovieMgr's report that a live stream broke off, 71 and 72 are the play and pause
+/// requests, 50 the try-see countdown that CinemaAllTipWindow listens on.
 /// </summary>
 public class UIEvent
 {
     public static readonly int SHOW_ERROR = "SHOW_ERROR".GetHashCode();
-    public static readonly int SHOW_MOVIEEND = "SHOW_MOVIEEND".GetHashCode();
+    public static readonly int SHOW_MOVIEEND = NotificationDefine.SHOW_VR_HELP;
     public static readonly int SET_CHARGEABLE = "SET_CHARGEABLE".GetHashCode();
-    public static readonly int SET_LIVEBUFFER = "SET_LIVEBUFFER".GetHashCode();
+    public static readonly int SET_LIVEBUFFER = NotificationDefine.NETWORK_NoREACHABLE;
     public static readonly int NOTICE_ReceivDATA_PLAY = 71;
     public static readonly int NOTICE_ReceivDATA_PAUSE = 72;
     public static readonly int TRYSEE_REPLAYBTN = "TRYSEE_REPLAYBTN".GetHashCode();
