@@ -115,7 +115,8 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
     }
     public void CallBackStatus(DownloadStatu status)
     {
-        if (status == DownloadStatu.PreDownLoad)
+        // A running download (Loading) shows the pause button, as at the start.
+        if (status == DownloadStatu.PreDownLoad || status == DownloadStatu.Loading)
         {
             #region 初始化
             downloadBtn.gameObject.SetActive(true);

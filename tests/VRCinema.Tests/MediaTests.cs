@@ -254,4 +254,90 @@ public class MediaTests : EngineTest
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.INIT_PAGESLIDER_EVENT, pages);
         }
     }
+
+    static CacheMediaItemManager Tile(CacheMediaItemManager[] tiles, DownloadData data)
+    {
+        return tiles.First(t => t.gameObject.activeSelf && t.data == data);
+    }
+
+    [Fact]
+    public void ACachedFilmIsPausedContinuedAndPlayedFromItsTile()
+    {
+        TestStart.Splash();
+        PlayerLoop.Scenes["new_theater"] = scene => new GameObject("new_theater");
+        DownloadData data = DownLoadManager.Instance.DownLoad("http://vod.media-cdn.example/vod/film-8.mp4", "film-8.mp4", "", "3DLR", "180_3DLR", "film-8");
+        CacheMediaPageManager page = CachePage();
+        page.gameObject.SetActive(true);
+        CacheMediaItemManager[] tiles = Tiles(page);
+        Assert.True(PlayerLoop.RunUntil(() => tiles[0].gameObject.activeSelf && data.DType == DownloadStatu.Loading && data.CurrentDown > 0));
+        CacheMediaItemManager tile = Tile(tiles, data);
+        Assert.True(tile.downloadBtn.gameObject.activeSelf);
+        Assert.False(tile.continueBtn.gameObject.activeSelf);
+
+        Click(tile.downloadBtn);
+        Assert.Equal(DownloadStatu.Stop, data.DType);
+        Assert.True(tile.continueBtn.gameObject.activeSelf);
+        Assert.False(tile.downloadBtn.gameObject.activeSelf);
+        Assert.Same(tile.stopSprite, tile.status_img.sprite);
+        PlayerLoop.RunFor(0.3f);
+        Assert.InRange(tile.contibtnPer_img.fillAmount, 0.01f, 0.99f);
+
+        Click(tile.continueBtn);
+        Assert.Equal(DownloadStatu.Loading, data.DType);
+        Assert.True(tile.downloadBtn.gameObject.activeSelf);
+        Assert.True(PlayerLoop.RunUntil(() => data.DType == DownloadStatu.Complete, 10f));
+        Assert.False(tile.maskImage.activeSelf);
+        PlayerLoop.RunFor(0.3f);
+        Assert.Equal("1M", tile.MediaSize.text);
+        Assert.Equal(1f, tile.loadbtnPer_img.fillAmount);
+
+        ExecuteEvents.Execute(tile.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Assert.True(tile.playBtn.gameObject.activeSelf);
+        Click(tile.playBtn);
+        PlaySetting ps = MovieMgr.Instance.CurrentPlaySetting;
+        Assert.Equal("ST", ps.CurrentQuality);
+        Assert.Equal("file://" + Path.Combine(PersistentPath, "store") + "/film-8.mp4", ps.URLList["ST"]);
+        Assert.Equal(new object[] { FormatMode.FM_3DLR, SpaceMode.SM_SEMISPHERE }, new object[] { ps.CurrentFormatMode, ps.CurrentSpaceMode });
+        VideoDetail playing = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail;
+        Assert.Equal(new object[] { "film-8", VideoFrom.DownLoad, ShopWindowType.CacheMedia }, new object[] { playing.Id, playing.VideoFrom, playing.ContainerStype });
+        Assert.Same(RallaLia.UI.ContextDefine.scene_movie, ps.Context);
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
+    }
+
+    [Fact]
+    public void DownloadsPauseWhenTheHeadsetLeavesWifiAndStayPausedAfterARestart()
+    {
+        TestStart.Splash();
+        DownloadData first = DownLoadManager.Instance.DownLoad("http://vod.media-cdn.example/vod/film-5.mp4", "film-5.mp4", "", "2D", "360_2D", "film-5");
+        DownloadData second = DownLoadManager.Instance.DownLoad("http://vod.media-cdn.example/vod/film-6.mp4", "film-6.mp4", "", "2D", "360_2D", "film-6");
+        Assert.True(PlayerLoop.RunUntil(() => first.DType == DownloadStatu.Loading && first.CurrentDown > 0));
+        Assert.Equal(DownloadStatu.Wating, second.DType);
+
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "internet_status_changed^wifi_router");
+        PlayerLoop.RunFor(0.1f);
+        Assert.Equal(DownloadStatu.Loading, first.DType);
+
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "internet_status_changed^mobile_data");
+        Assert.True(PlayerLoop.RunUntil(() => first.DType == DownloadStatu.Stop));
+        Assert.Equal(DownloadStatu.Stop, second.DType);
+        PlayerLoop.RunFor(0.2f);
+        long kept = new FileInfo(Path.Combine(PersistentPath, "temporarypath", "film-5.mp4")).Length;
+        PlayerLoop.RunFor(0.5f);
+        Assert.Equal(kept, new FileInfo(Path.Combine(PersistentPath, "temporarypath", "film-5.mp4")).Length);
+        Assert.Equal(DownloadStatu.Stop, first.DType);
+        Assert.False(File.Exists(Path.Combine(PersistentPath, "temporarypath", "film-6.mp4")));
+
+        PlayerPrefs.Save();
+        PlayerLoop.Reset();
+        DownloadData[] restored = DownLoadManager.Instance.GetDownloadingList().ListData.Cast<DownloadData>().ToArray();
+        Assert.Equal(new[] { "film-5.mp4", "film-6.mp4" }, restored.Select(d => d.Name));
+        Assert.All(restored, d => Assert.Equal(DownloadStatu.Stop, d.DType));
+        Assert.Equal(1048576, restored[0].TotalSize);
+        Assert.InRange(restored[0].CurrentDown, 1, 1048575);
+        Assert.Equal(0f, restored[1].Process);
+
+        restored[0].Start();
+        Assert.True(PlayerLoop.RunUntil(() => restored[0].DType == DownloadStatu.Complete, 10f));
+        Assert.Equal(MediaService.Video("film-5.mp4"), File.ReadAllBytes(Path.Combine(PersistentPath, "store", "film-5.mp4")));
+    }
 }
