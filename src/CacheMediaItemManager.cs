@@ -96,6 +96,8 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
    
     public void UpdateItemData(DownloadData _data)
     {
+        // The data's single status slot is let go when the tile shows other data or is destroyed.
+        if (data != null && data.DownLoadStaus == (System.Action<DownloadStatu>)CallBackStatus) data.DownLoadStaus = null;
         data = _data;
 
         MediaName.RealText = data.Name;
@@ -107,8 +109,6 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
         ItemTexture.ImageUrl=_data.PicUrl;
 
         CallBackStatus(_data.DType);
-        // The listener is added on each call, so reusing the item for new data leaves the old
-        // callback registered on the earlier data.
         data.AddStatuListener(CallBackStatus);
         Debug.Log("loadStatus==>"+_data.DType);
             Debug.Log("dataseize==>"+_data.TotalSize/1024/1024);
@@ -310,6 +310,6 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
         // Removes the error observer so the notification center does not hold a callback to a
         // destroyed item.
         NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.CACHE_DOWNLOAD_ERROR_RESULT, OnListerErrorResult);
-    
+        if (data != null && data.DownLoadStaus == (System.Action<DownloadStatu>)CallBackStatus) data.DownLoadStaus = null;
     }
 }

@@ -340,4 +340,47 @@ public class MediaTests : EngineTest
         Assert.True(PlayerLoop.RunUntil(() => restored[0].DType == DownloadStatu.Complete, 10f));
         Assert.Equal(MediaService.Video("film-5.mp4"), File.ReadAllBytes(Path.Combine(PersistentPath, "store", "film-5.mp4")));
     }
+
+    [Fact]
+    public void ADownloadThatCompletesAfterTheCacheScreenClosedIsStillSavedAsComplete()
+    {
+        TestStart.Splash();
+        DownloadData data = DownLoadManager.Instance.DownLoad("http://vod.media-cdn.example/vod/film-4.mp4", "film-4.mp4", "", "2D", "360_2D", "film-4");
+        CacheMediaPageManager page = CachePage();
+        page.gameObject.SetActive(true);
+        CacheMediaItemManager[] tiles = Tiles(page);
+        Assert.True(PlayerLoop.RunUntil(() => tiles[0].gameObject.activeSelf && data.DType == DownloadStatu.Loading));
+        UnityEngine.Object.Destroy(page.gameObject);
+
+        Assert.True(PlayerLoop.RunUntil(() => data.DType == DownloadStatu.Complete, 10f));
+        PlayerLoop.RunFrames(2);
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
+        Assert.Contains("\"statu\":3", PlayerPrefs.GetString("downLoadList"));
+    }
+
+    [Fact]
+    public void AFailedDownloadOffersARetryThatWarnsWhenItFailsAgain()
+    {
+        TestStart.Splash();
+        Dialog();
+        DownloadData data = DownLoadManager.Instance.DownLoad("http://vod.media-cdn.example/gone/film-3.mp4", "film-3.mp4", "", "2D", "360_2D", "film-3");
+        CacheMediaPageManager page = CachePage();
+        page.gameObject.SetActive(true);
+        CacheMediaItemManager[] tiles = Tiles(page);
+        Assert.True(PlayerLoop.RunUntil(() => tiles[0].gameObject.activeSelf && data.DType == DownloadStatu.Error, 10f));
+        CacheMediaItemManager tile = Tile(tiles, data);
+        Assert.True(tile.ErrorBtn.gameObject.activeSelf);
+        Assert.False(tile.continueBtn.gameObject.activeSelf || tile.downloadBtn.gameObject.activeSelf);
+        Assert.Contains(TestStart.Server.Received, q => q.Method == "HEAD" && q.Path == "/gone/film-3.mp4");
+
+        int asked = TestStart.Server.Received.Count(q => q.Path == "/gone/film-3.mp4");
+        Click(tile.ErrorBtn);
+        Assert.Equal(DownloadStatu.Loading, data.DType);
+        Assert.True(PlayerLoop.RunUntil(() => data.DType == DownloadStatu.Error, 10f));
+        PlayerLoop.RunFrames(2);
+        Assert.True(TestStart.Server.Received.Count(q => q.Path == "/gone/film-3.mp4") > asked);
+        Assert.Equal("缓存错误，无法继续下载", ToastViewManager.GetInstence().AutoBtnContext.text);
+        Assert.True(ToastViewManager.GetInstence().AutoDisappearItem.activeSelf);
+        Assert.True(tile.ErrorBtn.gameObject.activeSelf);
+    }
 }
