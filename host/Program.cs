@@ -24,6 +24,7 @@ public static class Program
         }
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "vrcinema-persistent"));
+        UnityEngine.Android.LocalMediaTool.MediaFolder = Path.Combine(Application.persistentDataPath, "Movies");
 
         PlayerLoop.Prefabs["Prefabs/SvrMain"] = BuildRig;
         PlayerLoop.Scenes["Splash"] = scene => BuildSplash();

@@ -98,7 +98,7 @@ public class LocalMediaTests : EngineTest
     }
 
     /// Normal/View_new/PayMediaWarningView: the window that asks to confirm.
-    static void ConfirmWindow()
+    internal static void ConfirmWindow()
     {
         PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = () =>
         {

@@ -383,4 +383,37 @@ public class MediaTests : EngineTest
         Assert.True(ToastViewManager.GetInstence().AutoDisappearItem.activeSelf);
         Assert.True(tile.ErrorBtn.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TheFilmsCacheButtonShowsTheDownloadsStateAndWarnsOnAnError()
+    {
+        TestStart.Splash();
+        LocalMediaTests.ConfirmWindow();
+        GameObject go = new GameObject("DownloadBtn", typeof(RectTransform));
+        downloadState state = go.AddComponent<downloadState>();
+        state.img = go.AddComponent<Image>();
+        state.normalState = TestStart.Child(go.transform, "Normal").gameObject;
+        state.normalText = Part<Text>(state.normalState.transform, "Text");
+        state.downloadlogo = Part<Image>(go.transform, "Logo");
+        state.download = Part<Text>(go.transform, "State");
+
+        state.SetStatue(DownloadStatu.Wating, 0f);
+        Assert.False(state.normalState.activeSelf);
+        Assert.Equal("缓存等待中", state.download.text);
+        state.SetStatue(DownloadStatu.Loading, 0.456f);
+        Assert.Equal("缓存中46%", state.download.text);
+        Assert.False(state.img.raycastTarget);
+        state.SetStatue(DownloadStatu.Stop, 0.5f);
+        Assert.Equal("暂停缓存", state.download.text);
+        state.SetStatue(DownloadStatu.Complete, 1f);
+        Assert.Equal("已缓存", state.download.text);
+
+        state.SetStatue(DownloadStatu.Error, 0.5f);
+        Assert.Equal("缓存错误", state.download.text);
+        Assert.Equal(0.5f, state.img.color.a);
+        PayMeidaWarningView window = UnityEngine.Object.FindObjectOfType<PayMeidaWarningView>();
+        Assert.True(window.ThreeTipDisappearWindow.activeSelf);
+        Assert.Equal("缓存错误!", Singleton<PayMediaWarningManager>.Instance.GetCurrentPayDate().m_tipString);
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
+    }
 }
