@@ -38,6 +38,7 @@ public class Loom : Singleton<Loom>
 
     public static void QueueOnMainThread(Action action)
     {
+        Create();
         lock (queued)
         {
             queued.Add(action);

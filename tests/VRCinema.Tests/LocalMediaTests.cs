@@ -140,6 +140,8 @@ public class LocalMediaTests : EngineTest
         Assert.True(page.ImportStatus.activeSelf);
         Assert.Equal("视频导入", page.Title.text);
         Assert.Equal(new[] { "beach", "city", "forest" }, Shown(page));
+        LocalMediaItem[] found = page.List.Renderer.ItemList.Select(i => i.GetComponent<LocalMediaItem>()).ToArray();
+        Assert.True(PlayerLoop.RunUntil(() => found.All(t => t.Bg.texture != null && !t.DefaultImgage.activeSelf)));
         Assert.Equal(new[] { "1024M", "1.9M" }, page.List.Renderer.ItemList.Take(2).Select(i => i.GetComponent<LocalMediaItem>().SizeText.text));
         Assert.False(page.InputVideo.interactable);
         Click(page.List.Renderer.ItemList[0].transform);
