@@ -166,8 +166,8 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
         }
 		else if (status == DownloadStatu.Error) 
 		{	
-            // The error is posted after the observer is removed, so this item's own toast does not
-            // show; only other listeners get it.
+            // The error is posted before this item's retry observer is removed, so a failed retry
+            // shows the toast once.
             NotificationCenter.GetInstance().PostNotification(NotificationDefine.CACHE_DOWNLOAD_ERROR_RESULT, null);
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.CACHE_DOWNLOAD_ERROR_RESULT, OnListerErrorResult);
             continueBtn.gameObject.SetActive(false);
