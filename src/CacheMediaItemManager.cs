@@ -96,6 +96,8 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
    
     public void UpdateItemData(DownloadData _data)
     {
+        // The data's single status slot is let go when the tile shows other data or is destroyed.
+        if (data != null && data.DownLoadStaus == (System.Action<DownloadStatu>)CallBackStatus) data.DownLoadStaus = null;
         data = _data;
 
         MediaName.RealText = data.Name;
@@ -107,15 +109,14 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
         ItemTexture.ImageUrl=_data.PicUrl;
 
         CallBackStatus(_data.DType);
-        // The listener is added on each call, so reusing the item for new data leaves the old
-        // callback registered on the earlier data.
         data.AddStatuListener(CallBackStatus);
         Debug.Log("loadStatus==>"+_data.DType);
             Debug.Log("dataseize==>"+_data.TotalSize/1024/1024);
     }
     public void CallBackStatus(DownloadStatu status)
     {
-        if (status == DownloadStatu.PreDownLoad)
+        // A running download (Loading) shows the pause button, as at the start.
+        if (status == DownloadStatu.PreDownLoad || status == DownloadStatu.Loading)
         {
             #region 初始化
             downloadBtn.gameObject.SetActive(true);
@@ -165,8 +166,8 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
         }
 		else if (status == DownloadStatu.Error) 
 		{	
-            // The error is posted after the observer is removed, so this item's own toast does not
-            // show; only other listeners get it.
+            // The error is posted before this item's retry observer is removed, so a failed retry
+            // shows the toast once.
             NotificationCenter.GetInstance().PostNotification(NotificationDefine.CACHE_DOWNLOAD_ERROR_RESULT, null);
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.CACHE_DOWNLOAD_ERROR_RESULT, OnListerErrorResult);
             continueBtn.gameObject.SetActive(false);
@@ -309,6 +310,6 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
         // Removes the error observer so the notification center does not hold a callback to a
         // destroyed item.
         NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.CACHE_DOWNLOAD_ERROR_RESULT, OnListerErrorResult);
-    
+        if (data != null && data.DownLoadStaus == (System.Action<DownloadStatu>)CallBackStatus) data.DownLoadStaus = null;
     }
 }
