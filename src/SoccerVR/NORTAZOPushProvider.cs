@@ -75,6 +75,7 @@ namespace SoccerVR
                 Data signal = new Data();
                 var timestampdata = push["Ts"].ToString();
                 var timestamp = long.Parse(timestampdata);
+                signal.timestamp = timestamp;
                 var msgData = push["Data"];
                 // String data is kept as raw text so the container can turn it into a scalar.
                 // Objects and arrays are sent as JSON text.

@@ -254,26 +254,24 @@ namespace SoccerVR
 					// Resolution must hold exactly two values and each rectangle exactly four.
 					if (streams[i].Resolution.Length != 2)
 					{
-						// The message takes its name from slots[i], the slot at the same index as
-						// the stream, not from a slot that references this stream.
-						throw new ArgumentException(string.Format(Localization.Get(R.Lang.VideoStreamResError), slots[i].Name));
+						throw new ArgumentException(string.Format(Localization.Get(R.Lang.VideoStreamResError), streams[i].Name));
 					}
 
 					if (streams[i].Videos == null || streams[i].Videos.Length <= 0)
 					{
-						throw new ArgumentException(string.Format(Localization.Get(R.Lang.NoContentVideoStream), slots[i].Name));
+						throw new ArgumentException(string.Format(Localization.Get(R.Lang.NoContentVideoStream), streams[i].Name));
 					}
 
 					if (streams[i].TimeCode.Rect.Length != 4)
 					{
-						throw new ArgumentException(string.Format(Localization.Get(R.Lang.VideoStreamCodeError), slots[i].Name));
+						throw new ArgumentException(string.Format(Localization.Get(R.Lang.VideoStreamCodeError), streams[i].Name));
 					}
 
 					for (int v = 0; v < streams[i].Videos.Length; v++)
 					{
 						if (streams[i].Videos[v].Rect.Length != 4)
 						{
-							throw new ArgumentException(string.Format(Localization.Get(R.Lang.VideoStreamContentError), slots[i].Name, v));
+							throw new ArgumentException(string.Format(Localization.Get(R.Lang.VideoStreamContentError), streams[i].Name, v));
 						}
 					}
 				}

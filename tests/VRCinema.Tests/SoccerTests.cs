@@ -158,16 +158,24 @@ public class SoccerTests : EngineTest
     }
 
     [Fact]
-    public void APushStampedInTheFutureWaitsForTheMatchClock()
+    public void APushStampedInTheFutureWaitsForTheMatchClockAndANowPushDoesNot()
     {
+        TestStart.Splash();
         RallaLia.VRApplication.CreateSingleton();
-        long now = 1000;
+        // The match clock has not started: only a push stamped -1 (now) lands.
+        long now = 0;
         Func<long> clock = TimerExecutor.TimeProducer;
         TimerExecutor.TimeProducer = () => now;
         try
         {
-            VRData.Instance.SetResultWithPaht("Data/GameInformation/RealTime/Push/GameTime", "00:00");
-            VRData.Instance.EnqueueToContainer(new Data { path = "Data/GameInformation/RealTime/Push/GameTime", value = "45:00", timestamp = 5000 });
+            VRData.Instance.StartPush();
+            string push = "{\"msg_data\":{\"business_data\":{\"Path\":\"Data/GameInformation/RealTime/Push/GameTime\",\"Ts\":TS,\"Data\":\"VALUE\"}}}";
+            UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PersistConnectionOnReceive^" + push.Replace("TS", "-1").Replace("VALUE", "00:00"));
+            PlayerLoop.RunFrames(1);
+            Assert.Equal("00:00", VRData.Instance.GetResultWithPath("Data/GameInformation/RealTime/Push/GameTime"));
+
+            UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PersistConnectionOnReceive^" + push.Replace("TS", "5000").Replace("VALUE", "45:00"));
+            now = 1000;
             PlayerLoop.RunFrames(3);
             Assert.Equal("00:00", VRData.Instance.GetResultWithPath("Data/GameInformation/RealTime/Push/GameTime"));
             now = 5001;
