@@ -28,6 +28,8 @@ public static class Program
         PlayerLoop.Prefabs["Prefabs/SvrMain"] = BuildRig;
         PlayerLoop.Scenes["Splash"] = scene => BuildSplash();
         PlayerLoop.Scenes["VRPlayer"] = scene => new GameObject("VRPlayer");
+        PlayerLoop.Scenes["SoccerVRSplash"] = scene => new GameObject("SoccerVRSplash").AddComponent<SoccerVR.VRSplash>();
+        PlayerLoop.Scenes["SoccerVR/Scenes/Welcome"] = scene => new GameObject("Welcome").AddComponent<SoccerVR.SceneWelcome>();
         UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
 
         bool sent = false;
