@@ -129,11 +129,13 @@ public class TreatureBoxManager {
     /// </summary>
     public void Access_ActivityReset(string id) {
         if (MovieMgr.Instance.CurrentPlaySetting.CurrentSourceMode == SourceMode.SM_LIVE) {
-            // The null check keeps one polling task and one TREASUREBOX_OPEN observer per
-            // broadcast; both are set up only before the first poll.
-            if (task == null) {
+            // The null checks keep one TREASUREBOX_OPEN observer per loaded box and one polling
+            // task, which the theatre scene may already have started.
+            if (null == treasureBox) {
                 NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_TREASUREBOX_OPEN, BoxActivity.Getinstance().ActivityConsultOpen);
                 Load_TreasureBox();
+            }
+            if (task == null) {
                 Access_ActivityStart(id);
             }
             // Runs on every reset, even right after the task was created, so a fresh consult is

@@ -100,6 +100,13 @@ namespace Stubs.Server
             server.Map("GET", new[] { "img.mediahost.example" }, "/avatar/{file}", q => new StubResponse { ContentType = "image/png", Body = avatar });
         }
 
+        /// <summary>The live session of an access token; null when unknown or expired.</summary>
+        public Session Find(string accesstoken)
+        {
+            Session s;
+            lock (gate) return byAccess.TryGetValue(accesstoken ?? "", out s) && s.expiretime >= DateTimeOffset.UtcNow.ToUnixTimeSeconds() ? s : null;
+        }
+
         /// <summary>Signs in by mobile or user name and password; null when they match no user.</summary>
         public Session SignIn(string name, string password)
         {

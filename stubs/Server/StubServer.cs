@@ -41,6 +41,7 @@ namespace Stubs.Server
         public string DataDir { get; private set; }
         public AccountService Accounts { get; private set; }
         public ShowService Show { get; private set; }
+        public LotteryService Lottery { get; private set; }
 
         StubServer(string dataDir)
         {
@@ -51,6 +52,7 @@ namespace Stubs.Server
             new MoneyService(this);
             new MediaService(this);
             Show = new ShowService(this);
+            Lottery = new LotteryService(this);
         }
 
         /// <summary>Port 0 picks a free port; dataDir defaults to the Data folder beside the assembly.</summary>
