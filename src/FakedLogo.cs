@@ -13,12 +13,14 @@ public class FakedLogo : MonoBehaviour
     Vector3 pos;
     string picURL;
     float zDist = 0;
+    float startZ;
 
     // Use this for initialization
     void Start()
     {
         // Saved once; SetLogo writes only the z value, so x and y stay where they were at start.
         pos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
+        startZ = pos.z;
 
         logo = GetComponent<RawImage>();
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.HTTP_UPDATE_VIDEO_INFO, OnSuccessed);
@@ -51,9 +53,7 @@ public class FakedLogo : MonoBehaviour
     private void SetLogo(Texture2D texture, float zDist)
     {
         logo.texture = texture;
-        // Scales the current z rather than the saved one, so each new logo multiplies the depth
-        // again.
-        pos.z = zDist * transform.localPosition.z;
+        pos.z = zDist * startZ;
         transform.localPosition = pos;
     }
     private void OnDestroy()

@@ -1,4 +1,4 @@
-// Stand-in for the app's servers: the lottery host (user/auth, lottery/time, lottery/start) and the live configuration and logo calls of the content host.
+// Stand-in for the app's servers: the lottery host (user/auth, lottery/time, lottery/start), the live configuration and logo calls of the content host, and the logo images.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +44,8 @@ namespace Stubs.Server
             });
             server.Map("GET", null, Root + "/liveProgram/getLiveOps", Ops);
             server.Map("GET", null, Root + "/program/getProgramOps", Ops);
+            byte[] logo = File.ReadAllBytes(Path.Combine(server.DataDir, "logo.png"));
+            server.Map("GET", new[] { "img.mediahost.example" }, "/logo/{file}", q => new StubResponse { ContentType = "image/png", Body = logo });
         }
 
         /// <summary>Switches a live programme's lottery and bullet comments, as its operators do.</summary>

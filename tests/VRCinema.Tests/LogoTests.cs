@@ -1,0 +1,72 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Android;
+using UnityEngine.UI;
+using Xunit;
+
+public class LogoTests : EngineTest
+{
+    FakedLogo logo;
+
+    public LogoTests()
+    {
+        PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () =>
+        {
+            var space = new GameObject("SM_IMAX");
+            space.SetActive(false);
+            TestStart.Child(space.transform, "SpaceLow").gameObject.AddComponent<MeshRenderer>();
+            GameObject screen = TestStart.Child(space.transform, "Sreen").gameObject;
+            screen.AddComponent<MeshFilter>();
+            CinemaScreen flat = screen.AddComponent<CinemaScreen>();
+            flat.cinemaScreen = screen.AddComponent<MeshRenderer>();
+            flat.cinemaScreen.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+            flat.space = SpaceMode.SM_IMAX;
+            space.AddComponent<BaseSpace>().spaceMode = SpaceMode.SM_IMAX;
+            return space;
+        };
+        PlayerLoop.Scenes["new_theater"] = scene =>
+        {
+            var root = new GameObject("CinemaPlayer");
+            root.SetActive(false);
+            CinemaPlayer player = root.AddComponent<CinemaPlayer>();
+            player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
+            player.space = new GameObject("Space");
+            root.SetActive(true);
+            var go = new GameObject("Logo", typeof(RectTransform));
+            go.AddComponent<RawImage>();
+            go.transform.localPosition = new Vector3(1f, 2f, 10f);
+            logo = go.AddComponent<FakedLogo>();
+        };
+    }
+
+    static int Requests()
+    {
+        return TestStart.Server.Received.Count(r => r.Path.EndsWith("/program/getProgramOps") && r.Param("code") == "f001");
+    }
+
+    [Fact]
+    public void AFilmsLogoIsPlacedFromItsInfoAndAskedAgainEvery100Seconds()
+    {
+        TestStart.Splash();
+        int before = Requests();
+        const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"SD\",\"movieSource\":\"ONLINE\",\"progress\":0," +
+            "\"sid\":\"f001\",\"title\":\"Ocean Deep\",\"videoType\":\"movie\",\"path\":[{\"bittype\":\"SD\",\"url\":\"http://vod.media-cdn.example/vod/ocean_deep.mp4\",\"renderType\":\"PLANE_2D\"}]}";
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://vod.media-cdn.example/vod/ocean_deep.mp4^" + media);
+        Assert.True(PlayerLoop.RunUntil(() => logo != null, 5f));
+        RawImage image = logo.GetComponent<RawImage>();
+
+        Assert.True(PlayerLoop.RunUntil(() => image.texture != null, 6f));
+        Assert.Equal(before + 1, Requests());
+        Assert.Equal(64, image.texture.width);
+        Assert.Equal(new Vector3(1f, 2f, 2f), logo.transform.localPosition);
+
+        Texture first = image.texture;
+        PlayerLoop.RunFrames(90, 1f);
+        Assert.Equal(before + 1, Requests());
+        PlayerLoop.RunFrames(15, 1f);
+        Assert.True(PlayerLoop.RunUntil(() => Requests() == before + 2, 3f));
+        Assert.True(PlayerLoop.RunUntil(() => image.texture != first, 3f));
+        Assert.Equal(new Vector3(1f, 2f, 2f), logo.transform.localPosition);
+        Assert.Empty(TestStart.Exceptions);
+    }
+}
