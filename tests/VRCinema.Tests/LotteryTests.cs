@@ -119,6 +119,16 @@ public class LotteryTests : EngineTest
         return card == null ? null : card.GetComponentInChildren<TextMesh>();
     }
 
+    /// The launcher starts the live programme l001 in the theatre.
+    static void StartLive()
+    {
+        const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"SD\",\"movieSource\":\"LIVE\",\"progress\":0," +
+            "\"sid\":\"l001\",\"title\":\"Evening Concert\",\"videoType\":\"live\",\"path\":[{\"bittype\":\"SD\",\"url\":\"http://vod.media-cdn.example/vod/evening_concert.m3u8\",\"renderType\":\"PLANE_2D\"}]}";
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://vod.media-cdn.example/vod/evening_concert.m3u8^" + media);
+        Assert.True(PlayerLoop.RunUntil(() => ContextManager.Instance.ActiveScene == ContextDefine.scene_movie && GameObject.Find("CinemaPlayer") != null, 10f));
+        Assert.Equal("l001", MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id);
+    }
+
     [Fact]
     public void TheBoxOfALiveProgrammeCountsDownOpensAndLosesThenWins()
     {
@@ -128,11 +138,7 @@ public class LotteryTests : EngineTest
         {
             mwid = long.Parse(s.user.heliosid), nickname = s.user.username, mobile = s.user.mobile, access_token = s.accesstoken, device_id = SettingTool.DeviceId
         };
-        const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"SD\",\"movieSource\":\"LIVE\",\"progress\":0," +
-            "\"sid\":\"l001\",\"title\":\"Evening Concert\",\"videoType\":\"live\",\"path\":[{\"bittype\":\"SD\",\"url\":\"http://vod.media-cdn.example/vod/evening_concert.m3u8\",\"renderType\":\"PLANE_2D\"}]}";
-        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://vod.media-cdn.example/vod/evening_concert.m3u8^" + media);
-        Assert.True(PlayerLoop.RunUntil(() => ContextManager.Instance.ActiveScene == ContextDefine.scene_movie && GameObject.Find("CinemaPlayer") != null, 5f));
-        Assert.Equal("l001", MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id);
+        StartLive();
 
         TreatureBoxManager.Getinstance().Access_ActivityReset("l001");
         int times;
@@ -182,5 +188,44 @@ public class LotteryTests : EngineTest
         Assert.True(PlayerLoop.RunUntil(() => info.text == "还剩 00:02", 4f));
         Assert.Equal(times + 2, Requests("/lottery/time"));
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
+    }
+
+    [Fact]
+    public void AnExpiredTokenIsRefusedByTheLotteryHostAndTheViewerIsAskedToSignIn()
+    {
+        TestStart.Splash();
+        PluginDataManager.GetInstance().userInfo = new UserInfo { mwid = 10001, access_token = "expired-token", device_id = SettingTool.DeviceId };
+        PlayerLoop.Prefabs["Prefabs/Items/FullScreenMask"] = () => new GameObject("FullScreenMask").AddComponent<Warn.UIFullScreenMask>().gameObject;
+        PlayerLoop.Prefabs["Normal/View_new/WarningSubmitInfo"] = () =>
+        {
+            var go = new GameObject("WarningSubmitInfo", typeof(RectTransform));
+            go.AddComponent<Warn.UISubmitWarnning>();
+            var bg = new GameObject("Bg", typeof(RectTransform)).transform;
+            bg.SetParent(go.transform, false);
+            TestStart.Child(bg, "Text").gameObject.AddComponent<UnityEngine.UI.Text>();
+            TestStart.Child(TestStart.Child(bg, "SubmitButton"), "Label").gameObject.AddComponent<UnityEngine.UI.Text>();
+            TestStart.Child(TestStart.Child(bg, "CancelButton"), "Label").gameObject.AddComponent<UnityEngine.UI.Text>();
+            return go;
+        };
+        StartLive();
+        object dialog = null;
+        System.Action<object> onDialog = x => dialog = x;
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.PLUGIN_LOGIN_DIALOG, onDialog);
+        try
+        {
+            int opens = Requests("/lottery/start");
+            TreatureBoxManager.Getinstance().Send_UserLoginInfo();
+            Assert.True(PlayerLoop.RunUntil(() => dialog != null, 5f), string.Join("\n", TestStart.Exceptions));
+            Assert.Equal("宝箱", dialog);
+            Assert.Contains("宝箱", GameObject.Find("WarningSubmitInfo").transform.FindChild("Bg/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("expired-token", TestStart.Server.Received.Last(r => r.Path == "/user/auth").Param("accesstoken"));
+            PlayerLoop.RunFrames(5);
+            Assert.Equal(opens, Requests("/lottery/start"));
+            Assert.Empty(TestStart.Exceptions);
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.PLUGIN_LOGIN_DIALOG, onDialog);
+        }
     }
 }
