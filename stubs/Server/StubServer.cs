@@ -43,6 +43,7 @@ namespace Stubs.Server
         public ShowService Show { get; private set; }
         public ContentService Content { get; private set; }
         public LogService Log { get; private set; }
+        public LotteryService Lottery { get; private set; }
 
         StubServer(string dataDir)
         {
@@ -54,6 +55,7 @@ namespace Stubs.Server
             new MediaService(this);
             Show = new ShowService(this);
             new SoccerService(this);
+            Lottery = new LotteryService(this);
         }
 
         /// <summary>Port 0 picks a free port; dataDir defaults to the Data folder beside the assembly.</summary>
