@@ -17,6 +17,7 @@ namespace UnityEngine.Android
             { "com.dorvera.tools.CatMovieConvertor", typeof(CatMovieConvertor) },
             { "com.EasyMovieTexture.EasyMovieTexture", typeof(EasyMovieTexture) },
             { "com.rallalia.biz.unity.vrone.SplitPlayerTool", typeof(SplitPlayerTool) },
+            { "com.dorvera.tools.XunfeiTool", typeof(XunfeiTool) },
         };
 
         /// A message to the plugin object (PluginInterface's singleton), "Name^a^b".
