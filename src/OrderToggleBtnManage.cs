@@ -17,22 +17,18 @@ public class OrderToggleBtnManage : MonoBehaviour {
         OnClickTimeBtn(true);//默认进来前默认的排序
 	}
 	
-    /// <summary>
-    /// Sets the sort and reloads on every change, including turning the toggle off, so a switch
-    /// between toggles can reload twice.
-    /// </summary>
     public void OnClickTimeBtn(bool ison)
     {
         TimeOrderBtn.isOn = ison;
         TimeOrderBtn.graphic.gameObject.SetActive(ison);
         SubscribePageView.Instance.Sortcol = "publishTime";
-        SubscribePageView.Instance.GetOrderTypeFun();
+        if (ison) SubscribePageView.Instance.GetOrderTypeFun();
     }
     public void OnClickplayBtn(bool ison)
     {
         PlayOrderBtn.isOn = ison;
         PlayOrderBtn.graphic.gameObject.SetActive(ison);
         SubscribePageView.Instance.Sortcol = "playCount";
-        SubscribePageView.Instance.GetOrderTypeFun();
+        if (ison) SubscribePageView.Instance.GetOrderTypeFun();
     }
 }

@@ -144,12 +144,11 @@ public class SubscribePageView : UITransitionView, CustomEvent.ISlideHandler
             for (int i = (index - 1) * Perpagesize; i < (index - 1) * Perpagesize + Loopnum; i++)
             {
                 //判断是否已购买
+                SubscribeItemData item = ReceiveDataList[i];
                 SDKUtil.Instance.GoodIsPaymentByMine(ReceiveDataList[i].code, "recorded", (PayData) =>
                 {
                     IsPaymentData s = PayData as IsPaymentData;
-                    // The callback captures the loop variable i, so it reads whatever i holds when
-                    // the callback runs, not the index of this iteration.
-                    ReceiveDataList[i].Goodspayed = PluginDataManager.GetInstance().isLogin() && s.IsPayment;
+                    item.Goodspayed = PluginDataManager.GetInstance().isLogin() && s.IsPayment;
                 });
                 SubscribeList.Add(ReceiveDataList[i]);
             }

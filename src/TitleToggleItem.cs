@@ -32,9 +32,7 @@ public class TitleToggleItem : MonoBehaviour{
     public void OnToggleClick(bool ison)
     {
         SubscribePageView.Instance.Sortcol = "publishTime";
-        // Every change, including being switched off by the group, refetches data, so the
-        // deselected item also issues a request.
-        SubscribePageView.Instance.RequestAllData(data_);//但点击想看到时间线时就用时间线画风
+        if (ison) SubscribePageView.Instance.RequestAllData(data_);//但点击想看到时间线时就用时间线画风
         toggle_Btn.isOn = ison;
         // The checkmark is shown and hidden directly so it does not follow the highlight colour.
         toggle_Btn.graphic.gameObject.SetActive(ison);//不随高亮变化而变色

@@ -353,6 +353,7 @@ public class HistoryTests : EngineTest
             Enter(item.gameObject);
             Assert.True(item.PlayBtn.gameObject.activeSelf);
             Assert.True(item.SelectedBg.activeSelf);
+            MovieMgr.Instance.CurrentUserData.CurrentVideoDetail = null;
             Click(item.PlayBtn.gameObject);
             Assert.True(PlayerLoop.RunUntil(() => MovieMgr.Instance.CurrentUserData.CurrentVideoDetail != null
                 && MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id == "f002", 5f));
