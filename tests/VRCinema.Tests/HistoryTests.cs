@@ -188,6 +188,32 @@ public class HistoryTests : EngineTest
         finally { Leave(); }
     }
 
+    [Fact]
+    public void AViewerWithoutHistoryGetsTheEmptyHint()
+    {
+        TestStart.Splash();
+        Home();
+        SignIn();
+        try
+        {
+            PlayerLoop.Prefabs["UI/Page_new/BrowseHistoryPanel"] = () =>
+            {
+                var go = new GameObject("BrowseHistoryPanel", typeof(RectTransform));
+                go.AddComponent<BrowseHistoryUIView>().emptyTip = TestStart.Child(go.transform, "Empty").gameObject;
+                go.GetComponent<BrowseHistoryUIView>().emptyTip.SetActive(false);
+                go.AddComponent<BrowseHistoryPanel>();
+                Part<ListDataRenderer>(go.transform, "List").classItem = HistoryTile(Assets());
+                return go;
+            };
+            ContextManager.Instance.Show(ContextDefine.page_BrowseHistory);
+            var view = (BrowseHistoryUIView)ContextManager.Instance.GetViewByContext(ContextDefine.page_BrowseHistory);
+            Assert.True(PlayerLoop.RunUntil(() => view.emptyTip.activeSelf, 5f));
+            Assert.Null(view.GetComponent<BrowseHistoryPanel>().Data);
+            Assert.Empty(TestStart.Exceptions);
+        }
+        finally { Leave(); }
+    }
+
     /// A history list item as its prefab holds it: select and normal states, the triggers that bubble its pointer events.
     static GameObject EditableItem(Transform assets)
     {
