@@ -379,6 +379,9 @@ public class HistoryTests : EngineTest
             Enter(item.gameObject);
             Assert.True(item.PlayBtn.gameObject.activeSelf);
             Assert.True(item.SelectedBg.activeSelf);
+            ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerExitHandler);
+            Assert.False(item.PlayBtn.gameObject.activeSelf);
+            Enter(item.gameObject);
             MovieMgr.Instance.CurrentUserData.CurrentVideoDetail = null;
             Click(item.PlayBtn.gameObject);
             Assert.True(PlayerLoop.RunUntil(() => MovieMgr.Instance.CurrentUserData.CurrentVideoDetail != null
