@@ -67,9 +67,9 @@ namespace Stubs.Server
             return Ok(new JsonObject { ["name"] = page["name"].DeepClone(), ["recommendAreas"] = new JsonArray(area) });
         }
 
-        // Per-user state kept while the server runs: viewing history (by uid, else the device id) and follows (by user id).
+        // Per-user state kept while the server runs: viewing history (by uid, else the device id) and follows ("user|cpCode").
         readonly Dictionary<string, List<JsonObject>> histories = new Dictionary<string, List<JsonObject>>();
-        readonly Dictionary<string, HashSet<string>> follows = new Dictionary<string, HashSet<string>>();
+        readonly HashSet<string> follows = new HashSet<string>();
         int lastHistoryId;
 
         /// <summary>History, program detail, search by title, publishers and follows; the recommended publishers' page comes before the other recommend pages.</summary>
@@ -80,7 +80,7 @@ namespace Stubs.Server
                 {
                     ["recommendAreas"] = new JsonArray(new JsonObject { ["recommendElements"] = new JsonArray(Publishers().Select(p => (JsonNode)new JsonObject
                     {
-                        ["cpInfo"] = CpInfo(p), ["cpFollow"] = Follows(q.Param("uid")).Contains((string)p["code"]) ? 1 : 0
+                        ["cpInfo"] = CpInfo(p), ["cpFollow"] = follows.Contains(q.Param("uid") + "|" + (string)p["code"]) ? 1 : 0
                     }).ToArray()) })
                 })));
             server.Map("POST", null, Root + "/userHistory/add", q => Locked(() =>
@@ -126,7 +126,7 @@ namespace Stubs.Server
                 d["price"] = p["price"].DeepClone();
                 d["duration"] = p["duration"]?.DeepClone();
                 d["cpCode"] = cp == null ? "" : (string)cp["code"];
-                d["isFollow"] = cp != null && Follows(q.Param("uid")).Contains((string)cp["code"]) ? 1 : 0;
+                d["isFollow"] = cp != null && follows.Contains(q.Param("uid") + "|" + (string)cp["code"]) ? 1 : 0;
                 d["mediaDtos"] = new JsonArray(new JsonObject
                 {
                     ["playUrl"] = p["videoUrl"]?.DeepClone(), ["renderType"] = video == "vr" ? "360_2D" : video == "3d" ? "PLANE_3D_LR" : "PLANE_2D",
@@ -149,15 +149,14 @@ namespace Stubs.Server
             {
                 string code = q.Param("cpCode");
                 if (!Publishers().Any(c => (string)c["code"] == code)) return StubResponse.Json(new JsonObject { ["code"] = "404", ["msg"] = "no such publisher" });
-                if (q.Param("status") == "1") Follows(q.Param("userId") ?? q.Param("uid")).Add(code);
-                else Follows(q.Param("userId") ?? q.Param("uid")).Remove(code);
+                if (q.Param("status") == "1") follows.Add(q.Param("userId") + "|" + code);
+                else follows.Remove(q.Param("userId") + "|" + code);
                 return StubResponse.Json(new JsonObject { ["code"] = "200", ["msg"] = "success" });
             }));
             server.Map("GET", null, Root + "/cprel/myfollow", q => Locked(() =>
             {
-                HashSet<string> mine = Follows(q.Param("userId"));
                 int page = int.Parse(q.Param("page") ?? "0"), size = Math.Max(1, int.Parse(q.Param("size") ?? "20"));
-                JsonNode[] list = Publishers().Where(c => mine.Contains((string)c["code"])).Select(c => (JsonNode)CpInfo(c)).ToArray();
+                JsonNode[] list = Publishers().Where(c => follows.Contains(q.Param("userId") + "|" + (string)c["code"])).Select(c => (JsonNode)CpInfo(c)).ToArray();
                 if (list.Length == 0) return Ok(new JsonObject());
                 return Ok(new JsonObject { ["cpList"] = new JsonArray(list.Skip(page * size).Take(size).Select(c => c.DeepClone()).ToArray()), ["total"] = list.Length });
             }));
@@ -174,7 +173,7 @@ namespace Stubs.Server
 
         StubResponse Locked(Func<StubResponse> answer)
         {
-            lock (histories) return answer();
+            lock (follows) lock (histories) return answer();
         }
 
         IEnumerable<JsonObject> Publishers()
@@ -189,13 +188,6 @@ namespace Stubs.Server
             return histories[user];
         }
 
-        HashSet<string> Follows(string user)
-        {
-            user = user ?? "";
-            if (!follows.ContainsKey(user)) follows[user] = new HashSet<string>();
-            return follows[user];
-        }
-
         /// <summary>How many viewers have the program in their history.</summary>
         int Plays(string code)
         {
@@ -208,8 +200,8 @@ namespace Stubs.Server
             return new JsonObject
             {
                 ["id"] = cp["id"].DeepClone(), ["code"] = code, ["name"] = cp["name"].DeepClone(), ["available"] = 1, ["info"] = cp["info"].DeepClone(),
-                ["headPic"] = "http://img.mediahost.example/pic/" + code + ".png", ["backgroundPic"] = "",
-                ["fansCount"] = (int)cp["fansCount"] + follows.Values.Count(f => f.Contains(code)), ["createTime"] = 1500000000000L, ["updateTime"] = 1500000000000L
+                ["headPic"] = cp["headPic"].DeepClone(), ["backgroundPic"] = "",
+                ["fansCount"] = (int)cp["fansCount"] + follows.Count(f => f.EndsWith("|" + code)), ["createTime"] = 1500000000000L, ["updateTime"] = 1500000000000L
             };
         }
 

@@ -149,7 +149,7 @@ public class SubscribeTests : EngineTest
             Assert.True(PlayerLoop.RunUntil(() => slider != null && slider.maxPageNum == 2, 5f));
             PlayerLoop.RunFrames(2);
             RecommendItemManager[] items = recommend.RecommendContent.GetComponentsInChildren<RecommendItemManager>();
-            Assert.Equal(new[] { "North Light Studio", "Harbour TV", "Wild Lens", "Night Owl Films", "River Pictures", "Greenhouse Media" },
+            Assert.Equal(new[] { "Blue Reef Studio", "Skyline VR", "Wild Lens", "Night Owl Films", "River Pictures", "Greenhouse Media" },
                 items.Select(i => i.PublisherName.RealText));
             Assert.All(items, i => Assert.True(i.BookBtn.gameObject.activeSelf && !i.CancelBookBtn.gameObject.activeSelf));
             int fans = int.Parse(items[0].fansCount.text.Replace("粉丝", ""));
@@ -167,16 +167,16 @@ public class SubscribeTests : EngineTest
             ContextManager.Instance.OnBack();
             Assert.True(PlayerLoop.RunUntil(() => subscribe.Haspublisher_obj.activeSelf && slider != null && slider.maxPageNum == 2, 5f));
             PlayerLoop.RunFrames(2);
-            Assert.Equal(new[] { "North Light Studio" }, Shown<TitleToggleItem>(subscribe, t => t.toggleName.text));
-            Assert.Equal("North Light Studio", subscribe.Publish_name.text);
+            Assert.Equal(new[] { "Blue Reef Studio" }, Shown<TitleToggleItem>(subscribe, t => t.toggleName.text));
+            Assert.Equal("Blue Reef Studio", subscribe.Publish_name.text);
             Assert.Equal("取消订阅", subscribe.cancleBook_text.text);
-            Assert.Equal(new[] { "Winter Garden", "Paper Boats", "Desert Run", "City at Night", "The Last Lighthouse", "Above the Clouds" },
+            Assert.Equal(new[] { "Winter Garden", "Paper Boats", "City at Night", "The Last Lighthouse", "Ocean Deep", "Harbour Days" },
                 Shown<SubscribeItemManager>(subscribe.SubscprbeItem_content, t => t.Name.RealText));
-            SubscribeItemManager paid = subscribe.SubscprbeItem_content.GetComponentsInChildren<SubscribeItemManager>()[4];
+            SubscribeItemManager paid = subscribe.SubscprbeItem_content.GetComponentsInChildren<SubscribeItemManager>()[3];
             Assert.True(paid.payTagBg.gameObject.activeSelf);
             Assert.Equal("付费节目", paid.payTagtText.text);
             slider.openPageEvent(2);
-            Assert.Equal(new[] { "Ocean Deep" }, Shown<SubscribeItemManager>(subscribe.SubscprbeItem_content, t => t.Name.RealText));
+            Assert.Equal(new[] { "Evening Concert" }, Shown<SubscribeItemManager>(subscribe.SubscprbeItem_content, t => t.Name.RealText));
 
             int before = TestStart.Server.Received.Length;
             OrderToggleBtnManage order = subscribe.GetComponentInChildren<OrderToggleBtnManage>();
@@ -211,14 +211,14 @@ public class SubscribeTests : EngineTest
         PlayerLoop.Prefabs["UI/HomeView/FilmDetailPanel"] = () => { var go = new GameObject("FilmDetailPanel"); go.AddComponent<UIView>(); return go; };
         try
         {
-            Follow("cp_studio", 1);
-            Follow("cp_wild", 1);
+            Follow("cp001", 1);
+            Follow("cp002", 1);
             ContextManager.Instance.Show(ContextDefine.page_Subscribe);
             var subscribe = (SubscribePageView)ContextManager.Instance.GetViewByContext(ContextDefine.page_Subscribe);
             Assert.True(PlayerLoop.RunUntil(() => subscribe.ReceiveDataList.Count == 7, 5f));
             PlayerLoop.RunFrames(2);
             TitleToggleItem[] bar = subscribe.GetComponentsInChildren<TitleToggleItem>();
-            Assert.Equal(new[] { "North Light Studio", "Wild Lens" }, bar.Select(t => t.toggleName.text));
+            Assert.Equal(new[] { "Blue Reef Studio", "Skyline VR" }, bar.Select(t => t.toggleName.text));
 
             int before = TestStart.Server.Received.Length;
             bar[1].toggle_Btn.isOn = true;
@@ -226,7 +226,7 @@ public class SubscribeTests : EngineTest
             Assert.True(PlayerLoop.RunUntil(() => subscribe.ReceiveDataList.Count == 2, 5f));
             PlayerLoop.RunFrames(10, 0.05f);
             Assert.Single(TestStart.Server.Received.Skip(before), r => r.Path.EndsWith("/program/findByCpCode"));
-            Assert.Equal("Wild Lens", subscribe.Publish_name.text);
+            Assert.Equal("Skyline VR", subscribe.Publish_name.text);
             SubscribeItemManager[] tiles = subscribe.SubscprbeItem_content.GetComponentsInChildren<SubscribeItemManager>();
             Assert.Equal(new[] { "Above the Clouds", "Desert Run" }, tiles.Select(t => t.Name.RealText));
 
