@@ -125,6 +125,8 @@ public class SearchTests : EngineTest
             XunfeiTool.Speech = "";
             ContextManager.Instance.OnCustomBack = null;
             PlayerLoop.RunFrames(10, 0.05f);
+            ContextManager.Instance.Show(ContextDefine.scene_movie);
+            PlayerLoop.RunFrames(30, 0.05f);
         }
     }
 
