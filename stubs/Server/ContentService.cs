@@ -245,7 +245,7 @@ namespace Stubs.Server
                 {
                     ["recommendAreas"] = new JsonArray(new JsonObject { ["recommendElements"] = new JsonArray(Publishers().Select(p => (JsonNode)new JsonObject
                     {
-                        ["cpInfo"] = CpInfo(p), ["cpFollow"] = Follows(q.Param("uid")).Contains((string)p["code"]) ? 1 : 0
+                        ["cpInfo"] = CpInfo(p), ["cpFollow"] = follows.Contains(q.Param("uid") + "|" + (string)p["code"]) ? 1 : 0
                     }).ToArray()) })
                 })));
             server.Map("POST", null, Root + "/userHistory/add", q => Locked(() =>
@@ -292,9 +292,8 @@ namespace Stubs.Server
             });
             server.Map("GET", null, Root + "/cprel/myfollow", q => Locked(() =>
             {
-                HashSet<string> mine = Follows(q.Param("userId"));
                 int page = int.Parse(q.Param("page") ?? "0"), size = Math.Max(1, int.Parse(q.Param("size") ?? "20"));
-                JsonNode[] list = Publishers().Where(c => mine.Contains((string)c["code"])).Select(c => (JsonNode)CpInfo(c)).ToArray();
+                JsonNode[] list = Publishers().Where(c => follows.Contains(q.Param("userId") + "|" + (string)c["code"])).Select(c => (JsonNode)CpInfo(c)).ToArray();
                 if (list.Length == 0) return Ok(new JsonObject());
                 return Ok(new JsonObject { ["cpList"] = new JsonArray(list.Skip(page * size).Take(size).Select(c => c.DeepClone()).ToArray()), ["total"] = list.Length });
             }));
@@ -311,7 +310,7 @@ namespace Stubs.Server
 
         StubResponse Locked(Func<StubResponse> answer)
         {
-            lock (histories) return answer();
+            lock (follows) lock (histories) return answer();
         }
 
         IEnumerable<JsonObject> Publishers()

@@ -20,6 +20,7 @@ namespace UnityEngine.Android
             { "com.dorvera.tools.StorageManager", typeof(StorageManager) },
             { "com.dorvera.tools.MediaProjector", typeof(MediaProjector) },
             { "com.dorvera.tools.LocalApplicationTool", typeof(LocalApplicationTool) },
+            { "com.dorvera.tools.XunfeiTool", typeof(XunfeiTool) },
         };
 
         /// A message to the plugin object (PluginInterface's singleton), "Name^a^b".
