@@ -64,6 +64,7 @@ public class ProgramDetails: WData {
         SmallPic = jdata.GetValue("smallPic", "");
         BigPic = jdata.GetValue("bigPic", "");
         Age = jdata.GetValue("age", "");
+        Area = jdata.GetValue("area", "");
         FreeTime = jdata.GetValue("freeTime", 0);
         Duration = jdata.GetValue("duration", 0);
         FansCount = jdata.GetValue("fansCount", 0);

@@ -10,6 +10,12 @@ using Xunit;
 /// The home page's panels: first-level layouts and paging, second-level panels and tile actions.
 public class PanelTests : EngineTest
 {
+    public PanelTests()
+    {
+        ContextDefine.page_FilmDetail.ClearBundles();
+        MovieMgr.Instance.CurrentUserData.CurrentVideoDetail = null;
+    }
+
     static object Home(string name, params object[] args)
     {
         return typeof(HomeTests).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
@@ -39,6 +45,14 @@ public class PanelTests : EngineTest
     static void Slide(Component target, MoveDirection dir)
     {
         ExecuteEvents.Execute<CustomEvent.ISlideHandler>(target.gameObject, new AxisEventData(EventSystem.current) { moveDir = dir }, (h, d) => h.OnSlide((AxisEventData)d));
+    }
+
+    /// Leaves the home page as HomeTests does; the detail page's bundles kept for a return are dropped too.
+    static void Leave()
+    {
+        Home("Leave");
+        ContextDefine.page_FilmDetail.ClearBundles();
+        MovieMgr.Instance.CurrentUserData.CurrentVideoDetail = null;
     }
 
     static T Panel<T>(MainView home) where T : Component
@@ -146,6 +160,79 @@ public class PanelTests : EngineTest
         };
     }
 
+    /// The film detail prefab: the page's view with its FilmDetailPanel, both layouts' parts, the publisher, follow and cache controls.
+    static void FilmDetailPrefab()
+    {
+        PlayerLoop.Prefabs["UI/HomeView/FilmDetailPanel"] = () =>
+        {
+            var go = new GameObject("FilmDetailPanel");
+            go.AddComponent<RectTransform>();
+            go.AddComponent<Canvas>();
+            FilmDetailUIView view = go.AddComponent<FilmDetailUIView>();
+            go.SetActive(false);
+            FilmDetailPanel p = view.panel = go.AddComponent<FilmDetailPanel>();
+            p.filmImage = Picture(go.transform, "Image");
+            p.filmTitle = Label(go.transform, "Title");
+            p.filmScore = Label(go.transform, "Score");
+            p.playCount = Part<PlayCountNum>(go.transform, "PlayCount");
+            p.playCount.Textshow = Label(p.playCount.transform, "Text");
+            p.district = Label(go.transform, "District");
+            p.years = Label(go.transform, "Years");
+            p.directorname = Label(go.transform, "Director");
+            p.actors = Label(go.transform, "Actors");
+            p.subscribeButton = Btn(go.transform, "Subscribe").gameObject;
+            Part<Text>(p.subscribeButton.transform, "Text");
+            p.upMoveBriefBtn = Btn(go.transform, "BriefUp").gameObject;
+            p.downMoveBriefBtn = Btn(go.transform, "BriefDown").gameObject;
+            p.briefScrollRect = Part<VRScrollRect>(go.transform, "BriefScroll");
+            TestStart.Child(p.briefScrollRect.transform, "Viewport").gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(120, 40);
+            p.briefScrollRect.viewport = (RectTransform)p.briefScrollRect.transform.Find("Viewport");
+            p.filmBrief = Label(p.briefScrollRect.viewport, "Brief", 120, 40);
+            p.filmBrief.rectTransform.anchorMin = p.filmBrief.rectTransform.anchorMax = p.filmBrief.rectTransform.pivot = new Vector2(0.5f, 1f);
+            p.filmBrief.rectTransform.localPosition = new Vector3(0, 20, 0);
+            p.briefScrollRect.content = p.filmBrief.rectTransform;
+            p.playBtn = Btn(go.transform, "Play").gameObject;
+            p.downloadUI = Part<downloadState>(go.transform, "Cache");
+            p.downloadUI.img = p.downloadUI.gameObject.AddComponent<Image>();
+            p.downloadUI.downloadlogo = Part<Image>(p.downloadUI.transform, "Logo");
+            p.downloadUI.normalState = TestStart.Child(p.downloadUI.transform, "Normal").gameObject;
+            p.downloadUI.normalText = Label(p.downloadUI.normalState.transform, "Text");
+            p.downloadUI.download = Label(p.downloadUI.transform, "State");
+            p.duration = Part<timeDuration>(go.transform, "Duration");
+            p.duration.Textshow = Label(p.duration.transform, "Text");
+            p.publisherName = Label(go.transform, "Publisher");
+            p.fansNum = Part<PlayCountNum>(go.transform, "Fans");
+            p.fansNum.Textshow = Label(p.fansNum.transform, "Text");
+            p.publisherLogo = Part<RawImage>(go.transform, "Logo");
+            p.filmDateSpecial = TestStart.Child(go.transform, "FilmFacts").gameObject;
+            p.videoDateSpecial = TestStart.Child(go.transform, "ClipFacts").gameObject;
+            p.downloadUI.gameObject.AddComponent<Button>();
+            go.SetActive(true);
+            return go;
+        };
+    }
+
+    /// The detail panel's buttons call it, as the prefab's listeners do.
+    static FilmDetailPanel Wire(FilmDetailPanel p)
+    {
+        foreach (var b in new[] { (p.playBtn, (UnityEngine.Events.UnityAction)p.OnClickPlayBtn), (p.subscribeButton, p.OnClickSubscribe), (p.downloadUI.gameObject, p.download),
+            (p.upMoveBriefBtn, p.OnClickMovieUpBriefBtn), (p.downMoveBriefBtn, p.OnClickMovieDownBriefBtn) })
+        {
+            b.Item1.GetComponent<Button>().onClick.RemoveAllListeners();
+            b.Item1.GetComponent<Button>().onClick.AddListener(b.Item2);
+        }
+        return p;
+    }
+
+    static void SignIn()
+    {
+        Stubs.Server.AccountService.Session s = TestStart.Server.Accounts.SignIn("Tester", "abc12345");
+        RallaLia.Data.PluginDataManager.GetInstance().userInfo = new RallaLia.Data.UserInfo
+        {
+            mwid = long.Parse(s.user.heliosid), nickname = s.user.username, mobile = s.user.mobile, access_token = s.accesstoken, avater = s.user.avatar
+        };
+    }
+
     static GameObject[] Tiles(ListDataBasePanel panel)
     {
         ListDataRenderer r = panel.GetComponentsInChildren<ListDataRenderer>().First(x => x.ItemCount > 0);
@@ -201,7 +288,7 @@ public class PanelTests : EngineTest
             Assert.Equal(6, Shown(films));
             Assert.Empty(TestStart.Exceptions);
         }
-        finally { Home("Leave"); }
+        finally { Leave(); }
     }
 
     [Fact]
@@ -271,6 +358,100 @@ public class PanelTests : EngineTest
             Assert.Equal("l001", playing.linkValueInContainer);
             Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
         }
-        finally { Home("Leave"); }
+        finally { Leave(); }
+    }
+
+    [Fact]
+    public void FilmDetailPlaysFollowsAndCachesTheFilm()
+    {
+        TestStart.Splash();
+        MainView home = (MainView)Home("Home");
+        try
+        {
+            SignIn();
+            WithTiles(home);
+            FilmDetailPrefab();
+            Click(Tags(home)[1]);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<MovieListPanel>(home) != null, 5f));
+            ItemMark clip = Hover(Tiles(Panel<MovieListPanel>(home))[1]);
+            Assert.True(clip.detailBtn.activeSelf);
+            Click(clip.detailBtn);
+            Assert.Same(ContextDefine.page_FilmDetail, ContextManager.Instance.ActiveContext);
+            FilmDetailPanel detail = null;
+            Assert.True(PlayerLoop.RunUntil(() => (detail = UnityEngine.Object.FindObjectOfType<FilmDetailPanel>()) != null && detail.playBtn.activeSelf, 5f));
+            Wire(detail);
+            Assert.Equal("Above the Clouds", detail.filmTitle.text);
+            Assert.True(detail.videoDateSpecial.activeSelf);
+            Assert.Equal("Skyline VR", detail.publisherName.text);
+            Assert.Equal("45", detail.fansNum.Textshow.text);
+            Text follow = detail.subscribeButton.GetComponentInChildren<Text>();
+            Assert.Equal("+订阅", follow.text);
+
+            Click(detail.subscribeButton);
+            Assert.True(PlayerLoop.RunUntil(() => follow.text == "取消订阅", 5f));
+            Assert.Equal("46", detail.fansNum.Textshow.text);
+            FilmDetailData again = null;
+            ShopWindowModel.Instance.GetFilmDetail("f002", d => again = (FilmDetailData)d);
+            Assert.True(PlayerLoop.RunUntil(() => again != null, 5f));
+            Assert.True(again.isFollow);
+            Click(detail.subscribeButton);
+            Assert.True(PlayerLoop.RunUntil(() => follow.text == "+订阅", 5f));
+            Assert.Equal("45", detail.fansNum.Textshow.text);
+
+            Click(detail.downloadUI.gameObject);
+            Assert.True(PlayerLoop.RunUntil(() => detail.downloadUI.download.text == "已缓存", 10f));
+            DownloadData cached = DownLoadManager.Instance.GetDownLoadDataByName("Above the Clouds");
+            Assert.Equal("http://vod.media-cdn.example/vod/above_the_clouds.mp4", cached.DownLoadUrl);
+
+            Click(detail.playBtn);
+            Assert.Equal(VideoFrom.DownLoad, MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.VideoFrom);
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+        }
+        finally
+        {
+            Leave();
+            RallaLia.Data.PluginDataManager.GetInstance().userInfo = null;
+        }
+    }
+
+    [Fact]
+    public void AFilmsDetailShowsItsFactsAndTheArrowsScrollItsBrief()
+    {
+        TestStart.Splash();
+        MainView home = (MainView)Home("Home");
+        try
+        {
+            WithTiles(home);
+            FilmDetailPrefab();
+            Click(Tags(home)[1]);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<MovieListPanel>(home) != null, 5f));
+            Click(Hover(Tiles(Panel<MovieListPanel>(home))[2]).detailBtn);
+            FilmDetailPanel detail = null;
+            Assert.True(PlayerLoop.RunUntil(() => (detail = UnityEngine.Object.FindObjectOfType<FilmDetailPanel>()) != null && detail.playBtn.activeSelf, 5f));
+            Wire(detail);
+            Assert.True(detail.filmDateSpecial.activeSelf);
+            Assert.Equal("The Last Lighthouse", detail.filmTitle.text);
+            Assert.Equal("地区：Ireland", detail.district.text);
+            Assert.Equal("导演：Niamh Cole", detail.directorname.text);
+            Assert.Equal("7.9分", detail.filmScore.text);
+            Assert.Equal("A keeper and a storm that lasts three days.", detail.filmBrief.text);
+
+            Assert.True(detail.downMoveBriefBtn.activeSelf);
+            Assert.Equal(1f, detail.briefScrollRect.verticalNormalizedPosition, 3);
+            Click(detail.downMoveBriefBtn);
+            PlayerLoop.RunFrames(20, 0.05f);
+            float down = detail.briefScrollRect.verticalNormalizedPosition;
+            Assert.True(down < 1f, "scrolled to " + down);
+            Click(detail.upMoveBriefBtn);
+            PlayerLoop.RunFrames(20, 0.05f);
+            Assert.True(detail.briefScrollRect.verticalNormalizedPosition > down);
+
+            Click(detail.playBtn);
+            VideoDetail playing = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail;
+            Assert.Equal("f003", playing.Id);
+            Assert.Equal("http://vod.media-cdn.example/vod/last_lighthouse.mp4", playing.Url);
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+        }
+        finally { Leave(); }
     }
 }
