@@ -233,6 +233,38 @@ public class PanelTests : EngineTest
         };
     }
 
+    static SelectedableBtn Entry(Transform parent, string name, UnityEngine.Events.UnityAction click)
+    {
+        GameObject go = TestStart.Child(parent, name).gameObject;
+        go.SetActive(false);
+        go.AddComponent<Image>();
+        SelectedableBtn b = go.AddComponent<SelectedableBtn>();
+        b.btnText = Part<Text>(go.transform, "Text");
+        b.onClick = new UnityEngine.Events.UnityEvent();
+        b.onClick.AddListener(click);
+        go.SetActive(true);
+        return b;
+    }
+
+    /// The right panel's parts that the home page's own builder leaves out: the name label, the avatar, the coin label and the page entries.
+    static HomePageRightView RightPanel()
+    {
+        HomePageRightView r = UnityEngine.Object.FindObjectOfType<HomePageRightView>();
+        Part<Text>(r.Username.transform, "Name");
+        r.UserIcon = Part<RawImage>(r.transform, "Icon");
+        r.CalmenixCoinText = Part<Text>(r.transform, "Coin");
+        r.Local_media_btn = Entry(r.androidBtnRoot.transform, "LocalMedia", r.OnLocalMedia);
+        r.Browse_history_btn = Entry(r.androidBtnRoot.transform, "History", r.OnBrowseHistory);
+        r.Operation_guide_btn = Entry(r.androidBtnRoot.transform, "Guide", r.OnOperationGuide);
+        r.Redeem_code_btn = Entry(r.androidBtnRoot.transform, "Redeem", r.OnRedeemCode);
+        r.Subscribe_btn = Entry(r.androidBtnRoot.transform, "Subscribe", r.OnSubscribe);
+        r.Whaleycoin_btn = Entry(r.androidBtnRoot.transform, "Coins", r.OnMivetixCoinButton);
+        typeof(AccountTests).GetMethod("PromptWindow", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        foreach (string path in new[] { "UI/Page_new/SubscribePanel", "UI/Page_new/OperationGuidePage", "UI/Page_new/RedeemCodePanel", "Prefab_new/Local_manager/LocalManager" })
+            PlayerLoop.Prefabs[path] = () => { var go = new GameObject(path.Split('/').Last()); go.AddComponent<UIView>(); return go; };
+        return r;
+    }
+
     static GameObject[] Tiles(ListDataBasePanel panel)
     {
         ListDataRenderer r = panel.GetComponentsInChildren<ListDataRenderer>().First(x => x.ItemCount > 0);
@@ -453,5 +485,70 @@ public class PanelTests : EngineTest
             Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
         }
         finally { Leave(); }
+    }
+
+    [Fact]
+    public void RightPanelAsksTheLauncherToLogInThenShowsTheUserAndOpensItsPages()
+    {
+        TestStart.Splash();
+        MainView home = (MainView)Home("Home");
+        var sent = new System.Collections.Generic.List<string>();
+        Application.LogCallback onLog = (text, stack, type) =>
+        {
+            if (text.StartsWith("SendMessageToPlugin() eventName = ")) lock (sent) sent.Add(text.Split(' ')[3]);
+        };
+        Application.logMessageReceived += onLog;
+        int refreshed = 0;
+        Action<object> onRefresh = x => refreshed++;
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.REFRESH_LEVELONEANDTWOPANELS, onRefresh);
+        try
+        {
+            Assert.True(PlayerLoop.RunUntil(() => home.navigationBar.Data != null, 5f));
+            HomePageRightView right = RightPanel();
+            Assert.True(right.Login_Btn.gameObject.activeSelf);
+            Assert.False(right.Username.activeSelf);
+
+            Click(right.Login_Btn.gameObject);
+            PlayerLoop.RunFrames(25, 0.1f);
+            Assert.DoesNotContain("requireToken", sent);
+            PlayerLoop.RunFrames(10, 0.1f);
+            Assert.Contains("requireToken", sent);
+            // The tip shown meanwhile holds the home page until it is closed.
+            Assert.False(right.Registe_Btn.IsInteractable());
+            UnityEngine.Object.FindObjectOfType<PayMeidaWarningView>().Hide();
+            Assert.True(right.Registe_Btn.IsInteractable());
+            Click(right.Registe_Btn.gameObject);
+            PlayerLoop.RunFrames(35, 0.1f);
+            Assert.Contains("requireRegister", sent);
+
+            // The launcher signs the user in and hands the user's data over.
+            Stubs.Server.AccountService.Session s = TestStart.Server.Accounts.SignIn("Tester", "abc12345");
+            string user = "{\"mwid\":" + s.user.heliosid + ",\"nickname\":\"" + s.user.username + "\",\"access_token\":\"" + s.accesstoken
+                + "\",\"avatar\":\"" + s.user.avatar + "\",\"device_id\":\"vr-device-0001\",\"mobile\":\"" + s.user.mobile + "\"}";
+            UnityEngine.Android.UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PluginSynData^UserInfo^" + user);
+            Assert.True(PlayerLoop.RunUntil(() => right.Username.activeSelf, 5f));
+            Assert.Equal("Tester", right.Username.GetComponentInChildren<Text>().text);
+            Assert.False(right.Login_Btn.gameObject.activeSelf);
+            Assert.False(right.Username.GetComponent<Image>().raycastTarget);
+            Assert.Equal(1, refreshed);
+            Assert.True(PlayerLoop.RunUntil(() => right.UserIcon.texture != null, 5f));
+
+            Click(right.Subscribe_btn.gameObject);
+            Assert.Same(ContextDefine.page_Subscribe, ContextManager.Instance.ActiveContext);
+            Click(right.Browse_history_btn.gameObject);
+            Assert.Same(ContextDefine.page_BrowseHistory, ContextManager.Instance.ActiveContext);
+            Click(right.Operation_guide_btn.gameObject);
+            Assert.Same(ContextDefine.page_OperationGuide, ContextManager.Instance.ActiveContext);
+            ContextManager.Instance.OnBack();
+            Assert.Same(ContextDefine.page_Home, ContextManager.Instance.ActiveContext);
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+        }
+        finally
+        {
+            Application.logMessageReceived -= onLog;
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.REFRESH_LEVELONEANDTWOPANELS, onRefresh);
+            Leave();
+            RallaLia.Data.PluginDataManager.GetInstance().userInfo = null;
+        }
     }
 }
