@@ -298,7 +298,7 @@ public class PanelTests : EngineTest
             Click(tags[0]);
             Assert.True(PlayerLoop.RunUntil(() => Panel<RecommendPanel>(home) != null, 5f));
             Assert.Null(Panel<OnePicPanel>(home));
-            Assert.Equal(5, Shown(Panel<RecommendPanel>(home)));
+            Assert.Equal(6, Shown(Panel<RecommendPanel>(home)));
             Assert.False(home.pageSlider.gameObject.activeSelf);
 
             Click(tags[1]);
@@ -338,7 +338,7 @@ public class PanelTests : EngineTest
             Assert.True(PlayerLoop.RunUntil(() => Panel<RecommendPanel>(home) != null, 5f));
             RecommendPanel featured = Panel<RecommendPanel>(home);
             GameObject[] tiles = Tiles(featured);
-            Assert.Equal(new[] { "Ocean Deep", "Harbour Days", "Evening Concert", "Nature Collection", "Wild Places" }, tiles.Select(t => t.GetComponent<MovieItem>().movieName.RealText));
+            Assert.Equal(new[] { "Ocean Deep", "Harbour Days", "Evening Concert", "Nature Collection", "Wild Places", "Match Day" }, tiles.Select(t => t.GetComponent<MovieItem>().movieName.RealText));
 
             ItemMark pack = Hover(tiles[3]);
             Assert.True(pack.btnRoot.activeSelf);
@@ -549,6 +549,34 @@ public class PanelTests : EngineTest
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.REFRESH_LEVELONEANDTWOPANELS, onRefresh);
             Leave();
             RallaLia.Data.PluginDataManager.GetInstance().userInfo = null;
+        }
+    }
+
+    [Fact]
+    public void AFootballTileHandsTheMatchToSoccerVR()
+    {
+        TestStart.Splash();
+        MainView home = (MainView)Home("Home");
+        try
+        {
+            WithTiles(home);
+            Click(Tags(home)[1]);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<MovieListPanel>(home) != null, 5f));
+            Click(Tags(home)[0]);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<RecommendPanel>(home) != null, 5f));
+            ItemMark match = Hover(Tiles(Panel<RecommendPanel>(home))[5]);
+            Assert.True(match.playBtn.activeSelf);
+            Assert.False(match.enterBtn.activeSelf);
+            Click(match.playBtn);
+            Assert.Equal(new[] { "StartScene", "startSoccerVR", "MatchInfo", "{\"behaviour\":\"m001\",\"matchId\":0,\"defaultSlot\":0}" },
+                (string[])ContextDefine.scene_soccerVR_Splash.GetBundle("initData"));
+            Assert.Same(ContextDefine.scene_soccerVR_Splash, ContextManager.Instance.ActiveContext);
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+        }
+        finally
+        {
+            Leave();
+            ContextDefine.scene_soccerVR_Splash.ClearBundles();
         }
     }
 }
