@@ -560,9 +560,10 @@ public class PanelTests : EngineTest
         try
         {
             WithTiles(home);
-            Click(Tags(home)[1]);
-            Assert.True(PlayerLoop.RunUntil(() => Panel<MovieListPanel>(home) != null, 5f));
-            Click(Tags(home)[0]);
+            GameObject[] tags = Tags(home);
+            Click(tags[2]);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<OnePicPanel>(home) != null, 5f));
+            Click(tags[0]);
             Assert.True(PlayerLoop.RunUntil(() => Panel<RecommendPanel>(home) != null, 5f));
             ItemMark match = Hover(Tiles(Panel<RecommendPanel>(home))[5]);
             Assert.True(match.playBtn.activeSelf);
