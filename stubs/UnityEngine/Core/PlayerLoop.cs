@@ -52,6 +52,8 @@ namespace UnityEngine
             ResumeCoroutines(false);
             RunStarts();
             foreach (MonoBehaviour mb in LiveBehaviours()) if (mb.m_Started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
+            // Objects destroyed this frame are gone before rendering, as in Unity.
+            RunDestroys();
             Guard(Canvas.SendWillRenderCanvases);
             ResumeCoroutines(true);
             RunDestroys();
