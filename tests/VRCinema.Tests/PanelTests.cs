@@ -580,4 +580,30 @@ public class PanelTests : EngineTest
             ContextDefine.scene_soccerVR_Splash.ClearBundles();
         }
     }
+
+    [Fact]
+    public void AFilmTilePlaysItsVideoWithItsShelfAsContainer()
+    {
+        TestStart.Splash();
+        MainView home = (MainView)Home("Home");
+        try
+        {
+            WithTiles(home);
+            Click(Tags(home)[1]);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<MovieListPanel>(home) != null, 5f));
+            ItemMark clip = Hover(Tiles(Panel<MovieListPanel>(home))[1]);
+            Assert.True(clip.playBtn.activeSelf);
+            Assert.False(clip.enterBtn.activeSelf);
+            Click(clip.playBtn);
+            Assert.True(PlayerLoop.RunUntil(() => MovieMgr.Instance.CurrentUserData.CurrentVideoDetail != null, 5f));
+            VideoDetail playing = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail;
+            Assert.Equal("f002", playing.Id);
+            Assert.Equal("http://vod.media-cdn.example/vod/above_the_clouds.mp4", playing.Url);
+            Assert.Equal("360_2D", playing.GetVideoFormat());
+            Assert.Equal("page_films", playing.ContainerCode);
+            Assert.Equal(ShopWindowType.Recommendpage, playing.ContainerStype);
+            Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+        }
+        finally { Leave(); }
+    }
 }
