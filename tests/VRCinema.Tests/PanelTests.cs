@@ -16,6 +16,7 @@ public class PanelTests : EngineTest
         MovieMgr.Instance.CurrentUserData.CurrentVideoDetail = null;
     }
 
+    /// HomeTests' own helpers (the home page's builders, Leave), which are private to it.
     static object Home(string name, params object[] args)
     {
         return typeof(HomeTests).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
@@ -72,7 +73,6 @@ public class PanelTests : EngineTest
     {
         return panel.GetComponentsInChildren<ListDataRenderer>().Sum(r => r.ItemCount);
     }
-
 
     /// A tile as the panels' prefabs hold it: a MovieItem whose overlay prefab is an ItemMark with its buttons.
     static GameObject Tile()
