@@ -446,11 +446,12 @@ public class CinemaTests : EngineTest
         Assert.Equal(SpaceMode.SM_IMAX, imax.GetComponent<BaseSpace>().spaceMode);
 
         mode.OnPanoPlay();
-        PlayerLoop.RunFrames(3);
 
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.space.GetComponentInChildren<CinemaPanoScreen>() != null, 3f));
         Assert.Equal(SpaceMode.SM_Pano, MovieMgr.Instance.CurrentPlaySetting.CurrentSpaceMode);
         Assert.False(imax.activeSelf);
         MeshRenderer sphere = CinemaPlayer.Instance.space.GetComponentInChildren<CinemaPanoScreen>().cinemaScreen;
+        Assert.True(PlayerLoop.RunUntil(() => sphere.material.mainTexture != null, 3f));
         Assert.Same(CinemaPlayer.Instance.AndroidPlugin.GetVideoTexture(), sphere.material.mainTexture);
         Assert.False(mode.transform.Find("Buttons/Sphere").GetComponent<Button>().interactable);
     }
