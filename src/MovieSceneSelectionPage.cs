@@ -19,7 +19,7 @@ public class MovieSceneSelectionPage : UITransitionView
     /// </summary>
     public void SelectScene(SpaceMode spaceMode)
     {
-        NotificationCenter.GetInstance().PostNotification(NotificationType.CHANGE_SPACEMODE,spaceMode);
+        NotificationCenter.GetInstance().PostNotification(NotificationDefine.SWITCH_PLAY_MODE,spaceMode);
         GetComponent<AutoCloseWindow>().HideWindow();
     }
 

@@ -54,6 +54,7 @@ namespace Stubs.Server
             new MediaService(this);
             Show = new ShowService(this);
             new SoccerService(this);
+            new SceneService(this);
         }
 
         /// <summary>Port 0 picks a free port; dataDir defaults to the Data folder beside the assembly.</summary>
