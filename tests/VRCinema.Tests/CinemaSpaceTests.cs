@@ -192,4 +192,83 @@ public class CinemaSpaceTests : EngineTest
         Assert.Equal(SpaceMode.SM_CHURCH, space);
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n====\n", TestStart.Exceptions));
     }
+    /// The interaction window of the cinema prefab: the choice cards' root and card, the hot-spot root and card, the title tip and "last" button.
+    static GameObject InteractWindow(out CinemaInteractManager manager)
+    {
+        var window = new GameObject("InteractWindow");
+        window.SetActive(false);
+        manager = window.AddComponent<CinemaInteractManager>();
+        manager.CommonRoot = TestStart.Child(window.transform, "CommonRoot").gameObject;
+        manager.CommonItem = Card(window.transform, "CommonItem");
+        manager.HotRoot = TestStart.Child(window.transform, "HotRoot").gameObject;
+        manager.HotItem = Card(window.transform, "HotItem");
+        manager.BtnLastPlay = TestStart.Child(window.transform, "BtnLastPlay").gameObject;
+        manager.TitleTip = TestStart.Child(window.transform, "TitleTip").gameObject.AddComponent<Text>();
+        return window;
+    }
+
+    static GameObject Card(Transform parent, string name)
+    {
+        GameObject card = TestStart.Child(parent, name).gameObject;
+        card.SetActive(false);
+        CinemaInteractItem item = card.AddComponent<CinemaInteractItem>();
+        item.webUrlbg = TestStart.Child(card.transform, "Bg").gameObject.AddComponent<Image>();
+        item.txtName = TestStart.Child(card.transform, "Name").gameObject.AddComponent<Text>();
+        item.txtTime = TestStart.Child(card.transform, "Time").gameObject.AddComponent<Text>();
+        return card;
+    }
+
+    [Fact]
+    public void AnInteractiveFilmOffersItsBranchesAtTheTipTimeAndPlaysTheChosenOne()
+    {
+        TestStart.Splash();
+        CinemaInteractManager manager = null;
+        GameObject window = null;
+        PlayerLoop.Scenes["new_theater"] += scene =>
+        {
+            var root = new GameObject("guiRoot");
+            root.SetActive(false);
+            window = InteractWindow(out manager);
+            window.transform.SetParent(root.transform);
+            root.AddComponent<guiRootManager>().InteractionGame = window;
+            root.SetActive(true);
+        };
+        System.Type logs = typeof(AppInit).Assembly.GetType("ActivityLogMgr");
+        LogData logged = (LogData)logs.GetField("activityLogger").GetValue(null);
+        logged.logs.Clear();
+        CinemaInteractManager.parentCode.Clear();
+
+        ShopWindowModel.Instance.GetDynamicProgramDetail("drama-1", d => MovieMgr.Instance.PlayVideo(((CinemaInteractData)d).GetDetail()));
+
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+        Assert.Equal("http://media.example/drama-1-n0.mp4", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+        Assert.True(MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.IsInteractShow);
+        Assert.True(PlayerLoop.RunUntil(() => guiRootManager.Instance.mCinemaInteraData != null, 5f));
+        Assert.Equal(100, MovieMgr.Instance.mActiveTime);
+        Assert.False(window.activeSelf);
+
+        Assert.True(PlayerLoop.RunUntil(() => window.activeSelf, 5f));
+        Assert.True(CinemaPlayer.Instance.AndroidPlugin.GetSeekPosition() >= 1000);
+        Assert.Equal("往哪边走？", manager.TitleTip.text);
+        CinemaInteractItem[] cards = manager.CommonRoot.GetComponentsInChildren<CinemaInteractItem>();
+        Assert.Equal(new[] { "左边的路", "右边的路" }, System.Array.ConvertAll(cards, c => c.txtName.text));
+        Assert.True(PlayerLoop.RunUntil(() => cards[1].webUrlbg.sprite != null, 5f));
+        Assert.False(manager.BtnLastPlay.activeSelf);
+
+        cards[1].OnItemClick();
+
+        Assert.False(window.activeSelf);
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.m_strFileName == "http://media.example/drama-1-n2.mp4"
+            && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+        Assert.Equal("n2", CinemaInteractManager.cCode);
+        Assert.Equal(1000000000, MovieMgr.Instance.mActiveTime);
+        Assert.Equal(new[] { "n0" }, CinemaInteractManager.parentCode);
+        ActivityLog chosen = logged.logs.Find(l => l.logInfo.eventId == "dynamicSelected");
+        Assert.NotNull(chosen);
+        Assert.Contains("n2", LitJson.JsonMapper.ToJson(chosen.logInfo));
+        PlayerLoop.RunFrames(30);
+        Assert.False(window.activeSelf);
+        Assert.Empty(TestStart.Exceptions);
+    }
 }
