@@ -271,4 +271,178 @@ public class CinemaSpaceTests : EngineTest
         Assert.False(window.activeSelf);
         Assert.Empty(TestStart.Exceptions);
     }
+    static MeshRenderer Lit(Transform parent, string name)
+    {
+        MeshRenderer r = TestStart.Child(parent, name).gameObject.AddComponent<MeshRenderer>();
+        r.sharedMaterial = new Material(Shader.Find("VROne/Scene"));
+        return r;
+    }
+
+    [Fact]
+    public void PanoramicScreensInOctahedronModeTakeTheOctahedralMeshes()
+    {
+        TestStart.Splash();
+        PlaySetting ps = MovieMgr.Instance.CurrentPlaySetting;
+        // An 8K stream is flagged "oct" for its quality, as the address translation does.
+        string quality = ps.CurrentQuality;
+        ps.CurrentQuality = "HD";
+        ps.VideoMeshMode["HD"] = ModelMode.CM_OCTAHEDRON;
+        try
+        {
+            var sphere = new GameObject("Sphere");
+            sphere.SetActive(false);
+            sphere.AddComponent<MeshFilter>();
+            CinemaPanoScreen pano = sphere.AddComponent<CinemaPanoScreen>();
+            pano.cinemaScreen = sphere.AddComponent<MeshRenderer>();
+            pano.space = SpaceMode.SM_Pano;
+            sphere.SetActive(true);
+
+            Mesh octahedron = sphere.GetComponent<MeshFilter>().mesh;
+            Assert.Equal(30, octahedron.vertices.Length);
+            Assert.Equal(10, octahedron.triangles.Length / 3);
+            Assert.Equal(30, octahedron.uv.Length);
+            Assert.All(octahedron.uv, uv => Assert.True(uv.x >= 0f && uv.x <= 1f && uv.y >= 0f && uv.y <= 1f));
+            Assert.Equal(new Vector2(0.75f, 0.5f), octahedron.uv[2]);
+            Assert.Equal(1.414214f * 1.005f, octahedron.vertices[0].y, 4);
+            Assert.Equal(new Vector3(0f, 180f, 180f), sphere.transform.rotation.eulerAngles);
+
+            var half = new GameObject("SemiSphereLR");
+            half.SetActive(false);
+            CinemaSemisphereScreenLR lr = half.AddComponent<CinemaSemisphereScreenLR>();
+            lr.leftScreen = Eye(half.transform, "Left");
+            lr.rightSceen = Eye(half.transform, "Right");
+            half.SetActive(true);
+            lr.ResetMesh();
+
+            Mesh left = lr.leftScreen.GetComponent<MeshFilter>().mesh, right = lr.rightSceen.GetComponent<MeshFilter>().mesh;
+            Assert.Equal(18, left.vertices.Length);
+            Assert.Equal(6, right.triangles.Length / 3);
+            Assert.All(left.uv, uv => Assert.InRange(uv.x, 0.5f, 1f));
+            Assert.All(right.uv, uv => Assert.InRange(uv.x, 0f, 0.5f));
+            Assert.Equal(new Vector2(1f, 1f), lr.leftScreen.material.mainTextureScale);
+        }
+        finally
+        {
+            ps.VideoMeshMode.Remove("HD");
+            ps.CurrentQuality = quality;
+        }
+        Assert.Empty(TestStart.Exceptions);
+    }
+
+    [Fact]
+    public void TheHomeRoomsEffectsRunOnTheEngine()
+    {
+        TestStart.Splash();
+        new GameObject("VRPlayer").AddComponent<VRPlayer>();
+        new GameObject("eyePosition").transform.position = new Vector3(0f, 1.6f, 0f);
+        var room = new GameObject("Room");
+        room.SetActive(false);
+        MeshRenderer walls = room.AddComponent<MeshRenderer>();
+        walls.sharedMaterial = new Material(Shader.Find("VROne/Scene"));
+        TimeOfDay time = room.AddComponent<TimeOfDay>();
+        time.Speed = 10f;
+        time.Day = TestStart.Child(room.transform, "Day").gameObject;
+        Lit(time.Day.transform, "Sun");
+        time.Night = TestStart.Child(room.transform, "Night").gameObject;
+        Lit(time.Night.transform, "Moon");
+        GameObject lamp = TestStart.Child(room.transform, "Lamp").gameObject;
+        time.HideObjects = new[] { lamp };
+        ISceneManager places = room.GetComponent<ISceneManager>();
+        places.Speed = 20f;
+        places.paths = new[] { TestStart.Child(room.transform, "Sofa").gameObject, TestStart.Child(room.transform, "Balcony").gameObject };
+        places.paths[1].transform.position = new Vector3(5f, 0f, 2f);
+        GameObject cushions = TestStart.Child(room.transform, "Cushions").gameObject, plants = TestStart.Child(room.transform, "Plants").gameObject;
+        places.needBeHidedWhenInHouse = new[] { plants };
+        places.needBeHidedWhenOutDoor = new[] { cushions };
+        MeshRenderer floor = Lit(room.transform, "Floor");
+        DynamicReflectMap reflect = floor.gameObject.AddComponent<DynamicReflectMap>();
+        reflect.screenlight = TestStart.Child(room.transform, "ScreenLight").gameObject;
+        MeshRenderer glass = Lit(room.transform, "Glass");
+        glass.gameObject.AddComponent<DynamicCubeMap>();
+        MeshRenderer sea = Lit(room.transform, "Sea");
+        sea.gameObject.AddComponent<Sea>();
+        GameObject globe = TestStart.Child(room.transform, "Globe").gameObject;
+        Mesh globeMesh = new Mesh { vertices = new Vector3[3], uv = new[] { new Vector2(0.2f, 0.1f), new Vector2(0.9f, 0.5f), new Vector2(0.5f, 1f) }, triangles = new[] { 0, 1, 2 } };
+        globe.AddComponent<MeshFilter>().mesh = globeMesh;
+        globe.AddComponent<SphereMirror>();
+        room.AddComponent<scenescript>().thickness = 0.7f;
+        Transform screen = TestStart.Child(room.transform, "Screen");
+        screen.position = new Vector3(0f, 2f, 9f);
+        screen.gameObject.AddComponent<AutoScaleScreen>();
+        GameObject menu = TestStart.Child(room.transform, "Menu").gameObject;
+        menu.AddComponent<RotateCameraCurvel>();
+        room.AddComponent<MaskManager>();
+        GameObject hover = TestStart.Child(room.transform, "Hover").gameObject;
+        hover.AddComponent<MeshFilter>();
+        MaskMesh mask = hover.AddComponent<MaskMesh>();
+        RectTransform label = TestStart.Child(room.transform, "Label").gameObject.AddComponent<RectTransform>();
+        label.gameObject.AddComponent<MeshRenderer>();
+        GameObject rig = RallaLia.VrInterface.GetMain();
+
+        room.SetActive(true);
+        PlayerLoop.RunFrames(3);
+
+        Assert.Same(places.paths[0].transform, rig.transform.parent);
+        Assert.True(cushions.activeSelf);
+        Assert.False(plants.activeSelf);
+        Assert.Equal(2f, walls.sharedMaterial.GetFloat("_Type"));
+        Transform fade = RallaLia.VrInterface.GetHead().transform.Find("ScreenMask");
+        Assert.NotNull(fade);
+        Assert.Equal("VROne/ScreenMask", fade.GetComponent<MeshRenderer>().sharedMaterial.shader.name);
+        Assert.False(fade.gameObject.activeSelf);
+        Assert.Equal(new[] { 0.8f, 0.1f, 0.5f }, System.Array.ConvertAll(globe.GetComponent<MeshFilter>().mesh.uv, uv => (float)System.Math.Round(uv.x, 4)));
+        Assert.Equal(0.7f, RenderSettings.skybox.GetFloat("_AtmosphereThickness"));
+        Assert.NotNull(glass.sharedMaterial.GetTexture("_ReflectTex"));
+        Assert.NotNull(sea.sharedMaterial.GetTexture("_ReflectTex"));
+
+        time.Clickflybear(null);
+        Assert.True(PlayerLoop.RunUntil(() => fade.gameObject.activeSelf, 1f));
+        Assert.True(PlayerLoop.RunUntil(() => !fade.gameObject.activeSelf, 3f));
+        Assert.Same(places.paths[1].transform, rig.transform.parent);
+        Assert.Equal(new Vector3(5f, 0f, 2f), rig.transform.position);
+        Assert.Equal(0, places.Position);
+        Assert.False(cushions.activeSelf);
+        Assert.True(plants.activeSelf);
+
+        time.ClickYuanQuan(lamp);
+        Assert.True(PlayerLoop.RunUntil(() => !time.DayFlag, 3f));
+        Assert.True(time.Night.activeSelf);
+        Assert.False(time.Day.activeSelf);
+        Assert.Equal(3f, walls.sharedMaterial.GetFloat("_Type"));
+
+        NotificationCenter.GetInstance().PostNotification(NotificationType.InitAnim, screen.gameObject);
+        NotificationCenter.GetInstance().PostNotification(NotificationType.LightOff);
+        Assert.NotNull(floor.sharedMaterial.GetTexture("_ReflectTex"));
+        Assert.True(reflect.screenlight.activeSelf);
+        NotificationCenter.GetInstance().PostNotification(NotificationType.LightOn);
+        Assert.True(reflect.LightFlag);
+        Assert.False(reflect.screenlight.activeSelf);
+        Assert.True(PlayerLoop.RunUntil(() => glass.sharedMaterial.GetFloat("_NowTime") > 0.5f, 3f));
+
+        NotificationCenter.GetInstance().PostNotification((ushort)NotificationEventID.SCREEN_ROTATION, "1920&1080");
+        Assert.Equal(37.5f, screen.localScale.x, 3);
+        Assert.Equal(37.5f * 1080f / 1920f, screen.localScale.y, 3);
+        Assert.Equal(9f / (1920f / 1080f), screen.localPosition.z, 3);
+
+        GvrViewer.Instance.SetHeadOrientation(Quaternion.Euler(20f, 90f, 0f));
+        // The menu turns with the head's yaw only (the rig stands turned by its spot).
+        Transform head = RallaLia.VrInterface.GetHead().transform;
+        Assert.True(PlayerLoop.RunUntil(() => (menu.transform.forward - Quaternion.Euler(0f, head.rotation.eulerAngles.y, 0f) * Vector3.forward).magnitude < 0.02f, 3f));
+        Assert.Equal(0f, menu.transform.forward.y, 3);
+        GvrViewer.Instance.SetHeadOrientation(Quaternion.identity);
+
+        label.sizeDelta = new Vector2(4f, 2f);
+        mask.SetRectMesh(label);
+        Assert.Equal(4, hover.GetComponent<MeshFilter>().mesh.vertices.Length);
+        Assert.Equal(2, hover.GetComponent<MeshFilter>().mesh.triangles.Length / 3);
+
+        var model = new GameObject("Model");
+        model.SetActive(false);
+        Lit(model.transform, "Body");
+        model.AddComponent<ModelEffect>();
+        model.SetActive(true);
+        Assert.True(PlayerLoop.RunUntil(() => model.GetComponentInChildren<MeshRenderer>().material.shader.name == "VROne/ReflectModel", 5f));
+        Assert.Equal(2, floor.materials.Length);
+        Assert.Empty(TestStart.Exceptions);
+    }
 }

@@ -96,13 +96,17 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        readonly List<Type> m_Adding = new List<Type>();
         public Component AddComponent(Type componentType)
         {
             if (componentType.IsAbstract) { Debug.LogError("Cannot add an abstract component " + componentType); return null; }
             if (componentType == typeof(RectTransform)) return transform as RectTransform ?? ToRectTransform();
+            // Two components may require each other: the one being added is not added again.
+            m_Adding.Add(componentType);
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null && !typeof(Transform).IsAssignableFrom(req)) AddComponent(req);
+                    if (req != null && GetComponent(req) == null && !typeof(Transform).IsAssignableFrom(req) && !m_Adding.Contains(req)) AddComponent(req);
+            m_Adding.Remove(componentType);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
