@@ -86,6 +86,7 @@ public class CinemaSceneManager : MonoBehaviour{
         Obj.TxtSceneName.text = "IMax影院";
         Obj.space = SpaceMode.SM_IMAX;
         Obj.space = mScenemap["IMax影院"];
+        Obj.resourceName = "";
         Obj.LoadImageRoot.SetActive(false);
         Obj.LoadTextRoot.SetActive(false);
         Obj.mRawImage.texture = IMAXTexture.texture;

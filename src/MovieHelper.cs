@@ -31,13 +31,13 @@ public class MovieHelper {
 
 			} else if (videoFrom == VideoFrom.Wasu || videoFrom == VideoFrom.Tv) {
 				fm = FormatMode.FM_2D;
-				// Saved space modes are accepted only in 3..9; anything else falls back to IMAX.
+				// Saved space modes are accepted only from IMAX to the gallery; anything else falls back to IMAX.
 				int spaceMode = 3;
 				//check if pre defined space mode is saved
 				if (PlayerPrefs.HasKey ("SpaceMode")) {
 					spaceMode = PlayerPrefs.GetInt ("SpaceMode", 3);
 				}
-				if (spaceMode >= 3 && spaceMode <= 9) {
+				if (spaceMode >= 3 && spaceMode <= (int)SpaceMode.SM_GALLEY) {
 					sm = (SpaceMode)spaceMode;
 				} else {
 					sm = SpaceMode.SM_IMAX;
@@ -67,7 +67,7 @@ public class MovieHelper {
 				if (PlayerPrefs.HasKey ("SpaceMode")) {
 					spaceMode = PlayerPrefs.GetInt ("SpaceMode", 3);
 				}
-				if (spaceMode >= 3 && spaceMode <= 9) {
+				if (spaceMode >= 3 && spaceMode <= (int)SpaceMode.SM_GALLEY) {
 					sm = (SpaceMode)spaceMode;
 				} else {
 					sm = SpaceMode.SM_IMAX;

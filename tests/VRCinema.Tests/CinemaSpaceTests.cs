@@ -445,4 +445,49 @@ public class CinemaSpaceTests : EngineTest
         Assert.Equal(2, floor.materials.Length);
         Assert.Empty(TestStart.Exceptions);
     }
+    [Fact]
+    public void TheSceneListPagesAfterTheImaxSlotAndItsArrowsStopAtTheEnds()
+    {
+        TestStart.Splash();
+        MovieSceneSelectionPage page = SelectionPage(out CinemaSceneManager scenes);
+        page.gameObject.SetActive(true);
+        Assert.True(PlayerLoop.RunUntil(() => scenes.PageNumText.text == "1/2", 5f));
+        Assert.Equal(6, System.Array.FindAll(scenes.ContentGame, c => c.gameObject.activeSelf).Length);
+
+        scenes.ClickRight();
+
+        Assert.Equal("2/2", scenes.PageNumText.text);
+        Assert.True(scenes.ContentGame[0].shadowGame.activeSelf);
+        Assert.Equal(new[] { true, false, false, false, false, false }, System.Array.ConvertAll(scenes.ContentGame, c => c.gameObject.activeSelf));
+        Assert.Equal("地铁影院(13M)", scenes.ContentGame[0].TxtSceneName.text);
+        Assert.Equal(SpaceMode.SM_SUBWAY, scenes.ContentGame[0].space);
+        Assert.False(scenes.RightButton.interactable);
+        Assert.True(scenes.LeftButton.interactable);
+        scenes.ClickRight();
+        Assert.Equal("2/2", scenes.PageNumText.text);
+
+        scenes.ClickLeft();
+
+        Assert.Equal("1/2", scenes.PageNumText.text);
+        Assert.Equal("IMax影院", scenes.ContentGame[0].TxtSceneName.text);
+        Assert.Equal(SpaceMode.SM_IMAX, scenes.ContentGame[0].space);
+        Assert.False(scenes.ContentGame[0].shadowGame.activeSelf);
+        Assert.False(scenes.LeftButton.interactable);
+        Assert.Empty(TestStart.Exceptions);
+    }
+
+    [Fact]
+    public void OnlyATheatreSavedAsTheSpaceIsUsedForPlainFilms()
+    {
+        PlayerPrefs.SetInt("SpaceMode", (int)SpaceMode.SM_GALLEY);
+        MovieHelper.GetFormatMode("PLANE_3D_LR", VideoFrom.Lewo, out FormatMode format, out SpaceMode space);
+        Assert.Equal(FormatMode.FM_3DLR, format);
+        Assert.Equal(SpaceMode.SM_GALLEY, space);
+        MovieHelper.GetFormatMode("360_2D", VideoFrom.Lewo, out format, out space);
+        Assert.Equal(SpaceMode.SM_Pano, space);
+
+        PlayerPrefs.SetInt("SpaceMode", (int)SpaceMode.SM_Pano);
+        MovieHelper.GetFormatMode("PLANE_2D", VideoFrom.Lewo, out format, out space);
+        Assert.Equal(SpaceMode.SM_IMAX, space);
+    }
 }
