@@ -490,4 +490,44 @@ public class CinemaSpaceTests : EngineTest
         MovieHelper.GetFormatMode("PLANE_2D", VideoFrom.Lewo, out format, out space);
         Assert.Equal(SpaceMode.SM_IMAX, space);
     }
+    [Fact]
+    public void TheLastButtonTakesAnInteractiveFilmBackToTheParentBranchAtItsTipTime()
+    {
+        TestStart.Splash();
+        CinemaInteractManager manager = null;
+        GameObject window = null;
+        PlayerLoop.Scenes["new_theater"] += scene =>
+        {
+            var root = new GameObject("guiRoot");
+            root.SetActive(false);
+            window = InteractWindow(out manager);
+            window.transform.SetParent(root.transform);
+            root.AddComponent<guiRootManager>().InteractionGame = window;
+            root.SetActive(true);
+        };
+        CinemaInteractManager.parentCode.Clear();
+        ShopWindowModel.Instance.GetDynamicProgramDetail("drama-2", d => MovieMgr.Instance.PlayVideo(((CinemaInteractData)d).GetDetail()));
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => window != null && window.activeSelf, 8f));
+        string[] Titles() => System.Array.ConvertAll(manager.CommonRoot.GetComponentsInChildren<CinemaInteractItem>(), c => c.txtName.text);
+        Assert.Equal(new[] { "进门", "离开" }, Titles());
+
+        manager.CommonRoot.GetComponentsInChildren<CinemaInteractItem>()[0].OnItemClick();
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.m_strFileName == "http://media.example/drama-2-s1.mp4", 8f));
+        Assert.True(PlayerLoop.RunUntil(() => window.activeSelf, 8f));
+        Assert.True(PlayerLoop.RunUntil(() => Titles().Length == 2 && Titles()[0] == "上楼", 2f));
+        Assert.Equal("上楼还是下楼？", manager.TitleTip.text);
+        Assert.True(manager.BtnLastPlay.activeSelf);
+
+        manager.ClickLastPlay();
+
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.m_strFileName == "http://media.example/drama-2-s0.mp4"
+            && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.GetSeekPosition() >= 4000, 3f));
+        Assert.Equal("s0", CinemaInteractManager.cCode);
+        Assert.Empty(CinemaInteractManager.parentCode);
+        Assert.True(PlayerLoop.RunUntil(() => window.activeSelf && Titles().Length == 2 && Titles()[0] == "进门", 3f));
+        Assert.False(manager.BtnLastPlay.activeSelf);
+        Assert.Empty(TestStart.Exceptions);
+    }
 }

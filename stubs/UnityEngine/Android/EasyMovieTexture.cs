@@ -47,7 +47,8 @@ namespace UnityEngine.Android
         public void Play(int seek)
         {
             if (!m_Ready) return;
-            m_Start = seek;
+            // As the decoder does: 0 starts from where a seek put it (or over, after the end).
+            if (seek != 0 || m_Ended) m_Start = seek;
             m_Since = Time.unscaledTime;
             m_Playing = true;
             m_Ended = false;
