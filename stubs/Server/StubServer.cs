@@ -56,6 +56,7 @@ namespace Stubs.Server
             Show = new ShowService(this);
             new SoccerService(this);
             Lottery = new LotteryService(this);
+            new SceneService(this);
         }
 
         /// <summary>Port 0 picks a free port; dataDir defaults to the Data folder beside the assembly.</summary>
