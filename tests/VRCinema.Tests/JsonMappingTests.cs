@@ -6,7 +6,7 @@ public class JsonMappingTests
     [Fact]
     public void ProgramDataReadFromServerJsonAndWrittenBackWithoutIgnoredMember()
     {
-        SoccerVR.TextureInfo info = JsonMapper.ToObject<SoccerVR.TextureInfo>("{'url':'http://img.mediahost.example/a.png','hashCode':42,'width':256,'height':128,'extra':'x'}");
+        TextureInfo info = JsonMapper.ToObject<TextureInfo>("{'url':'http://img.mediahost.example/a.png','hashCode':42,'width':256,'height':128,'extra':'x'}");
         info.data = new byte[] { 1, 2, 3 };
 
         Assert.Equal("http://img.mediahost.example/a.png", info.url);
