@@ -210,8 +210,11 @@ public class TreatureBoxController1 : MonoBehaviour, IPointerClickHandler, IPoin
         // The payload is read as whole seconds; a value that does not convert throws here after
         // the box is already shown.
         int time = System.Convert.ToInt32(senconds);
-        StartCoroutine(CountDown(time));
+        if (null != boxCountDown) StopCoroutine(boxCountDown);
+        boxCountDown = StartCoroutine(CountDown(time));
     }
+
+    Coroutine boxCountDown = null;
 
     /// <summary>
     /// 显示时间

@@ -39,6 +39,14 @@ public class LogoTests : EngineTest
         };
     }
 
+    public override void Dispose()
+    {
+        // The launcher closes the theatre, so the player leaves its scene while the rig is still there.
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "split_destroy");
+        PlayerLoop.RunFrames(3);
+        base.Dispose();
+    }
+
     static int Requests()
     {
         return TestStart.Server.Received.Count(r => r.Path.EndsWith("/program/getProgramOps") && r.Param("code") == "f001");

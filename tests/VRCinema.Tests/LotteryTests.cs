@@ -78,6 +78,7 @@ public class LotteryTests : EngineTest
             TestStart.Child(go.transform, "Sparks").gameObject.AddComponent<ParticleSystem>();
             return go;
         };
+        PlayerLoop.Prefabs["Normal/TreasureBox/smoke"] = () => { var go = new GameObject("smoke"); go.AddComponent<ParticleSystem>().loop = false; return go; };
         PlayerLoop.Prefabs["Normal/TreasureBox/Fireworks"] = () => { var go = new GameObject("Fireworks"); go.AddComponent<ParticleSystem>(); return go; };
         PlayerLoop.Prefabs["Normal/TreasureBox/WarningLotteryResult"] = () =>
         {
@@ -90,6 +91,9 @@ public class LotteryTests : EngineTest
 
     public override void Dispose()
     {
+        // The launcher closes the theatre, so the player leaves its scene while the rig is still there.
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "split_destroy");
+        PlayerLoop.RunFrames(3);
         TreatureBoxManager.Getinstance().Access_ActivityEnd();
         PluginDataManager.GetInstance().userInfo = null;
         base.Dispose();
@@ -187,6 +191,16 @@ public class LotteryTests : EngineTest
         UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "Manager2UnityResume");
         Assert.True(PlayerLoop.RunUntil(() => info.text == "还剩 00:02", 4f));
         Assert.Equal(times + 2, Requests("/lottery/time"));
+        Assert.True(PlayerLoop.RunUntil(() => info.text == "打开看看吧", 4f));
+
+        CloseBox close = box.GetComponentInChildren<CloseBox>();
+        ExecuteEvents.Execute(close.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(1);
+        Assert.True(close == null);
+        Assert.False(box.BoxInfo.activeSelf);
+        Assert.True(box.giftBox.GetComponentsInChildren<ParticleSystem>().Any(p => p.isPlaying));
+        PlayerLoop.RunFrames(12, 1f);
+        Assert.True(box == null);
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
     }
 

@@ -78,6 +78,9 @@ public class PaymentTests : EngineTest
 
     public override void Dispose()
     {
+        // The launcher closes the theatre, so the player leaves its scene while the rig is still there.
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "split_destroy");
+        PlayerLoop.RunFrames(3);
         Billing.Paid.Clear();
         MovieMgr.Instance.SetIsTrySee(false);
         base.Dispose();
