@@ -47,7 +47,7 @@ public class XunFeiRespond : MonoBehaviour
     /// </summary>
     public void StopListening()
     {
-        Java.Call("StopListen");
+        Java.Call("StopLinsten");
     }
     #endregion
     void ListenMessage(string message)

@@ -14,6 +14,8 @@ namespace Stubs.Server
     /// <summary>
     /// room/comein hands out this server's own address as the message service; sockets join a room
     /// with the "login" event, and each comment posted to room/danmaku is pushed to that room's sockets.
+    /// The sender is taken as the room's first socket's user (the requests carry no user); a guest
+    /// (not logged in) or a user banned in the room is refused.
     /// </summary>
     public sealed class ShowService
     {
@@ -27,6 +29,7 @@ namespace Stubs.Server
         }
 
         readonly List<Client> clients = new List<Client>();
+        readonly HashSet<string> banned = new HashSet<string>();
         int nextUid = 1000;
 
         public ShowService(StubServer server)
@@ -42,7 +45,11 @@ namespace Stubs.Server
             }));
             server.Map("POST", Hosts, "/room/danmaku", q =>
             {
-                object comment = new { status = 0, danmakudata = new { message = q.Param("message"), uid = UidOf(q.Param("roomid")), nickname = "", type = 0, color = "#ffffff" } };
+                string sender = UidOf(q.Param("roomid"));
+                lock (banned)
+                    if (banned.Contains(q.Param("roomid") + "/" + sender)) return StubResponse.Json(new { status = -2005 });
+                if (sender.StartsWith("guest")) return StubResponse.Json(new { status = -2002 });
+                object comment = new { status = 1, danmakudata = new { message = q.Param("message"), uid = sender, nickname = "", type = 0, color = "#ffffff" } };
                 Push(q.Param("roomid"), "danmaku", comment);
                 return StubResponse.Json(comment);
             });
@@ -70,6 +77,13 @@ namespace Stubs.Server
             lock (clients) all = clients.ToArray();
             foreach (Client c in all)
                 if (c.RoomId == roomId) Send(c, packet);
+        }
+
+        /// <summary>An admin mutes the user in the room for the given seconds: the room is told, and the user's comments are refused.</summary>
+        public void Ban(string roomId, string uid, int seconds)
+        {
+            lock (banned) banned.Add(roomId + "/" + uid);
+            Push(roomId, "userbanned", new { uid = uid, nickName = uid, type = "1", roomId = roomId, duration = seconds, message = uid + " 被管理员禁言" });
         }
 
         static StubResponse Member(string uid, string name)

@@ -1,5 +1,8 @@
 using System.Linq;
 using Mivetix.Seldador;
+using RallaLia;
+using RallaLia.Data;
+using RallaLia.Danmaku;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -38,7 +41,151 @@ public class DanmakuTests : EngineTest
         GameObject lane = new GameObject(name);
         lane.SetActive(false);
         DanMuText text = lane.AddComponent<DanMuText>();
-        text.m_Text = TestStart.Child(lane.transform, "Text").gameObject.AddComponent<Text>();
+        GameObject label = new GameObject("Text", typeof(RectTransform));
+        label.transform.SetParent(lane.transform, false);
+        text.m_Text = label.AddComponent<Text>();
         return lane;
+    }
+
+    /// The prompt window for tips (Normal/View_new/PayMediaWarningView), as in the cinema scene.
+    static void TipWindow()
+    {
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = () =>
+        {
+            var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
+            go.SetActive(false);
+            PayMeidaWarningView v = go.AddComponent<PayMeidaWarningView>();
+            v.rootGo = TestStart.Child(go.transform, "Root").gameObject;
+            v.rootGo.AddComponent<CanvasGroup>();
+            v.mMaskAnimation = TestStart.Child(go.transform, "Mask").gameObject.AddComponent<MeshRenderer>();
+            v.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+            foreach (string name in new[] { "PayMentTipWindow", "PayMentSuccessWindow", "TakeOffPhoneTip", "ThreeBuyTip", "CommonTipWindow", "ConfirmAndCancleWindow", "ThreeTipDisappearWindow" })
+            {
+                Transform window = TestStart.Child(go.transform, name);
+                TestStart.Child(window, "Panel").gameObject.AddComponent<Image>();
+                typeof(PayMeidaWarningView).GetField(name).SetValue(v, window.gameObject);
+            }
+            return go;
+        };
+    }
+
+    /// Joins the live room of the given show, signed in with the token (or as a guest), with the comment window open.
+    static DanMuWindow JoinWithWindow(string sid, string token)
+    {
+        TestStart.Splash();
+        TipWindow();
+        PluginDataManager.GetInstance().userInfo = token == null ? null : new UserInfo { access_token = token, nickname = "viewer" };
+        MovieMgr.Instance.CurrentPlaySetting.CurrentSourceMode = SourceMode.SM_LIVE;
+        MovieMgr.Instance.CurrentUserData.CurrentVideoDetail = new VideoDetail { Id = sid, Title = "live" };
+        UserModel.Instance.GetUserInfo(user => RoomModel.Instance.EnterRoomVideo(sid, "live", null));
+        Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Show.Logins.Any(l => l.Key == "video-" + sid), 5f), string.Join("\n", TestStart.Exceptions));
+        GameObject go = new GameObject("DanMuWindow");
+        go.SetActive(false);
+        DanMuWindow window = go.AddComponent<DanMuWindow>();
+        for (int i = 0; i < 3; i++)
+        {
+            window.DanMuPaths[i] = Lane("Path" + i);
+            DanMuText lane = window.DanMuPaths[i].GetComponent<DanMuText>();
+            lane.ImageRect = (RectTransform)new GameObject("Back", typeof(RectTransform)).transform;
+            lane.ImageRect.SetParent(lane.transform, false);
+        }
+        window.m_TopDanmu = Lane("Top");
+        go.SetActive(true);
+        PlayerLoop.RunFrames(1);
+        return window;
+    }
+
+    /// Closes the window while the socket manager still lives (its OnDisable reaches it), then leaves the room.
+    static void Leave(DanMuWindow window, string sid)
+    {
+        Object.Destroy(window.gameObject);
+        PlayerLoop.RunFrames(1);
+        RoomModel.Instance.ExitRoom();
+        Assert.True(PlayerLoop.RunUntil(() => !TestStart.Server.Show.Logins.Any(l => l.Key == "video-" + sid), 5f));
+        PluginDataManager.GetInstance().userInfo = null;
+    }
+
+    static string Tip()
+    {
+        return Singleton<PayMediaWarningManager>.Instance.GetCurrentPayDate().m_tipString;
+    }
+
+    static DanMuText Shown(DanMuWindow window, string text)
+    {
+        return window.GetComponentsInChildren<DanMuText>().FirstOrDefault(t => t.name != "topdanmu" && t.m_Text.text == text);
+    }
+
+    [Fact]
+    public void SpokenCommentIsSentToTheRoomAndShowsAsTheUsersOwn()
+    {
+        DanMuWindow window = JoinWithWindow("43", "tok-43");
+        try
+        {
+            Singleton<DanmakuController>.Instance.StarLinsten();
+            Assert.True(UnityEngine.Android.XunfeiTool.Listening);
+            UnityEngine.Android.UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "ListenMessage^这个进球太漂亮了");
+            Assert.True(PlayerLoop.RunUntil(() => Shown(window, "这个进球太漂亮了") != null, 5f));
+            PlayerLoop.RunFrames(5, 0.1f);
+            Assert.True(Shown(window, "这个进球太漂亮了").ImageRect.gameObject.activeSelf);
+            Singleton<DanmakuController>.Instance.StopLinsten();
+            Assert.False(UnityEngine.Android.XunfeiTool.Listening);
+
+            XunFeiRespond recogniser = Singleton<DanmakuController>.Instance.GetComponent<XunFeiRespond>();
+            recogniser.StartListening();
+            Assert.True(UnityEngine.Android.XunfeiTool.Listening);
+            recogniser.StopListening();
+            Assert.False(UnityEngine.Android.XunfeiTool.Listening);
+        }
+        finally
+        {
+            Leave(window, "43");
+        }
+    }
+
+    [Fact]
+    public void BannedUserIsToldAndTheirCommentIsRefusedWhileNoticesReachTheTopLane()
+    {
+        DanMuWindow window = JoinWithWindow("44", "tok-44");
+        try
+        {
+            TestStart.Server.Show.Push("video-44", "notice", new { message = "欢迎来到直播间", uid = "admin", duration = "600", response_dateline = "30" });
+            Assert.True(PlayerLoop.RunUntil(() => window.GetComponentsInChildren<DanMuText>().Any(t => t.name == "topdanmu" && t.m_Text.text == "欢迎来到直播间"), 5f));
+            TestStart.Server.Show.Push("video-44", "disnotice", new { roomid = "video-44" });
+            Assert.True(PlayerLoop.RunUntil(() => !window.GetComponentsInChildren<DanMuText>().Any(t => t.name == "topdanmu"), 5f));
+
+            TestStart.Server.Show.Ban("video-44", UserModel.Instance.MineData.Uid, 600);
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("PayMediaWarningView") != null, 5f));
+            Assert.Equal("您已被管理员禁言10分钟", Tip());
+
+            UnityEngine.Android.UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "ListenMessage^我还能说话吗");
+            Assert.True(PlayerLoop.RunUntil(() => Tip() == "您已经被禁言", 5f));
+            TestStart.Server.Show.Push("video-44", "danmaku", new { status = 1, danmakudata = new { message = "others talk", uid = "other", type = 0 } });
+            Assert.True(PlayerLoop.RunUntil(() => Shown(window, "others talk") != null, 5f));
+            Assert.Null(Shown(window, "我还能说话吗"));
+        }
+        finally
+        {
+            Leave(window, "44");
+        }
+    }
+
+    [Fact]
+    public void GuestsCommentIsRefusedWithTheLogInTip()
+    {
+        DanMuWindow window = JoinWithWindow("45", null);
+        try
+        {
+            Assert.StartsWith("guest", UserModel.Instance.MineData.Uid);
+            UnityEngine.Android.UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "ListenMessage^hello");
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("PayMediaWarningView") != null, 5f));
+            Assert.Equal("没有登陆", Tip());
+            TestStart.Server.Show.Push("video-45", "danmaku", new { status = 1, danmakudata = new { message = "others talk", uid = "other", type = 0 } });
+            Assert.True(PlayerLoop.RunUntil(() => Shown(window, "others talk") != null, 5f));
+            Assert.Null(Shown(window, "hello"));
+        }
+        finally
+        {
+            Leave(window, "45");
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Android side: the headset's screen recorder and its storage query.
+// Stand-in for the Android side: the headset's screen recorder, its storage query and its speech recogniser.
 using System.Collections.Generic;
 using System.IO;
 
@@ -21,5 +21,24 @@ namespace UnityEngine.Android
     {
         /// Free bytes on the storage that holds the app's persistent folder.
         public static long getSDAvailableSize() { return new DriveInfo(Path.GetFullPath(Application.persistentDataPath)).AvailableFreeSpace; }
+    }
+
+    /// The speech recogniser (iFlytek): it only keeps whether it listens; the recognised text comes back as the
+    /// launcher's "ListenMessage^text" message, which a host or test sends.
+    public static class XunfeiTool
+    {
+        public static bool Listening;
+
+        public static void StartLinsten() { Listening = true; }
+        public static void StopLinsten() { Listening = false; }
+    }
+
+    /// The launcher's render activity, which reaches the same recogniser.
+    public class RenderActivity
+    {
+        public static RenderActivity currentInstance = new RenderActivity();
+
+        public void StartLinsten() { XunfeiTool.StartLinsten(); }
+        public void StopLinsten() { XunfeiTool.StopLinsten(); }
     }
 }

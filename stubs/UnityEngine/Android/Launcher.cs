@@ -19,6 +19,8 @@ namespace UnityEngine.Android
             { "com.rallalia.biz.unity.vrone.SplitPlayerTool", typeof(SplitPlayerTool) },
             { "com.dorvera.tools.MediaProjector", typeof(MediaProjector) },
             { "com.dorvera.tools.LocalApplicationTool", typeof(LocalApplicationTool) },
+            { "com.dorvera.tools.XunfeiTool", typeof(XunfeiTool) },
+            { "com.dorvera.vrone.RenderActivity", typeof(RenderActivity) },
         };
 
         /// A message to the plugin object (PluginInterface's singleton), "Name^a^b".

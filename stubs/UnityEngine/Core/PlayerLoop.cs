@@ -92,7 +92,9 @@ namespace UnityEngine
         public static void Reset()
         {
             Quit();
-            foreach (GameObject root in SceneManager.AllRoots().ToArray()) root.DestroyNow();
+            // Objects made by OnDisable/OnDestroy while the scene goes away are cleared too.
+            for (int round = 0; round < 5 && SceneManager.AllRoots().Any(); round++)
+                foreach (GameObject root in SceneManager.AllRoots().ToArray()) root.DestroyNow();
             SceneManager.Clear();
             s_Coroutines.Clear(); s_PendingStart.Clear(); s_Invokers.Clear(); s_Destroys.Clear();
             lock (s_MainThread) s_MainThread.Clear();
