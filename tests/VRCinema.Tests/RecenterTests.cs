@@ -72,4 +72,46 @@ public class RecenterTests : EngineTest
         Assert.Equal(0f, panel.transform.rotation.eulerAngles.y, 2);
         Assert.Equal(0f, reset.transform.rotation.eulerAngles.y, 2);
     }
+
+    [Fact]
+    public void DraggingOnTheTouchScreenTurnsTheCircularViewAndHeadTrackersFollowTheHead()
+    {
+        TestStart.Splash();
+        var view = new GameObject("Wheel", typeof(RectTransform));
+        view.SetActive(false);
+        view.AddComponent<Image>();
+        for (int i = 0; i < 4; i++)
+        {
+            var item = new GameObject("Item" + i, typeof(RectTransform), typeof(Image));
+            item.transform.SetParent(view.transform, false);
+            item.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 50);
+        }
+        UIScrollView3D wheel = view.AddComponent<UIScrollView3D>();
+        wheel.Row = 2;
+        wheel.AlignHeight = 50;
+        UIOperation drag = view.AddComponent<UIOperation>();
+        drag.scrollView = wheel;
+        var tracker = new GameObject("Tip").AddComponent<TrackHead>();
+        view.SetActive(true);
+        PlayerLoop.RunFrames(1);
+        Transform first = view.transform.GetChild(0);
+        Vector3 start = first.localPosition;
+
+        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(500, 300) });
+        PlayerLoop.RunFrames(1);
+        Assert.Equal(start, first.localPosition);
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(500, 340) });
+        Input.SetAxis("Mouse Y", 1f);
+        PlayerLoop.RunFrames(1);
+        Input.SetTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(500, 340) });
+        PlayerLoop.RunFrames(40);
+        Assert.NotEqual(start.z, first.localPosition.z, 1);
+        Assert.Equal(100f, new Vector2(first.localPosition.y, first.localPosition.z).magnitude, 1);
+
+        GvrViewer.Instance.SetHeadOrientation(Quaternion.Euler(10, 70, 0));
+        PlayerLoop.RunFrames(1);
+        Assert.Equal(70f, tracker.transform.localRotation.eulerAngles.y, 2);
+        Object.Destroy(view);
+        PlayerLoop.RunFrames(1);
+    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input. There is no device: a host may press keys and buttons for a frame.
+// Stand-in for the Unity engine: Input. There is no device: a host may press keys and buttons, touch the screen or move an axis for a frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,10 +32,19 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetButtonDown(string name) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
+        public static float GetAxis(string axisName) { float v; return Time.frameCount == s_AxisFrame && s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { return default(Touch); }
+        public static int touchCount { get { return Time.frameCount == s_TouchFrame ? s_Touches.Length : 0; } }
+        public static Touch GetTouch(int index) { return s_Touches[index]; }
+
+        static Touch[] s_Touches = new Touch[0];
+        static int s_TouchFrame = -1, s_AxisFrame = -1;
+        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+
+        /// The host touches the screen: the touches are there in the next frame only.
+        public static void SetTouches(params Touch[] touches) { s_Touches = touches; s_TouchFrame = Time.frameCount + 1; }
+        /// The host moves an axis ("Mouse X", "Mouse Y"; Unity also moves them with a touch) for the next frame only.
+        public static void SetAxis(string axisName, float value) { if (s_AxisFrame != Time.frameCount + 1) s_Axes.Clear(); s_Axes[axisName] = value; s_AxisFrame = Time.frameCount + 1; }
         public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
         public static bool anyKeyDown { get { Sync(); return s_Down.Count > 0; } }
     }
