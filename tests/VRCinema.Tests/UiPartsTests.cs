@@ -260,4 +260,42 @@ public class UiPartsTests : EngineTest
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.ENABLE_MAINCANVAS_EVENT, onCanvas);
         }
     }
+
+    [Fact]
+    public void GlobalSubmitPanelPostsTheAnswerAndLiftsTheMask()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Prefabs/Items/FullScreenMask"] = () => new GameObject("FullScreenMask").AddComponent<UIFullScreenMask>().gameObject;
+        PlayerLoop.Prefabs["Prefabs/Items/GlobleSubmitWarningPanel"] = () =>
+        {
+            var go = new GameObject("GlobleSubmitWarningPanel", typeof(RectTransform));
+            go.AddComponent<UIGlobalSubmitWarnPanel>();
+            Transform bg = UiChild(go.transform, "Bg");
+            UiChild(bg, "Text").gameObject.AddComponent<Text>();
+            UiChild(UiChild(bg, "SubmitButton"), "Label").gameObject.AddComponent<Text>();
+            UiChild(UiChild(bg, "CancelButton"), "Label").gameObject.AddComponent<Text>();
+            return go;
+        };
+        const int answerId = 9201;
+        var posted = new List<string>();
+        System.Action<object> onAnswer = n => posted.Add(string.Join(",", (string[])n));
+        NotificationCenter.GetInstance().AddObsever(answerId, onAnswer);
+        try
+        {
+            UIGlobalSubmitWarnPanel.GetInstence().Show("删除全部记录?", null, answerId, 2.5f, 0.004f, false, "删除", "保留");
+            GameObject panel = GameObject.Find("GlobleSubmitWarningPanel");
+            Assert.Equal("删除全部记录?", panel.transform.FindChild("Bg/Text").GetComponent<Text>().text);
+            Assert.Equal("删除", panel.transform.FindChild("Bg/SubmitButton/Label").GetComponent<Text>().text);
+            Assert.NotNull(GameObject.Find("FullScreenMask"));
+            panel.GetComponent<UIGlobalSubmitWarnPanel>().OnCancelButtonClicked();
+            PlayerLoop.RunFrames(1);
+            Assert.Equal(new[] { "0,0" }, posted);
+            Assert.Null(GameObject.Find("GlobleSubmitWarningPanel"));
+            Assert.Null(GameObject.Find("FullScreenMask"));
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(answerId, onAnswer);
+        }
+    }
 }
