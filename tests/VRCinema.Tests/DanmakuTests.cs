@@ -153,6 +153,8 @@ public class DanmakuTests : EngineTest
             TestStart.Server.Show.Push("video-44", "disnotice", new { roomid = "video-44" });
             Assert.True(PlayerLoop.RunUntil(() => !window.GetComponentsInChildren<DanMuText>().Any(t => t.name == "topdanmu"), 5f));
 
+            TestStart.Server.Show.Ban("video-44", "other", 600);
+            Assert.True(PlayerLoop.RunUntil(() => Shown(window, "other 被管理员禁言") != null, 5f));
             TestStart.Server.Show.Ban("video-44", UserModel.Instance.MineData.Uid, 600);
             Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("PayMediaWarningView") != null, 5f));
             Assert.Equal("您已被管理员禁言10分钟", Tip());
