@@ -94,4 +94,44 @@ public class GazeTests : EngineTest
             recticle.End();
         }
     }
+
+    [Fact]
+    public void LaserClicksOnTheTriggerAndNeverByDwelling()
+    {
+        LookRaycaster ray = GazeRig();
+        var laserGo = new GameObject("Laser");
+        laserGo.SetActive(false);
+        laserGo.AddComponent<MeshFilter>();
+        laserGo.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+        GazeLaser laser = laserGo.AddComponent<GazeLaser>();
+        var dot = new GameObject("Dot");
+        dot.AddComponent<SpriteRenderer>();
+        typeof(GazeLaser).GetField("mSpriteReticle", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(laser, dot);
+        LineRenderer line = new GameObject("Line").AddComponent<LineRenderer>();
+        typeof(GazeLaser).GetField("mLineRenderer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(laser, line);
+        laserGo.SetActive(true);
+        PlayerLoop.RunFrames(2, 0.1f);
+        laser.TurnActivete(true);
+        Assert.Same(laser, GazeInputModule.gazePointer);
+        Assert.True(line.enabled);
+
+        var button = new GameObject("Buy").AddComponent<Button>();
+        button.transform.position = new Vector3(0, 0, 2);
+        int clicks = 0;
+        button.onClick.AddListener(() => clicks++);
+        ray.lookAt = button.gameObject;
+        PlayerLoop.RunFrames(50, 0.1f);
+        Assert.Equal(0, clicks);
+        Assert.True(dot.activeSelf);
+        Assert.Equal(button.transform.position, dot.transform.position);
+
+        Input.PressKey(KeyCode.Mouse0);
+        PlayerLoop.RunFrames(2, 0.1f);
+        Input.ReleaseKey(KeyCode.Mouse0);
+        PlayerLoop.RunFrames(2, 0.1f);
+        Assert.Equal(1, clicks);
+        ray.lookAt = null;
+        PlayerLoop.RunFrames(2, 0.1f);
+        Assert.False(dot.activeSelf);
+    }
 }
