@@ -1,4 +1,4 @@
-// Stand-in for the Android side: the headset's screen recorder, its storage query and its speech recogniser.
+// Stand-in for the Android side: the headset's screen recorder and its storage query.
 using System.Collections.Generic;
 using System.IO;
 
@@ -23,17 +23,7 @@ namespace UnityEngine.Android
         public static long getSDAvailableSize() { return new DriveInfo(Path.GetFullPath(Application.persistentDataPath)).AvailableFreeSpace; }
     }
 
-    /// The speech recogniser (iFlytek): it only keeps whether it listens; the recognised text comes back as the
-    /// launcher's "ListenMessage^text" message, which a host or test sends.
-    public static class XunfeiTool
-    {
-        public static bool Listening;
-
-        public static void StartLinsten() { Listening = true; }
-        public static void StopLinsten() { Listening = false; }
-    }
-
-    /// The launcher's render activity, which reaches the same recogniser.
+    /// The launcher's render activity, which reaches the speech recogniser (XunfeiTool).
     public class RenderActivity
     {
         public static RenderActivity currentInstance = new RenderActivity();
