@@ -36,7 +36,7 @@ public class CinemaTests : EngineTest
     }
 
     /// A space prefab as the scene's art holds it: a first mesh and the flat screen "Sreen".
-    static GameObject Space(SpaceMode mode)
+    internal static GameObject Space(SpaceMode mode)
     {
         var space = new GameObject(mode.ToString());
         space.SetActive(false);
@@ -97,7 +97,7 @@ public class CinemaTests : EngineTest
 
     /// The control window as the cinema prefab holds it: play, pause, previous/next with their tips, quality, setting and sound.
     /// (The class is internal to the program, so its Inspector fields are set by name.)
-    static GameObject ControlWindow()
+    internal static GameObject ControlWindow()
     {
         var window = new GameObject("CinemaControlWindow");
         window.SetActive(false);
