@@ -42,7 +42,7 @@ namespace Stubs.Server
             }));
             server.Map("POST", Hosts, "/room/danmaku", q =>
             {
-                object comment = new { status = 0, danmakudata = new { message = q.Param("message"), uid = UidOf(q.Param("roomid")), nickname = "", type = 0, color = "#ffffff" } };
+                object comment = new { status = 1, danmakudata = new { message = q.Param("message"), uid = UidOf(q.Param("roomid")), nickname = "", type = 0, color = "#ffffff" } };
                 Push(q.Param("roomid"), "danmaku", comment);
                 return StubResponse.Json(comment);
             });

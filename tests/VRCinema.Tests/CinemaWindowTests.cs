@@ -9,6 +9,12 @@ public class CinemaWindowTests : EngineTest
     public CinemaWindowTests()
     {
         EasyMovieTexture.Length = 2000;
+        Cinema();
+    }
+
+    /// The cinema scene "new_theater" with its player, and the IMAX space.
+    internal static void Cinema()
+    {
         SplitPlayerTool.Events.Clear();
         PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => CinemaTests.Space(SpaceMode.SM_IMAX);
         PlayerLoop.Scenes["new_theater"] = scene =>
@@ -42,7 +48,7 @@ public class CinemaWindowTests : EngineTest
     }
 
     /// The cinema's error window as the prefab holds it: waiting, intro, reconnect, player error, live tip, danmaku tip and the end-of-film panel.
-    static CinemaErrorWindowEx ErrorWindow()
+    internal static CinemaErrorWindowEx ErrorWindow()
     {
         var go = new GameObject("CinemaErrorWindow");
         go.SetActive(false);
@@ -164,7 +170,7 @@ public class CinemaWindowTests : EngineTest
     }
 
     /// The bottom bar as the cinema prefab holds it: the panel of buttons, the reset button, and beside it the menu, the danmaku lanes, the unlock button and the lock tip.
-    static CinemaBottomBarEx BottomBar(CinemaErrorWindowEx errorWindow)
+    internal static CinemaBottomBarEx BottomBar(CinemaErrorWindowEx errorWindow)
     {
         var go = new GameObject("CinemaBottomBar");
         go.SetActive(false);
