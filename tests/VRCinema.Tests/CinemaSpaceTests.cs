@@ -193,7 +193,7 @@ public class CinemaSpaceTests : EngineTest
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n====\n", TestStart.Exceptions));
     }
     /// The interaction window of the cinema prefab: the choice cards' root and card, the hot-spot root and card, the title tip and "last" button.
-    static GameObject InteractWindow(out CinemaInteractManager manager)
+    internal static GameObject InteractWindow(out CinemaInteractManager manager)
     {
         var window = new GameObject("InteractWindow");
         window.SetActive(false);

@@ -252,4 +252,41 @@ public class CinemaWindowTests : EngineTest
         NotificationCenter.GetInstance().RemoveObsever(Notice_Type.NT_APP_RECENTER, onRecenter);
 
     }
+
+    [Fact]
+    public void AnInteractiveFilmLeftWithoutAChoicePlaysItsDefaultBranchAndReplayStartsTheStoryAgain()
+    {
+        TestStart.Splash();
+        CinemaErrorWindowEx errors = null;
+        GameObject window = null;
+        PlayerLoop.Scenes["new_theater"] += scene =>
+        {
+            errors = ErrorWindow();
+            var root = new GameObject("guiRoot");
+            root.SetActive(false);
+            window = CinemaSpaceTests.InteractWindow(out CinemaInteractManager manager);
+            window.transform.SetParent(root.transform);
+            root.AddComponent<guiRootManager>().InteractionGame = window;
+            root.SetActive(true);
+        };
+        CinemaInteractManager.parentCode.Clear();
+        EasyMovieTexture.Length = 3000;
+        ShopWindowModel.Instance.GetDynamicProgramDetail("drama-1", d => MovieMgr.Instance.PlayVideo(((CinemaInteractData)d).GetDetail()));
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => window != null && window.activeSelf, 8f));
+        Assert.Equal("http://media.example/drama-1-n0.mp4", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
+
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.m_strFileName == "http://media.example/drama-1-n1.mp4"
+            && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+        Assert.Equal("n1", CinemaInteractManager.cCode);
+        Assert.False(errors.MovieEndWindow.activeSelf);
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.END, 6f));
+
+        errors.ClickRetBtn();
+
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.m_strFileName == "http://media.example/drama-1-n0.mp4"
+            && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+        Assert.Equal("n0", CinemaInteractManager.cCode);
+        Assert.Empty(CinemaInteractManager.parentCode);
+    }
 }
