@@ -51,6 +51,7 @@ public class DanmakuTests : EngineTest
     {
         TestStart.Splash();
         CinemaWindowTests.Cinema();
+        LocalMediaTests.ConfirmWindow();
         CinemaBottomBarEx bar = null;
         PlayerLoop.Scenes["new_theater"] += scene =>
         {
@@ -62,6 +63,7 @@ public class DanmakuTests : EngineTest
             var tip = new GameObject("VoiceTip");
             bar.voiceTip = tip.AddComponent<CinemaVoiceTip>();
             bar.voiceTip.canvas = TestStart.Child(tip.transform, "Canvas").gameObject;
+            bar.voiceTip.canvas.SetActive(false);
             bar.voiceTip.countdown = TestStart.Child(bar.voiceTip.canvas.transform, "Count").gameObject.AddComponent<Text>();
             bar.voiceTip.countdown_ring = TestStart.Child(bar.voiceTip.canvas.transform, "Ring").gameObject.AddComponent<Image>();
             bar.voiceTip.sprite = TestStart.Child(bar.voiceTip.canvas.transform, "Note").gameObject;
@@ -80,6 +82,14 @@ public class DanmakuTests : EngineTest
             Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Show.Logins.Any(l => l.Key == "video-live-7"), 5f));
             TestStart.Server.Show.Push("video-live-7", "danmaku", new { status = 0, danmakudata = new { message = "hi all", uid = "other", type = 0, color = "#ffffff" } });
             Assert.True(PlayerLoop.RunUntil(() => Shown(bar.DanmuWindow, "hi all"), 5f));
+
+            XunfeiTool.Speech = "not sent";
+            bar.StartVoiceRecording();
+            Assert.Equal("请先返回竖屏进行登录，再进行该操作", Singleton<PayMediaWarningManager>.Instance.GetCurrentPayDate().m_tipString);
+            Assert.False(bar.voiceTip.canvas.activeSelf);
+            PlayerLoop.RunFrames(20);
+            Assert.False(Shown(bar.DanmuWindow, "not sent"));
+            Object.FindObjectOfType<PayMeidaWarningView>().Hide();
 
             Stubs.Server.AccountService.Session s = TestStart.Server.Accounts.SignIn("Tester", "abc12345");
             UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PluginSynData^UserInfo^{\"mwid\":" + s.user.heliosid + ",\"nickname\":\"Tester\",\"access_token\":\"" + s.accesstoken + "\"}");
