@@ -202,8 +202,11 @@ class ActivityLogMgr : SynSingleton<ActivityLogMgr>
             activityLogger.BuildLog();
             SoccerVR.LitJson.JsonWriter.SkipNullMember = true;
 
-            string str = SoccerVR.LitJson.JsonMapper.ToJson(activityLogger);
-            SoccerVR.LitJson.JsonWriter.SkipNullMember = false;
+            string str;
+            // The main thread may add a log while this thread writes them out; that write is skipped.
+            try { str = SoccerVR.LitJson.JsonMapper.ToJson(activityLogger); }
+            catch (InvalidOperationException e) { Debug.LogWarning("WriteFile skipped: " + e.Message); return; }
+            finally { SoccerVR.LitJson.JsonWriter.SkipNullMember = false; }
             str = UnicodeStr(str);
             SaveLocalFile(str);
         }
