@@ -73,6 +73,7 @@ public class ExchangeCodeInputView : UITransitionView_enableRightpart
         }, (CouponData data) =>
         {
             SetStateShow(" ", Color.white);
+            PersistentDataManager.Instance.AddValidExchangeCode(data.relatedCode, code);
             ExchangeResultMsg msg = new ExchangeResultMsg();
             msg.exchangeCodeText = code;
             msg.couponCode = data.CouponCode;

@@ -5,6 +5,11 @@ public class PersistentConnectManager : Singleton<PersistentConnectManager>
     private AndroidJavaObject s_ActivityContext = null;
     private AndroidJavaObject persistentConnect = null;
 
+    // The launcher's tool and its messages ("PersistentConnectStatus^ConnectSuccess", "PersistentConnectData^<type>").
+    const string ToolClassName = "com.dorvera.tools.PersistentConnectTool";
+    const string ConnectionStatus = "PersistentConnectStatus";
+    const string ConnectionData = "PersistentConnectData";
+
     /// <summary>
     /// Caches the current Unity activity once and passes it to each new Java tool's OnInit.
     /// </summary>
@@ -66,25 +71,42 @@ public class PersistentConnectManager : Singleton<PersistentConnectManager>
     // 开启长连接
     public void StartConnection()
     {
+        if (persistentConnect != null)
+            return;
+        NotificationCenter.GetInstance().AddObsever(ConnectionStatus.GetHashCode(), OnConnectionStatus);
+        NotificationCenter.GetInstance().AddObsever(ConnectionData.GetHashCode(), OnConnectionData);
+        persistentConnect = CreateAndroidTool(ToolClassName);
+        persistentConnect.Call("StartConnection");
     }
 
     // 关闭长连接
     public void StopConnection()
     {
+        if (persistentConnect == null)
+            return;
+        persistentConnect.Call("StopConnection");
+        NotificationCenter.GetInstance().RemoveObsever(ConnectionStatus.GetHashCode(), OnConnectionStatus);
+        NotificationCenter.GetInstance().RemoveObsever(ConnectionData.GetHashCode(), OnConnectionData);
+        DeleteAndroidTool(ref persistentConnect);
     }
 
     // 登录长连接
     public void Login(string acountId)
     {
+        if (persistentConnect != null)
+            persistentConnect.Call("Login", acountId);
     }
 
     // 登出长连接
     public void Logout()
     {
+        if (persistentConnect != null)
+            persistentConnect.Call("Logout");
     }
 
     // 释放引用
     public void OnDestroy()
     {
+        StopConnection();
     }
 }

@@ -37,5 +37,11 @@ namespace SoccerVR
             window.scene = scene;
             return window;
         }
+
+        public void BroadcastWindowMessage(int msg)
+        {
+            foreach (UIWindow window in GetComponentsInChildren<UIWindow>(true))
+                window.ReceiveMessage(msg, null);
+        }
     }
 }

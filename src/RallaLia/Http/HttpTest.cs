@@ -1,5 +1,3 @@
-using DS.Utils;
-
 namespace RallaLia.Http
 {
 	/// <summary>

@@ -21,6 +21,7 @@ namespace UnityEngine.Android
             { "com.dorvera.tools.MediaProjector", typeof(MediaProjector) },
             { "com.dorvera.tools.LocalApplicationTool", typeof(LocalApplicationTool) },
             { "com.dorvera.tools.XunfeiTool", typeof(XunfeiTool) },
+            { "com.dorvera.tools.PersistentConnectTool", typeof(PersistentConnectTool) },
         };
 
         /// A message to the plugin object (PluginInterface's singleton), "Name^a^b".
@@ -68,7 +69,7 @@ namespace UnityEngine.Android
 
     public static class AndroidMessageCenter
     {
-        /// "GetMetaData" is answered with a new session id (yyyyMMdd-UUID), "operation_localvideo" by the media library; other events need no answer.
+        /// "GetMetaData" is answered with a new session id (yyyyMMdd-UUID), "operation_localvideo" by the media library; redeem codes are kept; other events need no answer.
         public static void SendMessageToAndroid(string eventName, string dataType, string jsonData)
         {
             if (eventName == "GetMetaData")
@@ -77,7 +78,12 @@ namespace UnityEngine.Android
                 LocalMediaTool.OperateLocalVideo(dataType, jsonData);
             else if (eventName == "videoPayment" || eventName == "programSetPayment")
                 Billing.Pay(dataType, jsonData);
+            else if (eventName == "addRedeemCode")
+                lock (RedeemCodes) RedeemCodes.Add(jsonData);
         }
+
+        /// The redeem codes the app gave the launcher to keep ("addRedeemCode"), as sent.
+        public static readonly List<string> RedeemCodes = new List<string>();
     }
 
     public static class Convertor3DTool
