@@ -205,7 +205,9 @@ class ActivityLogMgr : SynSingleton<ActivityLogMgr>
             string str = SoccerVR.LitJson.JsonMapper.ToJson(activityLogger);
             SoccerVR.LitJson.JsonWriter.SkipNullMember = false;
             str = UnicodeStr(str);
-            SaveLocalFile(str);
+            // This runs on its own thread: a write that meets another one on the file is logged, not thrown.
+            try { SaveLocalFile(str); }
+            catch (IOException e) { Debug.LogWarning("ActivityLogMgr::WriteFile " + e.Message); }
         }
 
 

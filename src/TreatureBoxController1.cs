@@ -210,8 +210,12 @@ public class TreatureBoxController1 : MonoBehaviour, IPointerClickHandler, IPoin
         // The payload is read as whole seconds; a value that does not convert throws here after
         // the box is already shown.
         int time = System.Convert.ToInt32(senconds);
-        StartCoroutine(CountDown(time));
+        // A new poll's time replaces a countdown still running, so two never tick at once.
+        if (timeCoroutine != null) StopCoroutine(timeCoroutine);
+        timeCoroutine = StartCoroutine(CountDown(time));
     }
+
+    Coroutine timeCoroutine = null;
 
     /// <summary>
     /// 显示时间

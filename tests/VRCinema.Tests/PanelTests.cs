@@ -415,20 +415,26 @@ public class PanelTests : EngineTest
             Assert.Equal("Above the Clouds", detail.filmTitle.text);
             Assert.True(detail.videoDateSpecial.activeSelf);
             Assert.Equal("Skyline VR", detail.publisherName.text);
-            Assert.Equal("45", detail.fansNum.Textshow.text);
+            // The catalogue's 45 fans plus the follows other viewers left on the shared server.
+            FilmDetailData shown = null;
+            ShopWindowModel.Instance.GetFilmDetail("f002", d => shown = (FilmDetailData)d);
+            Assert.True(PlayerLoop.RunUntil(() => shown != null, 5f));
+            string fans = shown.FansCount.ToString(), fansAndOne = (shown.FansCount + 1).ToString();
+            Assert.True(shown.FansCount >= 45);
+            Assert.Equal(fans, detail.fansNum.Textshow.text);
             Text follow = detail.subscribeButton.GetComponentInChildren<Text>();
             Assert.Equal("+订阅", follow.text);
 
             Click(detail.subscribeButton);
             Assert.True(PlayerLoop.RunUntil(() => follow.text == "取消订阅", 5f));
-            Assert.Equal("46", detail.fansNum.Textshow.text);
+            Assert.Equal(fansAndOne, detail.fansNum.Textshow.text);
             FilmDetailData again = null;
             ShopWindowModel.Instance.GetFilmDetail("f002", d => again = (FilmDetailData)d);
             Assert.True(PlayerLoop.RunUntil(() => again != null, 5f));
             Assert.True(again.isFollow);
             Click(detail.subscribeButton);
             Assert.True(PlayerLoop.RunUntil(() => follow.text == "+订阅", 5f));
-            Assert.Equal("45", detail.fansNum.Textshow.text);
+            Assert.Equal(fans, detail.fansNum.Textshow.text);
 
             Click(detail.downloadUI.gameObject);
             Assert.True(PlayerLoop.RunUntil(() => detail.downloadUI.download.text == "已缓存", 10f));
