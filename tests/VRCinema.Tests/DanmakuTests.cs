@@ -225,13 +225,6 @@ public class DanmakuTests : EngineTest
             MovieMgr.Instance.PlayVideo(live);
             Assert.True(PlayerLoop.RunUntil(() => bar != null && CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
 
-            bar.ClickDanmuGame();
-
-            Assert.True(bar.DanmuWindow.activeSelf && bar.DanmuGame.activeSelf);
-            Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Show.Logins.Any(l => l.Key == "video-live-7"), 5f));
-            TestStart.Server.Show.Push("video-live-7", "danmaku", new { status = 0, danmakudata = new { message = "hi all", uid = "other", type = 0, color = "#ffffff" } });
-            Assert.True(PlayerLoop.RunUntil(() => Shown(bar.DanmuWindow, "hi all"), 5f));
-
             XunfeiTool.Speech = "not sent";
             bar.StartVoiceRecording();
             Assert.Equal("请先返回竖屏进行登录，再进行该操作", Singleton<PayMediaWarningManager>.Instance.GetCurrentPayDate().m_tipString);
@@ -243,6 +236,13 @@ public class DanmakuTests : EngineTest
             Stubs.Server.AccountService.Session s = TestStart.Server.Accounts.SignIn("Tester", "abc12345");
             UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PluginSynData^UserInfo^{\"mwid\":" + s.user.heliosid + ",\"nickname\":\"Tester\",\"access_token\":\"" + s.accesstoken + "\"}");
             Assert.True(PlayerLoop.RunUntil(() => RallaLia.Data.PluginDataManager.GetInstance().isLogin(), 3f));
+            bar.ClickDanmuGame();
+
+            Assert.True(bar.DanmuWindow.activeSelf && bar.DanmuGame.activeSelf);
+            Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Show.Logins.Any(l => l.Key == "video-live-7"), 5f));
+            TestStart.Server.Show.Push("video-live-7", "danmaku", new { status = 0, danmakudata = new { message = "hi all", uid = "other", type = 0, color = "#ffffff" } });
+            Assert.True(PlayerLoop.RunUntil(() => Shown(bar.DanmuWindow, "hi all"), 5f));
+
             XunfeiTool.Speech = "said by voice";
 
             bar.StartVoiceRecording();
