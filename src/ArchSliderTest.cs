@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using SoccerVR;
+using RallaLia;
 using System.Collections;
 
 public class ArchSliderTest : BaseScene<ArchSliderTest>

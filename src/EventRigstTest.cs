@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using SoccerVR;
+using RallaLia;
 
 /// <summary>
 /// Scene that only builds an EventRegist child. Its lifecycle overrides are never driven, because

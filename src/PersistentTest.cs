@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using SoccerVR;
+using RallaLia;
 using System;
 using System.Collections.Generic;
 using ProtoBuf;

@@ -6,6 +6,7 @@ using System.Collections;
 using System;
 using VideoPlayer;
 using SoccerVR;
+using RallaLia;
 
 /// <summary>
 /// Test scene that loads a time-coded video through the full scene lifecycle and shows the decoded

@@ -208,7 +208,7 @@ namespace SoccerVR
 		/// </summary>
 		void OnDisplayGameState(string o)
 		{
-			switch (o) {
+			switch (VRSingleton<VRData>.Instance.GetResultWithPath(o).ToString()) {
 			case "BeforeTheGame":
 			case "FirstHalf":
 			case "MiddlePause":
@@ -392,14 +392,14 @@ namespace SoccerVR
         private void HandleVirtualScreen(VideoStream stream,CameraSlot cur)
         {
             VideoListItem noneVRItem = GetNonVRVideoItem (stream);
-            if (noneVRItem == null)
-                return;
 
             //release current vitural screen.
             if (videoInterface.VitrualScreen) {
 				videoInterface.VitrualScreen.ReleaseSource ();
 				videoInterface.VitrualScreen = null;
 			}
+            if (noneVRItem == null)
+                return;
 
             switch (cur.VisualBackgroundType)
             {

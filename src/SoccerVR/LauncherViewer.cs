@@ -44,6 +44,8 @@ namespace SoccerVR
 
         public void Destroy()
         {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.UNITY_BACKTO_MANAGER, BackManagerCallback);
+            Singleton<RallaLia.UI.ContextManager>.Instance.OnCustomBack = null;
             Singleton<VRApplication>.Instance.gameObject.SetActive(true);
             DestroyReticle();
         }

@@ -25,6 +25,7 @@ namespace SoccerVR
             if (Platform == VRPlatform.Launcher)
             {
                 Controller = new LauncherController();
+                Viewer = new LauncherViewer();
                 PluginManager.Plugin = new LauncherPlugin();
                 PluginManager.Plugin.Init();
             }

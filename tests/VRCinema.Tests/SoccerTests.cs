@@ -37,6 +37,14 @@ public class SoccerTests : EngineTest
         return ui;
     }
 
+    /// The launcher's cached bundle manifest of this platform, as the device keeps it.
+    void CachedManifestBundle()
+    {
+        string dir = Path.Combine(PersistentPath, "AssetBundles");
+        Directory.CreateDirectory(dir);
+        File.WriteAllBytes(Path.Combine(dir, "Android"), new byte[] { 1 });
+    }
+
     /// Runs a coroutine of the program on a host object until it ends.
     static bool Run(IEnumerator routine, float seconds = 15f)
     {
@@ -70,6 +78,7 @@ public class SoccerTests : EngineTest
     public void LauncherStartsSoccerVRThroughItsSplashToTheWelcomeWindow()
     {
         TestStart.Splash();
+        CachedManifestBundle();
         GlobalUIManager dialog = Dialog();
         PlayerLoop.Scenes["SoccerVRSplash"] = scene => new GameObject("SoccerVRSplash").AddComponent<VRSplash>();
         SceneWelcome welcome = null;
@@ -77,14 +86,11 @@ public class SoccerTests : EngineTest
 
         UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startSoccerVR^^");
 
-        // No bundles are served: the bundle manifest and then the asset manifest each ask to retry
-        // or go on.
-        for (int step = 0; step < 2; step++)
-        {
-            Assert.True(PlayerLoop.RunUntil(() => dialog.Dialog.activeSelf, 10f));
-            Assert.Equal(Localization.Get(R.Lang.UpdateAppError), dialog.Message.text);
-            Click(dialog.CancelButton);
-        }
+        // Inside the launcher the platform's bundle manifest is the one the launcher has cached; it
+        // names no asset manifest, which asks to retry or go on.
+        Assert.True(PlayerLoop.RunUntil(() => dialog.Dialog.activeSelf, 10f));
+        Assert.Equal(Localization.Get(R.Lang.UpdateAppError), dialog.Message.text);
+        Click(dialog.CancelButton);
 
         Assert.True(PlayerLoop.RunUntil(() => welcome != null && SoccerVR.SceneManager.CurScene == welcome && !SoccerVR.SceneManager.IsLoading, 10f));
         WelcomeWindow window = welcome.UIRoot.GetComponentInChildren<WelcomeWindow>();
@@ -191,9 +197,11 @@ public class SoccerTests : EngineTest
     [Fact]
     public void SavedResponsesUnderPersistentDataAreReadInsteadOfTheService()
     {
+        FootballTests.SavedDataFolder(PersistentPath);
         string dir = Path.Combine(PersistentPath, "VRData", "MatchID=5");
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, "Data.GameInformation.RealTime.Pull.Scoreboard.json"), "{\"Code\":200,\"Msg\":\"success\",\"Data\":{\"Host\":3,\"Visitor\":2}}");
+        TestStart.Splash();
         RallaLia.VRApplication.CreateSingleton();
         VRData.Instance.SetURLParameter("?MatchID=5");
 

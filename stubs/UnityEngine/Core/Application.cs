@@ -38,6 +38,7 @@ namespace UnityEngine
         public static void Quit() { Debug.Log("[Engine] Application.Quit"); PlayerLoop.Quit(); PlayerLoop.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("[Engine] OpenURL " + url); }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
     }
 
     public static class PlayerPrefs
