@@ -208,4 +208,29 @@ public class SoccerTests : EngineTest
         Assert.True(Run(VRData.Instance.WaitForPullData("Data/GameInformation/RealTime/Pull/Scoreboard")));
         Assert.Equal("3", VRData.Instance.GetResultWithPath("Data/GameInformation/RealTime/Pull/Scoreboard/Host").ToString());
     }
+
+    [Fact]
+    public void ALiveMatchPollsItsRealTimeDataEveryThreeSecondsAsPushes()
+    {
+        TestStart.Splash();
+        RallaLia.VRApplication.CreateSingleton();
+        VRData data = VRData.Instance;
+        data.SetURLParameter("?MatchID=7");
+        var heard = new System.Collections.Generic.List<string>();
+        PluginManager.Dispather.AddListener("PersistConnectionOnReceive", msg => heard.Add(msg));
+
+        data.StartPush();
+        PlayerLoop.RunFor(1.5f);
+        Assert.Empty(heard);
+        Assert.True(PlayerLoop.RunUntil(() => heard.Count == 4, 5f));
+        Assert.Contains(heard, msg => msg.Contains("\"Path\":\"Data/GameInformation/RealTime/Pull/Scoreboard\""));
+        Assert.Equal("23:10", data.GetResultWithPath("Data/GameInformation/RealTime/Pull/Scoreboard/MatchTime"));
+        Assert.Equal("Red Lions", data.GetResultWithPath("Data/GameInformation/RealTime/Pull_Push/TeamInformation/0/Name"));
+
+        PlayerLoop.RunFor(1.5f);
+        Assert.Equal(4, heard.Count);
+        Assert.True(PlayerLoop.RunUntil(() => heard.Count == 8, 5f));
+        Assert.Equal(8, TestStart.Server.Received.Count(r => r.Path.StartsWith("/sport/Data/GameInformation/RealTime/Pull") && r.Query.Contains("MatchID=7")));
+        data.StopPush();
+    }
 }
