@@ -64,7 +64,7 @@ public class FootballTests : EngineTest
     static readonly Sprite Selected = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
 
     /// The football scene's window prefabs with their Inspector fields.
-    static void Windows()
+    internal static void Windows()
     {
         Window<VideoLoadingWindow>(w => Set(w, "Loading", Add<RectTransform>(w.transform, "Loading")));
         Window<ArchSliderController>(w =>

@@ -98,6 +98,12 @@ public class SoccerTests : EngineTest
         Assert.True(window.gameObject.activeSelf);
         Assert.Equal("Red Lions - Blue Harbour", VRData.Instance.GetResultWithPath("Data/WelcomeData/Live/Title"));
         Assert.True(VRManager.UserCtrl.ReturnActive);
+
+        // Back from welcome leaves SoccerVR for the launcher's loading scene and drops its platform.
+        Singleton<RallaLia.UI.ContextManager>.Instance.OnBack();
+        PlayerLoop.RunFrames(2);
+        Assert.Equal("SoccerVR/Scenes/Loading", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Null(VRManager.Viewer);
         Assert.Empty(TestStart.Exceptions);
     }
 
@@ -207,5 +213,49 @@ public class SoccerTests : EngineTest
 
         Assert.True(Run(VRData.Instance.WaitForPullData("Data/GameInformation/RealTime/Pull/Scoreboard")));
         Assert.Equal("3", VRData.Instance.GetResultWithPath("Data/GameInformation/RealTime/Pull/Scoreboard/Host").ToString());
+    }
+
+    [Fact]
+    public void WelcomeLinksShowNotStartedForATrailerAndOpenTheLiveMatchInTheFootballScene()
+    {
+        TestStart.Splash();
+        CachedManifestBundle();
+        GlobalUIManager dialog = Dialog();
+        FootballTests.Windows();
+        PlayerLoop.Prefabs["Prefabs\\WarnInfo"] = () =>
+        {
+            var go = new GameObject("WarnInfo", typeof(RectTransform));
+            WarningInfo info = go.AddComponent<WarningInfo>();
+            info.Message = Add<Text>(go.transform, "Message");
+            return go;
+        };
+        PlayerLoop.Scenes["SoccerVRSplash"] = scene => new GameObject("SoccerVRSplash").AddComponent<VRSplash>();
+        SceneWelcome welcome = null;
+        SceneFootball football = null;
+        PlayerLoop.Scenes["SoccerVR/Scenes/Welcome"] = scene => welcome = new GameObject("Welcome").AddComponent<SceneWelcome>();
+        PlayerLoop.Scenes["SoccerVR/Scenes/Football"] = scene =>
+        {
+            football = new GameObject("Football").AddComponent<SceneFootball>();
+            football.CameraSlotEnv = new GameObject("CameraSlotEnv").AddComponent<CameraSlotEnv>();
+        };
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startSoccerVR^^");
+        Assert.True(PlayerLoop.RunUntil(() => dialog.Dialog.activeSelf, 10f));
+        Click(dialog.CancelButton);
+        Assert.True(PlayerLoop.RunUntil(() => welcome != null && SoccerVR.SceneManager.CurScene == welcome && !SoccerVR.SceneManager.IsLoading, 10f));
+
+        // The trailer's match starts in 2100: its link warns and stays on welcome.
+        Behavior.CreateWithString(VRData.Instance.GetResultWithPath("Data/WelcomeData/Trailer/Behavior").ToString()).Eval();
+        WarningInfo warning = welcome.UIRoot.GetComponentInChildren<WarningInfo>();
+        Assert.NotNull(warning);
+        Assert.Contains("该场比赛尚未开始", warning.Message.text);
+        PlayerLoop.RunFrames(3);
+        Assert.Same(welcome, SoccerVR.SceneManager.CurScene);
+
+        Behavior.CreateWithString(VRData.Instance.GetResultWithPath("Data/WelcomeData/Live/Behavior").ToString()).Eval();
+        Assert.True(PlayerLoop.RunUntil(() => football != null && SoccerVR.SceneManager.CurScene == football && !SoccerVR.SceneManager.IsLoading, 10f));
+        Assert.Equal(LivingStatus.Living, football.Status);
+        Assert.Contains(TestStart.Server.Received, r => r.Path == "/sport/Data/GameInformation/Initial" && r.Query.Contains("MatchID=7"));
+        football.Unload();
+        Assert.Empty(TestStart.Exceptions);
     }
 }
