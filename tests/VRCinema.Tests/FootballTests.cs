@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VideoPlayer;
 using Xunit;
+using static SoccerTests;
 
 /// Watching a match in SoccerVR: the launcher opens the football scene of a match, its stream plays,
 /// camera slots switch and the director's pushes reach it.
@@ -16,32 +17,6 @@ public class FootballTests : EngineTest
     GlobalUIManager dialog;
     SceneFootball football;
     SceneWelcome welcome;
-
-    static T Add<T>(Transform parent, string name) where T : Component
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
-    static void Click(Component c)
-    {
-        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-    }
-
-    /// The global dialog prefab: a message, an ok and a cancel button.
-    static GlobalUIManager Dialog()
-    {
-        var go = new GameObject("GlobalUIManager");
-        UnityEngine.Object.DontDestroyOnLoad(go);
-        GlobalUIManager ui = go.AddComponent<GlobalUIManager>();
-        ui.Dialog = Add<RectTransform>(go.transform, "Dialog").gameObject;
-        ui.Message = Add<Text>(ui.Dialog.transform, "Message");
-        ui.OkButton = Add<Button>(ui.Dialog.transform, "Ok");
-        ui.CancelButton = Add<Button>(ui.Dialog.transform, "Cancel");
-        ui.Dialog.SetActive(false);
-        return ui;
-    }
 
     /// Sets a field as the Inspector would.
     static void Set(object target, string field, object value)

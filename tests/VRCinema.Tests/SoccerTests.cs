@@ -11,20 +11,20 @@ using Xunit;
 
 public class SoccerTests : EngineTest
 {
-    static T Add<T>(Transform parent, string name) where T : Component
+    internal static T Add<T>(Transform parent, string name) where T : Component
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent, false);
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
-    static void Click(Component c)
+    internal static void Click(Component c)
     {
         ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     /// The global dialog prefab: a message, an ok and a cancel button.
-    static GlobalUIManager Dialog()
+    internal static GlobalUIManager Dialog()
     {
         var go = new GameObject("GlobalUIManager");
         UnityEngine.Object.DontDestroyOnLoad(go);
