@@ -10,20 +10,7 @@ public class LogoTests : EngineTest
 
     public LogoTests()
     {
-        PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () =>
-        {
-            var space = new GameObject("SM_IMAX");
-            space.SetActive(false);
-            TestStart.Child(space.transform, "SpaceLow").gameObject.AddComponent<MeshRenderer>();
-            GameObject screen = TestStart.Child(space.transform, "Sreen").gameObject;
-            screen.AddComponent<MeshFilter>();
-            CinemaScreen flat = screen.AddComponent<CinemaScreen>();
-            flat.cinemaScreen = screen.AddComponent<MeshRenderer>();
-            flat.cinemaScreen.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
-            flat.space = SpaceMode.SM_IMAX;
-            space.AddComponent<BaseSpace>().spaceMode = SpaceMode.SM_IMAX;
-            return space;
-        };
+        PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => CinemaTests.Space(SpaceMode.SM_IMAX);
         PlayerLoop.Scenes["new_theater"] = scene =>
         {
             var root = new GameObject("CinemaPlayer");
