@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class AccountTests : EngineTest
 {
@@ -14,11 +15,6 @@ public class AccountTests : EngineTest
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent, false);
         return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
-    static void Click(Component c)
-    {
-        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     static int Requests(string path)

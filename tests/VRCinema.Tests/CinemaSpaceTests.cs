@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 /// Theatre environments, interactive films and the scene effects of the cinema.
 public class CinemaSpaceTests : EngineTest
@@ -69,11 +70,6 @@ public class CinemaSpaceTests : EngineTest
         MeshRenderer r = eye.AddComponent<MeshRenderer>();
         r.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
         return r;
-    }
-
-    static void Click(GameObject go)
-    {
-        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     static VideoDetail PlainFilm(string id)

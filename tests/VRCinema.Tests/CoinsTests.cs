@@ -5,33 +5,10 @@ using Stubs.Server;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class CoinsTests : EngineTest
 {
-    internal static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return TestStart.Child(parent, name).gameObject.AddComponent<T>();
-    }
-
-    internal static void Home()
-    {
-        PlayerLoop.Prefabs["Prefabs/Dialogs/WaittingPanel"] = () =>
-        {
-            var go = new GameObject("WaittingPanel");
-            go.AddComponent<Http.HttpWaitting>().image = Part<Image>(go.transform, "Spinner");
-            return go;
-        };
-        PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<UIView>(); return go; };
-        PlayerLoop.Scenes["VRPlayer"] = scene =>
-        {
-            UINormalScene s = new GameObject("VRPlayer").AddComponent<UINormalScene>();
-            s.rootView = TestStart.Child(s.transform, "Views");
-            s.rootDialog = TestStart.Child(s.transform, "Dialogs");
-        };
-        ContextManager.Instance.Show(ContextDefine.scene_VRPlayer);
-        Assert.True(PlayerLoop.RunUntil(() => ContextManager.Instance.ActiveContext == ContextDefine.page_Home, 5f));
-    }
-
     internal static void SignIn(string name, string password)
     {
         AccountService.Session s = TestStart.Server.Accounts.SignIn(name, password);
@@ -73,7 +50,7 @@ public class CoinsTests : EngineTest
     public void CoinViewShowsTheBalanceAndSendsTheTopUpLink()
     {
         TestStart.Splash();
-        Home();
+        HistoryTests.Home();
         SignIn("Tester", "abc12345");
         try
         {
@@ -140,7 +117,7 @@ public class CoinsTests : EngineTest
     public void MyCouponsPageFourAtATimeAndOpenTheirPackage()
     {
         TestStart.Splash();
-        Home();
+        HistoryTests.Home();
         SignIn("Tester", "abc12345");
         PageSliderInitData slider = null;
         object opened = null;

@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Warn;
 using Xunit;
+using static TestStart;
 
 public class DevicePanelTests : EngineTest
 {
@@ -52,8 +53,6 @@ public class DevicePanelTests : EngineTest
     }
 
     static string Percent(CustomStepSlider bar) { return bar.transform.FindChild("Text-Percent").GetComponent<Text>().text; }
-
-    static void Click(Component c) { ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
 
     [Fact]
     public void VolumeBarSetsTheHeadsetVolumeMutesAndFollowsOutsideChanges()

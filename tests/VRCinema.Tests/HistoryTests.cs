@@ -9,19 +9,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class HistoryTests : EngineTest
 {
     static int s_LastUser = 70000;
 
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
-    static MaskScrollText Marquee(Transform parent, string name)
+    internal static MaskScrollText Marquee(Transform parent, string name)
     {
         MaskScrollText m = Part<MaskScrollText>(parent, name);
         Part<Text>(m.transform, "Text");
@@ -32,14 +26,6 @@ public class HistoryTests : EngineTest
     {
         RawImage raw = Part<RawImage>(parent, name);
         return raw.gameObject.AddComponent<WebImage>();
-    }
-
-    static Button Btn(Transform parent, string name)
-    {
-        Image image = Part<Image>(parent, name);
-        Button b = image.gameObject.AddComponent<Button>();
-        b.targetGraphic = image;
-        return b;
     }
 
     /// Prefab assets: kept under an inactive holder, so only their copies wake.
@@ -91,11 +77,6 @@ public class HistoryTests : EngineTest
             Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Received.Count(r => r.Path.EndsWith("/userHistory/add")) == sent, 5f));
             PlayerLoop.RunFrames(5, 0.02f);
         }
-    }
-
-    static void Click(GameObject go)
-    {
-        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     static void Enter(GameObject go)

@@ -6,20 +6,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class HomeTests : EngineTest
 {
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return TestStart.Child(parent, name).gameObject.AddComponent<T>();
-    }
-
-    static Button Btn(Transform parent, string name)
-    {
-        Part<Image>(parent, name);
-        return parent.Find(name).gameObject.AddComponent<Button>();
-    }
-
     static ListDataRenderer Renderer(Transform parent, string name, GameObject item)
     {
         ListDataRenderer r = Part<ListDataRenderer>(parent, name);
@@ -144,11 +134,6 @@ public class HomeTests : EngineTest
             else t.onValueChanged.AddListener(i.GetComponent<TopTagItem>().OnValueChange);
         }
         return items;
-    }
-
-    static void Click(GameObject go)
-    {
-        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     /// Leaves for the theatre scene, so the home page's OnExit removes the observers it added.

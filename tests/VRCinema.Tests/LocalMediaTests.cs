@@ -5,6 +5,7 @@ using UnityEngine.Android;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 /// The headset's own videos: importing and removing them, the Cache/Local tabs, covers and playing a file.
 public class LocalMediaTests : EngineTest
@@ -28,23 +29,6 @@ public class LocalMediaTests : EngineTest
     void Videos(params string[] names)
     {
         foreach (string name in names) File.WriteAllBytes(Path.Combine(m_Folder, name), new byte[2088960]);
-    }
-
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return TestStart.Child(parent, name).gameObject.AddComponent<T>();
-    }
-
-    static Button Btn(Transform parent, string name)
-    {
-        Button b = Part<Button>(parent, name);
-        b.targetGraphic = b.gameObject.AddComponent<Image>();
-        return b;
-    }
-
-    static void Click(Component c)
-    {
-        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     /// The page "Local" of Prefab_new/Local_manager/LocalManager: its state panels, buttons and the 9-a-page list of LocalMediaItem tiles.

@@ -7,6 +7,7 @@ using UnityEngine.Android;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class MediaTests : EngineTest
 {
@@ -84,23 +85,6 @@ public class MediaTests : EngineTest
         grid.transform.SetParent(parent, false);
         grid.AddComponent<UIDoubleRollController>();
         return grid.AddComponent<GridLayoutGroup>();
-    }
-
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return TestStart.Child(parent, name).gameObject.AddComponent<T>();
-    }
-
-    static Button Btn(Transform parent, string name)
-    {
-        Button b = Part<Button>(parent, name);
-        b.targetGraphic = b.gameObject.AddComponent<Image>();
-        return b;
-    }
-
-    static void Click(Component c)
-    {
-        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     /// The cache page of Prefab_new/Local_manager/LocalManager, its buttons wired as the prefab wires them; tiles are CacheMediaItem.

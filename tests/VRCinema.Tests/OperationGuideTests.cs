@@ -6,22 +6,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class OperationGuideTests : EngineTest
 {
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
-    static Button Btn(Transform parent, string name)
-    {
-        Image image = Part<Image>(parent, name);
-        return image.gameObject.AddComponent<Button>();
-    }
-
     [Fact]
     public void GuidePagesThroughItsThreeImagesByButtonsAndSlides()
     {

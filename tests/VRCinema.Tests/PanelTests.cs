@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 /// The home page's panels: first-level layouts and paging, second-level panels and tile actions.
 public class PanelTests : EngineTest
@@ -25,22 +26,6 @@ public class PanelTests : EngineTest
     static GameObject[] Items<T>(Component under) where T : BaseDataItem
     {
         return (GameObject[])typeof(HomeTests).GetMethod("Items", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(typeof(T)).Invoke(null, new object[] { under });
-    }
-
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return TestStart.Child(parent, name).gameObject.AddComponent<T>();
-    }
-
-    static Button Btn(Transform parent, string name)
-    {
-        Part<Image>(parent, name);
-        return parent.Find(name).gameObject.AddComponent<Button>();
-    }
-
-    static void Click(GameObject go)
-    {
-        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     static void Slide(Component target, MoveDirection dir)

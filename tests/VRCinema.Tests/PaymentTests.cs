@@ -3,6 +3,7 @@ using UnityEngine.Android;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class PaymentTests : EngineTest
 {
@@ -71,11 +72,6 @@ public class PaymentTests : EngineTest
         Billing.Paid.Clear();
         MovieMgr.Instance.SetIsTrySee(false);
         base.Dispose();
-    }
-
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return CoinsTests.Part<T>(parent, name);
     }
 
     /// A window of the prompt as the prefab holds it: inactive, its visible panel first.

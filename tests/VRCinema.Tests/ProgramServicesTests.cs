@@ -6,14 +6,10 @@ using UnityEngine.Android;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class ProgramServicesTests : EngineTest
 {
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return CoinsTests.Part<T>(parent, name);
-    }
-
     /// The home page's right panel as its prefab holds it, the badge hidden.
     static HomePageRightView RightPanel()
     {
@@ -73,7 +69,7 @@ public class ProgramServicesTests : EngineTest
     public void ARedeemedCodeIsGivenToTheLauncherAndFoundByItsFilm()
     {
         TestStart.Splash();
-        CoinsTests.Home();
+        HistoryTests.Home();
         CoinsTests.SignIn("Viewer", "pass6789");
         try
         {

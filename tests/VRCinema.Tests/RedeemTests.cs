@@ -5,25 +5,16 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class RedeemTests : EngineTest
 {
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return CoinsTests.Part<T>(parent, name);
-    }
-
     static Button LitButton(Transform parent, string name)
     {
         Button button = Part<Button>(parent, name);
         button.gameObject.AddComponent<Image>();
         Part<Text>(button.transform, "Label");
         return button;
-    }
-
-    static void Click(Component c)
-    {
-        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     static int Redeems()
@@ -84,7 +75,7 @@ public class RedeemTests : EngineTest
     public void ARedeemCodeGivesItsCouponAndWatchOpensThePackage()
     {
         TestStart.Splash();
-        CoinsTests.Home();
+        HistoryTests.Home();
         CoinsTests.SignIn("Viewer", "pass6789");
         object opened = null;
         System.Action<object> onOpen = x => opened = x;
@@ -134,7 +125,7 @@ public class RedeemTests : EngineTest
     public void AMalformedCodeIsRefusedAndTheServersAnswerIsShown()
     {
         TestStart.Splash();
-        CoinsTests.Home();
+        HistoryTests.Home();
         CoinsTests.SignIn("Viewer", "pass6789");
         try
         {

@@ -4,22 +4,10 @@ using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class SearchTests : EngineTest
 {
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
-    static Button Btn(Transform parent, string name)
-    {
-        Image image = Part<Image>(parent, name);
-        return image.gameObject.AddComponent<Button>();
-    }
-
     /// panel_search's prefab, the result panel's prefab and the history row's prefab.
     static void SearchPage()
     {

@@ -6,29 +6,10 @@ using RallaLia.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestStart;
 
 public class SubscribeTests : EngineTest
 {
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
-    static MaskScrollText Marquee(Transform parent, string name)
-    {
-        MaskScrollText m = Part<MaskScrollText>(parent, name);
-        Part<Text>(m.transform, "Text");
-        return m;
-    }
-
-    static Button Btn(Transform parent, string name)
-    {
-        Image image = Part<Image>(parent, name);
-        return image.gameObject.AddComponent<Button>();
-    }
-
     static Toggle Tick(Transform parent, string name)
     {
         Image back = Part<Image>(parent, name);
@@ -46,7 +27,7 @@ public class SubscribeTests : EngineTest
         RecommendItemManager publisher = Part<RecommendItemManager>(assets.transform, "RecommendItem");
         publisher.BookBtn = Btn(publisher.transform, "Book");
         publisher.CancelBookBtn = Btn(publisher.transform, "CancelBook");
-        publisher.PublisherName = Marquee(publisher.transform, "Name");
+        publisher.PublisherName = HistoryTests.Marquee(publisher.transform, "Name");
         publisher.fansCount = Part<Text>(publisher.transform, "Fans");
         publisher.icon = Part<RawImage>(publisher.transform, "Icon");
         TitleToggleItem bar = Part<TitleToggleItem>(assets.transform, "TitleToggleItem");
@@ -54,7 +35,7 @@ public class SubscribeTests : EngineTest
         bar.toggle_Btn = bar.gameObject.AddComponent<Toggle>();
         bar.toggle_Btn.graphic = Part<Image>(bar.transform, "Checkmark");
         SubscribeItemManager tile = Part<SubscribeItemManager>(assets.transform, "SubscribeItem");
-        tile.Name = Marquee(tile.transform, "Name");
+        tile.Name = HistoryTests.Marquee(tile.transform, "Name");
         tile.mask_image = Part<Image>(tile.transform, "Mask");
         tile.Playcount = Part<Text>(tile.mask_image.transform, "Count");
         tile.image = Part<RawImage>(tile.transform, "Image").gameObject.AddComponent<WebImage>();

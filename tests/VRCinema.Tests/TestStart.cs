@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using Stubs.Server;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// The player's part for tests of the start: one server stand-in for the whole process (.NET reads
 /// http_proxy once), and host/'s GVR rig prefab and scene "Splash" with AppInit.
@@ -51,5 +53,31 @@ static class TestStart
     public static Transform Child(Transform parent, string name)
     {
         return Program.Child(parent, name);
+    }
+
+    /// A UI part as a prefab holds it: a RectTransform child with the component.
+    public static T Part<T>(Transform parent, string name) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    public static Button Btn(Transform parent, string name)
+    {
+        Image image = Part<Image>(parent, name);
+        Button b = image.gameObject.AddComponent<Button>();
+        b.targetGraphic = image;
+        return b;
+    }
+
+    public static void Click(Component c)
+    {
+        Click(c.gameObject);
+    }
+
+    public static void Click(GameObject go)
+    {
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 }
