@@ -1,5 +1,6 @@
 using System.Collections;
 using R;
+using RallaLia;
 using SoccerVR;
 using UnityEngine;
 using VideoPlayer;
