@@ -223,7 +223,7 @@ namespace SoccerVR
             var playerText_2 = playerName_2.GetComponent<Text>();
 
             playerText_1.text = info.Player;
-            playerText_2.text = info.Player;
+            playerText_2.text = info.Action["PlayerExchange"]["Player"].ToString();
 
             var timeTrans = group.Find("Time");
             var timeText = timeTrans.GetComponent<Text>();

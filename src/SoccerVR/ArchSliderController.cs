@@ -108,15 +108,13 @@ namespace SoccerVR
                 ScoreWindowCG = ScoreWindow.GetComponent<CanvasGroup>();
             }
 
-            // These fields are private and never set before this point, so this branch and the one
-            // below run only if something else assigns them.
-            if (HostEventWindow)
+            if (EventWindows)
             {
                 this.HostEventWindow = EventWindows.transform.Find("HostArchEventLine").GetComponent<ArchEventLineWindow>();
                 this.HostEventWindow.Init(EventHandler, ArchEventLineWindow.ArchLineTypeEnum.Host);
             }
 
-            if (VistorEventWindow)
+            if (EventWindows)
             {
                 this.VistorEventWindow = EventWindows.transform.Find("VistorArchEventLine").GetComponent<ArchEventLineWindow>();
                 this.VistorEventWindow.Init(EventHandler, ArchEventLineWindow.ArchLineTypeEnum.Vistor);

@@ -164,9 +164,6 @@ namespace SoccerVR
             {
                 VideoInstance.VideopPlayer.Resume();
                 this.PlayingUISetup();
-                // Progress polling stops after a resume until the seek-complete event clears this
-                // flag.
-                this.InControlProgress = true;
             });
         }
 
@@ -178,6 +175,7 @@ namespace SoccerVR
             if (UIEventHandler && UIEventHandler.EventSender != null)
             {
                 UIEventHandler.EventSender.AddListener(HoverEventCondition, OnHover);
+                UIEventHandler.EventSender.AddListener(ClickEventCondition, OnPointerClick);
                 UIEventHandler.EventSender.AddListener(ExitCondition, OnPointerExit);
             }
         }
@@ -190,6 +188,7 @@ namespace SoccerVR
             if (UIEventHandler && UIEventHandler.EventSender != null)
             {
                 UIEventHandler.EventSender.RemoveListner(HoverEventCondition, OnHover);
+                UIEventHandler.EventSender.RemoveListner(ClickEventCondition, OnPointerClick);
                 UIEventHandler.EventSender.RemoveListner(ExitCondition, OnPointerExit);
             }
         }
@@ -479,10 +478,9 @@ namespace SoccerVR
         float GetVideoSeekFromGaze(Vector3 value)
         {
             var playerGazePosRate = ArchSliderCalculator.CalculateRateFromPoint(value);
-            // Meant as the inverse of the indicator mapping. As written it divides by 0.42 and
-            // then subtracts 0.29, so a gaze rate of 0.5 gives about 0.90. The result is not
-            // clamped before the seek uses it.
-            playerGazePosRate = playerGazePosRate / (IndicatorRateRange.y - IndicatorRateRange.x) - IndicatorRateRange.x;
+            // The inverse of the indicator mapping: a gaze rate of 0.5 gives 0.5, and 0.29 or less
+            // gives 0.
+            playerGazePosRate = Mathf.Clamp01((playerGazePosRate - IndicatorRateRange.x) / (IndicatorRateRange.y - IndicatorRateRange.x));
             return playerGazePosRate;
         }
 

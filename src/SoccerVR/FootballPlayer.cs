@@ -113,9 +113,9 @@ namespace SoccerVR
 		{
 			base.OnDetach ();
 
-			// Clears the clock source so nothing keeps reading time from a player that is about to
-			// be destroyed.
-			TimerExecutor.TimeProducer = null;
+			// Gives the clock back to the local time so nothing keeps reading time from a player that
+			// is about to be destroyed.
+			TimerExecutor.TimeProducer = TimerExecutor.GetNowLocalUnixTime;
 
 			VRSingleton<VRData>.Instance.UnregisterListener ("Data/GameInformation/RealTime/Push/CurrentTime/GameState", OnDisplayGameState);
 

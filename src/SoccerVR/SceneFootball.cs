@@ -366,6 +366,7 @@ namespace SoccerVR
 					{
 						progressWindow = UIRoot.CreateWindow<VideoProgressWindow>(this.Player.VideoInterface);
 						progressWindow.Show();
+						archSliderWindow.DoLoadVideoControl(this.Player.VideoInterface);
 					}
 					this.CameraSlot.SwithSlot(this.defaultSlot);
 					// Seeks only after the first frame is ready; the listener removes itself once

@@ -19,7 +19,7 @@ public class FootballTests : EngineTest
     SceneWelcome welcome;
 
     /// Sets a field as the Inspector would.
-    static void Set(object target, string field, object value)
+    internal static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
@@ -42,13 +42,7 @@ public class FootballTests : EngineTest
     internal static void Windows()
     {
         Window<VideoLoadingWindow>(w => Set(w, "Loading", Add<RectTransform>(w.transform, "Loading")));
-        Window<ArchSliderController>(w =>
-        {
-            w.gameObject.AddComponent<Animator>();
-            Set(w, "ShowStage", Add<RectTransform>(w.transform, "ShowStage"));
-            Set(w, "HiddenStage", Add<RectTransform>(w.transform, "HiddenStage"));
-            w.BackgroundHover = Add<ArchLineHoverHandler>(w.transform, "Background");
-        });
+        ArchSliderTests.Windows();
         Window<NavigationWindow>(w =>
         {
             Set(w, "navigation", Add<RectTransform>(w.transform, "Navigation").gameObject);
