@@ -214,6 +214,8 @@ namespace SoccerVR
         void UnRegisterVideoEvents()
         {
             var player = VideoInstance.VideopPlayer;
+            if (player == null)
+                return;
             player.Events.RemoveListner("EVENT_FIRSTFRAME", firstFrameEvent);
             player.Events.RemoveListner("EVENT_END", EndEvent);
             player.Events.RemoveListner("EVENT_SEEKCOMPLETE", OnPlayerSeekComplate);

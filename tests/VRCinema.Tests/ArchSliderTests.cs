@@ -310,7 +310,7 @@ public class ArchSliderTests : EngineTest
         Assert.True(near.ZoomRatio > 1f && near.ZoomRatio < 2.2f);
     }
     [Fact]
-    public void TheBarPausesAndPlaysTheReplayAndFollowsItAgainAfterPlay()
+    public void TheBarPausesAndPlaysTheReplayFollowsItAgainAfterPlayAndGoesWithTheScene()
     {
         Launch("{\"behaviour\":\"replay://replay?MatchID=7\",\"defaultSlot\":\"Spidercam\",\"currentProgress\":0}");
         IVideoPlayer player = football.Player.VideoInterface.VideopPlayer;
@@ -333,6 +333,13 @@ public class ArchSliderTests : EngineTest
         Assert.Equal(PlayState.PLAYING, player.CurState());
         Assert.True(bar.Pause.gameObject.activeSelf);
         Assert.True(PlayerLoop.RunUntil(() => fill.fillAmount > paused, 2f));
+
+        // Back goes to the public view, where the timeline hides, and then leaves the replay.
+        Singleton<RallaLia.UI.ContextManager>.Instance.OnBack();
+        Assert.False(Slider.gameObject.activeSelf);
+        Singleton<RallaLia.UI.ContextManager>.Instance.OnBack();
+        Assert.True(PlayerLoop.RunUntil(() => welcome != null && SoccerVR.SceneManager.CurScene == welcome && !SoccerVR.SceneManager.IsLoading, 5f));
+        PlayerLoop.RunFrames(2);
         Assert.Empty(TestStart.Exceptions);
     }
 }
