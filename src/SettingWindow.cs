@@ -172,8 +172,7 @@ public class SettingWindow : UIWindow
 
     protected override void OnShow()
     {
-        // A listener is added on every show but removed only on destroy, so repeated shows can
-        // register it more than once.
+        PluginManager.Dispather.RemoveListner("SettingWindow_ReceiveNativeMessage", ReceiveNativeMessage);
         PluginManager.Dispather.AddListener("SettingWindow_ReceiveNativeMessage", ReceiveNativeMessage);
         SetCurSettingType(curType);
     }

@@ -5,7 +5,9 @@ namespace SoccerVR
     /// <summary>
     /// The launcher's native side as SoccerVR's plugin: its messages ("Name^data", through
     /// PluginInterface's message centre) go on to PluginManager.Dispather by name; screen, volume
-    /// and the persistent connection go to the launcher.
+    /// and the persistent connection go to the launcher. Brightness and volume are levels 0 to 10
+    /// (SettingWindow's steps), scaled to the launcher's 0-255 brightness and 0-max volume as
+    /// CustomStepSlider scales them.
     /// </summary>
     public class LauncherPlugin : IPlugin
     {
@@ -41,18 +43,18 @@ namespace SoccerVR
 
         public void SetScreenBrightness(int luminance)
         {
-            PluginInterface.setBrightness(luminance);
+            PluginInterface.setBrightness(Mathf.RoundToInt(luminance / 10f * 255));
         }
 
         public bool GetBrightnessPercent(ref float percent)
         {
-            percent = PluginInterface.getScreenBrightness();
+            percent = PluginInterface.getScreenBrightness() / 255f * 10;
             return true;
         }
 
         public void SetCurrentVolume(int level)
         {
-            PluginInterface.setVolumn(level, false);
+            PluginInterface.setVolumn(Mathf.RoundToInt(level / 10f * PluginInterface.getMaxVolume()), false);
         }
 
         public bool GetCurrentVolumePercent(ref int level)
@@ -60,7 +62,7 @@ namespace SoccerVR
             int max = PluginInterface.getMaxVolume();
             if (max <= 0)
                 return false;
-            level = PluginInterface.getCurrentVolume() * 100 / max;
+            level = Mathf.RoundToInt(PluginInterface.getCurrentVolume() * 10f / max);
             return true;
         }
 
