@@ -251,7 +251,7 @@ public class MovieHelper {
 
 	private static void GetDetailCB(WData data)
 	{
-		MovieMgr.Instance.CurrentPlaySetting.VideoPlayList = data.ListData;
+		MovieMgr.Instance.CurrentPlaySetting.VideoPlayList = data is TVPlayData ? ((TVPlayData)data).GetDrama.ListData : data.ListData;
 		GetAdjacentVideoDetail ();
 	}
 
@@ -380,6 +380,9 @@ public class MovieHelper {
 				break;
 			case ShopWindowType.Teleplay:
 				
+				break;
+			case ShopWindowType.Media:
+				if(callBack != null)callBack.Invoke(((DramaItem)swData).GetDetail());
 				break;
 			case ShopWindowType.CacheMedia:
 				// Uses the list built by GetCacheMedia(); if nothing matches, this returns the

@@ -21,11 +21,13 @@ public class TVPlayData:WData
     public int Score;
     public string Resolution;
     public string Description;
+    public string Code;
     public TVPlayData()
     { }
     public override void ParseJson(LitJson.JsonData jdata)
     {
         DisplayName = jdata.GetValue("displayName", "");
+        Code = jdata.GetValue("code", "");
         Description = jdata.GetValue("description", "");
         Tags= jdata.GetValue("tags", "");
         Score = jdata.GetValue("score", 0);
@@ -80,7 +82,7 @@ public class TVPlayData:WData
     }
 }
 
-public class DramaItem:WData
+public class DramaItem:ShopWindowData
 {
     public string Description;
     public string Director;
@@ -140,6 +142,10 @@ public class DramaItem:WData
         _videoDetail.VideoFrom = VideoFrom.Tv;
         _videoDetail.Chargeable = jsonData.GetValue("isChargeable", 0) == 1;
         _videoDetail.LivingStatus = LiveStatus.Invalid;
+        stype = ShopWindowType.Media;
+        linkArrangeValue = _videoDetail.linkValueInContainer = _videoDetail.Id;
+        _videoDetail.ContainerStype = ShopWindowType.Teleplay;
+        _videoDetail.ContainerCode = _tvParent.Code;
         // Only "moretv_2d" episodes get a play URL. For other types the detail has no Medias and
         // no Url.
         if (VideoType == "moretv_2d")

@@ -93,7 +93,7 @@ namespace Stubs.Server
                     series.Add(new JsonObject
                     {
                         ["displayName"] = e["displayName"].DeepClone(), ["videoType"] = "moretv_2d", ["status"] = 1,
-                        ["medias"] = new JsonArray(new JsonObject { ["code"] = code + "_" + ++n, ["playUrl"] = e["playUrl"].DeepClone() })
+                        ["medias"] = new JsonArray(new JsonObject { ["code"] = code + "_" + ++n, ["playUrl"] = e["playUrl"].DeepClone(), ["isChargeable"] = e["isChargeable"]?.DeepClone() ?? 0 })
                     });
                 o["totalEpisode"] = series.Count;
                 o["curEpisode"] = series.Count;

@@ -38,7 +38,7 @@ public class CinemaSpaceTests : EngineTest
     }
 
     /// A space prefab as the art holds it: its first mesh "SpaceLow", the reflection "ReflectLight", and the flat and two 3D screens.
-    static GameObject Space(string name, SpaceMode mode)
+    internal static GameObject Space(string name, SpaceMode mode)
     {
         var space = new GameObject(name);
         space.SetActive(false);

@@ -27,6 +27,26 @@ public class PanelTests : EngineTest
         return (GameObject[])typeof(HomeTests).GetMethod("Items", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(typeof(T)).Invoke(null, new object[] { under });
     }
 
+    /// The series detail prefab: picture, title, brief, the episode-group and episode buttons.
+    internal static GameObject TVDetail()
+    {
+        var go = new GameObject("TVDetailPanel");
+        TVDetailPanel t = go.AddComponent<TVDetailPanel>();
+        t.tvImage = Picture(go.transform, "Image");
+        t.tvTitle = Label(go.transform, "Title");
+        t.tvBrief = Label(go.transform, "Brief");
+        t.episodeIndex = TestStart.Child(go.transform, "Groups");
+        t.bigIndexBtn = TestStart.Child(go.transform, "Group").gameObject;
+        t.bigIndexBtn.AddComponent<EventTrigger>();
+        Part<Text>(t.bigIndexBtn.transform, "Text");
+        t.bigIndexBtn.SetActive(false);
+        t.episodes = TestStart.Child(go.transform, "Episodes");
+        t.singleBtn = Btn(go.transform, "Episode").gameObject;
+        Part<Text>(t.singleBtn.transform, "Text");
+        t.singleBtn.SetActive(false);
+        return go;
+    }
+
     static T Part<T>(Transform parent, string name) where T : Component
     {
         return TestStart.Child(parent, name).gameObject.AddComponent<T>();
@@ -140,24 +160,7 @@ public class PanelTests : EngineTest
             List(go.transform);
             return go;
         };
-        PlayerLoop.Prefabs["Normal/LevelTwoPanels/TVDetailPanel"] = () =>
-        {
-            var go = new GameObject("TVDetailPanel");
-            TVDetailPanel t = go.AddComponent<TVDetailPanel>();
-            t.tvImage = Picture(go.transform, "Image");
-            t.tvTitle = Label(go.transform, "Title");
-            t.tvBrief = Label(go.transform, "Brief");
-            t.episodeIndex = TestStart.Child(go.transform, "Groups");
-            t.bigIndexBtn = TestStart.Child(go.transform, "Group").gameObject;
-            t.bigIndexBtn.AddComponent<EventTrigger>();
-            Part<Text>(t.bigIndexBtn.transform, "Text");
-            t.bigIndexBtn.SetActive(false);
-            t.episodes = TestStart.Child(go.transform, "Episodes");
-            t.singleBtn = Btn(go.transform, "Episode").gameObject;
-            Part<Text>(t.singleBtn.transform, "Text");
-            t.singleBtn.SetActive(false);
-            return go;
-        };
+        PlayerLoop.Prefabs["Normal/LevelTwoPanels/TVDetailPanel"] = TVDetail;
     }
 
     /// The film detail prefab: the page's view with its FilmDetailPanel, both layouts' parts, the publisher, follow and cache controls.

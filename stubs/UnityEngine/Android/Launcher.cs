@@ -92,12 +92,13 @@ namespace UnityEngine.Android
         public static void InitConfigure() { }
     }
 
-    /// The launcher's address service: "0^url" goes back unchanged, answered as "LoadMovie^count^url^algorithm^quality".
+    /// The launcher's address service: "0^url" goes back unchanged, answered as "LoadMovie^count^url^algorithm^quality";
+    /// the TV service's addresses (host "tv.*") come in its one quality SD, the others in ST.
     public static class CatMovieConvertor
     {
         static string Address(string request) { return request.Substring(request.IndexOf('^') + 1); }
 
-        public static void ConvertMovie(string request) { Launcher.Send("LoadMovie^1^" + Address(request) + "^_sphere^ST"); }
+        public static void ConvertMovie(string request) { Launcher.Send("LoadMovie^1^" + Address(request) + "^_sphere^" + (Address(request).StartsWith("http://tv.") ? "SD" : "ST")); }
         public static void ConverMovieWithEncryptedURL(string request) { ConvertMovie(request); }
         public static string ConvertChargableMovie(string request) { return Address(request); }
     }

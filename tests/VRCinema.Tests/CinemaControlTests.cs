@@ -1,0 +1,123 @@
+using System.Linq;
+using RallaLia.Data;
+using UnityEngine;
+using UnityEngine.Android;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// The cinema's player controls: previous/next episode, the try-see countdown, the menus and the head-follow of the UI.
+public class CinemaControlTests : EngineTest
+{
+    static readonly System.Type ControlType = typeof(CinemaPlayer).Assembly.GetType("CinemaControlWindowEx");
+
+    public CinemaControlTests()
+    {
+        CinemaWindowTests.Cinema();
+        EasyMovieTexture.Length = 60000;
+    }
+
+    public override void Dispose()
+    {
+        PluginDataManager.GetInstance().userInfo = null;
+        if (SceneManager.GetActiveScene().name == "new_theater")
+        {
+            SceneManager.LoadScene("Empty");
+            PlayerLoop.RunFrames(2);
+        }
+        EasyMovieTexture.Length = 120000;
+        base.Dispose();
+    }
+
+    /// The settings window of the cinema prefab: quality, sound and glossy panels, brightness, property, format/mode and the title.
+    internal static CinemaSetting SettingWindow(GameObject quality = null)
+    {
+        var go = new GameObject("CinemaSetting");
+        go.SetActive(false);
+        GameObject Panel(string name)
+        {
+            GameObject p = TestStart.Child(go.transform, name).gameObject;
+            p.SetActive(false);
+            return p;
+        }
+        CinemaSetting setting = go.AddComponent<CinemaSetting>();
+        setting.movieQuality = quality ?? Panel("Quality");
+        setting.movieQuality.transform.SetParent(go.transform);
+        setting.movieQuality.SetActive(false);
+        setting.movieSound = Panel("Sound");
+        setting.glossySetting = Panel("Glossy");
+        setting.movieBrightness = Panel("Brightness");
+        setting.cinemaProperty = Panel("Property");
+        setting.formatAndMode = Panel("FormatAndMode");
+        setting.MovieTitleWindow = Panel("Title");
+        return setting;
+    }
+
+    /// The control window of the cinema prefab with its settings window.
+    static Component ControlWindow()
+    {
+        GameObject window = CinemaTests.ControlWindow();
+        Component control = window.GetComponent(ControlType);
+        ControlType.GetField("settingWindow").SetValue(control, SettingWindow());
+        window.AddComponent<Canvas>();
+        window.SetActive(true);
+        return control;
+    }
+
+    static void Press(Component control, string handler)
+    {
+        ControlType.GetMethod(handler).Invoke(control, null);
+    }
+
+    static bool Playing(string url)
+    {
+        return SceneManager.GetActiveScene().name == "new_theater" && CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.m_strFileName == url
+            && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING;
+    }
+
+    [Fact]
+    public void NextAndPreviousPlayTheSeriesNeighbouringEpisodesAndTagThePaidOne()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/Cinema/HomeTheater"] = () => CinemaSpaceTests.Space("HomeTheater", SpaceMode.SM_HOME);
+        Component control = null;
+        PlayerLoop.Scenes["new_theater"] += scene => control = ControlWindow();
+        PluginDataManager.GetInstance().userInfo = new UserInfo { mwid = 17, nickname = "Viewer", access_token = "token-17" };
+        WData series = null;
+        ShopWindowModel.Instance.GetTVPlayDetail("t001", d => series = d);
+        Assert.True(PlayerLoop.RunUntil(() => series != null, 5f));
+        TVDetailPanel panel = PanelTests.TVDetail().GetComponent<TVDetailPanel>();
+        panel.gameObject.AddComponent<Canvas>();
+        panel.InitData(series).Open();
+
+        panel.episodes.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == "2").onClick.Invoke();
+
+        Assert.True(PlayerLoop.RunUntil(() => Playing("http://tv.media-cdn.example/vod/harbour_days_2.mp4"), 8f));
+        Transform window = control.transform;
+        Button prev = window.Find("PrevBtn").GetComponent<Button>(), next = window.Find("NextBtn").GetComponent<Button>();
+        Text nextTip = window.Find("NextBtn/Tip_Img/Tip_Text").GetComponent<Text>();
+        Assert.True(PlayerLoop.RunUntil(() => nextTip.text == "<color=#d7bf48>[付费]</color>Harbour Days...", 5f));
+        Assert.Contains(TestStart.Server.Received, q => q.Path == "/newVR-report-service/order/goodsPayed" && q.Param("goodsNo") == "t001_3");
+        Assert.Equal("Harbour Days 1", window.Find("PrevBtn/Tip_Img/Tip_Text").GetComponent<Text>().text);
+        Assert.True(prev.interactable);
+        Assert.True(next.interactable);
+
+        Press(control, "OnNextMovieCB");
+
+        Assert.True(PlayerLoop.RunUntil(() => Playing("http://tv.media-cdn.example/vod/harbour_days_3.mp4"), 8f));
+        Assert.Equal("t001_3", MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id);
+        Assert.False(next.interactable);
+        Assert.True(prev.interactable);
+        Press(control, "OnPreMovieCB");
+        PlayerLoop.RunFrames(5);
+        Assert.Equal("t001_3", MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id);
+        PlayerLoop.RunFrames(4, 1f);
+
+        Press(control, "OnPreMovieCB");
+
+        Assert.True(PlayerLoop.RunUntil(() => Playing("http://tv.media-cdn.example/vod/harbour_days_2.mp4"), 8f));
+        Assert.Equal("t001_2", MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id);
+        Assert.True(next.interactable);
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+    }
+}
