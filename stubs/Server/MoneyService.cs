@@ -22,6 +22,7 @@ namespace Stubs.Server
         readonly Dictionary<string, DateTime> linkSent = new Dictionary<string, DateTime>();
         readonly Dictionary<string, JsonObject> redeemCodes = new Dictionary<string, JsonObject>();
         readonly Dictionary<string, string> redeemedBy = new Dictionary<string, string>();
+        readonly HashSet<string> freeViews = new HashSet<string>();
 
         public MoneyService(StubServer server)
         {
@@ -51,6 +52,15 @@ namespace Stubs.Server
             server.Map("POST", Hosts, Report + "/order/goodsPayed", q => string.IsNullOrEmpty(q.Param("goodsNo"))
                 ? Answer("400", "goodsNo missing", null)
                 : Answer("200", "success", new { result = false, goodsType = q.Param("goodsType"), goodsNo = q.Param("goodsNo") }));
+            // A device has a paid live programme's free minutes once: its first check answers true, later ones false.
+            server.Map("GET", Hosts, "/newVR-service/appservice/liveProgram/freeViewCheck", q =>
+            {
+                if (string.IsNullOrEmpty(q.Param("code")) || string.IsNullOrEmpty(q.Param("deviceno")))
+                    return Answer("400", "code or deviceno missing", null);
+                bool first;
+                lock (gate) first = freeViews.Add(q.Param("deviceno") + "|" + q.Param("code"));
+                return Answer("200", "success", new { result = first, msg = first ? "" : "free view used" });
+            });
         }
 
         StubResponse SendLink(StubRequest q)

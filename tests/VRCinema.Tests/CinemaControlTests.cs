@@ -120,4 +120,42 @@ public class CinemaControlTests : EngineTest
         Assert.True(next.interactable);
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
     }
+
+    [Fact]
+    public void APaidLiveProgrammeCountsDownItsFreeSecondsThenStopsAndBuyNowOffersTheTicket()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = PaymentTests.PromptView;
+        CinemaAllTipWindow tip = null;
+        PlayerLoop.Scenes["new_theater"] += scene => { CinemaWindowTests.ErrorWindow(); ControlWindow(); tip = PaymentTests.TipWindow(); };
+        PluginDataManager.GetInstance().userInfo = new UserInfo { mwid = 18, nickname = "Viewer", access_token = "token-18" };
+        var live = new VideoDetail { Id = "live-9", Title = "Live 9", VideoFrom = VideoFrom.Live, LivingStatus = LiveStatus.Living, Chargeable = true, VedioPrice = 800, VedioTryTime = 2 };
+        live.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D", BitRate = "2K", Url = "http://live.example/live-9-2k.m3u8" });
+        EasyMovieTexture.Length = 120000;
+
+        MovieMgr.Instance.PlayVideo(live);
+
+        Assert.True(PlayerLoop.RunUntil(() => tip != null && tip.TexttipWindow.activeSelf, 8f));
+        Assert.True(MovieMgr.Instance.GetIsTrySee());
+        Assert.Contains(TestStart.Server.Received, q => q.Path == "/newVR-report-service/order/goodsPayed" && q.Param("goodsNo") == "live-9" && q.Param("goodsType") == "live");
+        Assert.Contains(TestStart.Server.Received, q => q.Path == "/newVR-service/appservice/liveProgram/freeViewCheck" && q.Param("code") == "live-9");
+        Assert.Equal("购买观看券 ￥<color=#d7bf48>8</color>元", tip.TextBtnTip.text);
+        Assert.True(PlayerLoop.RunUntil(() => tip.TextWindowTip.text.StartsWith("试看还剩：<color=#d7bf48>"), 3f));
+        Assert.Equal(MEDIAPLAYER_STATE.PLAYING, CinemaPlayer.Instance.AndroidPlugin.GetCurrentState());
+
+        Assert.True(PlayerLoop.RunUntil(() => tip.TextWindowTip.text.StartsWith("试看已结束"), 6f));
+        Assert.Equal("试看已结束，请返回竖屏购买观看券观看完整版<color=#ff0000>(￥8)</color>", tip.TextWindowTip.text);
+        Assert.Contains("onToast^试看已结束，请返回竖屏购买观看券观看完整版<font color=#ff0000>(￥8)</font>", SplitPlayerTool.Events);
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PAUSED, 2f));
+
+        tip.ClickImmediatelyBuy();
+        PlayerLoop.RunFrames(1);
+
+        PayMeidaWarningView prompt = Object.FindObjectOfType<PayMeidaWarningView>();
+        Assert.True(prompt.PayMentTipWindow.activeSelf);
+        Assert.Equal(showType.Pay_SeeOverBuyType, Singleton<PayMediaWarningManager>.Instance.mCurrentType);
+        Assert.Same(MovieMgr.Instance.CurrentUserData.CurrentVideoDetail, Singleton<PayMediaWarningManager>.Instance.PayMentVedioDetail);
+        Assert.False(tip.TexttipWindow.activeSelf);
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+    }
 }

@@ -21,46 +21,56 @@ public class PaymentTests : EngineTest
             player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
             player.space = new GameObject("Space");
             root.SetActive(true);
-            var window = new GameObject("CinemaAllTipWindow");
-            window.SetActive(false);
-            tip = window.AddComponent<CinemaAllTipWindow>();
-            tip.TexttipWindow = TestStart.Child(window.transform, "TextTip").gameObject;
-            tip.TextWindowTip = Part<Text>(tip.TexttipWindow.transform, "Tip");
-            tip.TextBtnTip = Part<Text>(TestStart.Child(tip.TexttipWindow.transform, "BuyButton"), "Text");
-            window.SetActive(true);
+            tip = TipWindow();
         };
-        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = () =>
-        {
-            var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
-            go.SetActive(false);
-            PayMeidaWarningView v = go.AddComponent<PayMeidaWarningView>();
-            v.rootGo = Part<RectTransform>(go.transform, "Root").gameObject;
-            v.rootGo.AddComponent<CanvasGroup>();
-            v.mMaskAnimation = Part<MeshRenderer>(go.transform, "Mask");
-            v.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
-            v.PayMentTipWindow = Window(go.transform, "PayMentTipWindow");
-            PayMentTipView pay = Part<PayMentTipView>(v.PayMentTipWindow.transform, "Panel");
-            pay.gameObject.AddComponent<Image>();
-            pay.ContentTip = Part<Text>(pay.transform, "Content");
-            pay.PriceBuyTip = Part<Text>(pay.transform, "Buy");
-            pay.fanhuibtn = TestStart.Child(pay.transform, "Back").gameObject;
-            pay.closebtn = TestStart.Child(pay.transform, "Close").gameObject;
-            v.PayMentSuccessWindow = Window(go.transform, "PayMentSuccessWindow");
-            PayMentSuccessView success = Part<PayMentSuccessView>(v.PayMentSuccessWindow.transform, "Panel");
-            success.ContextTip = Part<Text>(success.transform, "Content");
-            success.BtnTip = Part<Text>(success.transform, "Button");
-            v.TakeOffPhoneTip = Window(go.transform, "TakeOffPhoneTip");
-            Part<PayTakeOffWindow>(v.TakeOffPhoneTip.transform, "Panel").ContentTip = Part<Text>(v.TakeOffPhoneTip.transform.GetChild(0), "Content");
-            v.ThreeBuyTip = Window(go.transform, "ThreeBuyTip");
-            Part<CommonTipWindow>(v.ThreeBuyTip.transform, "Panel").ContentTip = Part<Text>(v.ThreeBuyTip.transform.GetChild(0), "Content");
-            v.CommonTipWindow = Window(go.transform, "CommonTipWindow");
-            Part<CommonTipWindow>(v.CommonTipWindow.transform, "Panel").ContentTip = Part<Text>(v.CommonTipWindow.transform.GetChild(0), "Content");
-            v.ConfirmAndCancleWindow = Window(go.transform, "ConfirmAndCancleWindow");
-            Part<ConfirmAndCancelTipWindow>(v.ConfirmAndCancleWindow.transform, "Panel").WidnowText = Part<Text>(v.ConfirmAndCancleWindow.transform.GetChild(0), "Content");
-            v.ThreeTipDisappearWindow = Window(go.transform, "ThreeTipDisappearWindow");
-            Part<PayTakeOffWindow>(v.ThreeTipDisappearWindow.transform, "Panel").ContentTip = Part<Text>(v.ThreeTipDisappearWindow.transform.GetChild(0), "Content");
-            return go;
-        };
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = PromptView;
+    }
+
+    /// The cinema's try-see tip as the prefab holds it: the tip text and the buy button.
+    internal static CinemaAllTipWindow TipWindow()
+    {
+        var window = new GameObject("CinemaAllTipWindow");
+        window.SetActive(false);
+        CinemaAllTipWindow tip = window.AddComponent<CinemaAllTipWindow>();
+        tip.TexttipWindow = TestStart.Child(window.transform, "TextTip").gameObject;
+        tip.TextWindowTip = Part<Text>(tip.TexttipWindow.transform, "Tip");
+        tip.TextBtnTip = Part<Text>(TestStart.Child(tip.TexttipWindow.transform, "BuyButton"), "Text");
+        window.SetActive(true);
+        return tip;
+    }
+
+    /// The pay prompt prefab with its windows.
+    internal static GameObject PromptView()
+    {
+        var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
+        go.SetActive(false);
+        PayMeidaWarningView v = go.AddComponent<PayMeidaWarningView>();
+        v.rootGo = Part<RectTransform>(go.transform, "Root").gameObject;
+        v.rootGo.AddComponent<CanvasGroup>();
+        v.mMaskAnimation = Part<MeshRenderer>(go.transform, "Mask");
+        v.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+        v.PayMentTipWindow = Window(go.transform, "PayMentTipWindow");
+        PayMentTipView pay = Part<PayMentTipView>(v.PayMentTipWindow.transform, "Panel");
+        pay.gameObject.AddComponent<Image>();
+        pay.ContentTip = Part<Text>(pay.transform, "Content");
+        pay.PriceBuyTip = Part<Text>(pay.transform, "Buy");
+        pay.fanhuibtn = TestStart.Child(pay.transform, "Back").gameObject;
+        pay.closebtn = TestStart.Child(pay.transform, "Close").gameObject;
+        v.PayMentSuccessWindow = Window(go.transform, "PayMentSuccessWindow");
+        PayMentSuccessView success = Part<PayMentSuccessView>(v.PayMentSuccessWindow.transform, "Panel");
+        success.ContextTip = Part<Text>(success.transform, "Content");
+        success.BtnTip = Part<Text>(success.transform, "Button");
+        v.TakeOffPhoneTip = Window(go.transform, "TakeOffPhoneTip");
+        Part<PayTakeOffWindow>(v.TakeOffPhoneTip.transform, "Panel").ContentTip = Part<Text>(v.TakeOffPhoneTip.transform.GetChild(0), "Content");
+        v.ThreeBuyTip = Window(go.transform, "ThreeBuyTip");
+        Part<CommonTipWindow>(v.ThreeBuyTip.transform, "Panel").ContentTip = Part<Text>(v.ThreeBuyTip.transform.GetChild(0), "Content");
+        v.CommonTipWindow = Window(go.transform, "CommonTipWindow");
+        Part<CommonTipWindow>(v.CommonTipWindow.transform, "Panel").ContentTip = Part<Text>(v.CommonTipWindow.transform.GetChild(0), "Content");
+        v.ConfirmAndCancleWindow = Window(go.transform, "ConfirmAndCancleWindow");
+        Part<ConfirmAndCancelTipWindow>(v.ConfirmAndCancleWindow.transform, "Panel").WidnowText = Part<Text>(v.ConfirmAndCancleWindow.transform.GetChild(0), "Content");
+        v.ThreeTipDisappearWindow = Window(go.transform, "ThreeTipDisappearWindow");
+        Part<PayTakeOffWindow>(v.ThreeTipDisappearWindow.transform, "Panel").ContentTip = Part<Text>(v.ThreeTipDisappearWindow.transform.GetChild(0), "Content");
+        return go;
     }
 
     public override void Dispose()
