@@ -431,8 +431,9 @@ public class NotificationDefine
 	public static readonly int NOTICE_MEDIA_INFO = "SET_MOVIE_TITLE".GetHashCode();
 	public static readonly int NOTICE_MEDIA_PLAY = "NOTICE_MEDIA_PLAY".GetHashCode();
 	public static readonly int NOTICE_MEDIA_PREPARED = "NOTICE_MEDIA_PREPARED".GetHashCode();
-	public static readonly int NOTICE_MEDIA_RESUMED = "NOTICE_MEDIA_RESUMED".GetHashCode();
-	public static readonly int NOTICE_MEDIA_STOP = "NOTICE_MEDIA_STOP".GetHashCode();
+	// The head-follow of the cinema's UI starts and stops on the control window's play and pause.
+	public static readonly int NOTICE_MEDIA_RESUMED = "ON_CINEMA_VEDIO_PLAY".GetHashCode();
+	public static readonly int NOTICE_MEDIA_STOP = "ON_CINEMA_VEDIO_PAUSE".GetHashCode();
 	public static readonly int NOTICE_MOUSE_IN = "NOTICE_MOUSE_IN".GetHashCode();
 	public static readonly int NOTICE_MOUSE_OUT = "NOTICE_MOUSE_OUT".GetHashCode();
 	public static readonly int NOTICE_WINDOW_OPEN = "NOTICE_WINDOW_OPEN".GetHashCode();

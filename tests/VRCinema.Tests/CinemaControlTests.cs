@@ -30,7 +30,7 @@ public class CinemaControlTests : EngineTest
     }
 
     /// The settings window of the cinema prefab: quality, sound and glossy panels, brightness, property, format/mode and the title.
-    internal static CinemaSetting SettingWindow(GameObject quality = null)
+    static CinemaSetting SettingWindow()
     {
         var go = new GameObject("CinemaSetting");
         go.SetActive(false);
@@ -41,9 +41,7 @@ public class CinemaControlTests : EngineTest
             return p;
         }
         CinemaSetting setting = go.AddComponent<CinemaSetting>();
-        setting.movieQuality = quality ?? Panel("Quality");
-        setting.movieQuality.transform.SetParent(go.transform);
-        setting.movieQuality.SetActive(false);
+        setting.movieQuality = Panel("Quality");
         setting.movieSound = Panel("Sound");
         setting.glossySetting = Panel("Glossy");
         setting.movieBrightness = Panel("Brightness");
@@ -156,6 +154,109 @@ public class CinemaControlTests : EngineTest
         Assert.Equal(showType.Pay_SeeOverBuyType, Singleton<PayMediaWarningManager>.Instance.mCurrentType);
         Assert.Same(MovieMgr.Instance.CurrentUserData.CurrentVideoDetail, Singleton<PayMediaWarningManager>.Instance.PayMentVedioDetail);
         Assert.False(tip.TexttipWindow.activeSelf);
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+    }
+
+    /// The UI turned to the head's pitch and yaw (it keeps its own roll).
+    static bool Facing(Transform t, float pitch, float yaw)
+    {
+        bool Near(float a, float b) { return System.Math.Abs(((a - b) % 360 + 540) % 360 - 180) < 1f; }
+        return Near(t.eulerAngles.x, pitch) && Near(t.eulerAngles.y, yaw);
+    }
+
+    [Fact]
+    public void TheCinemaUIFollowsTheHeadWhileTheFilmPlaysOnAndStaysWhenPaused()
+    {
+        TestStart.Splash();
+        Component control = null;
+        Transform ui = null;
+        PlayerLoop.Scenes["new_theater"] += scene =>
+        {
+            control = ControlWindow();
+            ui = new GameObject("CinemaUI").transform;
+            ui.gameObject.AddComponent<CinemaSpaceTrackUIEx>();
+        };
+        var film = new VideoDetail { Id = "film-42", Title = "Film 42", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-42.mp4" };
+        film.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
+        MovieMgr.Instance.PlayVideo(film);
+        Assert.True(PlayerLoop.RunUntil(() => Playing("http://media.example/film-42.mp4"), 8f));
+        GvrViewer.Instance.SetHeadOrientation(Quaternion.Euler(10, 40, 0));
+        PlayerLoop.RunFrames(30);
+        Assert.Equal(Quaternion.identity, ui.rotation);
+
+        Press(control, "OnPauseCB");
+        Press(control, "OnPlayCB");
+
+        PlayerLoop.RunFrames(60);
+        Assert.True(Facing(ui, 10, 40));
+        Assert.Equal(MEDIAPLAYER_STATE.PLAYING, CinemaPlayer.Instance.AndroidPlugin.GetCurrentState());
+        GvrViewer.Instance.SetHeadOrientation(Quaternion.Euler(0, -30, 0));
+        PlayerLoop.RunFrames(60);
+        Assert.True(Facing(ui, 0, -30));
+
+        Press(control, "OnPauseCB");
+        Quaternion kept = ui.rotation;
+        GvrViewer.Instance.SetHeadOrientation(Quaternion.Euler(0, 60, 0));
+        PlayerLoop.RunFrames(30);
+
+        Assert.Equal(kept, ui.rotation);
+        Assert.Equal(MEDIAPLAYER_STATE.PAUSED, CinemaPlayer.Instance.AndroidPlugin.GetCurrentState());
+    }
+
+    /// The cinema's menu bar as the prefab holds it: the main window, the film's title and the sound, quality and glossy buttons.
+    static CinemaWindowEx MenuBar(CinemaSetting setting)
+    {
+        var go = new GameObject("CinemaWindow");
+        go.SetActive(false);
+        CinemaWindowEx menu = go.AddComponent<CinemaWindowEx>();
+        menu.settingWindow = setting;
+        menu.mainWindow = TestStart.Child(go.transform, "Main").gameObject;
+        menu.movieTitle = TestStart.Child(menu.mainWindow.transform, "Title").gameObject.AddComponent<Text>();
+        menu.btns = new[] { "Sound", "Quality", "Glossy" }.Select(n => TestStart.Child(menu.mainWindow.transform, n).gameObject.AddComponent<Button>()).ToArray();
+        return menu;
+    }
+
+    [Fact]
+    public void TheMenuBarShowsTheFilmsTitleAndOpensOneSettingsPanelAtATime()
+    {
+        TestStart.Splash();
+        CinemaWindowEx menu = null;
+        PlayerLoop.Scenes["new_theater"] += scene => { menu = MenuBar(SettingWindow()); menu.gameObject.SetActive(true); };
+        const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"ST\",\"movieSource\":\"ONLINE\",\"progress\":0," +
+            "\"sid\":\"film-43\",\"title\":\"Film 43\",\"videoType\":\"movie\",\"path\":[{\"bittype\":\"ST\",\"url\":\"http://media.example/film-43-st.mp4\",\"renderType\":\"PLANE_2D\"}," +
+            "{\"bittype\":\"SD\",\"url\":\"http://media.example/film-43-sd.mp4\",\"renderType\":\"PLANE_2D\"}]}";
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://media.example/film-43-st.mp4^" + media);
+        Assert.True(PlayerLoop.RunUntil(() => Playing("http://media.example/film-43-st.mp4"), 8f));
+        CinemaSetting setting = menu.settingWindow;
+
+        Assert.True(PlayerLoop.RunUntil(() => menu.movieTitle.text == "Film 43", 3f));
+        Assert.True(menu.mainWindow.activeSelf);
+
+        menu.OnMovieQuality();
+
+        Assert.True(setting.gameObject.activeSelf);
+        Assert.True(setting.movieQuality.activeSelf);
+        Assert.True(setting.MovieTitleWindow.activeSelf);
+        PlayerLoop.RunFrames(15);
+        menu.OnSoundSetting();
+        Assert.True(setting.movieSound.activeSelf);
+        Assert.False(setting.movieQuality.activeSelf);
+        PlayerLoop.RunFrames(15);
+        menu.OnGlossySetting();
+        Assert.True(setting.glossySetting.activeSelf);
+        Assert.True(setting.movieBrightness.activeSelf);
+        Assert.False(setting.movieSound.activeSelf);
+        Assert.False(setting.MovieTitleWindow.activeSelf);
+        PlayerLoop.RunFrames(15);
+        menu.OnGlossySetting();
+        Assert.False(setting.glossySetting.activeSelf);
+        Assert.True(setting.MovieTitleWindow.activeSelf);
+        PlayerLoop.RunFrames(15);
+        menu.OnMovieQuality();
+        Assert.True(setting.movieQuality.activeSelf);
+        PlayerLoop.RunFrames(15);
+        menu.OnMovieQuality();
+        Assert.False(setting.movieQuality.activeSelf);
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
     }
 }
