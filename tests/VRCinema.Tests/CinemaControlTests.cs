@@ -73,24 +73,31 @@ public class CinemaControlTests : EngineTest
             && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING;
     }
 
-    [Fact]
-    public void NextAndPreviousPlayTheSeriesNeighbouringEpisodesAndTagThePaidOne()
+    /// Plays an episode of the series "Harbour Days" from its detail panel, with the control window in the cinema.
+    static Component PlayEpisode(string number)
     {
-        TestStart.Splash();
         PlayerLoop.Prefabs["Normal/Cinema/HomeTheater"] = () => CinemaSpaceTests.Space("HomeTheater", SpaceMode.SM_HOME);
         Component control = null;
         PlayerLoop.Scenes["new_theater"] += scene => control = ControlWindow();
-        PluginDataManager.GetInstance().userInfo = new UserInfo { mwid = 17, nickname = "Viewer", access_token = "token-17" };
         WData series = null;
         ShopWindowModel.Instance.GetTVPlayDetail("t001", d => series = d);
         Assert.True(PlayerLoop.RunUntil(() => series != null, 5f));
         TVDetailPanel panel = PanelTests.TVDetail().GetComponent<TVDetailPanel>();
         panel.gameObject.AddComponent<Canvas>();
         panel.InitData(series).Open();
+        panel.episodes.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == number).onClick.Invoke();
+        Assert.True(PlayerLoop.RunUntil(() => Playing("http://tv.media-cdn.example/vod/harbour_days_" + number + ".mp4"), 8f));
+        return control;
+    }
 
-        panel.episodes.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == "2").onClick.Invoke();
+    [Fact]
+    public void NextAndPreviousPlayTheSeriesNeighbouringEpisodesAndTagThePaidOne()
+    {
+        TestStart.Splash();
+        PluginDataManager.GetInstance().userInfo = new UserInfo { mwid = 17, nickname = "Viewer", access_token = "token-17" };
 
-        Assert.True(PlayerLoop.RunUntil(() => Playing("http://tv.media-cdn.example/vod/harbour_days_2.mp4"), 8f));
+        Component control = PlayEpisode("2");
+
         Transform window = control.transform;
         Button prev = window.Find("PrevBtn").GetComponent<Button>(), next = window.Find("NextBtn").GetComponent<Button>();
         Text nextTip = window.Find("NextBtn/Tip_Img/Tip_Text").GetComponent<Text>();
@@ -155,6 +162,21 @@ public class CinemaControlTests : EngineTest
         Assert.Same(MovieMgr.Instance.CurrentUserData.CurrentVideoDetail, Singleton<PayMediaWarningManager>.Instance.PayMentVedioDetail);
         Assert.False(tip.TexttipWindow.activeSelf);
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+    }
+
+    [Fact]
+    public void ALoggedOutViewerSeesThePaidTagWithoutAPaymentCheck()
+    {
+        TestStart.Splash();
+        int checks = TestStart.Server.Received.Count(q => q.Path == "/newVR-report-service/order/goodsPayed");
+
+        Component control = PlayEpisode("2");
+
+        Text nextTip = control.transform.Find("NextBtn/Tip_Img/Tip_Text").GetComponent<Text>();
+        Assert.True(PlayerLoop.RunUntil(() => nextTip.text == "<color=#d7bf48>[付费]</color>Harbour Days...", 5f));
+        Assert.Equal("Harbour Days 1", control.transform.Find("PrevBtn/Tip_Img/Tip_Text").GetComponent<Text>().text);
+        PlayerLoop.RunFrames(10);
+        Assert.Equal(checks, TestStart.Server.Received.Count(q => q.Path == "/newVR-report-service/order/goodsPayed"));
     }
 
     /// The UI turned to the head's pitch and yaw (it keeps its own roll).
