@@ -41,9 +41,9 @@ public class PlayerInfoWindow : UIWindow, IPointerExitHandler
 
         // The cursor moves before Show, and Show reactivates it.
         detailWindow.SetCursorPosition(currentHandler.transform);
-        // The team and player indices come from the names "Players-<team>" on the parent and
-        // "Player-<n>" on the row, so renaming these objects breaks the data path.
-        detailWindow.SetIndex(currentHandler.transform.parent.name.Replace("Players-", ""), currentHandler.transform.name.Replace("Player-", ""));
+        // The team index comes from the name "Players-<team>" of the list the row is in, the player
+        // index from the row's place in that list.
+        detailWindow.SetIndex(currentHandler.transform.parent.name.Replace("Players-", ""), currentHandler.transform.GetSiblingIndex().ToString());
         detailWindow.Show();
     }
 

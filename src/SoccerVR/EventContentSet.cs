@@ -42,10 +42,6 @@ namespace SoccerVR
             //注册事件
             SceneManager.CurScene.Events.AddListener(SceneFootball.Event_Push, SetContent);
             SceneManager.CurScene.Events.AddListener(SceneFootball.Event_Score, SetSocre);
-            // Team names are read once at start; a later team change in the data is not seen by
-            // SetTeamLogo.
-            HostTeamName = VRSingleton<VRData>.Instance.GetResultWithPath("Data/GameInformation/RealTime/Pull_Push/TeamInformation/0/Name")?.ToString();
-            GuestTeamName = VRSingleton<VRData>.Instance.GetResultWithPath("Data/GameInformation/RealTime/Pull_Push/TeamInformation/1/Name")?.ToString();
 
         }
         private void OnDisable()
@@ -81,6 +77,8 @@ namespace SoccerVR
         /// </summary>
         private void SetTeamLogo(string teamName)
         {
+            HostTeamName = VRSingleton<VRData>.Instance.GetResultWithPath("Data/GameInformation/RealTime/Pull_Push/TeamInformation/0/Name")?.ToString();
+            GuestTeamName = VRSingleton<VRData>.Instance.GetResultWithPath("Data/GameInformation/RealTime/Pull_Push/TeamInformation/1/Name")?.ToString();
             string imgPath = string.Empty;
             if (teamName == HostTeamName)
             {

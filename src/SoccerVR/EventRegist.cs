@@ -43,12 +43,13 @@ namespace SoccerVR
             StartCoroutine(RegisterEvent());
             prefabInfoQueue = new Queue<object>();
             state = AnimationState.invisible;
-            animator = eventPrefab.GetComponentInChildren<Animator>();
         }
         IEnumerator RegisterEvent()
         {
             // Yielding an int waits one frame, not four seconds.
             yield return 4;
+            eventPrefab = UITools.AddChild(SceneManager.CurScene.UIRoot.gameObject, AssetManager.Load<GameObject>("Prefabs\\SceneFootball\\EventPrefab"), Vector3.zero);
+            animator = eventPrefab.GetComponentInChildren<Animator>();
             Debug.Log("OnShow Event");
             VRSingleton<VRData>.Instance.RegisterListener("Data/GameInformation/RealTime/Push/Referee", SetInfo);
             VRSingleton<VRData>.Instance.RegisterListener("Data/GameInformation/RealTime/Push/GameScore", SetInfo);
@@ -67,7 +68,7 @@ namespace SoccerVR
                 objInfo = JsonMapper.ToObject<ScoreInfo>(info);
             }
             // A message equal to the queue head is queued only when more than 1 s has passed since
-            // the last enqueue. Otherwise it falls through and is still queued below.
+            // the last enqueue.
             if (prefabInfoQueue.Count > 0)
             {
                 object peek = prefabInfoQueue.Peek();
@@ -77,8 +78,8 @@ namespace SoccerVR
                     {
                         prefabInfoQueue.Enqueue(objInfo);
                         _Time = Time.timeSinceLevelLoad;
-                        return;
                     }
+                    return;
                 }
             }
             prefabInfoQueue.Enqueue(objInfo);

@@ -25,6 +25,9 @@ namespace Stubs.Server
                 path += "/{s" + depth + "}";
                 server.Map("GET", Hosts, path, Answer);
             }
+            // Every team logo address answers the one picture in Data/logo.png.
+            byte[] logo = File.ReadAllBytes(Path.Combine(server.DataDir, "logo.png"));
+            server.Map("GET", new[] { "img.soccer.example" }, "/team/{file}", q => new StubResponse { ContentType = "image/png", Body = logo });
         }
 
         StubResponse Answer(StubRequest q)

@@ -19,12 +19,12 @@ public class FootballTests : EngineTest
     SceneWelcome welcome;
 
     /// Sets a field as the Inspector would.
-    static void Set(object target, string field, object value)
+    internal static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 
-    static void Window<T>(Action<T> build) where T : UIWindow
+    internal static void Window<T>(Action<T> build) where T : UIWindow
     {
         PlayerLoop.Prefabs["Prefabs/Windows/" + typeof(T).Name] = () =>
         {
@@ -103,24 +103,36 @@ public class FootballTests : EngineTest
     /// parameters lead there).
     void Launch(string json)
     {
+        dialog = Launch(PersistentPath, json, scene => football = scene, scene => welcome = scene);
+    }
+
+    /// The same for any test: `loaded` is given the football scene's root object when it loads, to add
+    /// the scene's own objects.
+    internal static GlobalUIManager Launch(string persistentPath, string json, Action<SceneFootball> loaded, Action<SceneWelcome> welcomeLoaded = null)
+    {
         TestStart.Splash();
         // A match's stream runs 90 minutes.
         EasyMovieTexture.Length = 90 * 60 * 1000;
-        string dir = Path.Combine(PersistentPath, "AssetBundles");
+        string dir = Path.Combine(persistentPath, "AssetBundles");
         Directory.CreateDirectory(dir);
         File.WriteAllBytes(Path.Combine(dir, "Android"), new byte[] { 1 });
-        dialog = Dialog();
+        GlobalUIManager dialog = Dialog();
         Windows();
         PlayerLoop.Scenes["SoccerVRSplash"] = scene => new GameObject("SoccerVRSplash").AddComponent<VRSplash>();
-        PlayerLoop.Scenes["SoccerVR/Scenes/Welcome"] = scene => welcome = new GameObject("Welcome").AddComponent<SceneWelcome>();
+        PlayerLoop.Scenes["SoccerVR/Scenes/Welcome"] = scene =>
+        {
+            SceneWelcome welcome = new GameObject("Welcome").AddComponent<SceneWelcome>();
+            welcomeLoaded?.Invoke(welcome);
+        };
         PlayerLoop.Scenes["SoccerVR/Scenes/Football"] = scene =>
         {
-            football = new GameObject("Football").AddComponent<SceneFootball>();
+            SceneFootball football = new GameObject("Football").AddComponent<SceneFootball>();
             CameraSlotEnv env = new GameObject("CameraSlotEnv").AddComponent<CameraSlotEnv>();
             env.VIP_YaoBi = new GameObject("VIP_YaoBi");
             env.VIP_DianTu = new GameObject("VIP_DianTu");
             env.VIP_FeiMao = new GameObject("VIP_FeiMao");
             football.CameraSlotEnv = env;
+            loaded(football);
         };
 
         UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startSoccerVR^^" + json);
@@ -128,6 +140,7 @@ public class FootballTests : EngineTest
         Assert.True(PlayerLoop.RunUntil(() => dialog.Dialog.activeSelf, 10f));
         Click(dialog.CancelButton);
         Assert.True(PlayerLoop.RunUntil(() => SoccerVR.SceneManager.CurScene != null && !SoccerVR.SceneManager.IsLoading, 10f));
+        return dialog;
     }
 
     public override void Dispose()
@@ -153,7 +166,7 @@ public class FootballTests : EngineTest
         return (string)typeof(VideoPlayerLauncherPlayer).GetField("url", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player);
     }
 
-    static void Push(string path, string data)
+    internal static void Push(string path, string data)
     {
         UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PersistConnectionOnReceive^{\"msg_data\":{\"business_data\":{\"Path\":\"" + path + "\",\"Ts\":-1,\"Data\":" + data + "}}}");
     }

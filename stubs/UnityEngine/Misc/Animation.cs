@@ -33,8 +33,11 @@ namespace UnityEngine
         [NonSerialized] Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 
         public void Play(string stateName) { m_State = stateName; }
-        public void SetTrigger(string name) { m_Parameters[name] = true; }
+        public void SetTrigger(string name) { m_Parameters[name] = true; string state; if (TriggerTransitions.TryGetValue(name, out state)) m_State = state; }
         public void SetBool(string name, bool value) { m_Parameters[name] = value; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State }; }
+
+        /// The controller asset's transitions as the host sets them: a trigger goes to its state at once.
+        public Dictionary<string, string> TriggerTransitions = new Dictionary<string, string>();
     }
 }
