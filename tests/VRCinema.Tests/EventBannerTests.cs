@@ -78,6 +78,7 @@ public class EventBannerTests : EngineTest
     public void ARefereesCardPushShowsTheCardBannerWithThePlayersNameAndItLeavesAgain()
     {
         Launch();
+        banner.TeamLogo.texture = null;
         FootballTests.Push("Data/GameInformation/RealTime/Push/Referee", Referee("Dan Hart", "1", "Blue Harbour", "{\"CardGiven\":\"Red\"}"));
         Assert.True(PlayerLoop.RunUntil(() => banner.PlayerName.text == "Dan Hart", 2f));
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("eventShow"));
@@ -86,8 +87,8 @@ public class EventBannerTests : EngineTest
         Assert.Same(icons[0], banner.ActionIcon.overrideSprite);
         Assert.Equal(Color.red, banner.ActionIcon.color);
         // The visitor's logo comes with it.
-        Assert.True(PlayerLoop.RunUntil(() => banner.TeamLogo.texture is Texture2D, 3f));
-        Assert.Contains(TestStart.Server.Received, r => r.Path == "/team/blue.png");
+        Assert.True(PlayerLoop.RunUntil(() => banner.TeamLogo.texture != null, 3f));
+        Assert.Same(TextureManager.Instance.FindInMemory("http://img.soccer.example/team/blue.png", 0, 0), banner.TeamLogo.texture);
 
         // Nothing else is queued: the banner leaves after a second.
         Assert.True(PlayerLoop.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"), 3f));

@@ -26,7 +26,8 @@ namespace UnityEngine
         public bool IsName(string name) { return m_Name == name; }
     }
 
-    /// With no controller asset, the state changes only through Play; parameters are kept as set.
+    /// With no controller asset, the state changes through Play, or through a trigger that the host
+    /// gave a transition (TriggerTransitions); parameters are kept as set.
     public sealed class Animator : Behaviour
     {
         [NonSerialized] string m_State = "";
