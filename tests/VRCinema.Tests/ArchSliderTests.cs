@@ -83,28 +83,7 @@ public class ArchSliderTests : EngineTest
     /// The launcher opens match 7; returns once the football scene has loaded.
     void Launch(string json)
     {
-        TestStart.Splash();
-        EasyMovieTexture.Length = 90 * 60 * 1000;
-        string dir = Path.Combine(PersistentPath, "AssetBundles");
-        Directory.CreateDirectory(dir);
-        File.WriteAllBytes(Path.Combine(dir, "Android"), new byte[] { 1 });
-        dialog = Dialog();
-        FootballTests.Windows();
-        PlayerLoop.Scenes["SoccerVRSplash"] = scene => new GameObject("SoccerVRSplash").AddComponent<VRSplash>();
-        PlayerLoop.Scenes["SoccerVR/Scenes/Welcome"] = scene => welcome = new GameObject("Welcome").AddComponent<SceneWelcome>();
-        PlayerLoop.Scenes["SoccerVR/Scenes/Football"] = scene =>
-        {
-            football = new GameObject("Football").AddComponent<SceneFootball>();
-            CameraSlotEnv env = new GameObject("CameraSlotEnv").AddComponent<CameraSlotEnv>();
-            env.VIP_YaoBi = new GameObject("VIP_YaoBi");
-            env.VIP_DianTu = new GameObject("VIP_DianTu");
-            env.VIP_FeiMao = new GameObject("VIP_FeiMao");
-            football.CameraSlotEnv = env;
-        };
-        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startSoccerVR^^" + json);
-        Assert.True(PlayerLoop.RunUntil(() => dialog.Dialog.activeSelf, 10f));
-        Click(dialog.CancelButton);
-        Assert.True(PlayerLoop.RunUntil(() => SoccerVR.SceneManager.CurScene != null && !SoccerVR.SceneManager.IsLoading, 10f));
+        dialog = FootballTests.Launch(PersistentPath, json, scene => football = scene, scene => welcome = scene);
         Assert.True(PlayerLoop.RunUntil(() => football.CameraSlot.GetCurCameraSlot() != null, 2f));
     }
 

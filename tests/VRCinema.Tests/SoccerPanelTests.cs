@@ -127,10 +127,10 @@ public class SoccerPanelTests : EngineTest
         {
             Transform players = Add<RectTransform>(vip.TeamsGroup.transform, "PlayersOf" + team);
             ListController list = players.gameObject.AddComponent<ListController>();
-            list.configFileName = "Config/TeamPlayersOf" + team;
+            list.configFileName = team == "Host" ? "Config/PlayerListHost" : "Config/PlayListVisitor";
             list.childContainer = players;
             list.prefab = Add<RectTransform>(players, "Player").gameObject;
-            foreach (string field in new[] { "Number", "Player", "Position" })
+            foreach (string field in new[] { "Number", "Name", "Position" })
                 Add<Text>(list.prefab.transform, field);
         }
 
@@ -153,35 +153,15 @@ public class SoccerPanelTests : EngineTest
     /// bundle manifest. Returns once the football scene has loaded.
     void Launch(string behaviour, string slot)
     {
-        TestStart.Splash();
-        EasyMovieTexture.Length = 90 * 60 * 1000;
-        string dir = Path.Combine(PersistentPath, "AssetBundles");
-        Directory.CreateDirectory(dir);
-        File.WriteAllBytes(Path.Combine(dir, "Android"), new byte[] { 1 });
-        dialog = Dialog();
-        FootballTests.Windows();
-        PanelWindows();
-        PlayerLoop.Scenes["SoccerVRSplash"] = scene => new GameObject("SoccerVRSplash").AddComponent<VRSplash>();
-        PlayerLoop.Scenes["SoccerVR/Scenes/Welcome"] = scene => welcome = new GameObject("Welcome").AddComponent<SceneWelcome>();
-        PlayerLoop.Scenes["SoccerVR/Scenes/Football"] = scene =>
+        dialog = FootballTests.Launch(PersistentPath, "{\"behaviour\":\"" + behaviour + "\",\"defaultSlot\":\"" + slot + "\",\"currentProgress\":0}", scene =>
         {
-            football = new GameObject("Football").AddComponent<SceneFootball>();
-            CameraSlotEnv env = new GameObject("CameraSlotEnv").AddComponent<CameraSlotEnv>();
-            env.VIP_YaoBi = new GameObject("VIP_YaoBi");
-            env.VIP_DianTu = new GameObject("VIP_DianTu");
-            env.VIP_FeiMao = new GameObject("VIP_FeiMao");
-            football.CameraSlotEnv = env;
+            football = scene;
+            PanelWindows();
             // The scene's window layouts by camera slot.
             football.Config.Windows.Add(new UIConfig { Name = "Public360Camera_NavigationWindow", LocalPos = new Vector3(0, -2, 6), LocalEuler = new Vector3(30, 0, 0), LocalScale = Vector3.one });
             football.Config.Windows.Add(new UIConfig { Name = "Spidercam_NavigationWindow", LocalPos = new Vector3(0, -4, 3), LocalEuler = new Vector3(60, 0, 0), LocalScale = new Vector3(0.5f, 0.5f, 0.5f) });
-            VipWindow(env.VIP_FeiMao.transform);
-        };
-
-        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startSoccerVR^^{\"behaviour\":\"" + behaviour + "\",\"defaultSlot\":\"" + slot + "\",\"currentProgress\":0}");
-        // No asset manifest is served: go on without it.
-        Assert.True(PlayerLoop.RunUntil(() => dialog.Dialog.activeSelf, 10f));
-        Click(dialog.CancelButton);
-        Assert.True(PlayerLoop.RunUntil(() => SoccerVR.SceneManager.CurScene != null && !SoccerVR.SceneManager.IsLoading, 10f));
+            VipWindow(football.CameraSlotEnv.VIP_FeiMao.transform);
+        }, scene => welcome = scene);
         Assert.True(PlayerLoop.RunUntil(() => football.CameraSlot != null && football.CameraSlot.GetCurCameraSlot() != null, 2f));
         PlayerLoop.RunFrames(2);
         // The exit button's click event, as the window's prefab sets it.
@@ -344,7 +324,7 @@ public class SoccerPanelTests : EngineTest
     public void TheVipWindowsTabsShowTheLineUpsTheStatisticsOrTheScoreboardOfTheMatch()
     {
         Launch("live://live?MatchID=7", "Public");
-        Text[] hostPlayers = vip.TeamsGroup.transform.Find("PlayersOfHost").GetComponentsInChildren<Text>().Where(t => t.name == "Player").ToArray();
+        Text[] hostPlayers = vip.TeamsGroup.transform.Find("PlayersOfHost").GetComponentsInChildren<Text>().Where(t => t.name == "Name").ToArray();
         Assert.Equal(new[] { "Adam Reed", "Ben Cole" }, hostPlayers.Select(t => t.text));
         Assert.Equal("10", vip.TeamsGroup.transform.Find("PlayersOfVisitor").GetComponentsInChildren<Text>().First(t => t.name == "Number").text);
         ProgressBarControl shots = vip.StatisticGroup.transform.Find("ShotsHost").GetComponent<ProgressBarControl>();
@@ -380,15 +360,15 @@ public class SoccerPanelTests : EngineTest
     {
         Launch("live://live?MatchID=7", "Public");
         Transform host = vip.TeamsGroup.transform.Find("PlayersOfHost");
-        Func<string[]> shown = () => host.GetComponentsInChildren<Text>().Where(t => t.name == "Player").Select(t => t.text).ToArray();
+        Func<string[]> shown = () => host.GetComponentsInChildren<Text>().Where(t => t.name == "Name").Select(t => t.text).ToArray();
         Assert.Equal(11, host.childCount - 1);
         Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation",
-            "[[" + string.Join(",", Enumerable.Range(1, 12).Select(i => "{\"Player\":\"P" + i + "\",\"Number\":\"" + i + "\",\"Position\":\"MF\"}")) + "],[{\"Player\":\"Carl Moss\",\"Number\":\"10\",\"Position\":\"MF\"}]]");
+            "[{\"Player\":[" + string.Join(",", Enumerable.Range(1, 12).Select(i => "{\"Name\":\"P" + i + "\",\"Number\":\"" + i + "\",\"Position\":\"MF\"}")) + "]},{\"Player\":[{\"Name\":\"Carl Moss\",\"Number\":\"10\",\"Position\":\"MF\"}]}]");
         Assert.True(PlayerLoop.RunUntil(() => shown().Length == 12, 2f));
         Assert.Equal("P12", shown()[11]);
         Assert.Equal(12, host.childCount - 1);
 
-        Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation", "[[{\"Player\":\"Adam Reed\",\"Number\":\"9\",\"Position\":\"FW\"}],[]]");
+        Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation", "[{\"Player\":[{\"Name\":\"Adam Reed\",\"Number\":\"9\",\"Position\":\"FW\"}]},{\"Player\":[]}]");
         Assert.True(PlayerLoop.RunUntil(() => shown().Length == 1, 2f));
         Assert.Equal("Adam Reed", shown()[0]);
         Assert.Empty(vip.TeamsGroup.transform.Find("PlayersOfVisitor").GetComponentsInChildren<Text>());
