@@ -12,7 +12,7 @@ using static SoccerTests;
 
 /// The match timeline of the football scene: the score window, each team's event markers on its arc,
 /// the gaze zoom and the replay's scrub bar.
-public class ArchSliderTests : EngineTest
+public class ArchSliderTests : MatchTest
 {
     GlobalUIManager dialog;
     SceneFootball football;
@@ -85,23 +85,6 @@ public class ArchSliderTests : EngineTest
     {
         dialog = FootballTests.Launch(PersistentPath, json, scene => football = scene, scene => welcome = scene);
         Assert.True(PlayerLoop.RunUntil(() => football.CameraSlot.GetCurCameraSlot() != null, 2f));
-    }
-
-    public override void Dispose()
-    {
-        if (SoccerVR.SceneManager.CurScene != null)
-            SoccerVR.SceneManager.CurScene.Unload();
-        RallaLia.VRApplication.Destroysingleton();
-        PlayerLoop.RunFrames(1);
-        RallaLia.VRApplication.ChangeFirstScene = null;
-        SoccerVR.SceneManager.CurScene = null;
-        PluginManager.Dispather.ClearAll();
-        base.Dispose();
-    }
-
-    static void Push(string path, string data)
-    {
-        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PersistConnectionOnReceive^{\"msg_data\":{\"business_data\":{\"Path\":\"" + path + "\",\"Ts\":-1,\"Data\":" + data + "}}}");
     }
 
     ArchSliderController Slider { get { return football.UIRoot.GetComponentInChildren<ArchSliderController>(true); } }
@@ -187,7 +170,7 @@ public class ArchSliderTests : EngineTest
         Assert.Single(Markers(host));
         Assert.Single(Markers(visitor));
 
-        Push("Data/GameInformation/RealTime/Push/GameScore", "{\"Player\":\"Carl Moss\",\"Number\":\"10\",\"Team\":\"Blue Harbour\",\"MatchTime\":\"60:02\",\"Score\":[1,1]}");
+        FootballTests.Push("Data/GameInformation/RealTime/Push/GameScore", "{\"Player\":\"Carl Moss\",\"Number\":\"10\",\"Team\":\"Blue Harbour\",\"MatchTime\":\"60:02\",\"Score\":[1,1]}");
         PlayerLoop.RunFrames(1);
         Assert.Equal("1-1", Slider.ScoreWindow.Score.text);
         GameObject goal = Markers(visitor).Last();
@@ -195,7 +178,7 @@ public class ArchSliderTests : EngineTest
         Assert.Equal("Carl Moss", Label(goal, "PlayerName"));
         Assert.Equal("60:02", Label(goal, "Time"));
 
-        Push("Data/GameInformation/RealTime/Push/Referee", "{\"Player\":\"Adam Reed\",\"Number\":\"9\",\"Team\":\"Red Lions\",\"MatchTime\":\"75:00\",\"Action\":{\"PlayerExchange\":{\"Player\":\"Ben Cole\",\"Number\":\"14\"}}}");
+        FootballTests.Push("Data/GameInformation/RealTime/Push/Referee", "{\"Player\":\"Adam Reed\",\"Number\":\"9\",\"Team\":\"Red Lions\",\"MatchTime\":\"75:00\",\"Action\":{\"PlayerExchange\":{\"Player\":\"Ben Cole\",\"Number\":\"14\"}}}");
         PlayerLoop.RunFrames(1);
         GameObject exchange = Markers(host).Last();
         Assert.StartsWith("ExchangeEventPoint", exchange.name);
@@ -203,15 +186,15 @@ public class ArchSliderTests : EngineTest
         Assert.Equal("Ben Cole", Label(exchange, "PlayerName2"));
 
         // A free kick gets no marker; a penalty shot does.
-        Push("Data/GameInformation/RealTime/Push/Referee", "{\"Player\":\"Carl Moss\",\"Number\":\"10\",\"Team\":\"Blue Harbour\",\"MatchTime\":\"80:00\",\"Action\":{\"Penalty\":\"FreeKick\"}}");
+        FootballTests.Push("Data/GameInformation/RealTime/Push/Referee", "{\"Player\":\"Carl Moss\",\"Number\":\"10\",\"Team\":\"Blue Harbour\",\"MatchTime\":\"80:00\",\"Action\":{\"Penalty\":\"FreeKick\"}}");
         PlayerLoop.RunFrames(1);
         Assert.Equal(2, Markers(visitor).Length);
-        Push("Data/GameInformation/RealTime/Push/Referee", "{\"Player\":\"Carl Moss\",\"Number\":\"10\",\"Team\":\"Blue Harbour\",\"MatchTime\":\"81:00\",\"Action\":{\"Penalty\":\"PenaltyShot\"}}");
+        FootballTests.Push("Data/GameInformation/RealTime/Push/Referee", "{\"Player\":\"Carl Moss\",\"Number\":\"10\",\"Team\":\"Blue Harbour\",\"MatchTime\":\"81:00\",\"Action\":{\"Penalty\":\"PenaltyShot\"}}");
         PlayerLoop.RunFrames(1);
         Assert.StartsWith("PenaltyShotEventPoint", Markers(visitor).Last().name);
 
         // The end of the game leaves the match; the timeline reads the clock until it is gone.
-        Push("Data/GameInformation/RealTime/Push/CurrentTime/GameState", "\"AfterTheGame\"");
+        FootballTests.Push("Data/GameInformation/RealTime/Push/CurrentTime/GameState", "\"AfterTheGame\"");
         Assert.True(PlayerLoop.RunUntil(() => dialog.Dialog.activeSelf, 2f));
         Click(dialog.OkButton);
         Assert.True(PlayerLoop.RunUntil(() => welcome != null && SoccerVR.SceneManager.CurScene == welcome && !SoccerVR.SceneManager.IsLoading, 5f));

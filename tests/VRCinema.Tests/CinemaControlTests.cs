@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// The cinema's player controls: previous/next episode, the try-see countdown, the menus and the head-follow of the UI.
-public class CinemaControlTests : EngineTest
+public class CinemaControlTests : CinemaTest
 {
     static readonly System.Type ControlType = typeof(CinemaPlayer).Assembly.GetType("CinemaControlWindowEx");
 
@@ -20,12 +20,6 @@ public class CinemaControlTests : EngineTest
     public override void Dispose()
     {
         PluginDataManager.GetInstance().userInfo = null;
-        if (SceneManager.GetActiveScene().name == "new_theater")
-        {
-            SceneManager.LoadScene("Empty");
-            PlayerLoop.RunFrames(2);
-        }
-        EasyMovieTexture.Length = 120000;
         base.Dispose();
     }
 

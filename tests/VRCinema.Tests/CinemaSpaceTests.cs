@@ -18,15 +18,7 @@ public class CinemaSpaceTests : EngineTest
         NotificationCenter.GetInstance().notificationDelegateDict.Remove(NotificationDefine.SWITCH_PLAY_MODE);
         PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => Space("IMAX", SpaceMode.SM_IMAX);
         PlayerLoop.Prefabs["Normal/Cinema/HomeTheater"] = () => Space("HomeTheater", SpaceMode.SM_HOME);
-        PlayerLoop.Scenes["new_theater"] = scene =>
-        {
-            var root = new GameObject("CinemaPlayer");
-            root.SetActive(false);
-            CinemaPlayer player = root.AddComponent<CinemaPlayer>();
-            player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
-            player.space = new GameObject("Space");
-            root.SetActive(true);
-        };
+        PlayerLoop.Scenes["new_theater"] = scene => CinemaTest.Player();
     }
 
     public override void Dispose()

@@ -5,22 +5,19 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class CinemaTests : EngineTest
+/// A test that plays a film: it leaves the cinema as the program does.
+public abstract class CinemaTest : EngineTest
 {
-    public CinemaTests()
+    /// The cinema player of scene "new_theater", on Android, with its space.
+    internal static CinemaPlayer Player()
     {
-        EasyMovieTexture.Length = 2000;
-        SplitPlayerTool.Events.Clear();
-        PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => Space(SpaceMode.SM_IMAX);
-        PlayerLoop.Scenes["new_theater"] = scene =>
-        {
-            var root = new GameObject("CinemaPlayer");
-            root.SetActive(false);
-            CinemaPlayer player = root.AddComponent<CinemaPlayer>();
-            player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
-            player.space = new GameObject("Space");
-            root.SetActive(true);
-        };
+        var root = new GameObject("CinemaPlayer");
+        root.SetActive(false);
+        CinemaPlayer player = root.AddComponent<CinemaPlayer>();
+        player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
+        player.space = new GameObject("Space");
+        root.SetActive(true);
+        return player;
     }
 
     public override void Dispose()
@@ -33,6 +30,15 @@ public class CinemaTests : EngineTest
         }
         EasyMovieTexture.Length = 120000;
         base.Dispose();
+    }
+}
+
+public class CinemaTests : CinemaTest
+{
+    public CinemaTests()
+    {
+        EasyMovieTexture.Length = 2000;
+        CinemaWindowTests.Cinema();
     }
 
     /// A space prefab as the scene's art holds it: a first mesh and the flat screen "Sreen".

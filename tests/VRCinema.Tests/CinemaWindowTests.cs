@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class CinemaWindowTests : EngineTest
+public class CinemaWindowTests : CinemaTest
 {
     public CinemaWindowTests()
     {
@@ -17,26 +17,12 @@ public class CinemaWindowTests : EngineTest
     {
         SplitPlayerTool.Events.Clear();
         PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => CinemaTests.Space(SpaceMode.SM_IMAX);
-        PlayerLoop.Scenes["new_theater"] = scene =>
-        {
-            var root = new GameObject("CinemaPlayer");
-            root.SetActive(false);
-            CinemaPlayer player = root.AddComponent<CinemaPlayer>();
-            player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
-            player.space = new GameObject("Space");
-            root.SetActive(true);
-        };
+        PlayerLoop.Scenes["new_theater"] = scene => CinemaTest.Player();
     }
 
     public override void Dispose()
     {
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        if (SceneManager.GetActiveScene().name == "new_theater")
-        {
-            SceneManager.LoadScene("Empty");
-            PlayerLoop.RunFrames(2);
-        }
-        EasyMovieTexture.Length = 120000;
         base.Dispose();
     }
 

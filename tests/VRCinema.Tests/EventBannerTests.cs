@@ -8,7 +8,7 @@ using static SoccerTests;
 
 /// The event banner of a live match: the referee's and the score's pushes come down as an animated
 /// banner with the card, penalty, goal or substitution.
-public class EventBannerTests : EngineTest
+public class EventBannerTests : MatchTest
 {
     SceneFootball football;
     EventContentSet banner;
@@ -60,18 +60,6 @@ public class EventBannerTests : EngineTest
     static string Referee(string player, string number, string team, string action)
     {
         return "{\"Player\":\"" + player + "\",\"Number\":\"" + number + "\",\"Team\":\"" + team + "\",\"MatchTime\":\"70:00\",\"Action\":" + action + "}";
-    }
-
-    public override void Dispose()
-    {
-        if (SoccerVR.SceneManager.CurScene != null)
-            SoccerVR.SceneManager.CurScene.Unload();
-        RallaLia.VRApplication.Destroysingleton();
-        PlayerLoop.RunFrames(1);
-        RallaLia.VRApplication.ChangeFirstScene = null;
-        SoccerVR.SceneManager.CurScene = null;
-        PluginManager.Dispather.ClearAll();
-        base.Dispose();
     }
 
     [Fact]

@@ -12,7 +12,23 @@ using static SoccerTests;
 
 /// Watching a match in SoccerVR: the launcher opens the football scene of a match, its stream plays,
 /// camera slots switch and the director's pushes reach it.
-public class FootballTests : EngineTest
+/// A test that starts SoccerVR: it leaves the match, the framework and the launcher's listeners behind it.
+public abstract class MatchTest : EngineTest
+{
+    public override void Dispose()
+    {
+        if (SoccerVR.SceneManager.CurScene != null)
+            SoccerVR.SceneManager.CurScene.Unload();
+        RallaLia.VRApplication.Destroysingleton();
+        PlayerLoop.RunFrames(1);
+        RallaLia.VRApplication.ChangeFirstScene = null;
+        SoccerVR.SceneManager.CurScene = null;
+        PluginManager.Dispather.ClearAll();
+        base.Dispose();
+    }
+}
+
+public class FootballTests : MatchTest
 {
     GlobalUIManager dialog;
     SceneFootball football;
@@ -135,18 +151,6 @@ public class FootballTests : EngineTest
         Click(dialog.CancelButton);
         Assert.True(PlayerLoop.RunUntil(() => SoccerVR.SceneManager.CurScene != null && !SoccerVR.SceneManager.IsLoading, 10f));
         return dialog;
-    }
-
-    public override void Dispose()
-    {
-        if (SoccerVR.SceneManager.CurScene != null)
-            SoccerVR.SceneManager.CurScene.Unload();
-        RallaLia.VRApplication.Destroysingleton();
-        PlayerLoop.RunFrames(1);
-        RallaLia.VRApplication.ChangeFirstScene = null;
-        SoccerVR.SceneManager.CurScene = null;
-        PluginManager.Dispather.ClearAll();
-        base.Dispose();
     }
 
     /// The provider of saved data keeps the device's folder from its first use; each test has its own.

@@ -13,12 +13,7 @@ public class LogoTests : EngineTest
         PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => CinemaTests.Space(SpaceMode.SM_IMAX);
         PlayerLoop.Scenes["new_theater"] = scene =>
         {
-            var root = new GameObject("CinemaPlayer");
-            root.SetActive(false);
-            CinemaPlayer player = root.AddComponent<CinemaPlayer>();
-            player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
-            player.space = new GameObject("Space");
-            root.SetActive(true);
+            CinemaTest.Player();
             var go = new GameObject("Logo", typeof(RectTransform));
             go.AddComponent<RawImage>();
             go.transform.localPosition = new Vector3(1f, 2f, 10f);

@@ -30,12 +30,7 @@ public class LotteryTests : EngineTest
             AppThreaterScene theatre = root.AddComponent<AppThreaterScene>();
             theatre.rootView = TestStart.Child(root.transform, "Views");
             theatre.rootDialog = TestStart.Child(root.transform, "Dialogs");
-            var cinema = new GameObject("CinemaPlayer");
-            cinema.SetActive(false);
-            CinemaPlayer player = cinema.AddComponent<CinemaPlayer>();
-            player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
-            player.space = new GameObject("Space");
-            cinema.SetActive(true);
+            CinemaTest.Player();
         };
         PlayerLoop.Prefabs["Normal/TreasureBox/TreasureBox"] = () =>
         {

@@ -16,12 +16,7 @@ public class PaymentTests : EngineTest
         PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => CinemaTests.Space(SpaceMode.SM_IMAX);
         PlayerLoop.Scenes["new_theater"] = scene =>
         {
-            var root = new GameObject("CinemaPlayer");
-            root.SetActive(false);
-            CinemaPlayer player = root.AddComponent<CinemaPlayer>();
-            player.platformFlag = CinemaPlayer.PLATFORM.ANDROID;
-            player.space = new GameObject("Space");
-            root.SetActive(true);
+            CinemaTest.Player();
             tip = TipWindow();
         };
         PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = PromptView;

@@ -12,7 +12,7 @@ using static SoccerTests;
 /// The panels of a match in SoccerVR: the settings (brightness and volume to the launcher), the
 /// navigation, the poly control panel, and the VIP window whose tabs show views bound to the match
 /// data by their config files.
-public class SoccerPanelTests : EngineTest
+public class SoccerPanelTests : MatchTest
 {
     GlobalUIManager dialog;
     SceneFootball football;
@@ -198,20 +198,8 @@ public class SoccerPanelTests : EngineTest
         return Get<System.Collections.Generic.List<SettingPercentImage>>(w, "percentImages").Count(s => s.State == SettingPercentImage.ImageState.Selected);
     }
 
-    static void Push(string path, string data)
-    {
-        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PersistConnectionOnReceive^{\"msg_data\":{\"business_data\":{\"Path\":\"" + path + "\",\"Ts\":-1,\"Data\":" + data + "}}}");
-    }
-
     public override void Dispose()
     {
-        if (SoccerVR.SceneManager.CurScene != null)
-            SoccerVR.SceneManager.CurScene.Unload();
-        RallaLia.VRApplication.Destroysingleton();
-        PlayerLoop.RunFrames(1);
-        RallaLia.VRApplication.ChangeFirstScene = null;
-        SoccerVR.SceneManager.CurScene = null;
-        PluginManager.Dispather.ClearAll();
         SettingTool.Volume = volume;
         SettingTool.MaxVolume = maxVolume;
         SettingTool.Brightness = brightness;
@@ -349,7 +337,7 @@ public class SoccerPanelTests : EngineTest
         Assert.False(vip.StatisticGroup.interactable);
 
         // A goal reaches the scoreboard as it is pushed.
-        Push("Data/GameInformation/RealTime/Pull/Scoreboard", "{\"Host\":2,\"Visitor\":0,\"MatchTime\":\"51:20\"}");
+        FootballTests.Push("Data/GameInformation/RealTime/Pull/Scoreboard", "{\"Host\":2,\"Visitor\":0,\"MatchTime\":\"51:20\"}");
         Assert.True(PlayerLoop.RunUntil(() => vip.ScoreboardGroup.transform.Find("Host").GetComponent<Text>().text == "2", 2f));
         Assert.Equal("51:20", vip.ScoreboardGroup.transform.Find("MatchTime").GetComponent<Text>().text);
         Assert.Empty(TestStart.Exceptions);
@@ -362,13 +350,13 @@ public class SoccerPanelTests : EngineTest
         Transform host = vip.TeamsGroup.transform.Find("PlayersOfHost");
         Func<string[]> shown = () => host.GetComponentsInChildren<Text>().Where(t => t.name == "Name").Select(t => t.text).ToArray();
         Assert.Equal(11, host.childCount - 1);
-        Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation",
+        FootballTests.Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation",
             "[{\"Player\":[" + string.Join(",", Enumerable.Range(1, 12).Select(i => "{\"Name\":\"P" + i + "\",\"Number\":\"" + i + "\",\"Position\":\"MF\"}")) + "]},{\"Player\":[{\"Name\":\"Carl Moss\",\"Number\":\"10\",\"Position\":\"MF\"}]}]");
         Assert.True(PlayerLoop.RunUntil(() => shown().Length == 12, 2f));
         Assert.Equal("P12", shown()[11]);
         Assert.Equal(12, host.childCount - 1);
 
-        Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation", "[{\"Player\":[{\"Name\":\"Adam Reed\",\"Number\":\"9\",\"Position\":\"FW\"}]},{\"Player\":[]}]");
+        FootballTests.Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation", "[{\"Player\":[{\"Name\":\"Adam Reed\",\"Number\":\"9\",\"Position\":\"FW\"}]},{\"Player\":[]}]");
         Assert.True(PlayerLoop.RunUntil(() => shown().Length == 1, 2f));
         Assert.Equal("Adam Reed", shown()[0]);
         Assert.Empty(vip.TeamsGroup.transform.Find("PlayersOfVisitor").GetComponentsInChildren<Text>());
@@ -379,7 +367,7 @@ public class SoccerPanelTests : EngineTest
     public void AStatisticBarWithNoTotalOrNoNumberStaysEmpty()
     {
         Launch("live://live?MatchID=7", "Public");
-        Push("Data/GameInformation/RealTime/Pull/Statistic", "{\"Possession\":[\"60%\",\"40%\"],\"Shots\":[0,0],\"Corners\":[\"-\",2],\"Fouls\":[9,12]}");
+        FootballTests.Push("Data/GameInformation/RealTime/Pull/Statistic", "{\"Possession\":[\"60%\",\"40%\"],\"Shots\":[0,0],\"Corners\":[\"-\",2],\"Fouls\":[9,12]}");
         ProgressBarControl possession = vip.StatisticGroup.transform.Find("PossessionHost").GetComponent<ProgressBarControl>();
         Assert.True(PlayerLoop.RunUntil(() => possession.progressValue.text == "60", 2f));
         Assert.Equal(170f, possession.progressRect.sizeDelta.x);

@@ -9,7 +9,7 @@ using static SoccerTests;
 
 /// The panels of a live match: the two teams' line-ups with each player's card, the match statistics
 /// of each team, and the team logos, all from the match data.
-public class TeamPanelTests : EngineTest
+public class TeamPanelTests : MatchTest
 {
     SceneFootball football;
     TeamLogoHandler logo;
@@ -112,18 +112,6 @@ public class TeamPanelTests : EngineTest
     static string Field(Transform parent, string name)
     {
         return parent.Find(name).GetComponent<Text>().text;
-    }
-
-    public override void Dispose()
-    {
-        if (SoccerVR.SceneManager.CurScene != null)
-            SoccerVR.SceneManager.CurScene.Unload();
-        RallaLia.VRApplication.Destroysingleton();
-        PlayerLoop.RunFrames(1);
-        RallaLia.VRApplication.ChangeFirstScene = null;
-        SoccerVR.SceneManager.CurScene = null;
-        PluginManager.Dispather.ClearAll();
-        base.Dispose();
     }
 
     [Fact]
