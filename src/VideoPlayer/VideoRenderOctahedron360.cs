@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace VideoPlayer {
@@ -11,26 +10,18 @@ namespace VideoPlayer {
 	{
 		protected override Mesh CreateMesh()
 		{
-			var vertices = new List<Vector3>();
-			var uv = new List<Vector2>();
-			for (int i = 0; i <= Segments; i++)
+			return CreateGridMesh(Segments, Segments, t =>
 			{
-				for (int j = 0; j <= Segments; j++)
+				float x = t.x * 2f - 1f, z = t.y * 2f - 1f;
+				float y = 1f - Mathf.Abs(x) - Mathf.Abs(z);
+				if (y < 0f)
 				{
-					Vector2 t = new Vector2(j / (float)Segments, i / (float)Segments);
-					float x = t.x * 2f - 1f, z = t.y * 2f - 1f;
-					float y = 1f - Mathf.Abs(x) - Mathf.Abs(z);
-					if (y < 0f)
-					{
-						float fx = (1f - Mathf.Abs(z)) * Mathf.Sign(x);
-						z = (1f - Mathf.Abs(x)) * Mathf.Sign(z);
-						x = fx;
-					}
-					vertices.Add(new Vector3(x, y, z).normalized);
-					uv.Add(t);
+					float fx = (1f - Mathf.Abs(z)) * Mathf.Sign(x);
+					z = (1f - Mathf.Abs(x)) * Mathf.Sign(z);
+					x = fx;
 				}
-			}
-			return CreateGridMesh(vertices, uv, Segments, Segments);
+				return new Vector3(x, y, z).normalized;
+			});
 		}
 	}
 }

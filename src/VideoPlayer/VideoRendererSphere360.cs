@@ -37,26 +37,31 @@ namespace VideoPlayer {
 		/// </summary>
 		protected static Mesh CreateSphere(float lonSpan, int lonSegments, int latSegments)
 		{
-			var vertices = new List<Vector3>();
-			var uv = new List<Vector2>();
-			for (int i = 0; i <= latSegments; i++)
+			return CreateGridMesh(lonSegments, latSegments, t =>
 			{
-				float lat = (i / (float)latSegments - 0.5f) * Mathf.PI;
-				for (int j = 0; j <= lonSegments; j++)
-				{
-					float lon = (j / (float)lonSegments - 0.5f) * lonSpan * Mathf.Deg2Rad;
-					vertices.Add(new Vector3(Mathf.Cos(lat) * Mathf.Sin(lon), Mathf.Sin(lat), Mathf.Cos(lat) * Mathf.Cos(lon)));
-					uv.Add(new Vector2(j / (float)lonSegments, i / (float)latSegments));
-				}
-			}
-			return CreateGridMesh(vertices, uv, lonSegments, latSegments);
+				float lat = (t.y - 0.5f) * Mathf.PI;
+				float lon = (t.x - 0.5f) * lonSpan * Mathf.Deg2Rad;
+				return new Vector3(Mathf.Cos(lat) * Mathf.Sin(lon), Mathf.Sin(lat), Mathf.Cos(lat) * Mathf.Cos(lon));
+			});
 		}
 
 		/// <summary>
-		/// Two triangles a cell of a (columns + 1) by (rows + 1) vertex grid, wound to face inwards.
+		/// A (columns + 1) by (rows + 1) vertex grid over the frame: each vertex where point puts its uv,
+		/// two triangles a cell, wound to face inwards.
 		/// </summary>
-		protected static Mesh CreateGridMesh(List<Vector3> vertices, List<Vector2> uv, int columns, int rows)
+		protected static Mesh CreateGridMesh(int columns, int rows, System.Func<Vector2, Vector3> point)
 		{
+			var vertices = new List<Vector3>();
+			var uv = new List<Vector2>();
+			for (int i = 0; i <= rows; i++)
+			{
+				for (int j = 0; j <= columns; j++)
+				{
+					Vector2 t = new Vector2(j / (float)columns, i / (float)rows);
+					vertices.Add(point(t));
+					uv.Add(t);
+				}
+			}
 			var triangles = new List<int>();
 			for (int i = 0; i < rows; i++)
 			{
