@@ -206,12 +206,12 @@ public class CinemaSpaceTests : EngineTest
         return card;
     }
 
-    [Fact]
-    public void AnInteractiveFilmOffersItsBranchesAtTheTipTimeAndPlaysTheChosenOne()
+    CinemaInteractManager manager;
+    GameObject window;
+
+    /// The cinema's guiRoot with the interaction window, added to scene "new_theater".
+    void InteractScene()
     {
-        TestStart.Splash();
-        CinemaInteractManager manager = null;
-        GameObject window = null;
         PlayerLoop.Scenes["new_theater"] += scene =>
         {
             var root = new GameObject("guiRoot");
@@ -221,6 +221,13 @@ public class CinemaSpaceTests : EngineTest
             root.AddComponent<guiRootManager>().InteractionGame = window;
             root.SetActive(true);
         };
+    }
+
+    [Fact]
+    public void AnInteractiveFilmOffersItsBranchesAtTheTipTimeAndPlaysTheChosenOne()
+    {
+        TestStart.Splash();
+        InteractScene();
         System.Type logs = typeof(AppInit).Assembly.GetType("ActivityLogMgr");
         LogData logged = (LogData)logs.GetField("activityLogger").GetValue(null);
         logged.logs.Clear();
@@ -482,17 +489,7 @@ public class CinemaSpaceTests : EngineTest
     public void TheLastButtonTakesAnInteractiveFilmBackToTheParentBranchAtItsTipTime()
     {
         TestStart.Splash();
-        CinemaInteractManager manager = null;
-        GameObject window = null;
-        PlayerLoop.Scenes["new_theater"] += scene =>
-        {
-            var root = new GameObject("guiRoot");
-            root.SetActive(false);
-            window = InteractWindow(out manager);
-            window.transform.SetParent(root.transform);
-            root.AddComponent<guiRootManager>().InteractionGame = window;
-            root.SetActive(true);
-        };
+        InteractScene();
         CinemaInteractManager.parentCode.Clear();
         ShopWindowModel.Instance.GetDynamicProgramDetail("drama-2", d => MovieMgr.Instance.PlayVideo(((CinemaInteractData)d).GetDetail()));
         Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
