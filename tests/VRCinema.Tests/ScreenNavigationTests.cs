@@ -55,7 +55,15 @@ public class ScreenNavigationTests : EngineTest
         Assert.Same(ContextDefine.page_Home, cm.ActiveContext);
         Assert.False(home.InBackground);
         Assert.Equal(0, willEmpty);
-        NotificationCenter.GetInstance().PostNotification(NotificationDefine.GLOBAL_ONBACK, null);
+
+        // The headset's return key (Escape), released the frame after it was pressed, goes back once:
+        // a second back would find no view left.
+        TestStart.Exceptions.Clear();
+        Input.PressKey(KeyCode.Escape);
+        PlayerLoop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.Escape);
+        PlayerLoop.RunFrames(2);
+        Assert.Empty(TestStart.Exceptions);
         Assert.Equal(1, willEmpty);
     }
 }

@@ -18,15 +18,15 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>(), s_Held = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
-        static int s_Frame = -1;
+        static int s_DownFrame = -1, s_UpFrame = -1;
 
-        /// The host presses a key: it is down in the next frame and held until released.
-        public static void PressKey(KeyCode key) { Sync(); s_Down.Add(key); s_Held.Add(key); s_Frame = Time.frameCount + 1; }
-        public static void ReleaseKey(KeyCode key) { Sync(); s_Held.Remove(key); s_Up.Add(key); s_Frame = Time.frameCount + 1; }
-        static void Sync() { if (Time.frameCount > s_Frame) { s_Down.Clear(); s_Up.Clear(); } }
+        /// The host presses a key: it is down in the next frame only and held until released; a release is up in the next frame only.
+        public static void PressKey(KeyCode key) { Mark(s_Down, ref s_DownFrame).Add(key); s_Held.Add(key); }
+        public static void ReleaseKey(KeyCode key) { s_Held.Remove(key); Mark(s_Up, ref s_UpFrame).Add(key); }
+        static HashSet<KeyCode> Mark(HashSet<KeyCode> keys, ref int frame) { if (frame != Time.frameCount + 1) keys.Clear(); frame = Time.frameCount + 1; return keys; }
 
-        public static bool GetKeyDown(KeyCode key) { Sync(); return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { Sync(); return s_Up.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return Time.frameCount == s_DownFrame && s_Down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return Time.frameCount == s_UpFrame && s_Up.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
@@ -46,6 +46,6 @@ namespace UnityEngine
         /// The host moves an axis ("Mouse X", "Mouse Y"; Unity also moves them with a touch) for the next frame only.
         public static void SetAxis(string axisName, float value) { if (s_AxisFrame != Time.frameCount + 1) s_Axes.Clear(); s_Axes[axisName] = value; s_AxisFrame = Time.frameCount + 1; }
         public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
-        public static bool anyKeyDown { get { Sync(); return s_Down.Count > 0; } }
+        public static bool anyKeyDown { get { return Time.frameCount == s_DownFrame && s_Down.Count > 0; } }
     }
 }
