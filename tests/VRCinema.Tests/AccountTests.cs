@@ -48,8 +48,8 @@ public class AccountTests : EngineTest
         return field;
     }
 
-    /// panel_UserLogin as its prefab holds it.
-    static UserLoginView LoginView()
+    /// panel_UserLogin as its prefab holds it; live, it is in the scene and started.
+    static UserLoginView LoginView(bool live = true)
     {
         var root = new GameObject("UserLogin", typeof(RectTransform));
         root.SetActive(false);
@@ -63,7 +63,7 @@ public class AccountTests : EngineTest
         view.trans1 = Add<Text>(root.transform, "MsgLogin").transform;
         view.trans2 = Add<Text>(root.transform, "Forget").transform;
         root.SetActive(true);
-        PlayerLoop.RunFrames(2);
+        if (live) PlayerLoop.RunFrames(2);
         return view;
     }
 
@@ -75,8 +75,8 @@ public class AccountTests : EngineTest
         return button;
     }
 
-    /// A ViewUIInteract view (phone and SMS code fields) as its prefab holds it.
-    static T CodeView<T>(string name) where T : ViewUIInteract
+    /// A ViewUIInteract view (phone and SMS code fields) as its prefab holds it; live, it is in the scene and started.
+    static T CodeView<T>(string name, bool live = true) where T : ViewUIInteract
     {
         var root = new GameObject(name, typeof(RectTransform));
         root.SetActive(false);
@@ -93,7 +93,7 @@ public class AccountTests : EngineTest
         view.stateshow = Add<Text>(root.transform, "State");
         view.redRectangle = Add<Image>(root.transform, "Red").gameObject;
         root.SetActive(true);
-        PlayerLoop.RunFrames(2);
+        if (live) PlayerLoop.RunFrames(2);
         return view;
     }
 
@@ -375,15 +375,16 @@ public class AccountTests : EngineTest
     }
 
     [Fact]
-    public void ResetPasswordThenLogsInWithTheNewOne()
+    public void ForgottenPasswordIsResetWithTheSmsCodeAndTheNewOneSignsIn()
     {
         TestStart.Splash();
         PromptWindow();
-        Register("13500000005");
+        bool set = false;
+        RallaLia.MivetixHttpRequst.Instance.SetUserNameAndPassword(null, Register("13500000005"), "Forgetful", "old_pw5", () => set = true, null);
+        Assert.True(PlayerLoop.RunUntil(() => set, 5f));
         RallaLia.UI.ContextManager cm = Scene();
-        bool sent = false;
-        RallaLia.MivetixHttpRequst.Instance.GetTokenAndSendMsg(null, "13500000005", "86", () => sent = true, null);
-        Assert.True(PlayerLoop.RunUntil(() => sent, 5f));
+        PlayerLoop.Prefabs["UI/Userlogin/UserLogin"] = () => LoginView(false).gameObject;
+        PlayerLoop.Prefabs["UI/Userlogin/ForgetPassword_sendSMS"] = () => CodeView<ForgetPasswordView>("ForgetPassword_sendSMS", false).gameObject;
         PlayerLoop.Prefabs["UI/Userlogin/ChangePassword"] = () =>
         {
             var root = new GameObject("ChangePassword", typeof(RectTransform));
@@ -400,29 +401,50 @@ public class AccountTests : EngineTest
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.LOGIN_RESULT, observer);
         try
         {
-            RallaLia.UI.ContextDefine.panel_ResetPassword.AddBundle("SafeCode", TestStart.Server.Accounts.SmsCode("13500000005"));
-            RallaLia.UI.ContextDefine.panel_ResetPassword.AddBundle("Phonenum", "13500000005");
-            foreach (string path in new[] { "UI/Userlogin/UserLogin", "UI/Userlogin/ForgetPassword_sendSMS" })
-                PlayerLoop.Prefabs[path] = () => { var go = new GameObject(path); go.AddComponent<RallaLia.UI.UIView>(); return go; };
             cm.Show(RallaLia.UI.ContextDefine.panel_UserLogin);
-            cm.Show(RallaLia.UI.ContextDefine.panel_ResetPassword_SendSMS);
-            cm.Show(RallaLia.UI.ContextDefine.panel_ResetPassword);
             PlayerLoop.RunFrames(2);
-            ChangePasswordView view = cm.GetViewByContext(RallaLia.UI.ContextDefine.panel_ResetPassword) as ChangePasswordView;
-            view.passwordUP.text = "fresh_99";
-            view.passwordDown.text = "fresh_99";
-            Click(view.saveBtn);
+            (cm.GetViewByContext(RallaLia.UI.ContextDefine.panel_UserLogin) as UserLoginView).ForgetPasswordClicked();
+            PlayerLoop.RunFrames(2);
+            ForgetPasswordView forget = cm.GetViewByContext(RallaLia.UI.ContextDefine.panel_ResetPassword_SendSMS) as ForgetPasswordView;
+            forget.username.text = "13500000005";
+            forget.GetPhoneMsgBtnClicked();
+            Assert.True(PlayerLoop.RunUntil(() => forget.stateshow.text == "验证码已发送，请查看手机短信", 5f));
+            Assert.Equal("59 S", forget.sendSafeCodeBtn.GetComponentInChildren<Text>().text);
+            string code = TestStart.Server.Accounts.SmsCode("13500000005");
+
+            foreach (string entered in new[] { code == "000000" ? "111111" : "000000", code })
+            {
+                forget.password.text = entered;
+                Click(forget.loginBtn);
+                PlayerLoop.RunFrames(2);
+                ChangePasswordView change = cm.GetViewByContext(RallaLia.UI.ContextDefine.panel_ResetPassword) as ChangePasswordView;
+                change.passwordUP.text = "fresh_99";
+                change.passwordDown.text = "fresh_99";
+                Click(change.saveBtn);
+                if (entered == code) break;
+                Assert.True(PlayerLoop.RunUntil(() => change.stateshow.text == "sms code error", 5f));
+                change.OnBackBtnClick();
+                PlayerLoop.RunFrames(2);
+                Assert.Same(RallaLia.UI.ContextDefine.panel_ResetPassword_SendSMS, cm.ActiveContext);
+            }
 
             Assert.True(PlayerLoop.RunUntil(() => posted != null, 5f));
             Assert.Equal(1, posted.state);
             Assert.Equal("changepassword", posted.msg);
             Assert.Same(RallaLia.UI.ContextDefine.page_Home, cm.ActiveContext);
             Assert.Equal("13500000005", PluginDataManager.GetInstance().userInfo.mobile);
+
+            cm.Show(RallaLia.UI.ContextDefine.panel_UserLogin);
+            PlayerLoop.RunFrames(2);
+            UserLoginView login = cm.GetViewByContext(RallaLia.UI.ContextDefine.panel_UserLogin) as UserLoginView;
+            login.username.text = "13500000005";
+            login.password.text = "old_pw5";
+            Click(login.loginBtn);
+            Assert.True(PlayerLoop.RunUntil(() => login.stateshow.text == "username or password error", 5f));
         }
         finally
         {
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.LOGIN_RESULT, observer);
-            RallaLia.UI.ContextDefine.panel_ResetPassword.ClearBundles();
             PluginDataManager.GetInstance().userInfo = null;
         }
     }
