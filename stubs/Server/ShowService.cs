@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.WebSockets;
 using System.Security.Cryptography;
 using System.Text;
@@ -14,8 +15,9 @@ namespace Stubs.Server
     /// <summary>
     /// room/comein hands out this server's own address as the message service; sockets join a room
     /// with the "login" event, and each comment posted to room/danmaku is pushed to that room's sockets.
-    /// The sender is taken as the room's first socket's user (the requests carry no user); a guest
-    /// (not logged in) or a user banned in the room is refused.
+    /// The sign-in (user/auth) keeps the account's access token as the client's session cookie, which a
+    /// guest sign-in clears; a comment is sent by the account of the token its request carries, and one
+    /// with none (a guest, not logged in) or from a user banned in the room is refused.
     /// </summary>
     public sealed class ShowService
     {
@@ -34,8 +36,8 @@ namespace Stubs.Server
 
         public ShowService(StubServer server)
         {
-            server.Map("GET", Hosts, "/user/guest_auth", q => Member("guest" + Interlocked.Increment(ref nextUid), "guest"));
-            server.Map("GET", Hosts, "/user/auth", q => string.IsNullOrEmpty(q.Param("accesstoken")) ? StubResponse.Json(new { status = -2001 }) : Member("user-" + q.Param("accesstoken"), "user"));
+            server.Map("GET", Hosts, "/user/guest_auth", q => Member("guest" + Interlocked.Increment(ref nextUid), "guest", ""));
+            server.Map("GET", Hosts, "/user/auth", q => string.IsNullOrEmpty(q.Param("accesstoken")) ? StubResponse.Json(new { status = -2001 }) : Member("user-" + q.Param("accesstoken"), "user", q.Param("accesstoken")));
             server.Map("GET", Hosts, "/room/comein", q => q.Param("sid") == null ? StubResponse.Json(new { status = -2001 }) : StubResponse.Json(new
             {
                 status = 0,
@@ -45,10 +47,13 @@ namespace Stubs.Server
             }));
             server.Map("POST", Hosts, "/room/danmaku", q =>
             {
-                string sender = UidOf(q.Param("roomid"));
+                string token;
+                q.Headers.TryGetValue("Cookie", out token);
+                token = token == null ? "" : token.Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("accesstoken=")).Select(c => c.Substring(12)).FirstOrDefault() ?? "";
+                if (token == "") return StubResponse.Json(new { status = -2002 });
+                string sender = "user-" + token;
                 lock (banned)
                     if (banned.Contains(q.Param("roomid") + "/" + sender)) return StubResponse.Json(new { status = -2005 });
-                if (sender.StartsWith("guest")) return StubResponse.Json(new { status = -2002 });
                 object comment = new { status = 1, danmakudata = new { message = q.Param("message"), uid = sender, nickname = "", type = 0, color = "#ffffff" } };
                 Push(q.Param("roomid"), "danmaku", comment);
                 return StubResponse.Json(comment);
@@ -86,17 +91,12 @@ namespace Stubs.Server
             Push(roomId, "userbanned", new { uid = uid, nickName = uid, type = "1", roomId = roomId, duration = seconds, message = uid + " 被管理员禁言" });
         }
 
-        static StubResponse Member(string uid, string name)
+        /// <summary>The member's data, with the access token as the session cookie (cleared for a guest).</summary>
+        static StubResponse Member(string uid, string name, string accesstoken)
         {
-            return StubResponse.Json(new { status = 0, memberdata = new { uid = uid, nickname = name, level = 1, exp = 0, whaleyuid = uid } });
-        }
-
-        string UidOf(string roomId)
-        {
-            lock (clients)
-                foreach (Client c in clients)
-                    if (c.RoomId == roomId) return c.Uid;
-            return "";
+            StubResponse r = StubResponse.Json(new { status = 0, memberdata = new { uid = uid, nickname = name, level = 1, exp = 0, whaleyuid = uid } });
+            r.Headers["Set-Cookie"] = "accesstoken=" + accesstoken + "; Path=/" + (accesstoken == "" ? "; Max-Age=0" : "");
+            return r;
         }
 
         StubResponse Open(StubRequest q)

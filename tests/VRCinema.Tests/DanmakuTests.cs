@@ -1,4 +1,7 @@
 using System.Linq;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
 using Mivetix.Seldador;
 using RallaLia;
 using RallaLia.Data;
@@ -81,8 +84,9 @@ public class DanmakuTests : EngineTest
         PluginDataManager.GetInstance().userInfo = token == null ? null : new UserInfo { access_token = token, nickname = "viewer" };
         MovieMgr.Instance.CurrentPlaySetting.CurrentSourceMode = SourceMode.SM_LIVE;
         MovieMgr.Instance.CurrentUserData.CurrentVideoDetail = new VideoDetail { Id = sid, Title = "live" };
+        int viewers = TestStart.Server.Show.Logins.Count(l => l.Key == "video-" + sid);
         UserModel.Instance.GetUserInfo(user => RoomModel.Instance.EnterRoomVideo(sid, "live", null));
-        Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Show.Logins.Any(l => l.Key == "video-" + sid), 5f), string.Join("\n", TestStart.Exceptions));
+        Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Show.Logins.Count(l => l.Key == "video-" + sid) > viewers, 5f), string.Join("\n", TestStart.Exceptions));
         GameObject go = new GameObject("DanMuWindow");
         go.SetActive(false);
         DanMuWindow window = go.AddComponent<DanMuWindow>();
@@ -109,6 +113,18 @@ public class DanmakuTests : EngineTest
         PluginDataManager.GetInstance().userInfo = null;
     }
 
+    /// Another viewer's client: a Socket.IO socket logged in to the room with the uid.
+    static ClientWebSocket Viewer(string roomId, string uid)
+    {
+        var ws = new ClientWebSocket();
+        ws.Options.Proxy = null;
+        ws.ConnectAsync(new System.Uri("ws://127.0.0.1:" + TestStart.Server.Port + "/socket.io/?EIO=4&transport=websocket"), CancellationToken.None).Wait();
+        foreach (string packet in new[] { "40", "42[\"login\",{\"uid\":\"" + uid + "\",\"roomid\":\"" + roomId + "\"}]" })
+            ws.SendAsync(new System.ArraySegment<byte>(Encoding.UTF8.GetBytes(packet)), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+        Assert.True(PlayerLoop.RunUntil(() => TestStart.Server.Show.Logins.Any(l => l.Value == uid), 5f));
+        return ws;
+    }
+
     static string Tip()
     {
         return Singleton<PayMediaWarningManager>.Instance.GetCurrentPayDate().m_tipString;
@@ -122,6 +138,7 @@ public class DanmakuTests : EngineTest
     [Fact]
     public void SpokenCommentIsSentToTheRoomAndShowsAsTheUsersOwn()
     {
+        ClientWebSocket guest = Viewer("video-43", "guest-first");
         DanMuWindow window = JoinWithWindow("43", "tok-43");
         try
         {
@@ -142,6 +159,7 @@ public class DanmakuTests : EngineTest
         }
         finally
         {
+            guest.Abort();
             Leave(window, "43");
         }
     }
