@@ -2,6 +2,7 @@ using System.Linq;
 using RallaLia.Data;
 using RallaLia.UI;
 using UnityEngine;
+using UnityEngine.Android;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
@@ -86,6 +87,21 @@ public class RedeemTests : EngineTest
             Prefabs();
             ContextManager.Instance.Show(ContextDefine.page_RedeemCode);
             PlayerLoop.RunFrames(2);
+            RedeemPageManager page = (RedeemPageManager)ContextManager.Instance.GetViewByContext(ContextDefine.page_RedeemCode);
+            UserInfo user = PluginDataManager.GetInstance().userInfo;
+            UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PluginSynData^UserInfo^{\"mwid\":" + user.mwid + ",\"access_token\":\"" + user.access_token + "\"}");
+            AndroidMessageCenter.CodeEntry = "l8h3dw";
+            PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = PaymentTests.PromptView;
+            // The page's input button, wired as the prefab wires it.
+            Button inputButton = Part<Button>(page.transform, "Input");
+            inputButton.onClick.AddListener(page.InputRedeemCode);
+            Click(inputButton);
+            PlayerLoop.RunFrames(4, 1f);
+            RedeemItemManager first = page.RedeemItem_content.GetComponentsInChildren<RedeemItemManager>(true)[0];
+            Assert.True(PlayerLoop.RunUntil(() => first.gameObject.activeSelf && first.itemName_text.text == "The Last Lighthouse", 5f));
+            Assert.Equal("L8H3DW", first.Redeemcode_text.text);
+            Assert.Equal(user.mwid.ToString(), TestStart.Server.Received.Last(r => r.Path.EndsWith("/redeemCode/userDoRedeem")).Param("uid"));
+
             ExchangeCodeInputView input = ShowInput();
             Assert.False(input.exchangeBtn.enabled);
 
@@ -117,6 +133,7 @@ public class RedeemTests : EngineTest
         finally
         {
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.OPEN_COMPILCATION_PANEL, onOpen);
+            AndroidMessageCenter.CodeEntry = "";
             PluginDataManager.GetInstance().userInfo = null;
         }
     }

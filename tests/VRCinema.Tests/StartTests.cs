@@ -20,5 +20,11 @@ public class StartTests : EngineTest
         Assert.NotNull(GameObject.Find("SvrMain").GetComponent<GvrViewer>());
         Assert.Empty(TestStart.Exceptions);
         Assert.Equal(userInfoAsked, TestStart.Server.Received.Count(r => r.Path == "/unify/user/info.do"));
+
+        Assert.True(PlayerLoop.RunUntil(() => Singleton<ApplicationSetting>.Instance.IsAndroidManifestUrlGet, 5f));
+        bool answered = false;
+        Mivetix.Seldador.SmurfsHttpInterface.Instance.RequestTopData(js => answered = true);
+        Assert.True(PlayerLoop.RunUntil(() => answered, 5f));
+        Assert.Contains(TestStart.Server.Received, r => r.Path == "/newVR-service/appservice/arrangeTree/findAll/newlaunch/launcher/2.5.5");
     }
 }

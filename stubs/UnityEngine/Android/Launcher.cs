@@ -1,6 +1,10 @@
 // Stand-in for the Android side: the launcher's Java classes that the start calls, answering as the launcher does.
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+using UnityEngine.Networking;
 
 namespace UnityEngine.Android
 {
@@ -27,6 +31,9 @@ namespace UnityEngine.Android
 
         /// A message to the plugin object (PluginInterface's singleton), "Name^a^b".
         internal static void Send(string message) { UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", message); }
+
+        /// The account the launcher has signed in, as it last handed it to the app ("PluginSynData^UserInfo^<json>"); empty when signed out.
+        internal static string UserInfo = "";
     }
 
     public static class UnityPlayer
@@ -34,6 +41,7 @@ namespace UnityEngine.Android
         /// Calls the named object's method with the text at the next frame, on the main thread.
         public static void UnitySendMessage(string objectName, string methodName, string message)
         {
+            if (message.StartsWith("PluginSynData^UserInfo^")) Launcher.UserInfo = message.Substring("PluginSynData^UserInfo^".Length);
             PlayerLoop.RunOnMainThread(() =>
             {
                 GameObject target = GameObject.Find(objectName);
@@ -48,10 +56,14 @@ namespace UnityEngine.Android
         /// The id the launcher reports for this headset.
         public static string DeviceId = "vr-device-0001";
 
-        /// The launcher answers with its settings: test server off, and the device id.
+        /// The launcher's version, the one the program ships (StreamingAssets/Configs/app_setting.json).
+        public static int VersionCode = 0;
+        public static string VersionName = "2.5.5";
+
+        /// The launcher answers with its settings: test server off, the device id and its version.
         public static void InitConfigure()
         {
-            Launcher.Send("sendIsTest^SettingTool^{\"isTest\":false,\"deviceId\":\"" + DeviceId + "\"}");
+            Launcher.Send("sendIsTest^SettingTool^{\"isTest\":false,\"deviceId\":\"" + DeviceId + "\",\"versionCode\":" + VersionCode + ",\"versionName\":\"" + VersionName + "\"}");
         }
 
         public static void CloseApplication() { Application.Quit(); }
@@ -70,7 +82,7 @@ namespace UnityEngine.Android
 
     public static class AndroidMessageCenter
     {
-        /// "GetMetaData" is answered with a new session id (yyyyMMdd-UUID), "operation_localvideo" by the media library; redeem codes are kept; other events need no answer.
+        /// "GetMetaData" is answered with a new session id (yyyyMMdd-UUID), "operation_localvideo" by the media library, "input_redeem_Code" by the code entry; redeem codes are kept; other events need no answer.
         public static void SendMessageToAndroid(string eventName, string dataType, string jsonData)
         {
             if (eventName == "GetMetaData")
@@ -81,6 +93,24 @@ namespace UnityEngine.Android
                 Billing.Pay(dataType, jsonData);
             else if (eventName == "addRedeemCode")
                 lock (RedeemCodes) RedeemCodes.Add(jsonData);
+            else if (eventName == "input_redeem_Code" && !string.IsNullOrEmpty(CodeEntry))
+                Redeem(dataType, CodeEntry.ToUpperInvariant());
+        }
+
+        /// What the user types into the launcher's code entry; empty: the entry is cancelled and nothing is answered.
+        public static string CodeEntry = "";
+
+        /// The code is redeemed at the money service for the signed-in account, and its answer sent as "exchange_code_result^dataType^<answer>".
+        static void Redeem(string dataType, string code)
+        {
+            string uid = Launcher.UserInfo == "" ? "" : JsonNode.Parse(Launcher.UserInfo)["mwid"]?.ToString() ?? "";
+            var form = new WWWForm();
+            form.AddField("uid", uid);
+            form.AddField("redeemCode", code);
+            form.AddField("sign", Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(uid + code + "<VOUCHER_PRODUCE_KEY>"))));
+            WebTransfer answer = null;
+            answer = new WebTransfer("https://api.mediahost.example/newVR-report-service/redeemCode/userDoRedeem", "POST", form.data, form.headers,
+                () => Launcher.Send("exchange_code_result^" + dataType + "^" + Encoding.UTF8.GetString(answer.bytes)));
         }
 
         /// The redeem codes the app gave the launcher to keep ("addRedeemCode"), as sent.
