@@ -82,7 +82,7 @@ namespace Stubs.Server
             }
             bool vr = (string)p["videoType"] == "vr";
             if (p["videoUrl"] != null)
-                o["mediaDtos"] = new JsonArray(new JsonObject { ["source"] = vr ? "vr" : "wasu", ["renderType"] = vr ? "360_2d" : "plane_" + (string)p["videoType"], ["resolution"] = "hd", ["playUrl"] = p["videoUrl"].DeepClone() });
+                o["mediaDtos"] = new JsonArray(new JsonObject { ["source"] = vr ? "vr" : "wasu", ["renderType"] = vr ? "360_2d" : p["renderType"].DeepClone(), ["resolution"] = "hd", ["playUrl"] = p["videoUrl"].DeepClone() });
             if (d["download"] != null && (bool)d["download"])
                 o["downloadDtos"] = new JsonArray(new JsonObject { ["downloadUrl"] = p["videoUrl"].DeepClone(), ["renderType"] = "360_2D", ["videoType"] = "2D", ["parentCode"] = code, ["isAnalysis"] = 0 });
             if (d["episodes"] != null)

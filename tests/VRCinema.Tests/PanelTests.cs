@@ -472,10 +472,30 @@ public class PanelTests : EngineTest
             PlayerLoop.RunFrames(20, 0.05f);
             Assert.True(detail.briefScrollRect.verticalNormalizedPosition > down);
 
+            CinemaWindowTests.Cinema();
+            bool Plays(string url) => PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "new_theater" && CinemaPlayer.Instance.AndroidPlugin != null
+                && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING && CinemaPlayer.Instance.AndroidPlugin.m_strFileName == url, 5f);
             Click(detail.playBtn);
-            VideoDetail playing = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail;
-            Assert.Equal("f003", playing.Id);
-            Assert.Equal("http://vod.media-cdn.example/vod/last_lighthouse.mp4", playing.Url);
+            Assert.Equal("f003", MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id);
+            Assert.True(Plays("http://vod.media-cdn.example/vod/last_lighthouse.mp4"));
+
+            // Back on the shelf (the player's scene restores its pages), a flat film plays from its detail too.
+            PlayerLoop.Scenes["VRPlayer"] = scene =>
+            {
+                VRPlayer s = new GameObject("VRPlayer").AddComponent<VRPlayer>();
+                s.rootView = TestStart.Child(s.transform, "Views");
+                s.rootDialog = TestStart.Child(s.transform, "Dialogs");
+            };
+            Assert.True(PlayerLoop.RunUntil(() => ContextManager.Instance.PopScene(), 5f));
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<FilmDetailPanel>() != null, 5f));
+            ContextManager.Instance.OnBack();
+            home = (MainView)ContextManager.Instance.GetViewByContext(ContextDefine.page_Home);
+            Assert.True(PlayerLoop.RunUntil(() => Panel<MovieListPanel>(home)?.GetComponentsInChildren<ListDataRenderer>().Any(r => r.ItemCount > 0) == true, 5f));
+            Click(Hover(Tiles(Panel<MovieListPanel>(home))[0]).detailBtn);
+            Assert.True(PlayerLoop.RunUntil(() => (detail = UnityEngine.Object.FindObjectOfType<FilmDetailPanel>()) != null && detail.filmTitle.text == "Ocean Deep", 5f));
+            Click(Wire(detail).playBtn);
+            Assert.True(Plays("http://vod.media-cdn.example/vod/ocean_deep.mp4"));
+            Assert.Equal((FormatMode.FM_2D, SpaceMode.SM_IMAX), (MovieMgr.Instance.CurrentPlaySetting.CurrentFormatMode, MovieMgr.Instance.CurrentPlaySetting.CurrentSpaceMode));
             Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
         }
         finally { Leave(); }

@@ -15,6 +15,7 @@ namespace UnityEngine.Android
             { "com.dorvera.tools.LocalMediaTool", typeof(LocalMediaTool) },
             { "com.dorvera.tools.Convertor3DTool", typeof(Convertor3DTool) },
             { "com.dorvera.tools.CatMovieConvertor", typeof(CatMovieConvertor) },
+            { "com.dorvera.tools.HuaShuConvertor", typeof(HuaShuConvertor) },
             { "com.EasyMovieTexture.EasyMovieTexture", typeof(EasyMovieTexture) },
             { "com.rallalia.biz.unity.vrone.SplitPlayerTool", typeof(SplitPlayerTool) },
             { "com.dorvera.tools.StorageManager", typeof(StorageManager) },
@@ -101,6 +102,12 @@ namespace UnityEngine.Android
         public static void ConvertMovie(string request) { Launcher.Send("LoadMovie^1^" + Address(request) + "^_sphere^" + (Address(request).StartsWith("http://tv.") ? "SD" : "ST")); }
         public static void ConverMovieWithEncryptedURL(string request) { ConvertMovie(request); }
         public static string ConvertChargableMovie(string request) { return Address(request); }
+    }
+
+    /// The launcher's Wasu (HuaShu) address service: a film's source address is the address the player opens.
+    public static class HuaShuConvertor
+    {
+        public static string ConvertMovie(string vid, string name, string url) { return url; }
     }
 
     /// The launcher's player window: it keeps the player events it is told, "name^arg^...", in order.
