@@ -25,6 +25,9 @@ namespace UnityEngine
         public static void ReleaseKey(KeyCode key) { s_Held.Remove(key); Mark(s_Up, ref s_UpFrame).Add(key); }
         static HashSet<KeyCode> Mark(HashSet<KeyCode> keys, ref int frame) { if (frame != Time.frameCount + 1) keys.Clear(); frame = Time.frameCount + 1; return keys; }
 
+        /// A new run starts with no key held and no input pending.
+        internal static void Reset() { s_Down.Clear(); s_Held.Clear(); s_Up.Clear(); s_DownFrame = s_UpFrame = s_TouchFrame = s_AxisFrame = -1; }
+
         public static bool GetKeyDown(KeyCode key) { return Time.frameCount == s_DownFrame && s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return Time.frameCount == s_UpFrame && s_Up.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }

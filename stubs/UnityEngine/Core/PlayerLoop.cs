@@ -105,6 +105,7 @@ namespace UnityEngine
             Resources.Clear();
             PlayerPrefs.Reload();
             Time.Reset();
+            Input.Reset();
             QuitRequested = false;
         }
 
