@@ -199,12 +199,11 @@ class ActivityLogMgr : SynSingleton<ActivityLogMgr>
     { //搜集完数据 存储到手机上
         if (activityLogger.GetLogCount() > 0)
         {
-            activityLogger.BuildLog();
             SoccerVR.LitJson.JsonWriter.SkipNullMember = true;
 
             string str;
-            // The main thread may add a log while this thread writes them out; that write is skipped.
-            try { str = SoccerVR.LitJson.JsonMapper.ToJson(activityLogger); }
+            // The main thread may add a log while this thread builds and writes them out; that write is skipped.
+            try { activityLogger.BuildLog(); str = SoccerVR.LitJson.JsonMapper.ToJson(activityLogger); }
             catch (InvalidOperationException e) { Debug.LogWarning("WriteFile skipped: " + e.Message); return; }
             finally { SoccerVR.LitJson.JsonWriter.SkipNullMember = false; }
             str = UnicodeStr(str);
