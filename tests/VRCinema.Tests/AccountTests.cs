@@ -416,7 +416,8 @@ public class AccountTests : EngineTest
             {
                 forget.password.text = entered;
                 Click(forget.loginBtn);
-                PlayerLoop.RunFrames(2);
+                // The step slides away before the next one is used, as a person would see it.
+                Assert.True(PlayerLoop.RunUntil(() => !forget.gameObject.activeSelf, 5f));
                 ChangePasswordView change = cm.GetViewByContext(RallaLia.UI.ContextDefine.panel_ResetPassword) as ChangePasswordView;
                 change.passwordUP.text = "fresh_99";
                 change.passwordDown.text = "fresh_99";
