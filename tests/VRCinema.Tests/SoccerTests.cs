@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class SoccerTests : EngineTest
+public class SoccerTests : MatchTest
 {
     internal static T Add<T>(Transform parent, string name) where T : Component
     {
@@ -62,16 +62,6 @@ public class SoccerTests : EngineTest
 
     class Host : MonoBehaviour
     {
-    }
-
-    public override void Dispose()
-    {
-        RallaLia.VRApplication.Destroysingleton();
-        PlayerLoop.RunFrames(1);
-        RallaLia.VRApplication.ChangeFirstScene = null;
-        SoccerVR.SceneManager.CurScene = null;
-        PluginManager.Dispather.ClearAll();
-        base.Dispose();
     }
 
     [Fact]
