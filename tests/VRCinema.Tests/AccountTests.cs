@@ -97,6 +97,27 @@ public class AccountTests : EngineTest
         return view;
     }
 
+    /// The prompt window that says "registered" or "changed" (Normal/View_new/PayMediaWarningView).
+    static void PromptWindow()
+    {
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = () =>
+        {
+            var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
+            go.SetActive(false);
+            PayMeidaWarningView v = go.AddComponent<PayMeidaWarningView>();
+            v.rootGo = Add<CanvasGroup>(go.transform, "Root").gameObject;
+            v.mMaskAnimation = Add<MeshRenderer>(go.transform, "Mask");
+            v.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+            foreach (string name in new[] { "PayMentTipWindow", "PayMentSuccessWindow", "TakeOffPhoneTip", "ThreeBuyTip", "CommonTipWindow", "ConfirmAndCancleWindow", "ThreeTipDisappearWindow" })
+            {
+                Transform window = Add<RectTransform>(go.transform, name);
+                Add<Image>(window, "Panel");
+                typeof(PayMeidaWarningView).GetField(name).SetValue(v, window.gameObject);
+            }
+            return go;
+        };
+    }
+
     /// The "VRPlayer" scene with the home page and the login views' backdrop, as the player holds them.
     static RallaLia.UI.ContextManager Scene()
     {
@@ -131,7 +152,7 @@ public class AccountTests : EngineTest
     public void PasswordLogInStoresUserAndTokens()
     {
         TestStart.Splash();
-        PaymentTests.PromptPrefab();
+        PromptWindow();
         PluginDataManager.GetInstance().userInfo = null;
         LoginResultMsg posted = null;
         Action<object> observer = x => posted = x as LoginResultMsg;
@@ -326,7 +347,7 @@ public class AccountTests : EngineTest
     public void NewUserSetsNameAndPassword()
     {
         TestStart.Splash();
-        PaymentTests.PromptPrefab();
+        PromptWindow();
         Register("13600000004");
         var root = new GameObject("SetUsernameAndPassword", typeof(RectTransform));
         root.SetActive(false);
@@ -357,7 +378,7 @@ public class AccountTests : EngineTest
     public void ForgottenPasswordIsResetWithTheSmsCodeAndTheNewOneSignsIn()
     {
         TestStart.Splash();
-        PaymentTests.PromptPrefab();
+        PromptWindow();
         bool set = false;
         RallaLia.MivetixHttpRequst.Instance.SetUserNameAndPassword(null, Register("13500000005"), "Forgetful", "old_pw5", () => set = true, null);
         Assert.True(PlayerLoop.RunUntil(() => set, 5f));

@@ -124,7 +124,7 @@ public class CinemaControlTests : CinemaTest
     public void APaidLiveProgrammeCountsDownItsFreeSecondsThenStopsAndBuyNowOffersTheTicket()
     {
         TestStart.Splash();
-        PaymentTests.PromptPrefab();
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = PaymentTests.PromptView;
         CinemaAllTipWindow tip = null;
         PlayerLoop.Scenes["new_theater"] += scene => { CinemaWindowTests.ErrorWindow(); ControlWindow(); tip = PaymentTests.TipWindow(); };
         PluginDataManager.GetInstance().userInfo = new UserInfo { mwid = 18, nickname = "Viewer", access_token = "token-18" };

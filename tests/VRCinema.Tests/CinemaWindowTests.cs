@@ -132,7 +132,7 @@ public class CinemaWindowTests : CinemaTest
     public void OnMobileDataTheFilmWaitsForTheViewersConfirmation()
     {
         TestStart.Splash();
-        PaymentTests.PromptPrefab();
+        LocalMediaTests.ConfirmWindow();
         GameObject control = null;
         PlayerLoop.Scenes["new_theater"] += scene => { ErrorWindow(); control = CinemaTests.ControlWindow(); control.SetActive(true); };
         EasyMovieTexture.Length = 60000;

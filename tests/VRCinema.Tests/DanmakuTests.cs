@@ -54,11 +54,33 @@ public class DanmakuTests : EngineTest
         return lane;
     }
 
+    /// The prompt window for tips (Normal/View_new/PayMediaWarningView), as in the cinema scene.
+    static void TipWindow()
+    {
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = () =>
+        {
+            var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
+            go.SetActive(false);
+            PayMeidaWarningView v = go.AddComponent<PayMeidaWarningView>();
+            v.rootGo = TestStart.Child(go.transform, "Root").gameObject;
+            v.rootGo.AddComponent<CanvasGroup>();
+            v.mMaskAnimation = TestStart.Child(go.transform, "Mask").gameObject.AddComponent<MeshRenderer>();
+            v.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+            foreach (string name in new[] { "PayMentTipWindow", "PayMentSuccessWindow", "TakeOffPhoneTip", "ThreeBuyTip", "CommonTipWindow", "ConfirmAndCancleWindow", "ThreeTipDisappearWindow" })
+            {
+                Transform window = TestStart.Child(go.transform, name);
+                TestStart.Child(window, "Panel").gameObject.AddComponent<Image>();
+                typeof(PayMeidaWarningView).GetField(name).SetValue(v, window.gameObject);
+            }
+            return go;
+        };
+    }
+
     /// Joins the live room of the given show, signed in with the token (or as a guest), with the comment window open.
     static DanMuWindow JoinWithWindow(string sid, string token)
     {
         TestStart.Splash();
-        PaymentTests.PromptPrefab();
+        TipWindow();
         PluginDataManager.GetInstance().userInfo = token == null ? null : new UserInfo { access_token = token, nickname = "viewer" };
         MovieMgr.Instance.CurrentPlaySetting.CurrentSourceMode = SourceMode.SM_LIVE;
         MovieMgr.Instance.CurrentUserData.CurrentVideoDetail = new VideoDetail { Id = sid, Title = "live" };
@@ -196,7 +218,7 @@ public class DanmakuTests : EngineTest
     {
         TestStart.Splash();
         CinemaWindowTests.Cinema();
-        PaymentTests.PromptPrefab();
+        LocalMediaTests.ConfirmWindow();
         CinemaBottomBarEx bar = null;
         PlayerLoop.Scenes["new_theater"] += scene =>
         {

@@ -253,7 +253,30 @@ public class HistoryTests : EngineTest
             page.Group = grid.gameObject.AddComponent<GridLayoutGroup>();
             return go;
         };
-        PaymentTests.PromptPrefab();
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = () =>
+        {
+            var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
+            PayMeidaWarningView v = go.AddComponent<PayMeidaWarningView>();
+            v.mMaskAnimation = TestStart.Child(go.transform, "Mask").gameObject.AddComponent<MeshRenderer>();
+            v.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+            v.rootGo = TestStart.Child(go.transform, "Root").gameObject;
+            v.rootGo.AddComponent<RectTransform>();
+            v.rootGo.AddComponent<CanvasGroup>();
+            Func<string, GameObject> window = name =>
+            {
+                GameObject w = TestStart.Child(v.rootGo.transform, name).gameObject;
+                Part<Image>(w.transform, "Panel");
+                return w;
+            };
+            v.PayMentTipWindow = window("PayMentTip");
+            v.PayMentSuccessWindow = window("PayMentSuccess");
+            v.TakeOffPhoneTip = window("TakeOffPhone");
+            v.ThreeBuyTip = window("ThreeBuy");
+            v.CommonTipWindow = window("CommonTip");
+            v.ConfirmAndCancleWindow = window("ConfirmAndCancle");
+            v.ThreeTipDisappearWindow = window("ThreeTipDisappear");
+            return go;
+        };
     }
 
     static List<GameObject> ListItems()

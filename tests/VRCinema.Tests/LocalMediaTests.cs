@@ -81,6 +81,28 @@ public class LocalMediaTests : EngineTest
         return page;
     }
 
+    /// Normal/View_new/PayMediaWarningView: the window that asks to confirm.
+    internal static void ConfirmWindow()
+    {
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = () =>
+        {
+            var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
+            go.SetActive(false);
+            PayMeidaWarningView v = go.AddComponent<PayMeidaWarningView>();
+            v.rootGo = Part<RectTransform>(go.transform, "Root").gameObject;
+            v.rootGo.AddComponent<CanvasGroup>();
+            v.mMaskAnimation = Part<MeshRenderer>(go.transform, "Mask");
+            v.mMaskAnimation.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+            foreach (string name in new[] { "PayMentTipWindow", "PayMentSuccessWindow", "TakeOffPhoneTip", "ThreeBuyTip", "CommonTipWindow", "ConfirmAndCancleWindow", "ThreeTipDisappearWindow" })
+            {
+                Transform window = Part<RectTransform>(go.transform, name);
+                Part<Image>(window, "Panel");
+                typeof(PayMeidaWarningView).GetField(name).SetValue(v, window.gameObject);
+            }
+            return go;
+        };
+    }
+
     static string[] Shown(LocalMediaPage page)
     {
         return page.List.Renderer.ItemList.Select(i => i.GetComponent<LocalMediaItem>().Name.RealText).ToArray();
@@ -92,7 +114,7 @@ public class LocalMediaTests : EngineTest
         Videos("beach.mp4", "city.mp4", "forest.mp4");
         using (FileStream big = File.OpenWrite(Path.Combine(m_Folder, "beach.mp4"))) big.SetLength(1L << 30);
         TestStart.Splash();
-        PaymentTests.PromptPrefab();
+        ConfirmWindow();
         LocalMediaPage page = LocalPage(null);
         page.gameObject.SetActive(true);
         Assert.True(PlayerLoop.RunUntil(() => !page.VideoInfo.activeSelf));

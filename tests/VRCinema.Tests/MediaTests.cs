@@ -372,7 +372,7 @@ public class MediaTests : EngineTest
     public void TheFilmsCacheButtonShowsTheDownloadsStateAndWarnsOnAnError()
     {
         TestStart.Splash();
-        PaymentTests.PromptPrefab();
+        LocalMediaTests.ConfirmWindow();
         GameObject go = new GameObject("DownloadBtn", typeof(RectTransform));
         downloadState state = go.AddComponent<downloadState>();
         state.img = go.AddComponent<Image>();

@@ -19,7 +19,7 @@ public class PaymentTests : EngineTest
             CinemaTest.Player();
             tip = TipWindow();
         };
-        PromptPrefab();
+        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = PromptView;
     }
 
     /// The cinema's try-see tip as the prefab holds it: the tip text and the buy button.
@@ -35,14 +35,8 @@ public class PaymentTests : EngineTest
         return tip;
     }
 
-    /// Puts in the pay prompt prefab (Normal/View_new/PayMediaWarningView), which every tip, confirm and pay window opens.
-    internal static void PromptPrefab()
-    {
-        PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = PromptView;
-    }
-
     /// The pay prompt prefab with its windows.
-    static GameObject PromptView()
+    internal static GameObject PromptView()
     {
         var go = new GameObject("PayMediaWarningView", typeof(RectTransform));
         go.SetActive(false);

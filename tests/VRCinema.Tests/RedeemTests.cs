@@ -91,7 +91,7 @@ public class RedeemTests : EngineTest
             UserInfo user = PluginDataManager.GetInstance().userInfo;
             UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PluginSynData^UserInfo^{\"mwid\":" + user.mwid + ",\"access_token\":\"" + user.access_token + "\"}");
             AndroidMessageCenter.CodeEntry = "l8h3dw";
-            PaymentTests.PromptPrefab();
+            PlayerLoop.Prefabs["Normal/View_new/PayMediaWarningView"] = PaymentTests.PromptView;
             // The page's input button, wired as the prefab wires it.
             Button inputButton = Part<Button>(page.transform, "Input");
             inputButton.onClick.AddListener(page.InputRedeemCode);
