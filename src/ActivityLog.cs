@@ -377,8 +377,8 @@ public class LogData
         http.Method = "POST";
         http.SendUrl = HttpUrlDef.Instance.BIURL;
         http.SendData["logs"] = LitJson.JsonMapper.ToJson(logs);
-        // Sent as Windows file time in UTC: 100-nanosecond ticks since 1601.
-        http.SendData["ts"] = DateTime.Now.ToFileTimeUtc();
+        // Sent as the same ts value that BuildLog hashed into md5.
+        http.SendData["ts"] = ts;
         http.SendData["md5"] = md5;
         http.SendData["checkVersion"] = checkVersion;
         http.SendRequest(false);
