@@ -130,8 +130,8 @@ public class BetterList<T>
 	public bool Contains (T item)
 	{
 		if (buffer == null) return false;
-		// Calls Equals on the stored element, whereas Remove uses EqualityComparer<T>.Default.
-		for (int i = 0; i < size; ++i) if (buffer[i].Equals(item)) return true;
+		// Uses EqualityComparer<T>.Default, the same as Remove.
+		for (int i = 0; i < size; ++i) if (EqualityComparer<T>.Default.Equals(buffer[i], item)) return true;
 		return false;
 	}
 
@@ -142,7 +142,7 @@ public class BetterList<T>
 	public int IndexOf (T item)
 	{
 		if (buffer == null) return -1;
-		for (int i = 0; i < size; ++i) if (buffer[i].Equals(item)) return i;
+		for (int i = 0; i < size; ++i) if (EqualityComparer<T>.Default.Equals(buffer[i], item)) return i;
 		return -1;
 	}
 

@@ -136,7 +136,7 @@ namespace SoccerVR
         public bool Contains(T item)
         {
             if (buffer == null) return false;
-            for (int i = 0; i < size; ++i) if (buffer[i].Equals(item)) return true;
+            for (int i = 0; i < size; ++i) if (EqualityComparer<T>.Default.Equals(buffer[i], item)) return true;
             return false;
         }
 
@@ -147,7 +147,7 @@ namespace SoccerVR
         public int IndexOf(T item)
         {
             if (buffer == null) return -1;
-            for (int i = 0; i < size; ++i) if (buffer[i].Equals(item)) return i;
+            for (int i = 0; i < size; ++i) if (EqualityComparer<T>.Default.Equals(buffer[i], item)) return i;
             return -1;
         }
 
@@ -159,7 +159,6 @@ namespace SoccerVR
         {
             if (buffer != null)
             {
-                // Unlike Contains and IndexOf, this compares with EqualityComparer<T>.Default.
                 EqualityComparer<T> comp = EqualityComparer<T>.Default;
 
                 for (int i = 0; i < size; ++i)
