@@ -122,6 +122,10 @@ public class BrowsHistoryModel
             {
                 isSuccess(true, "");
             }
+            else
+            {
+                isSuccess(false, code.ToString());
+            }
         }, devtoken);
     }
 
@@ -131,7 +135,7 @@ public class BrowsHistoryModel
         string devtoken = PluginInterface.getDeviceToken().ToString();
         string userId = uid == 0 ? "" : uid.ToString();
 
-        string value = uid + devtoken + GetPrivateKey();
+        string value = userId + devtoken + GetPrivateKey();
 
 
         string devicetoken = Md5(value);
