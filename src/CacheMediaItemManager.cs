@@ -154,6 +154,7 @@ public class CacheMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
             }
             else
             {
+                ItemPrefab.GetComponent<Button>().interactable = true;
                 playBtn.GetComponent<Button>().interactable = true;
             }
 
