@@ -13,14 +13,14 @@ public class CardControll : MonoBehaviour
     private static CardControll _instance;
 
     /// <summary>
-    /// Creates the component with new instead of AddComponent, so a lazily made instance has no
-    /// GameObject and its CardInto and PrizeText stay unset.
+    /// Finds the component placed in the loaded scene, so the instance has its GameObject
+    /// and its serialized references.
     /// </summary>
     public static CardControll GetInstance()
     {
         if (_instance == null)
         {
-            _instance = new CardControll();
+            _instance = FindObjectOfType<CardControll>();
         }
         return _instance;
     }
@@ -45,6 +45,15 @@ public class CardControll : MonoBehaviour
     }
 
 
+
+    void Awake()
+    {
+        if (_instance == null)
+        {
+            _instance = this;
+        }
+        CardInto = GetComponentInChildren<Animator>();
+    }
 
 	// Use this for initialization
 	void Start ()
