@@ -14,6 +14,7 @@ public class Cinema3DScreenLR : MonoBehaviour, IScreenInterface
     protected MeshFilter rightfilter;
     protected Mesh LeftMesh = null;
     protected Mesh RightMesh = null;
+    Vector3 SphereAngles;
     Task newTask_;
     void Awake()
     {
@@ -23,6 +24,7 @@ public class Cinema3DScreenLR : MonoBehaviour, IScreenInterface
         // can restore them.
         LeftMesh = leftfilter.mesh;
         RightMesh = rightfilter.mesh;
+        SphereAngles = this.transform.eulerAngles;
         // Init ends by deactivating the object, so the screen stays hidden until ActivateSelf.
         Init();
     }
@@ -51,8 +53,8 @@ public class Cinema3DScreenLR : MonoBehaviour, IScreenInterface
                 // Each eye gets a separate mesh from its own Build call.
                 leftfilter.mesh = otch.Build();
                 rightfilter.mesh = otch.Build();
-                // The -90° X rotation is set only for the octahedron. The sphere branch leaves
-                // rotation as it is.
+                // The -90° X rotation is set only for the octahedron. The sphere branch puts back
+                // the rotation kept in Awake.
                 this.transform.eulerAngles = new Vector3(-90.0f, 0f, 0);
             }
         }
@@ -61,6 +63,7 @@ public class Cinema3DScreenLR : MonoBehaviour, IScreenInterface
             Debug.LogWarning("ResetMesh sphere");
             leftfilter.mesh = LeftMesh;
             rightfilter.mesh = RightMesh;
+            this.transform.eulerAngles = SphereAngles;
         }
     }
 	public void SetNone() {
