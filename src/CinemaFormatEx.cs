@@ -15,7 +15,7 @@ public class CinemaFormatEx : MonoBehaviour {
 	
 	// Use this for initialization
 	void	Start () {
-		currIndex = 0;
+		currIndex = (uint)SynSingleton<MovieMgr>.getSingleton().CurrentPlaySetting.CurrentFormatMode;
 	}
 
 	public void	On3DLRBtn()
@@ -82,6 +82,7 @@ public class CinemaFormatEx : MonoBehaviour {
 	{
 		// Casts the current mode straight to an index; a mode outside 0 to 2 would throw here.
 		UnityAssisstant.SetGroupBtnState_New(this.transform.GetChild(0), btnNames[(int)(SynSingleton<MovieMgr>.getSingleton().CurrentPlaySetting.CurrentFormatMode)]);
+		currIndex = (uint)SynSingleton<MovieMgr>.getSingleton().CurrentPlaySetting.CurrentFormatMode;
 	}
 
 	void		Update()
