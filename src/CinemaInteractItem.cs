@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,9 +35,9 @@ public class CinemaInteractItem : MonoBehaviour
                 Debug.LogError ("  x="+mInteractData.xyz.x+ "  y="+mInteractData.xyz.y+" z="+mInteractData.xyz.z);
                 // x and y are placed through PointInPoly and z is used as the uniform scale; any
                 // field that will not parse throws.
-                var vec = PointInPoly.Instance.FindArea(float.Parse(mInteractData.xyz.x), float.Parse(mInteractData.xyz.y), float.Parse(mInteractData.xyz.z));
+                var vec = PointInPoly.Instance.FindArea(float.Parse(mInteractData.xyz.x, CultureInfo.InvariantCulture), float.Parse(mInteractData.xyz.y, CultureInfo.InvariantCulture), float.Parse(mInteractData.xyz.z, CultureInfo.InvariantCulture));
                     transform.localPosition = vec;
-                transform.localScale = new Vector3(float.Parse(mInteractData.xyz.z), float.Parse(mInteractData.xyz.z), 1);
+                transform.localScale = new Vector3(float.Parse(mInteractData.xyz.z, CultureInfo.InvariantCulture), float.Parse(mInteractData.xyz.z, CultureInfo.InvariantCulture), 1);
 
             }
        
