@@ -346,9 +346,9 @@ public class CinemaInteractManager : MonoBehaviour
             SmurfsHttpInterface.Instance.GetInteractSceneData(topicId, code, (data) =>
             {
                 string json = data.ToJson();
-                // Hashtable.Add throws if this code was already stored, for example on a second
-                // fetch.
-                mHashtable.Add(code, json);
+                // The indexer replaces an entry already stored for this code, for example on a
+                // second fetch.
+                mHashtable[code] = json;
 
                 mCinemaInteraData = LitJson.JsonMapper.ToObject<CinemaInteractData>(json);
                 UpdateCodeAndChildren(mCinemaInteraData.data.startNode);
@@ -439,8 +439,9 @@ public class CinemaInteractManager : MonoBehaviour
         isClicklast = true;
 
         NODES nd = GetNodeByCode(selectcode);
+        if (nd == null) return;
         PlaySetting setting= MovieMgr.Instance.CurrentPlaySetting;
-        // nd is dereferenced here before the null check below, so an unknown code throws.
+        // An unknown code has returned above, so nd is set here.
         if(nd.tipTime!=null)
         {
             MovieMgr.Instance.mActiveTime= long.Parse(nd.tipTime) / 10;
