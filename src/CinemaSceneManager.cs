@@ -100,7 +100,7 @@ public class CinemaSceneManager : MonoBehaviour{
         if (string.IsNullOrEmpty(jsondataStr))
         {
             SmurfsHttpInterface.Instance.GetSceneListDetailData ("20170928105200676416c7ff07675489",(LitJson.JsonData js)=>{
-                JsonData sceneData = js["data"];
+                JsonData sceneData = js.ContainsKey("data") ? js["data"] : null;
                 jsondataStr = sceneData != null ? sceneData.ToJson () : null;
                 if (sceneData != null) {
                     JsonData sceneList = sceneData ["sceneList"];
