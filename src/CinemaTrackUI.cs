@@ -32,8 +32,11 @@ public class CinemaTrackUI : MonoBehaviour
 
     void StartTrack(object msg)
     {
-        // Resume is ignored when already tracking or when the space mode is neither pano nor
-        // semisphere. In those modes isAllowTrack stays false.
+        // Resume only cancels a pending stop when already tracking, and is ignored when the space
+        // mode is neither pano nor semisphere. In those modes isAllowTrack stays false.
+        if (isAllowTrack && (SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSpaceMode == SpaceMode.SM_Pano
+            || SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSpaceMode == SpaceMode.SM_SEMISPHERE))
+            TimeManager.Instance.DetachOneFun(OnTimerEnd);
         if (isAllowTrack || (SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSpaceMode != SpaceMode.SM_Pano 
             && SynSingleton<MovieMgr>.Instance.CurrentPlaySetting.CurrentSpaceMode != SpaceMode.SM_SEMISPHERE))
             return;
