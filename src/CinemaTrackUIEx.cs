@@ -58,7 +58,7 @@ public class CinemaTrackUIEx:MonoBehaviour {
     void LateUpdate () {
 
         // Turns only on even frames. The factor is deltaTime × 6, about 0.1 at 60 fps.
-        if (Time.frameCount % 2 == 0)
+        if (isAllowTrack && Time.frameCount % 2 == 0)
         {
             Vector3 ro = head.transform.rotation.eulerAngles;
             // Keeps only yaw so the overlay stays level.
