@@ -365,6 +365,7 @@ public class CinemaWindowEx : MonoBehaviour
         else
         {
             isCommentOn = true;
+            errorScript.ShowDanmaku(true);
             ChangeBtnState(2);
         }
     }
