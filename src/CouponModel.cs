@@ -135,9 +135,12 @@ public class CouponModel {
     public void GetMyCouponList(int page, int pageSize, Action<PageListData> cb) {
         SmurfsHttpInterface.Instance.GetVideoVoucher(page, pageSize, (JsonData jd) => {
             Debug.Log(JsonMapper.ToJson(jd));
-            JsonData data = jd["data"]["content"];
+            JsonData dataNode = jd.ContainsKey("data") ? jd["data"] : null;
+            JsonData data = (dataNode != null && dataNode.IsObject && dataNode.ContainsKey("content")) ? dataNode["content"] : null;
             var listData = new PageListData();
-            listData.ParseJson(jd["data"]);
+            if (dataNode != null) {
+                listData.ParseJson(dataNode);
+            }
             if (data != null && data.IsArray) {
                 for (var i = 0; i < data.Count; i++) {
                     var da = new CouponData();
