@@ -141,7 +141,10 @@ public class DanMuText : MonoBehaviour
             curpage.topicName = detail.Title;
             SynSingleton<ActivityLogMgr>.Instance.DownloadAndGetLog(curpage, "danmu");
         }
-        m_Text.DOColor(colorHx16toRGB(colorStr), 3.0f);
+        Color targetColor;
+        try { targetColor = colorHx16toRGB(colorStr); }
+        catch (System.Exception) { targetColor = m_ColorDic[0]; }
+        m_Text.DOColor(targetColor, 3.0f);
         m_Texts = Texts;
         // Stops the previous run so a reused object does not rotate twice as fast.
         StopCoroutine("SpeedMove");
@@ -161,10 +164,10 @@ public class DanMuText : MonoBehaviour
     //总是隐藏而不删除游戏物体， 提高效能。不频繁创建销毁
     void OnDisable()
     {
-        // Hiding instead of destroying; the object is returned to the shared queue each time it is
-        // disabled.
+        // Hiding instead of destroying; the object is returned to the shared queue only when it is
+        // itself hidden.
         gameObject.SetActive(false);
-        if (m_Texts != null) m_Texts.Enqueue(this.gameObject);
+        if (m_Texts != null && !gameObject.activeSelf) m_Texts.Enqueue(this.gameObject);
     }
 
 
