@@ -236,9 +236,9 @@ public class DanMuWindow : MonoBehaviour {
 		BarrageType bType = BarrageType.Admin; 
 		string colorStr = "#FF38F5"; //粉
 		textStr = GetMessage(cb);
-		// MineData is not null-checked here, unlike in NewDanmuReceive.
-		string mUid = Mivetix.Seldador.UserModel.Instance.MineData.Uid;
-		if (!(mUid.Equals(cb.Uid))) {
+		// A guest viewer has no MineData and is treated as another viewer.
+		string mUid = Mivetix.Seldador.UserModel.Instance.MineData != null ? Mivetix.Seldador.UserModel.Instance.MineData.Uid : null;
+		if (!(mUid != null && mUid.Equals(cb.Uid))) {
 			// Other viewers see mute and unmute notices in the lane but not blacklist changes; the
 			// user affected gets a popup instead.
 			if (cb.Type == "3" || cb.Type == "4") {  //屏蔽拉黑和取消拉黑的
@@ -253,8 +253,8 @@ public class DanMuWindow : MonoBehaviour {
 	private string GetMessage(UserBannerData cb){
 		string textStr = cb.Message;
 		UnityEngine.Debug.LogError(cb.Message);
-		string mUid = Mivetix.Seldador.UserModel.Instance.MineData.Uid;
-		if (mUid.Equals (cb.Uid)) {
+		string mUid = Mivetix.Seldador.UserModel.Instance.MineData != null ? Mivetix.Seldador.UserModel.Instance.MineData.Uid : null;
+		if (mUid != null && mUid.Equals (cb.Uid)) {
 			switch (cb.Type) {
 			case "1":
 				// Duration is in seconds and integer division rounds down, so anything under 60 s
