@@ -27,12 +27,13 @@ public class Deque<T>
 	public void Enqueue (T item)
 	{
 
-		// A new item goes in front of the first message not flagged IsMyself, and at the end when
-		// there is none.
+		// A new message flagged IsMyself goes in front of the first message not flagged IsMyself;
+		// any other item, or one when there is none, goes at the end.
+		DanmuMessage newMsg = item as DanmuMessage;
 		for (int i = 0; i < m_Plst.Count; i++)
 		{
 			DMTmp = m_Plst[i] as DanmuMessage;
-			if(DMTmp!=null && !DMTmp.IsMyself){
+			if(newMsg!=null && newMsg.IsMyself && DMTmp!=null && !DMTmp.IsMyself){
 				m_Plst.Insert(i,item);
 				return ; 
 			}
