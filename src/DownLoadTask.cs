@@ -247,7 +247,9 @@ public class DownLoadTask
 
                     if (lenght != _downLoadByte)
                     {
+                        _statu = false;
                         _isLoading = false;
+                        InvokeStatus(DownloadStatu.Error, "size mismatch " + _downLoadByte + "/" + lenght + " " + _downLoadUrl);
                         return;
                     }
                     _statu = false;
@@ -390,7 +392,7 @@ public static class JsonDataExt
 {
     public static bool IsInt(this JsonData jsonData)
     {
-        if (jsonData.GetType() == typeof(int))
+        if (jsonData.IsInt)
         {
             return true;
         }
@@ -399,7 +401,7 @@ public static class JsonDataExt
 
     public static bool IsDouble(this JsonData jsonData)
     {
-        if (jsonData.GetType() == typeof(double))
+        if (jsonData.IsDouble)
         {
             return true;
         }

@@ -72,6 +72,8 @@ namespace LitJson
         public bool IsArray { get { return inst is List<JsonData>; } }
         public bool IsString { get { return inst is string; } }
         public bool IsBoolean { get { return inst is bool; } }
+        public bool IsInt { get { return inst is int; } }
+        public bool IsDouble { get { return inst is double; } }
 
         public int Count { get { return Collection().Count; } }
 
