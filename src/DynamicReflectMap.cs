@@ -46,13 +46,13 @@ public class DynamicReflectMap : MonoBehaviour
         if (cam == null) return;
         if (pause)
         {
-            // On pause the camera is stopped and its target released; on resume both are restored,
-            // matching LightOff.
+            // On pause the camera is stopped and its target released; on resume both are restored
+            // when the lights are off, matching LightOff.
             cam.enabled = false;
             cam.targetTexture = null;
             if (screenlight) screenlight.SetActive(false);
         }
-        else
+        else if (!LightFlag)
         {
             cam.enabled = true;
             if (rtex) cam.targetTexture = rtex;
