@@ -30,6 +30,7 @@ public class EllipsisText : Text
         {
             // Width is checked only when text is assigned, so later resizing does not shorten it
             // again.
+            realtext = value;
             if (ellipsisEnable)
             {
                 string str = "";
