@@ -157,6 +157,12 @@ namespace Elnonia.EmojiAssist
 
 			//Next, go through the strike tables until we find something, then load it into a new texture, add it to a hash of textures so we can reuse it and then return it.
 
+			// Only sbix bitmap strikes are read; other bitmap formats are reported as unsupported.
+			if (font.sbix == null)
+			{
+				return null;
+			}
+
 			var bytes		= font.sbix.GetBytes(font.reader,glyphID,true);
 
 			var tex		 = new Texture2D(2,2);
