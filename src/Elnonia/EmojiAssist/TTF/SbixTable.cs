@@ -44,6 +44,10 @@ public class SbixTable {
 			long position = this.strike_dataOff + glyphDataOffset;
 
 			long dataLen = (long)this.glyphDataOffset[glyph_id + 1] - (long)glyphDataOffset;
+			// Equal consecutive offsets mean this strike has no image for the glyph.
+			if (dataLen == 0) {
+				return new byte[0];
+			}
 			// Eight header bytes: two 16-bit origins and the four-byte graphic type, removed
 			// before returning.
 			if (dataLen < 8 || position + dataLen > reader.BaseStream.Length) {
