@@ -136,8 +136,8 @@ public class MovieEventProperty : EventProperty
                         SynSingleton<MovieMgr>.Instance.Interact_StartBufferTimeSwitch = System.DateTime.MinValue;
                     }
                     // Non-live, non-interactive playback is measured from PanoStartTime. It is
-                    // reset to now afterwards, so the next "endplay" counts only time after this
-                    // one.
+                    // reset to now and the buffer total to zero afterwards, so the next "endplay"
+                    // counts only time after this one.
                     double dd = (DateTime.Now - SynSingleton<MovieMgr>.Instance.PanoStartTime).TotalMilliseconds - SynSingleton<MovieMgr>.Instance.Interact_AddUpTime;
                     UnityEngine.Debug.LogError("MovieMgr.Instance.PanoStartTime =" + SynSingleton<MovieMgr>.Instance.PanoStartTime);
                     UnityEngine.Debug.LogError("DateTime.Now - MovieMgr.Instance.PanoStartTime" + (DateTime.Now - SynSingleton<MovieMgr>.Instance.PanoStartTime).TotalMilliseconds);
@@ -145,6 +145,7 @@ public class MovieEventProperty : EventProperty
                     UnityEngine.Debug.LogError("dd =" + dd);
                     json["duration"] = dd.ToString("0");
                     SynSingleton<MovieMgr>.Instance.PanoStartTime = System.DateTime.Now;
+                    SynSingleton<MovieMgr>.Instance.Interact_AddUpTime = 0;
                 }
             }
             
