@@ -97,6 +97,12 @@ public class FilmDetailPanel : BasePanel
         // Reset runs first so that text and image from the previously shown item do not remain
         // while the new fields are filled.
         Reset();
+        // The previous item's download lets go of this panel's callback, unless another view has
+        // taken its status slot since.
+        if (downdate != null && downdate.DownLoadStaus == (System.Action<DownloadStatu>)DownloadUIresponse)
+            downdate.DownLoadStaus = null;
+        StopCoroutine("updateDownloadProcess");
+        downdate = null;
         fdData = panelData as FilmDetailData;
         playBtn.SetActive(true);
 
@@ -282,9 +288,9 @@ public class FilmDetailPanel : BasePanel
         // Nothing is played when the detail has no Url, even if a cached copy exists.
         if (vd.Url != null)
         {
-            // A completed cache plays from the local file through downdate; nothing plays if
-            // downdate was never bound.
-            if (Currentstatu == DownloadStatu.Complete)
+            // A completed cache plays from the local file through downdate; the online path is
+            // used if downdate was never bound.
+            if (Currentstatu == DownloadStatu.Complete && downdate != null)
             {
                 Debug.Log("已经缓存完成，直接播放本地视频");
                 if (downdate != null)
