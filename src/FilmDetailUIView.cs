@@ -141,9 +141,10 @@ public class FilmDetailUIView : UITransitionView
         recoverData.isPaid = isPaid;
         recoverData.chargeable = chargeable;
         recoverData.historyData = detailData;
-        // The snapshot is saved before the view is destroyed, so the next OnEnter or OnResume can
-        // rebuild the page.
-        context.AddBundle(GlobalDefine.CONTEXT_BUNDLE_KEY_DETAILVIEW_RECOVERDATA, recoverData);
+        // Once detail has loaded, the snapshot is saved before the view is destroyed, so the next
+        // OnEnter or OnResume can rebuild the page.
+        if (detailData != null)
+            context.AddBundle(GlobalDefine.CONTEXT_BUNDLE_KEY_DETAILVIEW_RECOVERDATA, recoverData);
 
         //开启右上角头像按钮
         NotificationCenter.GetInstance().PostNotification(NotificationDefine.ENABLE_RIGHT_USERPANEL_EVENT, true);
