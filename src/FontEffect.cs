@@ -41,7 +41,7 @@ public class FontEffect : MonoBehaviour
     {
         InitPos = transform.localPosition;
 
-        if (mTask == null)
+        if (mTask == null || !mTask.Running)
             mTask = new Task(Execute(), false, false);
         if (mTask != null && !mTask.Running)
             mTask.Start(this, false); 
