@@ -22,6 +22,7 @@ public class HightedButton : Button
         {
             // Every sibling must also carry a HightedButton, or GetComponent returns null and this
             // throws.
+            if (list[index] == null) continue;
             list[index].GetComponent<HightedButton>().OnDeselect(null);
         }
         flag = true;
