@@ -44,6 +44,8 @@ public class HistoryItem : MonoBehaviour, IData, IUEventListener, ISelect, IList
     public Transform leftTagsRoot;
 
     private bool m_canSelected;
+    private float m_barWidth = -1f;
+    private GameObject m_payTag = null;
 
     bool _show = false;
     private bool ImageNotLoaded = false;
@@ -253,17 +255,16 @@ public class HistoryItem : MonoBehaviour, IData, IUEventListener, ISelect, IList
             // Progress is capped at 1 so the bar never grows past its full width.
             progress = progress > 1.0f ? 1.0f : progress;
             Vector2 size = ProcessImage.sizeDelta;
-            // Scales the bar's current width, so applying new data twice shrinks it again.
-            ProcessImage.sizeDelta = new Vector2(progress * size.x, size.y);
+            if (m_barWidth < 0f)
+                m_barWidth = size.x;
+            // Scales the bar's full width, taken on first use, by the progress.
+            ProcessImage.sizeDelta = new Vector2(progress * m_barWidth, size.y);
         }
         else
         {
             TimeGO.SetActive(false);
         }
-        if (data.programStatus == ProgramStatus.DOWN)
-        {
-            Invalid.SetActive(true);
-        }
+        Invalid.SetActive(data.programStatus == ProgramStatus.DOWN);
 
         //根据编辑状态，进行item响应的显示
         if (JBrowseHistoryPanel.SelectStatu)
@@ -274,11 +275,22 @@ public class HistoryItem : MonoBehaviour, IData, IUEventListener, ISelect, IList
         {
             selected = true;
         }
-        // Each data change adds another pay tag, with no check for one already shown.
+        else if (m_select)
+        {
+            m_select = false;
+            SelectChange();
+        }
+        // Only dynamic programs keep a single pay tag; any earlier one is removed first.
+        if (m_payTag != null)
+        {
+            UnityEngine.Object.Destroy(m_payTag);
+            m_payTag = null;
+        }
         if (data.stype == ShopWindowType.DynamicProgram)
         {
             GameObject payTag = UnityEngine.Object.Instantiate(needPayTagPrefab, leftTagsRoot, false);
             payTag.GetComponent<VideoPayTag>().VideoCornerType = CornerType.DynamicProgram;
+            m_payTag = payTag;
         }
 
     }
