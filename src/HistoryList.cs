@@ -171,7 +171,7 @@ public class HistoryList : MonoBehaviour
         int toLong = 5;
         if (listItems.Count > toLong)
         {
-            int tempSliderPos = nowSliderPos + 1;
+            int tempSliderPos = Mathf.Min(nowSliderPos + 1, listItems.Count - toLong);
 
             if (  0< tempSliderPos && tempSliderPos <=listItems.Count - toLong)
             {
