@@ -228,6 +228,9 @@ public class HomePageRightView : MonoBehaviour, IPointerEnterHandler,IPointerExi
         }
         else
         {
+            Login_Btn.gameObject.SetActive(true);
+            Registe_Btn.gameObject.SetActive(true);
+            Username.gameObject.SetActive(false);
             Username.GetComponent<Image>().raycastTarget = true;
         }
 
@@ -347,10 +350,12 @@ public class HomePageRightView : MonoBehaviour, IPointerEnterHandler,IPointerExi
             string value = jsondate["data"].ToString();
             whalyecoinValue = value;
             Debug.Log("Get MivetixCoin value successfully:" + value);
-            // Convert.ToInt16 throws on non-numeric text and outside -32768..32767. D4 pads to
-            // four digits: 7 gives "0007", 12345 stays "12345".
-            CalmenixCoinText.text = "鲸币(余额" + Convert.ToInt16(value).ToString("D4") + ")";
-            string WhaleycoinAmount = "鲸币余额："  + Convert.ToInt16(value).ToString("D4");
+            // Convert.ToDecimal throws on non-numeric text. Whole values pad to four digits:
+            // 7 gives "0007", 12345 stays "12345".
+            decimal coinValue = Convert.ToDecimal(value);
+            string coinShown = coinValue == decimal.Truncate(coinValue) ? coinValue.ToString("0000") : coinValue.ToString();
+            CalmenixCoinText.text = "鲸币(余额" + coinShown + ")";
+            string WhaleycoinAmount = "鲸币余额："  + coinShown;
             RallaLia.UI.ContextDefine.panel_MivetixCoin.AddBundle("WhaleycoinAmount", WhaleycoinAmount);
         }
         else
