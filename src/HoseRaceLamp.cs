@@ -173,9 +173,9 @@ public class HoseRaceLamp : MonoBehaviour
 
                 Debug.Log("_text.preferredWidth = " + _text.preferredWidth + " _End = " + item_width);
 
-                // With IsLimited, text that fits the parent width is not scrolled; the coroutine
-                // ends after setting Wrap. The check is on width even for a vertical scroll.
-                if (IsLimited && (_text.preferredWidth <= item_width || item_width < 0))
+                // With IsLimited, text that fits the parent along the scroll direction is not scrolled;
+                // the coroutine ends after setting Wrap. The check uses the size along the scroll direction.
+                if (IsLimited && (distance <= item_width || item_width < 0))
                     yield break;
 
                 // With IsAutoRun the scroll starts from the position saved in Start rather than
