@@ -42,6 +42,7 @@ public class HoseRaceLamp_Ex : MonoBehaviour
     float CurrentDistance = 1;
 
     bool Ok = true;
+    Coroutine m_ExecuteRoutine = null;
     void Awake()
     {
         _End = _Start = 0;
@@ -150,9 +151,10 @@ public class HoseRaceLamp_Ex : MonoBehaviour
 
         Ok = true;
 
-        // Each call starts one more coroutine. Calling Play while one is running makes two loops
-        // drive the same transform.
-        StartCoroutine(Execute());
+        // Each call replaces any running coroutine, so only one loop drives the transform.
+        if (null != m_ExecuteRoutine)
+            StopCoroutine(m_ExecuteRoutine);
+        m_ExecuteRoutine = StartCoroutine(Execute());
     }
 
     public void Stop()
