@@ -284,6 +284,8 @@ public class CinemaInteractManager : MonoBehaviour
     void FillMedias(NODES nextPlayNode, ref VideoDetail videoDetail)
     {
         videoDetail.Medias.Clear();
+        // The last media plays unless a "vr"/"moguv" entry sets Url; then that entry plays.
+        videoDetail.playMediaIndex = nextPlayNode.mediaDtos.Count - 1;
 
         for (int i = 0; i < nextPlayNode.mediaDtos.Count; i++)
         {
@@ -296,13 +298,11 @@ public class CinemaInteractManager : MonoBehaviour
             {
 
                 videoDetail.Url = nextPlayNode.mediaDtos[i].playUrl;
-                  
+                videoDetail.playMediaIndex = i;
             }
 
             Debug.Log("videoDetail.Url = " + videoDetail.Url);
         }
-        // Plays the last media added, not the one whose source set Url.
-        videoDetail.playMediaIndex = videoDetail.Medias.Count-1;
 
     }
     public int sort( NODES first,NODES second)

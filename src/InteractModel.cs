@@ -108,7 +108,7 @@ public class CinemaInteractData :FilmDetailData
         public int status;
 
         public string publishTime = "0";
-        public string score = "0.0f";
+        public string score = "0.0";
         public string price = "0";
         public string freeTime = "0";
     }
@@ -210,9 +210,9 @@ public class CinemaInteractData :FilmDetailData
             {
                 //如果是vr 播放乐视，要把播放mediauelr设置成非主线路的
                 videoDetail.Url = media.Url;
-                // Points at the last media entry whatever i matched, and each later "vr"/"moguv"
-                // entry overwrites Url.
-                videoDetail.playMediaIndex = data.startNode.mediaDtos.Count - 1;
+                // Points at the matched media entry, and each later "vr"/"moguv"
+                // entry overwrites Url and the index.
+                videoDetail.playMediaIndex = i;
             }
             videoDetail.Medias.Add(media);
         }
