@@ -96,8 +96,8 @@ public class JBrowseHistoryPanel: UITransitionView,CustomEvent.ISlideHandler
 
     void ShowNoCache()
     {
-        // NoCache is only ever switched on here; nothing in this class hides it again once entries
-        // come back.
+        // NoCache is switched on here when the list is empty and hidden again once entries come
+        // back.
         if (HistoryList.ListData.Count == 0)
         {
             EditorStatus.SetActive(false);
@@ -106,6 +106,7 @@ public class JBrowseHistoryPanel: UITransitionView,CustomEvent.ISlideHandler
         else
         {
             EditorStatus.SetActive(true);
+            NoCache.SetActive(false);
         }
     }
 
