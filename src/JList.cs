@@ -159,6 +159,7 @@ public class JList : MonoBehaviour, IUEventListener
                     //进入视图区域，创建真正的item展示出来
                     GameObject realitem = CreateRealItemAddUpdateItemInfo(i);
                     realitem.transform.SetParent(go.transform, false);
+                    _itemList[i] = realitem;
                 }
             }
             else
@@ -169,6 +170,7 @@ public class JList : MonoBehaviour, IUEventListener
                     // childCount does not drop and the slot will not be filled again.
                     GameObject sp = go.transform.GetChild(0).gameObject;
                     _objectPool.ReleaseItem(sp);
+                    _itemList.Remove(i);
                 }
             }
         }
@@ -262,6 +264,7 @@ public class JList : MonoBehaviour, IUEventListener
             // Single mode: clicking the selected index clears it, clicking another replaces it, so
             // the list holds at most one index.
             case SelectType.Single:
+                List<int> previous = new List<int>(_selectList);
                 if (_selectList.Contains(index))
                 {
                     _selectList.Clear();
@@ -271,9 +274,12 @@ public class JList : MonoBehaviour, IUEventListener
                     _selectList.Clear();
                     _selectList.Add(index);
                 }
-                // Only the clicked item is refreshed, so in Single mode the item that lost its
-                // selection keeps showing as selected until it is rebuilt.
+                // The clicked item and any item that lost its selection are refreshed.
                 UpdateItemSelect(index);
+                foreach (int prev in previous)
+                {
+                    if (prev != index) UpdateItemSelect(prev);
+                }
                 break;
             case SelectType.MultiSelect:
                 if (!_selectList.Contains(index))
