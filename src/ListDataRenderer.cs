@@ -75,7 +75,7 @@ public class ListDataRenderer : MonoBehaviour
                 for (int i = 0, count = listData.Count; i < count; i++)
                 {
                     GameObject itemGo;
-                    if(specialIndex > 0 && specialIndex == i)
+                    if(specialIndex >= 0 && specialIndex == i)
                     {
                         itemGo = Instantiate(specialItem, transform, false);
                     }
