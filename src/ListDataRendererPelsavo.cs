@@ -157,9 +157,8 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
         }
         else
         {
-            // While inactive the item is parented but not tracked; the list is dropped, so the
-            // next access starts from an empty list.
-            _itemList = null;
+            // While inactive the item is parented and tracked like any other item.
+            ItemList.Add(go);
         }
         go.transform.SetParent(this.gameObject.transform, false);
         if (index == -1)
@@ -169,6 +168,8 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
         else
         {
             m_data.AddToIndex(data, index);
+            ItemList.RemoveAt(ItemList.Count - 1);
+            ItemList.Insert(index, go);
             go.transform.SetSiblingIndex(index);
         }
     }
