@@ -39,7 +39,7 @@ class LivePlayData : WData
         BeginTime = (long)jdata["beginTime"];
         JsonData liveMediaDtos = jdata["liveMediaDtos"];
         FreeTime = JsonDataExt.GetValue(jdata, "freeTime", 0);
-        // Without liveMediaDtos, MediaDtos stays null and the Deal methods index into it.
+        // Without liveMediaDtos, MediaDtos stays null and no media list is built.
         if (liveMediaDtos != null)
         {
             MediaDtos = new WData();
@@ -101,6 +101,7 @@ class LivePlayData : WData
 
         // Live and playback both fill the media list; only a live stream gets the special URL
         // choice. Other statuses leave Medias empty.
+        if (MediaDtos == null) return;
         if (LiveStatus == (int)RallaLia.PlayerScene.LiveStatus.NOLIVING)
         {
             // 不在直播
