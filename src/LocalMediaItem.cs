@@ -109,6 +109,10 @@ public class LocalMediaItem : MonoBehaviour, ISelect, IData, IUEventListener, IL
     private void DataChange()
     {
         var media = (LocalMediaWData)data;
+        CacheTexture = null;
+        Bg.gameObject.SetActive(false);
+        DefaultImgage.SetActive(true);
+        LoadImage();
         Name.RealText = media.Title;
         // Whole tenths of a MB: 2,088,960 bytes show as "1.9M".
         SizeText.text = (media.Size * 10 / 1048576 / 10.0f) + "M";
@@ -116,6 +120,8 @@ public class LocalMediaItem : MonoBehaviour, ISelect, IData, IUEventListener, IL
             StatuChange("selecting");
         else StatuChange("normal");
         // Restores the selection kept in the data when the tile is rebound.
+        m_select = false;
+        SelectChange();
         if (media.selected)
         {
             selected = true;
