@@ -102,9 +102,8 @@ public class LocalMediaManager : UITransitionView, ISlideHandler
 
     public override void OnExit(BaseContext context)
     {
-        // This uses Local.isOn, so leaving the screen with the local tab on calls OnEnter on the
-        // inner page rather than OnExit.
-        EnterOrExitLocalMedia();
+        // Leaving the screen always exits the inner page, whichever tab is on.
+        MediaPage.OnExit();
         base.OnExit(context);
         NotificationCenter.GetInstance().PostNotification(NotificationDefine.ACTIVE_LOCALMEDIA_TOOGLE, false);
     }
