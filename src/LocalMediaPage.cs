@@ -182,6 +182,11 @@ public class LocalMediaPage : MonoBehaviour
                 // from the new list.
                 List.Reset();
                 List.SetListData(data);
+                if (m_statu == CurrentStatu.Normal)
+                {
+                    List.ChangePage(currentPage);
+                    NotificationCenter.GetInstance().PostNotification(NotificationDefine.INIT_PAGESLIDER_EVENT, new PageSliderInitData(List.TotalPage, currentPage, SetPageData, false));
+                }
                 ChangeStatu(CurrentStatu.Normal);
             }
         });
