@@ -29,6 +29,7 @@ public class LocalMediaPageManager : UITransitionView,ISlideHandler
     private Dictionary<int, LocalMediaItemManager> ItemMapping = new Dictionary<int, LocalMediaItemManager>();
 	public List<GameObject> Items = new List<GameObject>();
 	public List<GameObject> Items2 = new List<GameObject>();
+	private bool fillSecondGrid = false;
 
 
 	void Awake()
@@ -49,8 +50,7 @@ public class LocalMediaPageManager : UITransitionView,ISlideHandler
                 }
             }
         });
-		// Subscribed once in Awake but removed in OnDisable, so after a disable and re-enable list
-		// results are no longer handled.
+		// Subscribed in Awake, removed in OnDisable and added again in OnEnable.
 		DataManager.Instance.LocalMedia.Notifiter.AddObsever(NotificationDefine.LOCALMEDIA_LIST_SUCCESS, HandleItems);
 		DataManager.Instance.LocalMedia.GetTotalItemList ();
 		RequestItems ();
@@ -84,6 +84,12 @@ public class LocalMediaPageManager : UITransitionView,ISlideHandler
     }
 
 
+    protected void OnEnable()
+	{
+		DataManager.Instance.LocalMedia.Notifiter.RemoveObsever(NotificationDefine.LOCALMEDIA_LIST_SUCCESS, HandleItems);
+		DataManager.Instance.LocalMedia.Notifiter.AddObsever(NotificationDefine.LOCALMEDIA_LIST_SUCCESS, HandleItems);
+	}
+
     protected void OnDisable()
 	{
 		DataManager.Instance.LocalMedia.Notifiter.RemoveObsever(NotificationDefine.LOCALMEDIA_LIST_SUCCESS, HandleItems);
@@ -115,12 +121,13 @@ public class LocalMediaPageManager : UITransitionView,ISlideHandler
 			NullItemTips.SetActive(false);
 		}
 
-        // Only the first page reinitialises the slider and resets to grid 1, so page 1 must always
-        // be shown in grid 1.
+        // Only the first page reinitialises the slider and resets to grid 1 unless grid 2 is
+        // the grid rolling in.
         if (pageIndex == 1)
         {
             NotificationCenter.GetInstance().PostNotification(NotificationDefine.INIT_PAGESLIDER_EVENT, new PageSliderInitData(pageSize, pageIndex, SetPageData, false));
-            ItemViewContent_2.gameObject.SetActive(false);
+            if (!fillSecondGrid)
+                ItemViewContent_2.gameObject.SetActive(false);
         }
 
 		//检测到file-目录不存在 则进行创建
@@ -132,9 +139,8 @@ public class LocalMediaPageManager : UITransitionView,ISlideHandler
 		//根据请求的数据刷新元素
 		for (int i = 0; i < Items.Count; i++) 
 		{           
-			// Even pages fill Items2 and odd pages fill Items, matching the grid that SetPageData
-			// rolls in; e.g. page 4 goes to grid 2.
-			if (pageIndex % 2 == 0) 
+			// Data fills the grid that SetPageData last rolled in.
+			if (fillSecondGrid) 
 			{
 				//刷新和隐藏2数组中的元素
 				if (i < items.Count) 
@@ -220,6 +226,7 @@ public class LocalMediaPageManager : UITransitionView,ISlideHandler
 	{
         // Moving forward rolls the active grid out to the left; moving back rolls the other grid
         // in from the left.
+        fillSecondGrid = ItemViewContent_1.gameObject.activeSelf;
         if (index > pageIndex)    //快速滑动可能会出现状态问题
         {
             pageIndex = index;
