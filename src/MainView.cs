@@ -54,6 +54,10 @@ public class MainView : UIView
 
     private void InstantiateRightPanel()
     {
+        if (pageRightView != null)
+        {
+            Destroy(pageRightView.transform.parent.gameObject);
+        }
         pageRightView = Instantiate<GameObject>((GameObject)VRResourceManager.Instance.Load(AutoResourceDefine.HomePageRightView));
         // Keeps the first child, not the instantiated root. Later lookups of HomePageRightView
         // search under this child.
@@ -62,8 +66,9 @@ public class MainView : UIView
 
     private void InitSearchBtn()
     {
-        // Adds a listener on every OnEnter. No matching removal is shown here, so repeated entries
-        // add one more OpenSearchView call per click.
+        // Adds a listener on every OnEnter, removing the earlier one first, so each click makes
+        // one OpenSearchView call.
+        m_SearchBtn.onClick.RemoveListener(OpenSearchView);
         m_SearchBtn.onClick.AddListener(OpenSearchView);
     }
 
@@ -77,8 +82,8 @@ public class MainView : UIView
     public override void OnEnter(BaseContext context)
     {
         bottomBtns.SetActive(true);
-        // The right panel is instantiated anew on every entry, and pageRightView points only at
-        // the newest copy.
+        // The right panel is instantiated anew on every entry, replacing the previous copy, and
+        // pageRightView points only at the newest copy.
         InstantiateRightPanel();
         InitSearchBtn();
 
