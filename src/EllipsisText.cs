@@ -43,7 +43,7 @@ public class EllipsisText : Text
                     // advances.
                     font.RequestCharactersInTexture(value + ".", fontSize, fontStyle);
                     CharacterInfo characterInfo;
-                    font.GetCharacterInfo('.', out characterInfo, fontSize);
+                    font.GetCharacterInfo('.', out characterInfo, fontSize, fontStyle);
                     // Room for the dots is reserved up front. Example: width 100, dot advance 5,
                     // three dots reserve 15. With 10-unit characters, 8 fit (95) and the ninth
                     // reaches 105.
@@ -51,7 +51,7 @@ public class EllipsisText : Text
 
                     for (int i = 0; i < value.Length; i++)
                     {
-                        font.GetCharacterInfo(value[i], out characterInfo, fontSize);
+                        font.GetCharacterInfo(value[i], out characterInfo, fontSize, fontStyle);
 
                         // Strict comparison, so a character that lands exactly on the width is
                         // dropped. If every character fits, no dots are added.

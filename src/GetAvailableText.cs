@@ -25,7 +25,7 @@ public class GetAvailableText : MonoBehaviour
             Debug.Log("visible count = " + Text.cachedTextGenerator.characterCountVisible );
             Text.font.RequestCharactersInTexture(text + ".", Text.fontSize, Text.fontStyle);
             CharacterInfo characterInfo;
-            Text.font.GetCharacterInfo('.', out characterInfo, Text.fontSize);
+            Text.font.GetCharacterInfo('.', out characterInfo, Text.fontSize, Text.fontStyle);
             // The dots' width is reserved first, and each character is kept only while the total
             // stays strictly below displayWidth. Otherwise the dots are appended and the loop
             // stops.
@@ -33,7 +33,7 @@ public class GetAvailableText : MonoBehaviour
 
             for (int i = 0; i < text.Length; i++)
             {
-                Text.font.GetCharacterInfo(text[i], out characterInfo, Text.fontSize);
+                Text.font.GetCharacterInfo(text[i], out characterInfo, Text.fontSize, Text.fontStyle);
 
                 if (width + characterInfo.advance < displayWidth)
                 {

@@ -75,7 +75,7 @@ public class MarkAni : MonoBehaviour
 
         foreach (char c in arr)
         {
-            font.GetCharacterInfo(c, out characterInfo, text.fontSize);
+            font.GetCharacterInfo(c, out characterInfo, text.fontSize, text.fontStyle);
             adv += characterInfo.advance;
         }
 

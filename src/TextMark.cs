@@ -45,7 +45,7 @@ public class TextMark : MonoBehaviour {
         float widthText = 0;
         foreach (char c in arr)
         {
-            textFont.GetCharacterInfo(c, out characterInfo, text.fontSize);
+            textFont.GetCharacterInfo(c, out characterInfo, text.fontSize, text.fontStyle);
             widthText += characterInfo.advance;
         }
         // Example: text 100 units wide at x scale 1.1 puts the mark 110 units right of startPos.

@@ -146,5 +146,6 @@ namespace UnityEngine
             info = new CharacterInfo { advance = Advance(ch, size) };
             return true;
         }
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style) { return GetCharacterInfo(ch, out info, size); }
     }
 }
