@@ -817,7 +817,7 @@ namespace Mivetix.Seldador
         /// <summary>
         /// 获取用户订阅信息
         /// </summary>
-        public static readonly string GetSubscribeInfoUrl = "/newVR-service/appservice/cp/findByCode?code=cp3&userId=110";
+        public static readonly string GetSubscribeInfoUrl = "/newVR-service/appservice/cp/findByCode";
 
         public static readonly string GetSearchInfoUrl = "/newVR-service/appservice/search/bytitle";
 
