@@ -234,6 +234,9 @@ public class MivetixGvrReticle : MonoBehaviour, IGvrGazePointer
         }
         else if (!gazing && currButton != null)
         {
+            // Reports a gaze finished by the previous timer before the new timer clears the flag.
+            flag = buttonGazeFinish;
+            buttonGazeFinish = false;
             task = new Task( GazeTargetOnButton( targetObject, autoGazeTime ),false,true );
             gazing = true;
         }
