@@ -76,9 +76,9 @@ public class MovieException : SynSingleton<MovieException>
 
     public void ClearErrorFlag(ErrorInfo error)
     {
-        // Clears nothing unless the last error is set; the bit for error is cleared and handlers
-        // get that error, not EI_NOERROR.
-        if (errorInfor_ != 0)
+        // Clears nothing unless the last error or the bit for error is set; the bit for error is
+        // cleared and handlers get that error, not EI_NOERROR.
+        if (errorInfor_ != 0 || HasMask(error))
         {
             Debug.Log("Movie Exception ClearErrorFlag !\t" + error);
             exceptionMode = exceptionMode & ~(1 << (int)error);
