@@ -76,7 +76,7 @@ public class MovieHelper {
 				sm = SpaceMode.SM_Pano;
 			} else if (specifier.Contains ("180_")) {
 				sm = SpaceMode.SM_SEMISPHERE;
-			} else if (specifier.Contains ("OTC_3D")) {				//3d正八方体并且全景
+			} else if (specifier.Contains ("OCT_3D") || specifier.Contains ("OTC_3D")) {				//3d正八方体并且全景
 				sm = SpaceMode.SM_Pano;
 			} else {
 				sm = SpaceMode.SM_DEFAULT;
