@@ -61,10 +61,18 @@ public class MovieItem : BaseDataItem, IPointerEnterHandler, IPointerExitHandler
                     itemMark.GetComponent<ItemMark>().swData = mData;
                 }
 
+                if (leftTagsRoot != null)
+                {
+                    foreach (VideoPayTag oldPayTag in leftTagsRoot.GetComponentsInChildren<VideoPayTag>(true))
+                    {
+                        GameObject.Destroy(oldPayTag.gameObject);
+                    }
+                }
+
                 if (mData.CType != null && mData.CType.Count > 0 && needPayTagPrefab != null)
                 {
-                    // A new pay tag is created for every CType entry on each assignment, and old
-                    // tags are never removed.
+                    // A new pay tag is created for every CType entry on each assignment, and the
+                    // previous pay tags are removed first.
                     for (int i = 0; i < mData.CType.Count; i++)
                     {
                         GameObject needPayTag = GameObject.Instantiate(needPayTagPrefab, leftTagsRoot, false);
@@ -81,11 +89,17 @@ public class MovieItem : BaseDataItem, IPointerEnterHandler, IPointerExitHandler
                             isOnliveTag = GameObject.Instantiate(isOnLiveTagPrefab, rightTagsRoot, false);
                         }
 
+                        isOnliveTag.SetActive(true);
+
                         // IsOnLiving 0 shows a grey "未开播" tag; any other value shows a green "直播中"
                         // tag.
                         isOnliveTag.GetComponentInChildren<Text>().text = (mData as ShowData).IsOnLiving == 0 ? "未开播" : "直播中";
                         isOnliveTag.GetComponentInChildren<Image>().color = (mData as ShowData).IsOnLiving == 0 ? new Color(0.2f, 0.2f, 0.2f) : new Color(0.098f, 0.880f, 0.55f);
                     }
+                }
+                else if (isOnliveTag != null)
+                {
+                    isOnliveTag.SetActive(false);
                 }
 
                 // Single-video types hide the count; collections show "共N部", e.g. 12 gives "共12部".
@@ -153,7 +167,10 @@ public class MovieItem : BaseDataItem, IPointerEnterHandler, IPointerExitHandler
 
         // Hover is forwarded to the overlay, which exists only once data was set with
         // itemMarkPrefab assigned.
-        itemMark.GetComponent<ItemMark>().OnPointerEnter();
+        if (itemMark != null)
+        {
+            itemMark.GetComponent<ItemMark>().OnPointerEnter();
+        }
     }
 
     public void OnPointerExit(PointerEventData eventData)
@@ -164,7 +181,10 @@ public class MovieItem : BaseDataItem, IPointerEnterHandler, IPointerExitHandler
             selectedBg.SetActive(false);
         }
 
-        itemMark.GetComponent<ItemMark>().OnPointerExit();
+        if (itemMark != null)
+        {
+            itemMark.GetComponent<ItemMark>().OnPointerExit();
+        }
     }
     private void OnDisable()
     {
