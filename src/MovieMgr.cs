@@ -853,7 +853,6 @@ public class MovieMgr : SynSingleton<MovieMgr>
         if (CallPreNextReFlase != null)
             CallPreNextReFlase();
         Debug.LogError("PlayEposide" + CurrentUserData.CurrentVideoDetail.Id + ps_.CurrentEpisode);
-        NotificationCenter.GetInstance().PostNotification(NotificationDefine.CINEMACONTROL_MOVIE_END, null);
         // 停止Switchmovie卡顿图片
         IsAdAfter = false;
         PlayWithVD(SynSingleton<MovieMgr>.Instance.CurrentUserData.CurrentVideoDetail);
