@@ -45,6 +45,8 @@ public class MovieSceneButtonEvent : MonoBehaviour, IPointerClickHandler, IPoint
 
     public GameObject shadowGame;
 
+    bool mDownTaskRunning = false;
+
     void InitNameScene()
     {
 
@@ -232,9 +234,12 @@ public class MovieSceneButtonEvent : MonoBehaviour, IPointerClickHandler, IPoint
             TxtLoadPercent.gameObject.SetActive(true);
             shadowGame.SetActive(true);
             TxtLoadState.text = "下载中...";
-            // Every call starts a new download coroutine, so Loading must be reached only on the
-            // DownStart to Downing transition.
-            new Task(DownLoad(), false, true);
+            // Starts the download coroutine only when none is running for this item yet.
+            if (!mDownTaskRunning)
+            {
+                mDownTaskRunning = true;
+                new Task(DownLoad(), false, true);
+            }
             Debug.LogWarning("xiazai");
             LoadTextRoot.SetActive(false);
         }
@@ -376,6 +381,7 @@ public class MovieSceneButtonEvent : MonoBehaviour, IPointerClickHandler, IPoint
             yield return Singleton<VRResourceManager>.Instance.LoadAsync(nor, UpdatePercent);
         }
         // Runs whether or not the load succeeded, so the item then counts as finished.
+        mDownTaskRunning = false;
         mDownState = DownState.DownFinished;
         HandleDownLoadState();
         DownLoadSize = 0;
