@@ -112,11 +112,11 @@ public class MovieScreenMgr
 			Debug.Log("no such screen registered!  " + fm);
 			return;
 		}
-		// Activates the new screen before ending the old one; if both are the same screen it ends
-		// up inactive.
+		// Activates the new screen before ending the old one; the old one is not ended when it is
+		// the same screen.
 		value2.ActivateSelf();
 		S_CurrentIndex = fm;
-		if (S_CurrentScreen != null)
+		if (S_CurrentScreen != null && S_CurrentScreen != value2)
 		{
 			S_CurrentScreen.End();
 		}
