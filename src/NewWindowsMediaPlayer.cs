@@ -132,7 +132,7 @@ public class NewWindowsMediaPlayer : MonoBehaviour, RallaLia.Media.IMediaPlayer
         if (avProPlayer != null)
         {
             m_strFileName = strFileName;
-            avProPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, strFileName, true);
+            avProPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, strFileName, false);
             if (avProPlayer.Control != null)
                 avProPlayer.Control.SeekFast(iSeek);
         }
