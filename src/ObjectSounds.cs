@@ -163,8 +163,8 @@ public class ObjectSounds : MonoBehaviour {
         }
         Source.loop = loop;
         if(null != clip) Source.clip = clip;
-        // The delay is rounded up to a whole number before Play: 0.2 becomes 1, and 0 stays 0.
-        Source.Play((ulong)Mathf.CeilToInt(delay));
+        // The clip starts after the given delay in seconds; 0 plays at once.
+        Source.PlayDelayed(delay);
     }
 
     /// <summary>

@@ -51,6 +51,7 @@ namespace UnityEngine
         public void Play() { Play(0); }
         /// The delay is in samples at 44.1 kHz.
         public void Play(ulong delay) { m_StartTime = Time.time + delay / 44100f; m_Playing = true; Sounded.Add(new KeyValuePair<AudioClip, float>(clip, mute ? 0f : volume)); }
+        public void PlayDelayed(float delay) { Play((ulong)(delay * 44100f)); }
         public void Stop() { m_Playing = false; m_OneShotEnd = float.MinValue; }
         public void PlayOneShot(AudioClip clip)
         {
