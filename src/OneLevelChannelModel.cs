@@ -84,7 +84,7 @@ public class OneLevelChannelModel {
                 string name = child2nd[i].GetValue("name", "");
                 // Indexing name[0] requires a non-empty name; a leading 'S' is stripped, so
                 // "SNews" shows as "News".
-                if (name[0] == 'S') {
+                if (!string.IsNullOrEmpty(name) && name[0] == 'S') {
                     name = name.Remove(0, 1);
                 }
                 shopWindow.shop_window_name = name;
