@@ -97,6 +97,7 @@ public class OperationPageManager : UITransitionView,ISlideHandler {
 
     public void OnLastPage()
     {
+        if (moving) return;
         if (pageIndex > 1)
         {
             pageIndex--;
@@ -117,6 +118,7 @@ public class OperationPageManager : UITransitionView,ISlideHandler {
 
     public void OnNextPage()
     {
+        if (moving) return;
         if (pageIndex < TexCount)
         {
             pageIndex++;
