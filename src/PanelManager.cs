@@ -200,6 +200,7 @@ public class PanelManager : MonoBehaviour, ISlideHandler
                 // first-level branch.
                 if (d.GetType() == typeof(BrandZoneData))
                 {
+                    LevelTwoEnterData = null;
 
                     ActiveLevel2Panel(LevelTwoPanelType.CompilationPanel, justRefresh);
                     currentLevelTwoPanel.InitData(d).Open(pageNum, justRefresh);
@@ -552,8 +553,9 @@ public class PanelManager : MonoBehaviour, ISlideHandler
         ActiveLevel2Panel(type);
         currentLevelTwoPanel.InitData(wd).Open(pageNum);
         // The saved data is shown at once, then refetched in refresh mode, so the rebuilt panel
-        // keeps its page.
-        OpenLevel2Panel(enterData, pageNum, true);
+        // keeps its page; a brand zone has no entry data and is refetched with the first level.
+        if (enterData != null)
+            OpenLevel2Panel(enterData, pageNum, true);
     }
 
 
@@ -570,7 +572,7 @@ public class PanelManager : MonoBehaviour, ISlideHandler
         {
             OpenOneLevelPanel(LevelOneEnterCode, LevelOneEnterType, currentLevelOnePanel.CurrentPageNum, true);
 
-            if (currentLevelTwoPanel != null)
+            if (currentLevelTwoPanel != null && LevelTwoEnterData != null)
             {
                 // The second level is refetched with its own entry data and current page.
                 OpenLevel2Panel(LevelTwoEnterData, currentLevelTwoPanel.CurrentPageNum, true);
