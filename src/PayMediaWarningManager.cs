@@ -195,6 +195,7 @@ public class PayMediaWarningManager : Singleton<PayMediaWarningManager>
     /// </summary>
     public void CancelBtnCallBack()
     {
+        ConfirmFun = null;
         if (CancelFun != null)
         {
             CancelFun();
@@ -684,10 +685,10 @@ public class PayMeidaWarningView : MonoBehaviour
                 // A video priced at 0 or less gets no preview; the common tip window shows the
                 // message instead.
                 Singleton<PayMediaWarningManager>.Instance.CheckPaycallBack(showType.Pay_CommondTip, "该视频暂未设置价格");
+                return;
             }
         }
-        // Hide is called after CheckPaycallBack, but the one-second click lock usually makes it
-        // return early.
+        // Hide is skipped after CheckPaycallBack so the reopened tip window stays up.
         Hide();
     }
 
