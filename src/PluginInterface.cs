@@ -521,6 +521,8 @@ public class PluginInterface : Singleton<PluginInterface> {
             if (freeSpace < 10 * 1024 * 1024)
             {
                 UIWarnning.Show("您的存储空间不足,录屏自动结束", null, 3f);
+                getAndroidPlayer("MediaProjector").CallStatic("stopRecord");
+                yield break;
             }
             yield return new WaitForSeconds(6f);
         }
