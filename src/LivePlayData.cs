@@ -76,7 +76,7 @@ class LivePlayData : WData
         videoDetail.IsVideoPackage = false;
         videoDetail.VedioPrice = JsonDataExt.GetValue(jsonData, "price", 0f);
 
-        if (jsonData.ContainsKey("contentPackageQueryDtos"))
+        if (jsonData.ContainsKey("contentPackageQueryDtos") && jsonData["contentPackageQueryDtos"].Count > 0)
         {
             // Only the first package entry is used.
             JsonData jdata = jsonData["contentPackageQueryDtos"][0];

@@ -132,8 +132,8 @@ public class ProgramDetails: WData {
         videoDetail.IsVideoPackage = false;
         videoDetail.VedioPrice = jsonData.GetValue("price", 0f);
         // Only the first package entry is used. Type 0 means a video package, whose price replaces
-        // the programme price. IsContentPackage is set whenever the key exists, whatever the type.
-        if (jsonData.ContainsKey("contentPackageQueryDtos"))
+        // the programme price. IsContentPackage is set whenever an entry exists, whatever the type.
+        if (jsonData.ContainsKey("contentPackageQueryDtos") && jsonData["contentPackageQueryDtos"].Count > 0)
         {
             videoDetail.IsVideoPackage = jsonData["contentPackageQueryDtos"][0].GetValue("type", 1) == 0;
        
