@@ -57,7 +57,7 @@ namespace RallaLia.Danmaku
 
         void Update()
         {
-            if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.C))
+            if (UnityEngine.Debug.isDebugBuild && UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.C))
             {
                 string danmu = ":smiley:发送信息";
                 UnityEngine.Debug.LogError("发送弹幕信息 = " + danmu);
