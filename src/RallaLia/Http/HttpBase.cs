@@ -210,6 +210,8 @@ namespace RallaLia.Http
 
             if (StatusValid())
             {
+                if (bUseEncryption)
+                    res = Encoding.UTF8.GetString(Convert.FromBase64String(res.Split('_')[0]));
                 OnRequestSuccess(res);
             }
             else
