@@ -84,13 +84,13 @@ namespace RallaLia.Media
             // the start of Init.
             string pluginPath = Environment.CurrentDirectory + Path.DirectorySeparatorChar + "Assets" + Path.DirectorySeparatorChar + "Plugins";
             if (!oldPath.Contains(pluginPath))
-                Environment.SetEnvironmentVariable("PATH", oldPath + Path.PathSeparator + pluginPath, EnvironmentVariableTarget.Process);
+                Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH", EnvironmentVariableTarget.Process) + Path.PathSeparator + pluginPath, EnvironmentVariableTarget.Process);
             pluginPath = Environment.CurrentDirectory + Path.DirectorySeparatorChar + "Assets" + Path.DirectorySeparatorChar + "Plugins" + Path.DirectorySeparatorChar + "x64";
             if (!oldPath.Contains(pluginPath))
-                Environment.SetEnvironmentVariable("PATH", oldPath + Path.PathSeparator + pluginPath, EnvironmentVariableTarget.Process);
+                Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH", EnvironmentVariableTarget.Process) + Path.PathSeparator + pluginPath, EnvironmentVariableTarget.Process);
             pluginPath = Environment.CurrentDirectory + Path.DirectorySeparatorChar + "Assets" + Path.DirectorySeparatorChar + "Plugins" + Path.DirectorySeparatorChar + "x86";
             if (!oldPath.Contains(pluginPath))
-                Environment.SetEnvironmentVariable("PATH", oldPath + Path.PathSeparator + pluginPath, EnvironmentVariableTarget.Process);
+                Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH", EnvironmentVariableTarget.Process) + Path.PathSeparator + pluginPath, EnvironmentVariableTarget.Process);
 
             return true;
         }
