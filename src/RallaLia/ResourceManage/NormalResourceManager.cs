@@ -211,11 +211,11 @@ namespace RallaLia.ResourceManage
                 _ResDict.Remove(res);
                 return false;
             }
-            // Prefab entries are assets and go back through Resources.UnloadAsset; everything
-            // else, including instantiated GameObjects, is destroyed.
-            if (res.Type != NormalResource.NormalResType.NormalResType_Prefab)
+            // Instantiated GameObjects are destroyed; other assets go back through
+            // Resources.UnloadAsset, except prefabs, which UnloadAsset refuses and are only dropped.
+            if (res.Type == NormalResource.NormalResType.NormalResType_GameObject)
                 UnityEngine.Object.Destroy(_ResDict[res]);
-            else
+            else if (res.Type != NormalResource.NormalResType.NormalResType_Prefab)
                 Resources.UnloadAsset(_ResDict[res]);
             _ResDict.Remove(res);
             return true;
