@@ -21,7 +21,7 @@ namespace RallaLia
             UseTime = jdata.GetValue("useTime","");
             // The container is always a content package, whatever the individual programmes are.
             stype = ShopWindowType.ContentPackage;
-            JsonData programsInfo = jdata["program"];
+            JsonData programsInfo = jdata.Keys.Contains("program") ? jdata["program"] : null;
             Medias = new WData();
             if (programsInfo != null && programsInfo.Count > 0)
             {
