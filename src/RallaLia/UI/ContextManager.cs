@@ -413,8 +413,8 @@ namespace RallaLia.UI
                     c.ClearBundles();
                 }
                 _sceneStack.Pop();
-                // Removes by _activeScene, which is expected to equal the scene just popped.
-                viewsInScene.Remove(_activeScene);
+                // Removes the view stack of the scene just popped.
+                viewsInScene.Remove(c);
                 _activeDialog = null; //清空dialog
                 c = _sceneStack.Peek();
                 _activeScene = c;
@@ -458,7 +458,7 @@ namespace RallaLia.UI
                 //那个context要第一个重新进入
                 int index = startFromTop ? i : minCount - i - 1;
                 //先暂停context
-                if (i > 0 && !startFromTop)
+                if (i > 0)
                 {
                     int _index = !startFromTop ? minCount - i : i - 1;
                     BaseContext c = contextsInStack[_index];
