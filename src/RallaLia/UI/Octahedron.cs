@@ -53,7 +53,7 @@ namespace RallaLia.UI
             // Entry i is the UV of vertex i, so both arrays must stay 30 long and in the same
             // order.
             Vector2[] uvs = new Vector2[]{
-             new Vector2(0f,0f     ),  new Vector2(0f,0.5f   ),    new Vector2(0.25f*a,0.5f*hy),
+             new Vector2(0f,0f     ),  new Vector2(0f,0.5f*hy),    new Vector2(0.25f*a,0.5f*hy),
              new Vector2(0.5f*a,0f ),  new Vector2(0f*a,0f     ),    new Vector2(0.25f*a,0.5f*hy),
 
             new Vector2(0.5f*a,0f ),  new Vector2(0.25f*a,0.5f*hy), new Vector2(0.75f*a,0.5f*hy),
