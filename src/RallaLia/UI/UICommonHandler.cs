@@ -15,7 +15,7 @@ namespace RallaLia.UI
 
         /// <summary>
         /// The lastest tweener action
-        /// It must complete before a new tween action was induced
+        /// It must complete before a new highlight tween action was induced
         /// </summary>
         private Tweener curTweener = null;
 
@@ -74,7 +74,7 @@ namespace RallaLia.UI
         public void Hightlight()
         {
             // A new tween is refused while the previous one is still playing. If the pointer
-            // leaves mid-highlight, Normal is skipped and the item can stay raised.
+            // leaves mid-highlight, Normal stops that tween and returns the item.
             if (curTweener != null)
                 if (curTweener.IsPlaying())
                     return;
@@ -90,7 +90,7 @@ namespace RallaLia.UI
         {
             if (curTweener != null)
             if (curTweener.IsPlaying())
-                return;
+                curTweener.Kill();
 
             curTweener =
                 DOTween.To(() => trans.anchoredPosition3D, x => trans.anchoredPosition3D = x, posNormal, fDuration);

@@ -19,6 +19,7 @@ namespace DG.Tweening
         public bool IsPlaying() { return m_Playing && !m_Complete && !m_Killed; }
         public void Play() { m_Playing = true; }
         public void Pause() { m_Playing = false; }
+        public void Kill() { m_Killed = true; }
         public CustomYieldInstruction WaitForCompletion() { return new WaitUntil(() => m_Complete || m_Killed); }
 
         internal void Update(float deltaTime)
