@@ -508,8 +508,8 @@ namespace RallaLia.UI
                 return null;
             if (isModal)
             {
-                // A modal dialog records its method so HideDialog knows to unblock the view canvas
-                // and OnBack ignores back while it is active.
+                // A modal dialog records its method so HideDialog, or a dialog that replaces it,
+                // knows to unblock the view canvas and OnBack ignores back while it is active.
                 nextContext.Method = OpenMethod.OpenMethod_Modal;
                 EnableWindows(false);
             }
@@ -529,6 +529,8 @@ namespace RallaLia.UI
                 {
                     var cur = GetViewByContext(_activeDialog);
                     cur.OnExit(_activeDialog);
+                    if (_activeDialog.Method == OpenMethod.OpenMethod_Modal && !isModal)
+                        EnableWindows(true);
                     _activeDialog.ClearBundles();
                     resourceManager.UnLoad(_activeDialog.UIRes);
                 }

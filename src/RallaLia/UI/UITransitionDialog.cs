@@ -54,6 +54,10 @@ namespace RallaLia.UI
             {
                 Tweener t = DOTween.To(() => canvasGroup.alpha, x => canvasGroup.alpha = x, fHideAlpha, fOutDuration);
                 t.OnComplete(OnExitDone);
+                if (context.Method == OpenMethod.OpenMethod_Modal)
+                {
+                    NotificationCenter.GetInstance().PostNotification(NotificationDefine.ENABLE_MAINCANVAS_EVENT, true);
+                }
             }
             else {
                 OnExitDone();
@@ -75,8 +79,7 @@ namespace RallaLia.UI
             {
                 NotificationCenter.GetInstance().PostNotification(NotificationDefine.ENABLE_MAINCANVAS_EVENT, true);
             }
-            // Calls base.OnExit, not base.OnPause.
-            base.OnExit(context);
+            base.OnPause(context);
         }
 
         public virtual void OnPauseDone()
