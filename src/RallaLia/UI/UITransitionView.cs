@@ -28,7 +28,8 @@ namespace RallaLia.UI
         }
         public virtual void Start()
         {
-            Init();
+            if (trans == null)
+                Init();
         }
         public override void OnEnter(BaseContext context)
         {
