@@ -27,7 +27,7 @@ public class ReleaseHttpUrlDef : HttpUrlDef
 
     public override string TreasureBoxLogin
     {
-        get { return "http://api.vrportal.example/user/auth"; }
+        get { return "https://api.vrportal.example/user/auth"; }
     }
 
     public override string ExchangeCodeValidate
