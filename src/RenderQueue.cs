@@ -34,10 +34,10 @@ public class RenderQueue : MonoBehaviour
     void Start()
     {
         curRenderer = GetComponent<Renderer>();
-        // Children are gathered only when there are two or more; with one child, childRenderers
-        // stays null and applyToChild does nothing. GetComponentsInChildren also returns this
+        // Children are gathered when there is at least one; with none, childRenderers
+        // stays null. GetComponentsInChildren also returns this
         // object's own renderer.
-        if (transform.childCount > 1) {
+        if (transform.childCount > 0) {
             childRenderers = gameObject.GetComponentsInChildren<Renderer>();
         }
         // Force the 1st update call if the renderer exists.
