@@ -95,7 +95,7 @@ public class SDKUtil
             int indexLog = 2;
             for (int i = 0; i < count; i++)
             {
-                int Index = indexLog + i;
+                int Index = indexLog + i * 3;
                 int UrlIndex = Index + 2;
                 string strpath = tempstring[Index];
                 string strnamekey = tempstring[UrlIndex];
