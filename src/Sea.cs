@@ -7,13 +7,14 @@ using UnityEngine;
 public class Sea : MonoBehaviour {
 	int _time = 0;
 	Renderer render = null;
-	float startTime = Time.time;
+	float startTime = 0f;
 
 	Camera ReflectCamera = null;
 	RenderTexture _texture = null;
 
 	void Awake() {
 		render = GetComponent<Renderer>();
+		startTime = Time.time;
 		// The ID is looked up once here, so Update does not look up the string every frame.
 		_time = Shader.PropertyToID("_time");
 
