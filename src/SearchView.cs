@@ -294,8 +294,8 @@ public class SearchView : UITransitionView
             {
                 Debug.Log("搜索结果====》" + JsonMapper.ToJson(jd, false));
                 JsonData Data = jd["data"];
-                // Only a non-empty "program" field changes state; otherwise the screen stays where
-                // it is.
+                // A non-empty "program" field is parsed into results; otherwise the no-result state
+                // is shown.
                 if (Data.GetValue("program", "") != "")
                 {
                     SearchData sd = new SearchData();
@@ -311,6 +311,10 @@ public class SearchView : UITransitionView
                     {
                         ChangeState(ViewState.NoResult);
                     }
+                }
+                else
+                {
+                    ChangeState(ViewState.NoResult);
                 }
             }, null);
     }
