@@ -41,9 +41,13 @@ public class SelectWithDelete : MonoBehaviour
 
     public void EnableAllBtn(bool show)
     {
-        // Only the confirm button is changed; the select-all and cancel buttons are not touched.
+        // The confirm, select-all and cancel buttons are all changed together.
         ConfirmButton.interactable = show;
         ConfirmButton.image.raycastTarget = show;
+        SelectAllButton.interactable = show;
+        SelectAllButton.image.raycastTarget = show;
+        ChannelButton.interactable = show;
+        ChannelButton.image.raycastTarget = show;
     }
 
     void OnSelectAllClick()
