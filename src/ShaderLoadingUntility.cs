@@ -33,25 +33,31 @@ public class ShaderLoadingUntility
                         fs.Close();
                     }
                     string name = Path.GetFileName(path[i]);
-                    if (byData!=null &&  byData.Length > 0 && !DecryptedShaderStr.ContainsKey(name))
-                        DecryptedShaderStr.Add(name, byData);
+                    lock (DecryptedShaderStr)
+                    {
+                        if (byData!=null &&  byData.Length > 0 && !DecryptedShaderStr.ContainsKey(name))
+                            DecryptedShaderStr.Add(name, byData);
+                    }
                 }
             }
             LoomThreading.QueueOnMainThread(y =>
             {
                 BinaryFormatter binFormatter = new BinaryFormatter();
-                string[] strlist = DecryptedShaderStr.Keys.ToArray();
-                for (int i = 0; i < strlist.Length; i++)
+                lock (DecryptedShaderStr)
                 {
-                    BitArray nBitArray = new BitArray(DecryptedShaderStr[strlist[i]]);
-                    byte[] nByte = new byte[DecryptedShaderStr[strlist[i]].Length];
-                    nBitArray.CopyTo(nByte, 0);
-                    MemoryStream nMemoryStream = new MemoryStream(nByte);
-                    Shader NewShader = binFormatter.Deserialize(nMemoryStream) as Shader;
-                    ShaderDict[strlist[i]] = NewShader;
-                    DecryptedShaderStr.Remove(strlist[i]);
-                    Finish();
+                    string[] strlist = DecryptedShaderStr.Keys.ToArray();
+                    for (int i = 0; i < strlist.Length; i++)
+                    {
+                        BitArray nBitArray = new BitArray(DecryptedShaderStr[strlist[i]]);
+                        byte[] nByte = new byte[DecryptedShaderStr[strlist[i]].Length];
+                        nBitArray.CopyTo(nByte, 0);
+                        MemoryStream nMemoryStream = new MemoryStream(nByte);
+                        Shader NewShader = binFormatter.Deserialize(nMemoryStream) as Shader;
+                        ShaderDict[strlist[i]] = NewShader;
+                        DecryptedShaderStr.Remove(strlist[i]);
+                    }
                 }
+                Finish();
             });
         });
     }
