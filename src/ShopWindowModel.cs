@@ -86,7 +86,7 @@ public class ShopWindowModel {
             if (!jdata.ContainsKey("data")) {
                 cb(da, Typesetting.SPFPC);
             } else {
-                // Unlike GetShopWindowList, no areas means cb is never called.
+                // As in GetShopWindowList, no areas gives cb empty data with OnePic.
                 var areas = jdata["data"]["recommendAreas"];
                 if (areas != null && areas.Count > 0) {
                     var itemS = !areas[0].ContainsKey("recommendElements") ? null : areas[0]["recommendElements"];
@@ -101,6 +101,8 @@ public class ShopWindowModel {
                         }
                     }
                     cb(da, ts);
+                } else {
+                    cb(da, Typesetting.OnePic);
                 }
             }
         }, null);
@@ -304,13 +306,13 @@ public class ShopWindowModel {
     }
 
     public void GetTVPlayDetail(string code, Action<WData> cb) {
-        // A cache hit answers at once; Add below relies on the code being absent, which two
-        // concurrent misses would break.
+        // A cache hit answers at once; a later response for the same code replaces the cached
+        // entry.
         if (GetCache(code, cb)) return;
         SmurfsHttpInterface.Instance.RequestProgramDetail(code, (JsonData jdata) => {
             TVPlayData data = new TVPlayData();
             if (jdata.ContainsKey("data")) data.ParseJson(jdata["data"]);
-            _serverCache.Add(code, data);
+            _serverCache[code] = data;
             cb(data);
         }, null);
     }
