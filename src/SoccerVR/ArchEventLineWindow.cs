@@ -38,6 +38,7 @@ namespace SoccerVR
         public ArchSliderCalculator ArchSliderCalc = null;
         public ArchEventPointPool ArchEventPointLoader = null;
         private Dictionary<GameObject, ArchEventPointData> ArchPointsMapping = new Dictionary<GameObject, ArchEventPointData>();
+        private Dictionary<GameObject, TimeSpan> ArchPointTimes = new Dictionary<GameObject, TimeSpan>();
         /// <summary>
         /// The arc starts at ninety minutes and only grows when an event or the live clock passes
         /// it.
@@ -315,6 +316,14 @@ namespace SoccerVR
                         // An event beyond the arc stretches it to that time plus one minute, so
                         // 93:20 gives 94:20 and the marker stays inside the end.
                         ArchSliderCalc.TotalDuation = realtime + TimeSpan.FromMinutes(1);
+
+                        // Markers already on the arc are placed again for the new duration.
+                        foreach (KeyValuePair<GameObject, ArchEventPointData> pair in ArchPointsMapping)
+                        {
+                            pair.Value.ArchPosition = ArchSliderCalc.GetPositionFromCurrentTime(ArchPointTimes[pair.Key]);
+                            pair.Key.transform.localPosition = pair.Value.ArchPosition;
+                            ArchSliderCalc.SetAlignCircleTangent(pair.Key.transform);
+                        }
                     }
                 }
             }
@@ -322,6 +331,7 @@ namespace SoccerVR
             // The data component is added to the marker itself and also kept in the mapping, which
             // OnHover and Update read.
             ArchPointsMapping[pointObj] = AddArchEventPoint(realtime, pointObj);
+            ArchPointTimes[pointObj] = realtime;
             pointObj.transform.localPosition = ArchPointsMapping[pointObj].ArchPosition;
 
             // The marker is turned to lie along the arc tangent after it is placed.
