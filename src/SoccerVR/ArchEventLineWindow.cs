@@ -351,7 +351,7 @@ namespace SoccerVR
         public void OnHover(PointerEventData eventData, Vector3 HadSelected = new Vector3())
         {
             var raycast = eventData.pointerCurrentRaycast;
-            var transformDirection = Camera.main.transform.forward * raycast.distance;
+            var transformDirection = Camera.main.transform.position + Camera.main.transform.forward * raycast.distance;
 
             // Hover work runs at most UpdateFrame times per second; elapsed time builds up between
             // runs.

@@ -30,11 +30,16 @@ namespace SoccerVR
             {
                 return false;
             }  
-            // GetHashCode is not overridden, so dictionary lookups by this equality only find the
-            // same instance.
+            // GetHashCode uses player and number, so dictionary lookups by this equality find equal
+            // entries.
             return info.Player == this.Player &&
                 info.Number == this.Number &&
                 info.Action.ToString() == this.Action.ToString();
+        }
+
+        public override int GetHashCode()
+        {
+            return (Player ?? "").GetHashCode() ^ (Number ?? "").GetHashCode();
         }
     }
 
@@ -54,6 +59,11 @@ namespace SoccerVR
             return info.Player == this.Player &&
                 info.Number == this.Number &&
                 info.Score.ToString() == this.Score.ToString();
+        }
+
+        public override int GetHashCode()
+        {
+            return (Player ?? "").GetHashCode() ^ (Number ?? "").GetHashCode();
         }
     }
 
@@ -286,8 +296,8 @@ namespace SoccerVR
         {
             var raycast = data.pointerCurrentRaycast;
             // Uses the head's forward direction times the hit distance as the hit point, measured
-            // from the origin rather than the head position.
-            var transformDirection = VRManager.Viewer.Head.transform.forward * raycast.distance;
+            // from the head position.
+            var transformDirection = VRManager.Viewer.Head.transform.position + VRManager.Viewer.Head.transform.forward * raycast.distance;
             var transformhitpoint = transform.InverseTransformPoint(transformDirection);
 
             var loss = MinMaxLoss;
