@@ -28,6 +28,7 @@ namespace SoccerVR
         Vector3 posPlayerNum;
         Vector3 posIcon;
         Vector3 posActionType;
+        bool started;
         /// <summary>
         /// Start captures the layout positions before any player-exchange message moves the fields,
         /// because ResetPos restores to these saved values.
@@ -42,7 +43,16 @@ namespace SoccerVR
             //注册事件
             SceneManager.CurScene.Events.AddListener(SceneFootball.Event_Push, SetContent);
             SceneManager.CurScene.Events.AddListener(SceneFootball.Event_Score, SetSocre);
+            started = true;
 
+        }
+        private void OnEnable()
+        {
+            if (started && SceneManager.CurScene)
+            {
+                SceneManager.CurScene.Events.AddListener(SceneFootball.Event_Push, SetContent);
+                SceneManager.CurScene.Events.AddListener(SceneFootball.Event_Score, SetSocre);
+            }
         }
         private void OnDisable()
         {
