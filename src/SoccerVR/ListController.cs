@@ -77,7 +77,7 @@ namespace SoccerVR
             // childs[0..2]. Every other child is hidden.
             int startIndex = Mathf.Max(beginIndex, 0);
             int finalIndex = endIndex >= 0 ? endIndex : int.MaxValue;
-            for (int i = startIndex; i < countWithPath || i < childs.Count; ++i)
+            for (int i = startIndex; i < countWithPath || i - beginIndex < childs.Count; ++i)
             {
                 // Grows by one child when the data holds more elements than there are children.
                 if (i - beginIndex >= childs.Count)
@@ -138,6 +138,8 @@ namespace SoccerVR
             // Unregistering first keeps the listener from being added twice when OnEnable
             // registers again.
             VRSingleton<VRData>.Instance.UnregisterListener(elementRoot, OnEvent);
+            elementRoot = null;
+            refreshPath = null;
             OnEnable();
         }
 
