@@ -35,8 +35,8 @@ namespace SoccerVR
         bool isInit = false;
         public VideoProgressWindow MovieProgressPanel = null;
         /// <summary>
-        /// Listeners are added on every enable and never removed in the shown code, so repeated
-        /// enables can fire a callback several times per click.
+        /// Listeners are removed and added again on every enable, so repeated enables fire each
+        /// callback once per click.
         /// </summary>
         private void OnEnable()
         {
@@ -48,22 +48,27 @@ namespace SoccerVR
             }
             if (Recenter != null)
             {
+                UIHandler<UIClickHandler>.Get(RecenterTrigger).OnClick.RemoveListener(Recenter);
                 UIHandler<UIClickHandler>.Get(RecenterTrigger).OnClick.AddListener(Recenter);
             }
             if (Return != null)
             {
+                UIHandler<UIClickHandler>.Get(ReturnTriger).OnClick.RemoveListener(Return);
                 UIHandler<UIClickHandler>.Get(ReturnTriger).OnClick.AddListener(Return);
             }
             if (ShowScene != null)
             {
+                UIHandler<UIClickHandler>.Get(ShowSceneTrigger).OnClick.RemoveListener(ShowScene);
                 UIHandler<UIClickHandler>.Get(ShowSceneTrigger).OnClick.AddListener(ShowScene);
             }
             if(ShowDetailPanel != null)
             {
+                UIHandler<UIClickHandler>.Get(ShowDetailPanelTrigger).OnClick.RemoveListener(ShowDetailPanel);
                 UIHandler<UIClickHandler>.Get(ShowDetailPanelTrigger).OnClick.AddListener(ShowDetailPanel);
             }
             if (ShowVirtualScreen != null)
             {
+                UIHandler<UIClickHandler>.Get(ShowVirtualScreenTrigger).OnClick.RemoveListener(ShowVirtualScreen);
                 UIHandler<UIClickHandler>.Get(ShowVirtualScreenTrigger).OnClick.AddListener(ShowVirtualScreen);
             }
         }
