@@ -54,7 +54,7 @@ namespace SoccerVR
             // as the same type.
             if (typeof(T).IsValueType || typeof(T) == typeof(string))
             {
-                strValue = value.ToString();
+                strValue = TypeDescriptor.GetConverter(typeof(T)).ConvertToInvariantString(value);
             }
             else
             {
