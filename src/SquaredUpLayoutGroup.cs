@@ -93,9 +93,10 @@ public class SquaredUpLayoutGroup : LayoutGroup
     public override void CalculateLayoutInputVertical()
     {
         int minRows = 0;
+        int cellCount = rectChildren.Count > 0 ? rectChildren.Count + firstElementScale * firstElementScale - 1 : 0;
         if (m_Constraint == Constraint.FixedColumnCount)
         {
-            minRows = Mathf.CeilToInt(rectChildren.Count / (float)m_ConstraintCount - 0.001f);
+            minRows = Mathf.CeilToInt(cellCount / (float)m_ConstraintCount - 0.001f);
         }
         else if (m_Constraint == Constraint.FixedRowCount)
         {
@@ -107,7 +108,7 @@ public class SquaredUpLayoutGroup : LayoutGroup
             // Counts how many cells fit across the current width. The +0.001 keeps an exact fit
             // from flooring one short, and at least one column is assumed.
             int cellCountX = Mathf.Max(1, Mathf.FloorToInt((width - padding.horizontal + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
-            minRows = Mathf.CeilToInt(rectChildren.Count / (float)cellCountX);
+            minRows = Mathf.CeilToInt(cellCount / (float)cellCountX - 0.001f);
         }
 
         float minSpace = padding.vertical + (cellSize.y + spacing.y) * minRows - spacing.y;
