@@ -117,8 +117,8 @@ public class TVDetailPanel : BasePanel {
             int idx = i - 1;
             single.GetComponent<Button>().onClick.AddListener(() => {
                 VideoDetail vd = (tvData.GetDrama[idx] as DramaItem).GetDetail();
-                // Episodes with no Url do nothing when clicked.
-                if (vd.Url != null)
+                // Episodes with no detail or no Url do nothing when clicked.
+                if (vd != null && vd.Url != null)
                 {
                     MovieMgr.Instance.PlayVideo(vd);
                 }
@@ -131,8 +131,12 @@ public class TVDetailPanel : BasePanel {
     /// </summary>
     public void PlayInOrder()
     {
+        if (totalEpisode <= 0)
+        {
+            return;
+        }
         VideoDetail vd = (tvData.GetDrama[0] as DramaItem).GetDetail();
-        if (vd.Url != null)
+        if (vd != null && vd.Url != null)
         {
             MovieMgr.Instance.PlayVideo(vd);
         }
