@@ -45,6 +45,7 @@ public class TVPlayData:WData
         string temp = jdata.GetValue("pics", "");
         string[] pics = temp.Split('|');
         BgPic = pics[0];
+        BigPic = pics[0];
         LitJson.JsonData drama = jdata["series"];
         // _drama is always created. GetPlayDetail throws when "series" was empty or missing.
         _drama = new WData();
