@@ -332,7 +332,11 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
                
         RectTransform rt = bgTransform as RectTransform;
 
-        mainCamera_ = eventData.pointerDrag.GetComponent<Camera>();
+        Camera eventCamera = eventData.enterEventCamera;
+        if (eventCamera != null)
+        {
+            mainCamera_ = eventCamera;
+        }
         bool success = RectTransformUtility.RectangleContainsScreenPoint(rt, eventData.position, mainCamera_);
 
         if (!success) return;

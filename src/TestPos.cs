@@ -30,7 +30,11 @@ public class TestPos : MonoBehaviour, CustomEvent.IHoverHandler
 
         // The event camera replaces the one set in Start, so the hit test matches the device (PC
         // or HMD) that raised the event.
-        mainCamera_ = eventData.pointerDrag.GetComponent<Camera>();
+        Camera eventCamera = eventData.enterEventCamera;
+        if (eventCamera != null)
+        {
+            mainCamera_ = eventCamera;
+        }
 
         if (RectTransformUtility.RectangleContainsScreenPoint(r1, eventData.position, mainCamera_) == false)//判断了视窗类型(pc,hmd)
         {
