@@ -55,6 +55,7 @@ public class TimeManager : SynSingleton<TimeManager>
                 {
                     if ((TimeOneInvokes[i] != null) && (TimeOneInvokes[i].time <= Time.time))
                     {
+                        TimeStruct task = TimeOneInvokes[i];
                         try
                         {
                             TimeOneInvokes[i].fun();
@@ -68,6 +69,7 @@ public class TimeManager : SynSingleton<TimeManager>
                         catch (Exception e)
                         {
                             Debug.LogWarning("e == " + e);
+                            TimeOneInvokes.Remove(task);
                         }
                     }
                 }
