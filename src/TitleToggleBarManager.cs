@@ -111,9 +111,8 @@ public class TitleToggleBarManager : MonoBehaviour {
     /// </summary>
     public void UpItem()
     {
-        float movey = TitleToggle_content.transform.position.y;
-        // Reads the world-space y but tweens the local y, so the two spaces must coincide for the
-        // step to be exactly one item.
+        float movey = TitleToggle_content.transform.localPosition.y;
+        // Reads and tweens the local y, so the step is exactly one item.
         float LocalPositionY = movey - len;
         if (LocalPositionY <= 115f)
         {
@@ -124,7 +123,7 @@ public class TitleToggleBarManager : MonoBehaviour {
 
     public void DownItem()
     {
-         float  movey = TitleToggle_content.transform.position.y;
+         float  movey = TitleToggle_content.transform.localPosition.y;
         float LocalPositionY = movey + len;
         float moveallLen = GetMovelenth();
         if (LocalPositionY >= (moveallLen))
