@@ -37,6 +37,7 @@ public class ToastViewManager : MonoBehaviour
     public delegate void FunCanleAndConfirm();
     private FunCanleAndConfirm ConfirmFun;
     private FunCanleAndConfirm CancelFun ;
+    private int showCount;
 
     /// <summary>
     /// Creates the pop-up from resources when none exists; since Hide destroys the object, the next
@@ -122,12 +123,17 @@ public class ToastViewManager : MonoBehaviour
     /// </summary>
     public void ConfirmBtnCallback()
     {
+        int shown = showCount;
         if (ConfirmFun != null)
         {
-            ConfirmFun();
+            FunCanleAndConfirm fun = ConfirmFun;
             ConfirmFun = null;
+            fun();
         }
-        Hide();
+        if (shown == showCount)
+        {
+            Hide();
+        }
     }
 
     public void CancelBtnCallBack()
@@ -157,6 +163,7 @@ public class ToastViewManager : MonoBehaviour
     /// </summary>
     protected void CreatToastView()
     {
+        showCount++;
         // Reuses a scene object named exactly "ToastViewManage" if present, otherwise loads one
         // from resources.
         ToastViewPanel = GameObject.Find("ToastViewManage");
