@@ -23,10 +23,12 @@ namespace TransitionKit
 
         public Mesh meshForDisplay()
         {
-            // Each call adds a new quad GameObject to the open scene, and only its mesh is
-            // returned.
+            // Each call creates a temporary quad GameObject, keeps its mesh and removes the
+            // GameObject again.
             GameObject quad = GameObject.CreatePrimitive(PrimitiveType.Quad);
-            return quad.GetComponent<MeshFilter>().mesh;
+            Mesh mesh = quad.GetComponent<MeshFilter>().mesh;
+            Object.Destroy(quad);
+            return mesh;
         }
 
         public Texture2D textureForDisplay()
