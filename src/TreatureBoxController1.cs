@@ -87,9 +87,8 @@ public class TreatureBoxController1 : MonoBehaviour, IPointerClickHandler, IPoin
             if (null == TreatureBoxManager.Getinstance().treasureBox)
             {
                 Debug.LogError("加载2");
-                GameObject treasurebox = new GameObject("TreasureBox");
-                _instance = treasurebox.GetComponent<TreatureBoxController1>();
-                TreatureBoxManager.Getinstance().treasureBox = treasurebox;
+                TreatureBoxManager.Getinstance().Load_TreasureBox();
+                _instance = TreatureBoxManager.Getinstance().treasureBox.GetComponent<TreatureBoxController1>();
             }
             else
             {
