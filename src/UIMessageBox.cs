@@ -89,6 +89,7 @@ public class UIMessageBox : MonoBehaviour
 	{
 		// Destroy takes effect at the end of the frame, so the callback below still runs on this
 		// instance.
+		this.gameObject.SetActive (false);
 		GameObject.Destroy (this.gameObject);
 		if (this.onButtonOk != null) 
 		{
@@ -101,6 +102,7 @@ public class UIMessageBox : MonoBehaviour
 	/// </summary>
 	public void OnCancelButtonClicked()
 	{
+		this.gameObject.SetActive (false);
 		GameObject.Destroy (this.gameObject);
 		if (this.onButtonCancel != null) 
 		{
@@ -113,6 +115,7 @@ public class UIMessageBox : MonoBehaviour
 		target.SetActive(true);
 
 		UIMessageBox messageBox = target.GetComponent<UIMessageBox> ();
+		messageBox.CancelInvoke ("timeupFunc");
 		//显示内容
 		messageBox.message.text = message;
 		//如果传入Cancel代理为空，那么显示只有确认按钮的面板，否则显示含有两个按钮的面板
