@@ -54,7 +54,7 @@ public class UIScrollView3D : MonoBehaviour
                     childs[i] = this.transform.GetChild(i);
             }
 
-            int MaxLine = childCount / Row + 1;
+            int MaxLine = (childCount + Row - 1) / Row;
             for (int i = 0; i < MaxLine; i++)
             {
                 List<VR_UI_SYSTEM.UIItem> _childs = new List<VR_UI_SYSTEM.UIItem>();
