@@ -22,6 +22,7 @@ public static class UnityDeletor
         Node node = new Node();
         node.Obj = obj;
         node.Speed = speed;
+        node.Time = (long)((Time.time + delay) * 1000);
         _list.Add(node);
     }
 
@@ -40,7 +41,7 @@ public static class UnityDeletor
     /// </summary>
     public static void Update(float deltaTime)
     {
-        long now = 1;
+        long now = (long)(Time.time * 1000);
         // Walks backwards so RemoveAt(i) does not shift the entries that are still to be visited.
         for (int i = _list.Count - 1; i >= 0; i--)
         {
