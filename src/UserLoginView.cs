@@ -1,3 +1,4 @@
+using System.Globalization;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
@@ -228,19 +229,18 @@ public class UserLoginView : UITransitionView_enableRightpart
         System.DateTime olderTime = nowTime;
         if (loginFailDate != "" || loginFailDate.Length > 8)
         {
-            olderTime = System.DateTime.Parse(loginFailDate);
+            System.DateTime.TryParseExact(loginFailDate, new string[] { "MM/ dd / yyyy HH: mm:ss", "MM / dd / yyyy HH: mm:ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out olderTime);
         }
         // Counting restarts when the last stored failure is from a different local calendar day.
         if (nowTime.Year == olderTime.Year && nowTime.Month == olderTime.Month && nowTime.Day == olderTime.Day)
         {
             if (count < inputInfoWrongLimit - 1)
             {
-                // The session counter is written rather than count + 1. Example: a stored 5 with
-                // loginFailIndex at 0 becomes 1.
-                loginFailIndex++;
+                // The stored count is advanced by one. Example: a stored 5 becomes 6.
+                loginFailIndex = count + 1;
                 loginFailCount.SetInt(username.text, loginFailIndex);
                 loginFailCount.Save();
-                loginFailCount.SetString(username.text + "time", System.DateTime.Now.ToString("MM/ dd / yyyy HH: mm:ss"));
+                loginFailCount.SetString(username.text + "time", System.DateTime.Now.ToString("MM/ dd / yyyy HH: mm:ss", CultureInfo.InvariantCulture));
             }
             else
             {
@@ -262,7 +262,7 @@ public class UserLoginView : UITransitionView_enableRightpart
             loginFailIndex = 0;
             loginFailIndex++;
             loginFailCount.SetInt(username.text, loginFailIndex);
-            loginFailCount.SetString(username.text + "time", System.DateTime.Now.ToString("MM / dd / yyyy HH: mm:ss"));
+            loginFailCount.SetString(username.text + "time", System.DateTime.Now.ToString("MM / dd / yyyy HH: mm:ss", CultureInfo.InvariantCulture));
 
 
         }
