@@ -108,7 +108,7 @@ public class VideoColorGenerator : MonoBehaviour
                 [24] = 4, [28] = 4,
                 [32] = 5, [36] = 5,
                 [40] = 6, [44] = 6,
-                [48] = 7, [48] = 7}
+                [48] = 7, [52] = 7}
         );
         // Built in Awake so it exists before the first FixedUpdate encodes.
         EncodingUtitis = new QuaternaryEncodingUtilities(set, 8);
