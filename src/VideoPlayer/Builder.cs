@@ -142,6 +142,8 @@ namespace VideoPlayer {
 			go.transform.SetParent(sceneuiRoot.transform);
 			var pipwindow = go.AddComponent<VirtualScreenView>();
 			instance.VitrualScreen = pipwindow;
+			if (instance.VideopPlayer != null && instance.VideopPlayer.GetTexture() != null)
+				pipwindow.SetSource(instance.VideopPlayer.GetTexture());
 			pipwindow.gameObject.SetActive(false);
 		}
 
@@ -153,7 +155,10 @@ namespace VideoPlayer {
 				render.TargetMaterial = mat;
             else
                 render.TargetMaterial = rend.material;
+			RemoveUGUIPIPWindow(instance);
 			instance.VitrualScreen = render;
+			if (instance.VideopPlayer != null && instance.VideopPlayer.GetTexture() != null)
+				render.SetSource(instance.VideopPlayer.GetTexture());
 		}
 
 		public static void RemoveUGUIPIPWindow(VideoInterface instance)
