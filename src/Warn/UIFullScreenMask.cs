@@ -43,7 +43,7 @@ namespace Warn
 
         protected static UIFullScreenMask GetPanel()
         {
-            UIFullScreenMask UIFullScreenMaskpanel = RallaLia.VrInterface.GetMain().gameObject.GetComponentInChildren<UIFullScreenMask>();
+            UIFullScreenMask UIFullScreenMaskpanel = RallaLia.VrInterface.GetMain().gameObject.GetComponentInChildren<UIFullScreenMask>(true);
             // This returns the first mask found under the main VR object, or null if there is
             // none.
             if (UIFullScreenMaskpanel != null) return UIFullScreenMaskpanel; else return null;
