@@ -28,10 +28,10 @@ namespace Warn
             UIGlobalWarning warnning = GetPanel();
             if (!warnning) warnning = CreatePanel();
 
-            var btn = warnning.FindChild("Bg").transform.FindChild("Button").GetComponentInChildren<Button>();
+            var btn = warnning.FindChild("Bg").transform.FindChild("Button").GetComponentInChildren<Button>(true);
             var icon = warnning.transform.GetChild(0).FindChild("Icon").GetComponent<Image>();
-            var topText = warnning.FindChild("Bg").transform.FindChild("TopText").GetComponentInChildren<Text>();
-            var btnText = warnning.FindChild("Bg").transform.FindChild("BtnText").GetComponentInChildren<Text>();
+            var topText = warnning.FindChild("Bg").transform.FindChild("TopText").GetComponentInChildren<Text>(true);
+            var btnText = warnning.FindChild("Bg").transform.FindChild("BtnText").GetComponentInChildren<Text>(true);
             // The button and icon are reset first, because a reused panel may still show them from
             // a previous call.
             btn.gameObject.SetActive(false);
@@ -66,6 +66,7 @@ namespace Warn
                 if (w >= 0)
                 {
                     wait = new WaitForSeconds(w);
+                    if (task != null) task.Stop();
                     task = new Task(waitToHide(warnning, notifitionID), false, true);
                 }
             }
@@ -104,8 +105,8 @@ namespace Warn
             }
             if (warnning)
             {
-                // The panel is deactivated, not destroyed, so GetPanel no longer finds it and the
-                // next Show creates a new one.
+                // The panel is deactivated, not destroyed, so GetPanel still finds it and the
+                // next Show reuses it.
                 warnning.gameObject.SetActive(false);
             }
             //notificationCenter
@@ -125,7 +126,7 @@ namespace Warn
         /// <returns></returns>
         protected static UIGlobalWarning GetPanel()
         {
-            UIGlobalWarning UILotteryResultpanel = RallaLia.VrInterface.GetMain().gameObject.GetComponentInChildren<UIGlobalWarning>(false);
+            UIGlobalWarning UILotteryResultpanel = RallaLia.VrInterface.GetMain().gameObject.GetComponentInChildren<UIGlobalWarning>(true);
             if (UILotteryResultpanel != null)
             {
                 return UILotteryResultpanel.GetComponent<UIGlobalWarning>();
