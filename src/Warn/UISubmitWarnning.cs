@@ -67,7 +67,13 @@ namespace Warn
             if (!panel)
                 panel = CreatePanel();
 
+            bool wasActive = panel.gameObject.activeInHierarchy;
             panel.gameObject.SetActive(true);
+            if (wasActive)
+            {
+                panel.StopAllCoroutines();
+                panel.StartCoroutine(panel.AutoHide());
+            }
 
             //设置text
             Text text = panel.transform.FindChild("Bg").transform.FindChild("Text").GetComponentInChildren<Text>();
