@@ -105,6 +105,8 @@ public class WData
     {
         System.Type type = this.GetType();
         PropertyInfo propertyInfo = type.GetProperty(key);
+        if (propertyInfo == null)
+            return null;
         System.Object value = propertyInfo.GetValue(this, null);
         return value;
     }
