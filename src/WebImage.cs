@@ -116,6 +116,10 @@ public class WebImage : MonoBehaviour, ICanvasElement
 
         // Runs on the TextureManager singleton rather than this object, so the load continues if
         // this object is deactivated.
+        if (loadCoroutine != null)
+        {
+            Singleton<TextureManager>.Instance.StopCoroutine(loadCoroutine);
+        }
         loadCoroutine =  Singleton<TextureManager>.Instance.StartCoroutine(LoadThumbnail(mUrl, (int)actualSize.x, (int)actualSize.y));
 
     }
@@ -160,7 +164,7 @@ public class WebImage : MonoBehaviour, ICanvasElement
     {
         if (loadCoroutine != null)
         {
-            StopCoroutine(loadCoroutine);
+            Singleton<TextureManager>.Instance.StopCoroutine(loadCoroutine);
         }
     }
 
