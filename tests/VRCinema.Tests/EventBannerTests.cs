@@ -96,6 +96,17 @@ public class EventBannerTests : MatchTest
     }
 
     [Fact]
+    public void TheBannerHiddenAndShownAgainStillShowsThePushes()
+    {
+        Launch();
+        banner.gameObject.SetActive(false);
+        banner.gameObject.SetActive(true);
+        FootballTests.Push("Data/GameInformation/RealTime/Push/GameScore", "{\"Player\":\"Ben Cole\",\"Number\":\"1\",\"Team\":\"Red Lions\",\"MatchTime\":\"88:00\",\"Score\":[2,0]}");
+        Assert.True(PlayerLoop.RunUntil(() => banner.PlayerName.text == "Ben Cole", 2f));
+        Assert.Empty(TestStart.Exceptions);
+    }
+
+    [Fact]
     public void ASubstitutionShowsBothPlayersAndTheNextCardPutsTheBannerBackInPlace()
     {
         Launch();

@@ -364,6 +364,24 @@ public class SoccerPanelTests : MatchTest
     }
 
     [Fact]
+    public void AListStartingAtItsSecondPlayerHidesTheRowsOfPlayersNoLongerPushed()
+    {
+        Launch("live://live?MatchID=7", "Public");
+        Transform host = vip.TeamsGroup.transform.Find("PlayersOfHost");
+        host.GetComponent<ListController>().beginIndex = 1;
+        Func<string[]> shown = () => host.GetComponentsInChildren<Text>().Where(t => t.name == "Name").Select(t => t.text).ToArray();
+        FootballTests.Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation",
+            "[{\"Player\":[" + string.Join(",", Enumerable.Range(1, 12).Select(i => "{\"Name\":\"P" + i + "\",\"Number\":\"" + i + "\",\"Position\":\"MF\"}")) + "]},{\"Player\":[]}]");
+        Assert.True(PlayerLoop.RunUntil(() => shown().Length == 11, 2f));
+        Assert.Equal("P2", shown()[0]);
+
+        FootballTests.Push("Data/GameInformation/RealTime/Pull_Push/TeamPlayerInformation", "[{\"Player\":[{\"Name\":\"Adam Reed\",\"Number\":\"9\",\"Position\":\"FW\"},{\"Name\":\"Ben Cole\",\"Number\":\"1\",\"Position\":\"GK\"}]},{\"Player\":[]}]");
+        Assert.True(PlayerLoop.RunUntil(() => shown().Contains("Ben Cole"), 2f));
+        Assert.Equal(new[] { "Ben Cole" }, shown());
+        Assert.Empty(TestStart.Exceptions);
+    }
+
+    [Fact]
     public void AStatisticBarWithNoTotalOrNoNumberStaysEmpty()
     {
         Launch("live://live?MatchID=7", "Public");
@@ -422,6 +440,26 @@ public class SoccerPanelTests : MatchTest
         Click(menu);
         Assert.True(go.activeSelf);
         Assert.Equal(bars + 1, football.UIRoot.GetComponentsInChildren<VideoProgressWindow>().Length);
+        Assert.Empty(TestStart.Exceptions);
+    }
+
+    [Fact]
+    public void TheControlPanelShownAgainAnswersAClickOnce()
+    {
+        Launch("live://live?MatchID=7", "Public");
+        var go = new GameObject("PolyControlPanel", typeof(RectTransform));
+        go.SetActive(false);
+        go.transform.SetParent(football.UIRoot.transform, false);
+        PolyControlPanel panel = go.AddComponent<PolyControlPanel>();
+        Set(panel, "ReturnTriger", Add<RectTransform>(go.transform, "ReturnTriger").gameObject);
+        int returns = 0;
+        panel.Return = () => returns++;
+        // Shown, hidden and shown again by the menu's message.
+        for (int i = 0; i < 3; i++)
+            football.UIRoot.BroadcastWindowMessage((int)MessageDef.ShowControlPannel);
+        Assert.True(go.activeSelf);
+        Click(go.transform.Find("ReturnTriger"));
+        Assert.Equal(1, returns);
         Assert.Empty(TestStart.Exceptions);
     }
 }
