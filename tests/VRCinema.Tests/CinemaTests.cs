@@ -274,6 +274,32 @@ public class CinemaTests : CinemaTest
     }
 
     [Fact]
+    public void AFilmOpenedInThreeDCanBeSwitchedBackToTwoD()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => Space(SpaceMode.SM_IMAX);
+        CinemaFormatEx format = null;
+        PlayerLoop.Scenes["new_theater"] += scene =>
+        {
+            var menu = new GameObject("CinemaFormat");
+            Transform group = TestStart.Child(menu.transform, "Buttons");
+            foreach (string name in new[] { "2D", "3DLR", "3DUD" }) TestStart.Child(group, name).gameObject.AddComponent<Button>();
+            format = menu.AddComponent<CinemaFormatEx>();
+        };
+        var detail = new VideoDetail { Id = "film-8", Title = "Film 8", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-8.mp4" };
+        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_3D_LR" });
+        MovieMgr.Instance.PlayVideo(detail);
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+        Assert.Equal(FormatMode.FM_3DLR, MovieMgr.Instance.CurrentPlaySetting.CurrentFormatMode);
+        PlayerLoop.RunFrames(2);
+
+        format.On2DBtn();
+
+        Assert.Equal(FormatMode.FM_2D, MovieMgr.Instance.CurrentPlaySetting.CurrentFormatMode);
+        Assert.False(format.transform.Find("Buttons/2D").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
     public void ALiveProgrammePlaysItsTwoKStreamAndReportsItsViewerUntilTheLauncherClosesIt()
     {
         TestStart.Splash();

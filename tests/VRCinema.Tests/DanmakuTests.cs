@@ -194,6 +194,22 @@ public class DanmakuTests : EngineTest
     }
 
     [Fact]
+    public void ACommentWithAColourNameDoesNotStopTheLanes()
+    {
+        DanMuWindow window = JoinWithWindow("46", "tok-46");
+        try
+        {
+            TestStart.Server.Show.Push("video-46", "danmaku", new { status = 0, danmakudata = new { message = "named", uid = "other", type = 0, color = "white" } });
+            TestStart.Server.Show.Push("video-46", "danmaku", new { status = 0, danmakudata = new { message = "after", uid = "other", type = 0, color = "#ffffff" } });
+            Assert.True(PlayerLoop.RunUntil(() => Shown(window, "named") != null && Shown(window, "after") != null, 5f));
+        }
+        finally
+        {
+            Leave(window, "46");
+        }
+    }
+
+    [Fact]
     public void GuestsCommentIsRefusedWithTheLogInTip()
     {
         DanMuWindow window = JoinWithWindow("45", null);
