@@ -43,6 +43,26 @@ public class DanmakuTests : EngineTest
         Assert.True(PlayerLoop.RunUntil(() => !TestStart.Server.Show.Logins.Any(l => l.Key == "video-42"), 5f));
     }
 
+    [Fact]
+    public void OtherViewersCommentsShowInTheOrderTheyCame()
+    {
+        TestStart.Splash();
+        GameObject go = new GameObject("DanMuWindow");
+        go.SetActive(false);
+        DanMuWindow window = go.AddComponent<DanMuWindow>();
+        for (int i = 0; i < 3; i++) window.DanMuPaths[i] = Lane("Path" + i);
+        window.m_TopDanmu = Lane("Top");
+        go.SetActive(true);
+        window.HandleTextMessage("first", false, BarrageType.Normal, "#ffffff");
+        window.HandleTextMessage("second", false, BarrageType.Normal, "#ffffff");
+
+        // One comment leaves the queue each second, the earlier one first.
+        Assert.True(PlayerLoop.RunUntil(() => Shown(window, "first") != null || Shown(window, "second") != null, 5f));
+        Assert.Null(Shown(window, "second"));
+        Assert.True(PlayerLoop.RunUntil(() => Shown(window, "second") != null, 5f));
+        Object.Destroy(go);
+    }
+
     static GameObject Lane(string name)
     {
         GameObject lane = new GameObject(name);

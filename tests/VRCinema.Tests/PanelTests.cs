@@ -555,6 +555,12 @@ public class PanelTests : EngineTest
             Assert.Same(ContextDefine.page_OperationGuide, ContextManager.Instance.ActiveContext);
             ContextManager.Instance.OnBack();
             Assert.Same(ContextDefine.page_Home, ContextManager.Instance.ActiveContext);
+
+            // The launcher signs the user out: the panel offers to log in again.
+            UnityEngine.Android.UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "PluginSynData^UserInfo^");
+            Assert.True(PlayerLoop.RunUntil(() => right.Login_Btn.gameObject.activeSelf, 5f));
+            Assert.True(right.Registe_Btn.gameObject.activeSelf);
+            Assert.False(right.Username.activeSelf);
             Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
         }
         finally
