@@ -382,6 +382,22 @@ public class PanelTests : EngineTest
     }
 
     [Fact]
+    public void ASeriesEpisodeShowsTheSeriesPictureAndOneWithoutMediaDoesNothingWhenClicked()
+    {
+        TestStart.Splash();
+        var series = new TVPlayData();
+        series.ParseJson(LitJson.JsonMapper.ToObject("{'displayName':'Harbour Days','totalEpisode':2,'pics':'http://img.mediahost.example/tv_big.png','series':["
+            + "{'videoType':'moretv_2d','medias':[{'code':'tv_1','playUrl':'http://media.example/tv_1.mp4'}]},{'videoType':'moretv_2d','medias':[]}]}"));
+        Assert.Equal("http://img.mediahost.example/tv_big.png", ((DramaItem)series.GetDrama[0]).GetDetail().ImgUrl);
+        TVDetailPanel panel = TVDetail().GetComponent<TVDetailPanel>();
+        panel.InitData(series);
+        panel.Open();
+        Click(panel.episodes.GetComponentsInChildren<Button>()[1]);
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+        Assert.Null(MovieMgr.Instance.CurrentUserData.CurrentVideoDetail);
+    }
+
+    [Fact]
     public void FilmDetailPlaysFollowsAndCachesTheFilm()
     {
         TestStart.Splash();

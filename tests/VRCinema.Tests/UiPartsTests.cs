@@ -262,6 +262,69 @@ public class UiPartsTests : EngineTest
     }
 
     [Fact]
+    public void ASecondTimedGlobalWarningStaysForItsOwnTimeAndTheHiddenPanelIsReused()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Prefabs/Items/FullScreenMask"] = () => new GameObject("FullScreenMask").AddComponent<UIFullScreenMask>().gameObject;
+        PlayerLoop.Prefabs["Prefabs/Items/GlobalWarningInfo"] = () =>
+        {
+            var go = new GameObject("GlobalWarningInfo", typeof(RectTransform));
+            go.AddComponent<UIGlobalWarning>();
+            Transform bg = UiChild(go.transform, "Bg");
+            UiChild(bg, "Button").gameObject.AddComponent<Button>();
+            UiChild(bg, "TopText").gameObject.AddComponent<Text>();
+            UiChild(bg, "BtnText").gameObject.AddComponent<Text>();
+            UiChild(bg, "Icon").gameObject.AddComponent<Image>();
+            return go;
+        };
+        UIGlobalWarning.Show("first", false, "", null, null, 2);
+        PlayerLoop.RunFrames(10, 0.1f);
+        UIGlobalWarning.Show("second", false, "", null, null, 2);
+        PlayerLoop.RunFrames(15, 0.1f);
+        GameObject global = GameObject.Find("GlobalWarningInfo");
+        Assert.Equal("second", global.transform.FindChild("Bg/BtnText").GetComponent<Text>().text);
+        PlayerLoop.RunFrames(10, 0.1f);
+        Assert.False(global.activeSelf);
+        UIGlobalWarning.Show("third", false, "", null, null, 2);
+        Assert.Single(RallaLia.VrInterface.GetMain().GetComponentsInChildren<UIGlobalWarning>(true));
+    }
+
+    [Fact]
+    public void ADialogOpenedFromAnOkCallbackStaysOpen()
+    {
+        TestStart.Splash();
+        PlayerLoop.Prefabs["Normal/View_new/ToastViewManage"] = () =>
+        {
+            var go = new GameObject("ToastViewManage", typeof(RectTransform));
+            var t = go.AddComponent<ToastViewManager>();
+            t.mMaskAnimation = UiChild(go.transform, "Mask").gameObject.AddComponent<MeshRenderer>();
+            t.TwoButtonItem = UiChild(go.transform, "TwoButton").gameObject;
+            t.SingleBTnItem = UiChild(go.transform, "SingleButton").gameObject;
+            foreach (string f in new[] { "TwobtnTitle", "TwoBtnContext", "singleBtnTitle", "singleBtnContext", "TwoSurebtnText", "TwocanclBtnText", "singleBTntext" })
+                Set(t, f, UiChild(go.transform, f).gameObject.AddComponent<Text>());
+            return go;
+        };
+        PlayerLoop.Prefabs["Prefabs/Items/MessageBox"] = () =>
+        {
+            var go = new GameObject("MessageBox", typeof(RectTransform));
+            var box = go.AddComponent<UIMessageBox>();
+            box.buttonWithCancelPanel = UiChild(go.transform, "OkCancel").gameObject;
+            box.buttonOnlyOKPanel = UiChild(go.transform, "Ok").gameObject;
+            box.message = UiChild(go.transform, "Message").gameObject.AddComponent<Text>();
+            return go;
+        };
+        ToastViewManager.GetInstence().ShowTwoBtnDialog("删除提示", "确定要删除吗？", "确定", "取消", () => ToastViewManager.GetInstence().ShowSingleBtnDialog("提示", "已删除", "好的"));
+        GameObject.Find("ToastViewManage").GetComponent<ToastViewManager>().ConfirmBtnCallback();
+        PlayerLoop.RunFrames(1);
+        Assert.Equal("已删除", GameObject.Find("ToastViewManage").GetComponent<ToastViewManager>().singleBtnContext.text);
+
+        UIMessageBox.Show("退出登录?", () => UIMessageBox.Show("已退出"));
+        GameObject.Find("MessageBox").GetComponent<UIMessageBox>().OnSubmitButtonClicked();
+        PlayerLoop.RunFrames(1);
+        Assert.Equal("已退出", GameObject.Find("MessageBox").GetComponent<UIMessageBox>().message.text);
+    }
+
+    [Fact]
     public void GlobalSubmitPanelPostsTheAnswerAndLiftsTheMask()
     {
         TestStart.Splash();
