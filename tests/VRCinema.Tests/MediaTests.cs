@@ -74,6 +74,47 @@ public class MediaTests : EngineTest
         }
     }
 
+    [Fact]
+    public void LocalLibraryShownAgainFillsTheGridThatRollsInWhenThePageJumps()
+    {
+        string folder = Path.Combine(PersistentPath, "Movies");
+        Directory.CreateDirectory(folder);
+        for (int i = 1; i <= 20; i++) File.WriteAllBytes(Path.Combine(folder, "clip" + i.ToString("00") + ".mp4"), new byte[i * 100]);
+        LocalMediaTool.MediaFolder = folder;
+        try
+        {
+            TestStart.Splash();
+            GameObject view = new GameObject("LocalMedia", typeof(RectTransform));
+            view.SetActive(false);
+            LocalMediaPageManager page = view.AddComponent<LocalMediaPageManager>();
+            page.ItemViewContent_1 = Grid(view.transform, "Grid1");
+            page.ItemViewContent_2 = Grid(view.transform, "Grid2");
+            page.NullItemTips = TestStart.Child(view.transform, "NullTips").gameObject;
+            page.localMediaItem_Prefab = PlayerLoop.BuildAsset(() =>
+            {
+                GameObject item = new GameObject("LocalMediaItem");
+                LocalMediaItemManager tile = item.AddComponent<LocalMediaItemManager>();
+                tile.MediaAppImge = TestStart.Child(item.transform, "Icon").gameObject.AddComponent<RawImage>();
+                tile.default_texture = TestStart.Child(item.transform, "DefaultIcon").gameObject;
+                tile.MediaAppName = TestStart.Child(item.transform, "Name").gameObject.AddComponent<MaskScrollText>();
+                TestStart.Child(tile.MediaAppName.transform, "Text").gameObject.AddComponent<Text>();
+                return item;
+            });
+            view.SetActive(true);
+            Assert.True(PlayerLoop.RunUntil(() => page.Items[0].activeSelf));
+            view.SetActive(false);
+            view.SetActive(true);
+
+            page.SetPageData(3);
+            Assert.True(PlayerLoop.RunUntil(() => page.Items2[0].activeSelf));
+            Assert.Equal(new[] { "clip19", "clip20" }, page.Items2.Where(t => t.activeSelf).Select(Title));
+        }
+        finally
+        {
+            LocalMediaTool.MediaFolder = null;
+        }
+    }
+
     static string Title(GameObject tile)
     {
         return tile.GetComponent<LocalMediaItemManager>().MediaAppName.RealText;

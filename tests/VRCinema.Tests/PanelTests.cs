@@ -642,4 +642,49 @@ public class PanelTests : EngineTest
         }
         finally { Leave(); }
     }
+
+    [Fact]
+    public void AListOfPlacedTilesHidesTheSpareOnesAndARefilledTileShowsOnlyItsEntrysTags()
+    {
+        TestStart.Splash();
+        ListDataRenderer list = new GameObject("List", typeof(RectTransform)).AddComponent<ListDataRenderer>();
+        GameObject payTag = PlayerLoop.BuildAsset(() =>
+        {
+            VideoPayTag t = new GameObject("PayTag", typeof(RectTransform)).AddComponent<VideoPayTag>();
+            t.tagBgImage = Part<Image>(t.transform, "Bg");
+            t.tagText = Part<Text>(t.transform, "Text");
+            return t.gameObject;
+        });
+        GameObject liveTag = PlayerLoop.BuildAsset(() =>
+        {
+            Image bg = Part<Image>(new GameObject("LiveTag", typeof(RectTransform)).transform, "Bg");
+            Part<Text>(bg.transform.parent, "Text");
+            return bg.transform.parent.gameObject;
+        });
+        MovieItem[] tiles = new MovieItem[2];
+        for (int i = 0; i < tiles.Length; i++)
+        {
+            tiles[i] = UnityEngine.Object.Instantiate(Tile(), list.transform, false).GetComponent<MovieItem>();
+            tiles[i].needPayTagPrefab = payTag;
+            tiles[i].isOnLiveTagPrefab = liveTag;
+        }
+        ShowData show = new ShowData { stype = ShopWindowType.ShowPlace, IsOnLiving = 1 };
+        show.CType.Add(CornerType.ProgramPay);
+        WData page = new WData();
+        page.AddWData(show);
+        list.SetListData(page);
+        PlayerLoop.RunFrames(1);
+        Assert.False(tiles[1].gameObject.activeSelf);
+        Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n----\n", TestStart.Exceptions.Take(3)));
+        Assert.True(tiles[0].rightTagsRoot.GetChild(0).gameObject.activeSelf);
+
+        ShopWindowData film = new ShopWindowData();
+        film.CType.Add(CornerType.AlreadyBuy);
+        page = new WData();
+        page.AddWData(film);
+        list.SetListData(page);
+        PlayerLoop.RunFrames(1);
+        Assert.Equal(new[] { "已购买" }, tiles[0].leftTagsRoot.GetComponentsInChildren<VideoPayTag>(true).Select(t => t.tagText.text));
+        Assert.False(tiles[0].rightTagsRoot.GetChild(0).gameObject.activeSelf);
+    }
 }
