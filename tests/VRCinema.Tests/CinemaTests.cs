@@ -300,6 +300,23 @@ public class CinemaTests : CinemaTest
     }
 
     [Fact]
+    public void SwitchingToTheLayoutAlreadyShownKeepsTheScreenUp()
+    {
+        TestStart.Splash();
+        var detail = new VideoDetail { Id = "film-9", Title = "Film 9", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-9.mp4" };
+        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
+        MovieMgr.Instance.PlayVideo(detail);
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+        GameObject flat = GameObject.Find("Sreen");
+
+        NotificationCenter.GetInstance().PostNotification(NotificationDefine.eShowCustomScreen, FormatMode.FM_2D);
+        PlayerLoop.RunFrames(3);
+        Assert.True(flat.activeInHierarchy);
+        Assert.Same(flat.GetComponent<CinemaScreen>(), MovieScreenMgr.GetCurrentActiveScreen());
+    }
+
+    [Fact]
     public void ALiveProgrammePlaysItsTwoKStreamAndReportsItsViewerUntilTheLauncherClosesIt()
     {
         TestStart.Splash();

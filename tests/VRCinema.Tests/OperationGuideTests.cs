@@ -10,25 +10,28 @@ using static TestStart;
 
 public class OperationGuideTests : EngineTest
 {
+    /// The guide page as the prefab holds it: the guide images in a scrolled row, the arrows and the page number.
+    static GameObject GuidePage()
+    {
+        var go = new GameObject("OperationGuidePage", typeof(RectTransform));
+        go.AddComponent<CanvasGroup>();
+        OperationPageManager guide = go.AddComponent<OperationPageManager>();
+        guide.currentScrollRect = Part<ScrollRect>(go.transform, "Scroll");
+        guide.GridContent = Part<HorizontalLayoutGroup>(guide.currentScrollRect.transform, "Content");
+        guide.texList = Enumerable.Range(1, 3).Select(i => Part<RawImage>(guide.GridContent.transform, "Guide" + i)).ToList();
+        guide.NibirutexList = Enumerable.Range(1, 3).Select(i => Part<RawImage>(guide.GridContent.transform, "Nibiru" + i)).ToList();
+        guide.last_btn = Btn(go.transform, "Last");
+        guide.next_btn = Btn(go.transform, "Next");
+        guide.Page_text = Part<Text>(go.transform, "Page");
+        return go;
+    }
+
     [Fact]
     public void GuidePagesThroughItsThreeImagesByButtonsAndSlides()
     {
         TestStart.Splash();
         HistoryTests.Home();
-        PlayerLoop.Prefabs["UI/Page_new/OperationGuidePage"] = () =>
-        {
-            var go = new GameObject("OperationGuidePage", typeof(RectTransform));
-            go.AddComponent<CanvasGroup>();
-            OperationPageManager guide = go.AddComponent<OperationPageManager>();
-            guide.currentScrollRect = Part<ScrollRect>(go.transform, "Scroll");
-            guide.GridContent = Part<HorizontalLayoutGroup>(guide.currentScrollRect.transform, "Content");
-            guide.texList = Enumerable.Range(1, 3).Select(i => Part<RawImage>(guide.GridContent.transform, "Guide" + i)).ToList();
-            guide.NibirutexList = Enumerable.Range(1, 3).Select(i => Part<RawImage>(guide.GridContent.transform, "Nibiru" + i)).ToList();
-            guide.last_btn = Btn(go.transform, "Last");
-            guide.next_btn = Btn(go.transform, "Next");
-            guide.Page_text = Part<Text>(go.transform, "Page");
-            return go;
-        };
+        PlayerLoop.Prefabs["UI/Page_new/OperationGuidePage"] = GuidePage;
         var toggles = new List<bool>();
         Action<object> onToggle = n => toggles.Add((bool)n);
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.ACTIVE_OPERATION_TOGGLE, onToggle);
@@ -76,5 +79,24 @@ public class OperationGuideTests : EngineTest
             NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.ACTIVE_OPERATION_TOGGLE, onToggle);
             PlayerLoop.RunFrames(10, 0.05f);
         }
+    }
+
+    [Fact]
+    public void TwoQuickPressesOnNextTurnOnePage()
+    {
+        TestStart.Splash();
+        HistoryTests.Home();
+        PlayerLoop.Prefabs["UI/Page_new/OperationGuidePage"] = GuidePage;
+        ContextManager.Instance.Show(ContextDefine.page_OperationGuide);
+        PlayerLoop.RunFrames(2);
+        var guide = (OperationPageManager)ContextManager.Instance.GetViewByContext(ContextDefine.page_OperationGuide);
+
+        guide.OnNextPage();
+        guide.OnNextPage();
+        PlayerLoop.RunFrames(20, 0.05f);
+        Assert.Equal("2", guide.Page_text.text);
+        Assert.Equal(-1338f, guide.GridContent.transform.localPosition.x, 3);
+        ContextManager.Instance.OnBack();
+        PlayerLoop.RunFrames(10, 0.05f);
     }
 }

@@ -151,6 +151,21 @@ public class PaymentTests : EngineTest
     }
 
     [Fact]
+    public void TrySeeOnAFilmWithNoPriceKeepsTheNoPriceTipUp()
+    {
+        TestStart.Splash();
+        var film = new VideoDetail { Id = "f009", Title = "No Price", VideoFrom = VideoFrom.Lewo, Url = "http://vod.media-cdn.example/vod/no_price.mp4" };
+        Singleton<PayMediaWarningManager>.Instance.ShowSomeTipWindow(showType.Pay_PageBuyType, film);
+        PlayerLoop.RunFrames(1);
+
+        Prompt().OnTryToSeeFun();
+        PlayerLoop.RunFrames(2);
+        Assert.NotNull(Prompt());
+        Assert.True(Prompt().CommonTipWindow.activeSelf);
+        Assert.Equal("该视频暂未设置价格", Prompt().CommonTipWindow.GetComponentInChildren<Text>().text);
+    }
+
+    [Fact]
     public void ATimedTipShowsItsTextAndClosesAfterItsSeconds()
     {
         TestStart.Splash();

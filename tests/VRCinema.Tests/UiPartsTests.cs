@@ -325,6 +325,39 @@ public class UiPartsTests : EngineTest
     }
 
     [Fact]
+    public void AModalDialogReplacedByAnotherGivesTheWindowsBack()
+    {
+        TestStart.Splash();
+        foreach (string name in new[] { "Test/ModalDialog", "Test/Dialog" })
+            PlayerLoop.Prefabs[name] = () => new GameObject(name, typeof(RectTransform)).AddComponent<RallaLia.UI.UITransitionDialog>().gameObject;
+        PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<RallaLia.UI.UIView>(); return go; };
+        PlayerLoop.Scenes["VRPlayer"] = scene =>
+        {
+            RallaLia.UI.UINormalScene s = new GameObject("VRPlayer").AddComponent<RallaLia.UI.UINormalScene>();
+            s.rootView = TestStart.Child(s.transform, "Views");
+            s.rootDialog = TestStart.Child(s.transform, "Dialogs");
+        };
+        RallaLia.UI.ContextManager cm = RallaLia.UI.ContextManager.Instance;
+        cm.Show(RallaLia.UI.ContextDefine.scene_VRPlayer);
+        Assert.True(PlayerLoop.RunUntil(() => cm.ActiveContext == RallaLia.UI.ContextDefine.page_Home, 5f));
+        var mainCanvas = new List<bool>();
+        System.Action<object> onCanvas = n => mainCanvas.Add((bool)n);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.ENABLE_MAINCANVAS_EVENT, onCanvas);
+        try
+        {
+            cm.ShowDialog(new RallaLia.UI.UIDialogContext(new RallaLia.ResourceManage.UIResource("Test/ModalDialog")), true);
+            Assert.False(cm.ViewRoot().GetComponent<CanvasGroup>().interactable);
+            cm.ShowDialog(new RallaLia.UI.UIDialogContext(new RallaLia.ResourceManage.UIResource("Test/Dialog")));
+            Assert.Equal(new[] { false, true }, mainCanvas);
+            Assert.True(cm.ViewRoot().GetComponent<CanvasGroup>().interactable);
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.ENABLE_MAINCANVAS_EVENT, onCanvas);
+        }
+    }
+
+    [Fact]
     public void GlobalSubmitPanelPostsTheAnswerAndLiftsTheMask()
     {
         TestStart.Splash();
