@@ -180,6 +180,29 @@ public class CinemaSpaceTests : EngineTest
         Assert.Equal(SpaceMode.SM_CHURCH, space);
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n====\n", TestStart.Exceptions));
     }
+    [Fact]
+    public void ATheatreHiddenAndShownAgainWhileItDownloadsIsFetchedOnce()
+    {
+        TestStart.Splash();
+        MovieSceneSelectionPage page = null;
+        CinemaSceneManager scenes = null;
+        PlayerLoop.Scenes["new_theater"] += scene => page = SelectionPage(out scenes);
+        MovieMgr.Instance.PlayVideo(PlainFilm("film-32"));
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        Assert.True(PlayerLoop.RunUntil(() => !string.IsNullOrEmpty(CinemaSceneManager.URL), 5f));
+        page.gameObject.SetActive(true);
+        Assert.True(PlayerLoop.RunUntil(() => scenes.PageNumText.text == "1/2", 5f));
+        MovieSceneButtonEvent church = scenes.ContentGame[3];
+        int before = TestStart.Server.Received.Length;
+
+        Click(church.gameObject);
+        PlayerLoop.RunFrames(2);
+        church.gameObject.SetActive(false);
+        church.gameObject.SetActive(true);
+        Assert.True(PlayerLoop.RunUntil(() => !church.LoadImageRoot.activeSelf, 10f));
+        PlayerLoop.RunFrames(5);
+        Assert.Single(TestStart.Server.Received[before..], r => r.Path.EndsWith("/cinema_church"));
+    }
     /// The interaction window of the cinema prefab: the choice cards' root and card, the hot-spot root and card, the title tip and "last" button.
     internal static GameObject InteractWindow(out CinemaInteractManager manager)
     {
