@@ -16,8 +16,8 @@ public class CinemaAllTipWindow : MonoBehaviour
     public void Awake()
     {
         TexttipWindow.SetActive(false);
-        NotificationCenter.GetInstance().AddObsever(50, HandleTickTime);
-        NotificationCenter.GetInstance().AddObsever(51, ShowTextTipWindow);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.TRYSEE_UTIL_PLAYER, HandleTickTime);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.SET_IS_SEE, ShowTextTipWindow);
         StartCoroutine(HideMeshCollider());
     }
 
@@ -144,8 +144,8 @@ public class CinemaAllTipWindow : MonoBehaviour
 
     void OnDestroy()
     {
-        NotificationCenter.GetInstance().RemoveObsever(50, HandleTickTime);
-        NotificationCenter.GetInstance().RemoveObsever(51, ShowTextTipWindow);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.TRYSEE_UTIL_PLAYER, HandleTickTime);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.SET_IS_SEE, ShowTextTipWindow);
     }
 
 }

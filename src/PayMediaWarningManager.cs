@@ -349,7 +349,7 @@ public class PayMediaWarningManager : Singleton<PayMediaWarningManager>
                         {
                             ShowSomeTipWindow(showType.Pay_BuySuccessType);
                         }
-                        NotificationCenter.GetInstance().PostNotification(51, false);
+                        NotificationCenter.GetInstance().PostNotification(UIEvent.SET_IS_SEE, false);
                     }
                     else
                     {
@@ -396,7 +396,7 @@ public class PayMediaWarningManager : Singleton<PayMediaWarningManager>
                         {
                             ShowSomeTipWindow(showType.Pay_BuySuccessType);
                         }
-                        NotificationCenter.GetInstance().PostNotification(51, false);
+                        NotificationCenter.GetInstance().PostNotification(UIEvent.SET_IS_SEE, false);
                     }
                     else
                     {
@@ -759,7 +759,7 @@ public class PayMeidaWarningView : MonoBehaviour
     public void OnCancle()
     {
         Hide();
-        NotificationCenter.GetInstance().PostNotification(51, true);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.SET_IS_SEE, true);
         // See-over types leave playback to the callers of notification 51; all other types also
         // post 71.
         if (Singleton<PayMediaWarningManager>.Instance.mCurrentType == showType.Pay_SeeOverBuyType || Singleton<PayMediaWarningManager>.Instance.mCurrentType == showType.Pay_LiveSeeOverBuyType)
