@@ -22,8 +22,8 @@ public class MovieScreenMgr
 	{
 		NotificationCenter.GetInstance().AddObsever(17, SwitchVRMode);
 		NotificationCenter.GetInstance().AddObsever(38, MovieEnd);
-		NotificationCenter.GetInstance().AddObsever(8, SetCBMode);
-		NotificationCenter.GetInstance().AddObsever(18, SwitchScreen);
+		NotificationCenter.GetInstance().AddObsever(NotificationDefine.CHANGE_MODEL_TYPE, SetCBMode);
+		NotificationCenter.GetInstance().AddObsever(NotificationDefine.eShowCustomScreen, SwitchScreen);
 		NotificationCenter.GetInstance().AddObsever(10, ResetScreen);
 	}
 
@@ -156,8 +156,8 @@ public class MovieScreenMgr
 		S_CurrentScreen = null;
 		NotificationCenter.GetInstance().RemoveObsever(17, SwitchVRMode);
 		NotificationCenter.GetInstance().RemoveObsever(38, MovieEnd);
-		NotificationCenter.GetInstance().RemoveObsever(8, SetCBMode);
-		NotificationCenter.GetInstance().RemoveObsever(18, SwitchScreen);
+		NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.CHANGE_MODEL_TYPE, SetCBMode);
+		NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.eShowCustomScreen, SwitchScreen);
 		NotificationCenter.GetInstance().RemoveObsever(10, ResetScreen);
 	}
 }
