@@ -92,7 +92,7 @@ public class APPMessageOperate
         }
         string[] strSplit = (string[])msg;
         Debug.Log("unityApp = " + strSplit[0]);
-		NotificationCenter.GetInstance().PostNotification(71);
+		NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PLAY);
     }
 
     public void GetPause(object msg)
@@ -103,7 +103,7 @@ public class APPMessageOperate
         }
         string[] strSplit = (string[])msg;
         Debug.Log("unityApp = " + strSplit[0]);
-        NotificationCenter.GetInstance().PostNotification(72);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PAUSE);
     }
 
     public void GetReStart(object msg)
@@ -114,7 +114,7 @@ public class APPMessageOperate
         }
         string[] strSplit = (string[])msg;
         Debug.Log("unityApp = " + strSplit[0]);
-        NotificationCenter.GetInstance().PostNotification(71);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PLAY);
     }
 
 
@@ -142,7 +142,7 @@ public class APPMessageOperate
         }
         string[] strSplit = (string[])msg;
         Debug.Log("unityApp = " + strSplit[0] + "  =" + strSplit[1]);
-        NotificationCenter.GetInstance().PostNotification(71);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PLAY);
         Singleton_Des<CinemaPlayer>.Instance.SetProgress(float.Parse(strSplit[1]) / Singleton_Des<CinemaPlayer>.Instance.MovieLength);
     }
 

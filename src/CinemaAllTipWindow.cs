@@ -139,7 +139,7 @@ public class CinemaAllTipWindow : MonoBehaviour
         }
         TexttipWindow.SetActive(false);
 
-        NotificationCenter.GetInstance().PostNotification(72);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PAUSE);
     }
 
     void OnDestroy()

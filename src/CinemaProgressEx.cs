@@ -312,7 +312,7 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
 
     /// <summary>
     /// Holds the slider at the clicked value for one second so that stale progress reports do not
-    /// pull it back, then posts notification 71.
+    /// pull it back, then posts the play request.
     /// </summary>
     IEnumerator SetSliderNum(float valueSlider)
     {
@@ -324,7 +324,7 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
             yield return 2;
         }
 
-        NotificationCenter.GetInstance().PostNotification(71);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PLAY);
     }
 
     public void OnHover(PointerEventData eventData)

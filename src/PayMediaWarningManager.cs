@@ -424,12 +424,12 @@ public class PayMediaWarningManager : Singleton<PayMediaWarningManager>
 
     public void PayToPlayVedio()
     {
-        // In the movie scene, playback is resumed through notification 71 after the preview flag
+        // In the movie scene, playback is resumed through the play request after the preview flag
         // is cleared, not by starting the video again.
         if (Singleton<RallaLia.UI.ContextManager>.Instance.ActiveScene == ContextDefine.scene_movie)//电影场景的付款回调用的是电影场景的付款回调事件  免得在全局显示
         {
             MovieMgr.Instance.SetIsTrySee(false);
-            NotificationCenter.GetInstance().PostNotification(71, null);
+            NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PLAY, null);
         }
         else
         {
@@ -760,14 +760,14 @@ public class PayMeidaWarningView : MonoBehaviour
     {
         Hide();
         NotificationCenter.GetInstance().PostNotification(UIEvent.SET_IS_SEE, true);
-        // See-over types leave playback to the callers of notification 51; all other types also
-        // post 71.
+        // See-over types leave playback to the listeners of SET_IS_SEE; all other types also
+        // post the play request.
         if (Singleton<PayMediaWarningManager>.Instance.mCurrentType == showType.Pay_SeeOverBuyType || Singleton<PayMediaWarningManager>.Instance.mCurrentType == showType.Pay_LiveSeeOverBuyType)
         {
         }
         else
         {
-            NotificationCenter.GetInstance().PostNotification(71, null);
+            NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PLAY, null);
         }
     }
 

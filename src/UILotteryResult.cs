@@ -72,9 +72,9 @@ public class UILotteryResult : MonoBehaviour {
 
     // 参与
     public void OnGetLotteryBtn(){
-        // Notification 72 is posted before the resume observer is added, so a handler for 72 runs
+        // The pause request is posted before the resume observer is added, so its handlers run
         // before BoxActivity listens for the Unity resume.
-        NotificationCenter.GetInstance().PostNotification(72, null);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PAUSE, null);
 
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.VRMANAGER_UNITYRESUME,
         BoxActivity.Getinstance().NoticeFinishBackResume);

@@ -79,9 +79,9 @@ public class VRPlayer : UIScene
                 string message = "正在使用移动网络，继续使用会产生流量费用，是否继续？";
                 FunCanleAndConfirm confirmfun = ConfirmBtnContinue;
                 Singleton<PayMediaWarningManager>.Instance.ConfirmAndCancleShow(showType.Nor_ConfirmAndCancleWindow, message, confirmfun);
-                // Posted as soon as the dialog opens. ConfirmBtnContinue posts 71 only if the user
-                // confirms.
-                NotificationCenter.GetInstance().PostNotification(72, null);
+                // Posted as soon as the dialog opens. ConfirmBtnContinue posts the play request only if
+                // the user confirms.
+                NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PAUSE, null);
             }
             else if (state.Equals("wifi_router"))
             {
@@ -97,6 +97,6 @@ public class VRPlayer : UIScene
 
     public void ConfirmBtnContinue()
     {
-        NotificationCenter.GetInstance().PostNotification(71, null);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_ReceivDATA_PLAY, null);
     }
 }
