@@ -50,16 +50,16 @@ internal class CinemaControlWindowEx : MonoBehaviour
 
         // Each observer added here is removed in OnDestroy with the same id and handler. Keep both
         // lists in step.
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.PLAYGIF, StartPlay);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.MOVIEEND, MovieEnd);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.GearVRResume, OnGearVRResume);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.GearVRStop, OnGearVRStop);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.CHANGE_QUALITY_NOTICE, ChangeImageFace);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.ON_CINEMA_START, ResetUIView);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.PAUSE_OR_PLAY_STATE_BACK, PausePlaySetState);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.PLAY_GAZE_CLICK_CINEMA_EVENT, PlayVedioMeg);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.PAUSE_GAZE_CLICK_CINEMA_EVENT, PauseVedioMeg);
-        NotificationCenter.GetInstance().AddObsever((int)RallaLia.Notification.ON_CINEMA_VOLUME_UI_CHANGE, SoundStateListener);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.PLAYGIF, StartPlay);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.MOVIEEND, MovieEnd);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.GearVRResume, OnGearVRResume);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.GearVRStop, OnGearVRStop);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.CHANGE_QUALITY_NOTICE, ChangeImageFace);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.ON_CINEMA_START, ResetUIView);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.PAUSE_OR_PLAY_STATE_BACK, PausePlaySetState);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.PLAY_GAZE_CLICK_CINEMA_EVENT, PlayVedioMeg);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.PAUSE_GAZE_CLICK_CINEMA_EVENT, PauseVedioMeg);
+        NotificationCenter.GetInstance().AddObsever(RallaLia.Notification.ON_CINEMA_VOLUME_UI_CHANGE, SoundStateListener);
 
         NextMovieTip = nextBtn.transform.FindChild("Tip_Img/Tip_Text").GetComponent<Text>();
         NextMovieTip_Img = nextBtn.transform.FindChild("Tip_Img/Img").GetComponent<WebImage>();
@@ -561,8 +561,8 @@ internal class CinemaControlWindowEx : MonoBehaviour
         CinemaPlayer.Instance.ContinuePlay();
 
 
-        NotificationCenter.GetInstance().PostNotification((int)RallaLia.Notification.ON_CINEMA_VEDIO_PLAY, null);
-        NotificationCenter.GetInstance().PostNotification((int)RallaLia.Notification.HIDE_CINEMA_GIF, null);
+        NotificationCenter.GetInstance().PostNotification(RallaLia.Notification.ON_CINEMA_VEDIO_PLAY, null);
+        NotificationCenter.GetInstance().PostNotification(RallaLia.Notification.HIDE_CINEMA_GIF, null);
 
         // MinValue marks "no pause pending". The paused span in milliseconds is added to
         // Interact_AddUpTime and the marker is reset, so a second play without a pause adds
@@ -585,8 +585,8 @@ internal class CinemaControlWindowEx : MonoBehaviour
         CinemaPlayer.Instance.PauseMovie();
 
 
-        NotificationCenter.GetInstance().PostNotification((int)RallaLia.Notification.ON_CINEMA_VEDIO_PAUSE, null);
-        NotificationCenter.GetInstance().PostNotification((int)RallaLia.Notification.SHOW_CINEMA_GIF, null);
+        NotificationCenter.GetInstance().PostNotification(RallaLia.Notification.ON_CINEMA_VEDIO_PAUSE, null);
+        NotificationCenter.GetInstance().PostNotification(RallaLia.Notification.SHOW_CINEMA_GIF, null);
         // Start of the pause span that OnPlayCB adds to Interact_AddUpTime.
         MovieMgr.Instance.Interact_StartBufferTimePause = System.DateTime.Now;
         Debug.Log("MovieMgr.Instance.Interact_StartBufferTime = " + MovieMgr.Instance.Interact_StartBufferTimePause);
@@ -766,16 +766,16 @@ internal class CinemaControlWindowEx : MonoBehaviour
     /// </summary>
     public void OnDestroy()
     {
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.PLAYGIF, StartPlay);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.MOVIEEND, MovieEnd);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.GearVRResume, OnGearVRResume);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.GearVRStop, OnGearVRStop);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.CHANGE_QUALITY_NOTICE, ChangeImageFace);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.ON_CINEMA_START, ResetUIView);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.PAUSE_OR_PLAY_STATE_BACK, PausePlaySetState);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.PLAY_GAZE_CLICK_CINEMA_EVENT, PlayVedioMeg);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.PAUSE_GAZE_CLICK_CINEMA_EVENT, PauseVedioMeg);
-        NotificationCenter.GetInstance().RemoveObsever((int)RallaLia.Notification.ON_CINEMA_VOLUME_UI_CHANGE, SoundStateListener);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.PLAYGIF, StartPlay);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.MOVIEEND, MovieEnd);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.GearVRResume, OnGearVRResume);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.GearVRStop, OnGearVRStop);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.CHANGE_QUALITY_NOTICE, ChangeImageFace);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.ON_CINEMA_START, ResetUIView);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.PAUSE_OR_PLAY_STATE_BACK, PausePlaySetState);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.PLAY_GAZE_CLICK_CINEMA_EVENT, PlayVedioMeg);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.PAUSE_GAZE_CLICK_CINEMA_EVENT, PauseVedioMeg);
+        NotificationCenter.GetInstance().RemoveObsever(RallaLia.Notification.ON_CINEMA_VOLUME_UI_CHANGE, SoundStateListener);
         MovieHelper.mCallFresh = null;
     }
 } 

@@ -56,20 +56,20 @@ public class CinemaErrorWindowEx : MonoBehaviour
     private bool isTmpControl = false;
     void Start()
     {
-        NotificationCenter.GetInstance().AddObsever((int)UIEvent.SHOW_ERROR, Open);
-        NotificationCenter.GetInstance().AddObsever((int)UIEvent.SHOW_MOVIEEND, OpenMovieEndWindow);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.SHOW_ERROR, Open);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.SHOW_MOVIEEND, OpenMovieEndWindow);
 
-        NotificationCenter.GetInstance().AddObsever((int)UIEvent.SET_CHARGEABLE, SetIsPaymentMovie);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.SET_CHARGEABLE, SetIsPaymentMovie);
 
-        NotificationCenter.GetInstance().AddObsever((int)UIEvent.SET_LIVEBUFFER, ShowLiveTipWindow);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.SET_LIVEBUFFER, ShowLiveTipWindow);
 
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_TEXTTIP, ShowTextWindow);
 
-        NotificationCenter.GetInstance().AddObsever((int)UIEvent.NOTICE_ReceivDATA_PAUSE, ListenPause);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.NOTICE_ReceivDATA_PAUSE, ListenPause);
 
-        NotificationCenter.GetInstance().AddObsever((int)UIEvent.NOTICE_ReceivDATA_PLAY, ListenPlay);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.NOTICE_ReceivDATA_PLAY, ListenPlay);
 
-        NotificationCenter.GetInstance().AddObsever((int)UIEvent.TRYSEE_REPLAYBTN, ShowRePlayBtn);
+        NotificationCenter.GetInstance().AddObsever(UIEvent.TRYSEE_REPLAYBTN, ShowRePlayBtn);
     }
     public void ShowTextWindow(object strTex)
     {
@@ -164,18 +164,18 @@ public class CinemaErrorWindowEx : MonoBehaviour
                         StartCoroutine(LiveTrySee());
                     }
 
-                    NotificationCenter.GetInstance().PostNotification((int)UIEvent.SET_IS_SEE, true);
+                    NotificationCenter.GetInstance().PostNotification(UIEvent.SET_IS_SEE, true);
 
                 });
             }
             else
             {
-                NotificationCenter.GetInstance().PostNotification((int)UIEvent.SET_IS_SEE, true);
+                NotificationCenter.GetInstance().PostNotification(UIEvent.SET_IS_SEE, true);
             }
         }
         else
         {
-            NotificationCenter.GetInstance().PostNotification((int)UIEvent.SHOW_PAYTIP, null);
+            NotificationCenter.GetInstance().PostNotification(UIEvent.SHOW_PAYTIP, null);
             Singleton<PayMediaWarningManager>.Instance.CheckPaycallBack(showType.Pay_CommondTip, "该视频暂未设置价格", 3);
         }
     }
@@ -192,7 +192,7 @@ public class CinemaErrorWindowEx : MonoBehaviour
 
         StopCoroutine(LiveTrySee());
 
-        NotificationCenter.GetInstance().PostNotification((int)UIEvent.SET_REPLAY, null);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.SET_REPLAY, null);
 
         if (MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Chargeable)
         {
@@ -283,7 +283,7 @@ public class CinemaErrorWindowEx : MonoBehaviour
 
                 Singleton<PayMediaWarningManager>.Instance.ConfirmAndCancleShow(showType.Nor_ConfirmAndCancleWindow, tipStr, ConfirmBtnContinue, null);
 
-                NotificationCenter.GetInstance().PostNotification((int)UIEvent.SHOW_PAYTIP, null);
+                NotificationCenter.GetInstance().PostNotification(UIEvent.SHOW_PAYTIP, null);
             }
             else if (state.Equals("wifi_router"))
             {
@@ -307,7 +307,7 @@ public class CinemaErrorWindowEx : MonoBehaviour
 
     public void ConfirmBtnContinue()
     {
-        NotificationCenter.GetInstance().PostNotification((int)UIEvent.NOTICE_CONTINUE_PLAY, null);
+        NotificationCenter.GetInstance().PostNotification(UIEvent.NOTICE_CONTINUE_PLAY, null);
     }
 
     /// <summary>
@@ -335,17 +335,17 @@ public class CinemaErrorWindowEx : MonoBehaviour
                 if (ticks * 100 > MovieMgr.Instance.SeeTime + PauseTime)
                 {
                     Debug.Log("jinlai");
-                    NotificationCenter.GetInstance().PostNotification((int)UIEvent.SHOW_PAYTIP, null);
+                    NotificationCenter.GetInstance().PostNotification(UIEvent.SHOW_PAYTIP, null);
                     MovieIsPlay = false;
                     // Once the limit is passed, MovieIsPlay goes false, so this fires once until
                     // playback resumes. The large value is what the player receives for the
                     // expired case.
-                    NotificationCenter.GetInstance().PostNotification((int)UIEvent.TRYSEE_UTIL_PLAYER, 100000000);
+                    NotificationCenter.GetInstance().PostNotification(UIEvent.TRYSEE_UTIL_PLAYER, 100000000);
                 }
                 else
                 {
                     // Elapsed seconds are sent in milliseconds, e.g. 42 s is sent as 42000.
-                    NotificationCenter.GetInstance().PostNotification((int)UIEvent.TRYSEE_UTIL_PLAYER, (int)ticks * 1000);
+                    NotificationCenter.GetInstance().PostNotification(UIEvent.TRYSEE_UTIL_PLAYER, (int)ticks * 1000);
                 }
             }
         }
@@ -752,7 +752,7 @@ public class CinemaErrorWindowEx : MonoBehaviour
                     IsCanSeek = false;
                     isTmpControl = false;
 
-                    NotificationCenter.GetInstance().PostNotification((int)UIEvent.SHOW_PAYTIP, null);
+                    NotificationCenter.GetInstance().PostNotification(UIEvent.SHOW_PAYTIP, null);
                     MovieMgr.Instance.IsTickOut = true;
                     Singleton<PayMediaWarningManager>.Instance.ConfirmWindow(showType.Nor_ConfirmWindow, "账号在其他地方登录", delegate ()
                     {
@@ -819,7 +819,7 @@ public class CinemaErrorWindowEx : MonoBehaviour
     {
         if (MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.IsInteractShow)
         {
-            NotificationCenter.GetInstance().PostNotification((int)UIEvent.INTERACT_END_BACK, null);
+            NotificationCenter.GetInstance().PostNotification(UIEvent.INTERACT_END_BACK, null);
         }
         else
         {
@@ -974,7 +974,7 @@ public class CinemaErrorWindowEx : MonoBehaviour
         VideoDetail detail = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail;
         if (detail.IsInteractShow)
         {
-            NotificationCenter.GetInstance().PostNotification((int)UIEvent.INTERACT_REPLAY, null);
+            NotificationCenter.GetInstance().PostNotification(UIEvent.INTERACT_REPLAY, null);
             MovieMgr.Instance.PlayInteRactMovie(detail);
         }
         else
@@ -1005,15 +1005,15 @@ public class CinemaErrorWindowEx : MonoBehaviour
 
     void OnDestroy()
     {
-        NotificationCenter.GetInstance().RemoveObsever((int)UIEvent.SHOW_ERROR, Open);
-        NotificationCenter.GetInstance().RemoveObsever((int)UIEvent.SHOW_MOVIEEND, OpenMovieEndWindow);
-        NotificationCenter.GetInstance().RemoveObsever((int)UIEvent.SET_CHARGEABLE, SetIsPaymentMovie);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.SHOW_ERROR, Open);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.SHOW_MOVIEEND, OpenMovieEndWindow);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.SET_CHARGEABLE, SetIsPaymentMovie);
 
-        NotificationCenter.GetInstance().RemoveObsever((int)UIEvent.SET_LIVEBUFFER, ShowLiveTipWindow);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.SET_LIVEBUFFER, ShowLiveTipWindow);
         NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_TEXTTIP,ShowTextWindow);
-        NotificationCenter.GetInstance().RemoveObsever((int)UIEvent.NOTICE_ReceivDATA_PAUSE, ListenPause);
-        NotificationCenter.GetInstance().RemoveObsever((int)UIEvent.NOTICE_ReceivDATA_PLAY, ListenPlay);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.NOTICE_ReceivDATA_PAUSE, ListenPause);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.NOTICE_ReceivDATA_PLAY, ListenPlay);
         NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.INTERNET_STATUS_CHANGED, ListenNetWorkState);
-        NotificationCenter.GetInstance().RemoveObsever((int)UIEvent.TRYSEE_REPLAYBTN, ShowRePlayBtn);
+        NotificationCenter.GetInstance().RemoveObsever(UIEvent.TRYSEE_REPLAYBTN, ShowRePlayBtn);
     }
 }

@@ -50,7 +50,7 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
         movSlider.gameObject.SetActive(false);
         cursor_.transform.parent.gameObject.SetActive(false);
         mainCamera_ = VrInterface.GetMainCamera();
-        NotificationCenter.GetInstance().AddObsever((int)RecvMsgEventCode.EVENT_PLAY_MOVIE_END, MovieEnd);
+        NotificationCenter.GetInstance().AddObsever(RecvMsgEventCode.EVENT_PLAY_MOVIE_END, MovieEnd);
 
         if (null != liveTime)
         {
@@ -89,7 +89,7 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
         }
         // Progress updates are only observed once the view has been reset, which happens on every
         // OnEnable.
-        NotificationCenter.GetInstance().AddObsever((int)RecvMsgEventCode.EVENT_MOVIE_CURPLAY_INFORM, SetCurrentProgress);
+        NotificationCenter.GetInstance().AddObsever(RecvMsgEventCode.EVENT_MOVIE_CURPLAY_INFORM, SetCurrentProgress);
     }
 
     /// <summary>
@@ -372,9 +372,9 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
     }
 
 	public void OnDestroy(){
-        NotificationCenter.GetInstance().RemoveObsever((int)RecvMsgEventCode.EVENT_PLAY_MOVIE_END, MovieEnd);
+        NotificationCenter.GetInstance().RemoveObsever(RecvMsgEventCode.EVENT_PLAY_MOVIE_END, MovieEnd);
         NotificationCenter.GetInstance().RemoveObsever((int)ProtoMsg.MsgCode.NORMAL_INVITAION, ResetUIView);
-        NotificationCenter.GetInstance().RemoveObsever((int)RecvMsgEventCode.EVENT_MOVIE_CURPLAY_INFORM, SetCurrentProgress);
+        NotificationCenter.GetInstance().RemoveObsever(RecvMsgEventCode.EVENT_MOVIE_CURPLAY_INFORM, SetCurrentProgress);
 	}
 }
 #endregion

@@ -53,7 +53,7 @@ public class CinemaQualityEx : MonoBehaviour {
         }
 
         ResetQualityView(0);
-		NotificationCenter.GetInstance().AddObsever((int)RecvMsgEventCode.EVENT_MOVIE_QUALITY_INFORM, ResetQualityView);
+		NotificationCenter.GetInstance().AddObsever(RecvMsgEventCode.EVENT_MOVIE_QUALITY_INFORM, ResetQualityView);
         
         qualityBtn[MovieMgr.Instance.CurrentPlaySetting.CurrentQuality].GetComponent<Button>().interactable = false;
 
@@ -194,7 +194,7 @@ public class CinemaQualityEx : MonoBehaviour {
     }
 
 	public void OnDestroy(){
-		NotificationCenter.GetInstance ().RemoveObsever ((int)RecvMsgEventCode.EVENT_MOVIE_QUALITY_INFORM, ResetQualityView);
+		NotificationCenter.GetInstance ().RemoveObsever (RecvMsgEventCode.EVENT_MOVIE_QUALITY_INFORM, ResetQualityView);
 	}    
 
     public void FreshImage() {

@@ -18,9 +18,9 @@ public class CinemaSpaceTrackUIEx : MonoBehaviour
 
     void Start () {
         head = RallaLia.VrInterface.GetHead();
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_STOP, StopTrackImmediate);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_STOP, StopTrackImmediate);
       
     }
 
@@ -80,9 +80,9 @@ public class CinemaSpaceTrackUIEx : MonoBehaviour
 
     void OnDestroy()
     {
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_STOP, StopTrackImmediate);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_STOP, StopTrackImmediate);
         TimeManager.Instance.DetachOneFun(OnTimerEnd);
     }
 }

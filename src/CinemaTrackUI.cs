@@ -14,8 +14,8 @@ public class CinemaTrackUI : MonoBehaviour
 
         isAllowTrack = false;
         head = RallaLia.VrInterface.GetHead();
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
     }
 
     void StopTrack(object msg)
@@ -74,8 +74,8 @@ public class CinemaTrackUI : MonoBehaviour
 
     void OnDestroy()
     {
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
         TimeManager.Instance.DetachOneFun(OnTimerEnd);
     }
 

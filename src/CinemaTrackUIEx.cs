@@ -12,9 +12,9 @@ public class CinemaTrackUIEx:MonoBehaviour {
     void Start () {
         isAllowTrack = false;
         head = RallaLia.VrInterface.GetHead();
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_STOP, StopTrackImmediate);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_STOP, StopTrackImmediate);
     }
 
     /// <summary>
@@ -69,9 +69,9 @@ public class CinemaTrackUIEx:MonoBehaviour {
 
     void OnDestroy()
     {
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_STOP, StopTrackImmediate);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_PREPARED, StopTrack);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_RESUMED, StartTrack);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_STOP, StopTrackImmediate);
         TimeManager.Instance.DetachOneFun(OnTimerEnd);
     }
 }

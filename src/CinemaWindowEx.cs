@@ -33,10 +33,10 @@ public class CinemaWindowEx : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_INFO, SetMovieInfo);
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MEDIA_PLAY, StartPlay);
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MOUSE_IN, OnMouseIn);
-        NotificationCenter.GetInstance().AddObsever((int)NotificationDefine.NOTICE_MOUSE_OUT, OnMouseOut);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_INFO, SetMovieInfo);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MEDIA_PLAY, StartPlay);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MOUSE_IN, OnMouseIn);
+        NotificationCenter.GetInstance().AddObsever(NotificationDefine.NOTICE_MOUSE_OUT, OnMouseOut);
 
         btnIndex = 0;
     }
@@ -99,7 +99,7 @@ public class CinemaWindowEx : MonoBehaviour
     void OnEnable()
     {
         SynSingleton<MovieMgr>.Instance.CurrentUserData.recticle.OpenRecticle();                        //设置准星的显示
-        NotificationCenter.GetInstance().PostNotification((int)NotificationDefine.NOTICE_WINDOW_OPEN);  //方便查询娱乐界面,没有滑动弹出娱乐栏
+        NotificationCenter.GetInstance().PostNotification(NotificationDefine.NOTICE_WINDOW_OPEN);  //方便查询娱乐界面,没有滑动弹出娱乐栏
         
         if (isCommentOn)
         {
@@ -396,10 +396,10 @@ public class CinemaWindowEx : MonoBehaviour
 
     void OnDestroy()
     {
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_INFO, SetMovieInfo);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MEDIA_PLAY, StartPlay);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_DANMU_OPEN, ProcessCommentCB);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MOUSE_IN, OnMouseIn);
-        NotificationCenter.GetInstance().RemoveObsever((int)NotificationDefine.NOTICE_MOUSE_OUT, OnMouseOut);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_INFO, SetMovieInfo);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MEDIA_PLAY, StartPlay);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_DANMU_OPEN, ProcessCommentCB);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MOUSE_IN, OnMouseIn);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.NOTICE_MOUSE_OUT, OnMouseOut);
     }
 }
