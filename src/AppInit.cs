@@ -270,7 +270,7 @@ public class AppInit : MonoBehaviour {
 
     protected IEnumerator GetTexture(string url)
     {
-        TexureResult result = TextureManager.LoadHeadIconAsync(url, (int)128, (int)128);
+        TexureResult result = TextureManager.LoadHeadIconAsync(url, 128, 128);
         yield return result;
         if (result.isDone && this.UserIcon != null)
         {

@@ -77,26 +77,26 @@ namespace VR_UI_SYSTEM
                             if (Input.GetMouseButtonDown(1))
                             {
                                 Operation lpFunc = func_list[0];
-                                lpFunc((int)(Button = button = 1), points);
+                                lpFunc(Button = button = 1, points);
                             }
                             else if (Input.GetMouseButtonDown(0))
                             {
                                 Operation lpFunc = func_list[0];
-                                lpFunc((int)(Button = button = 0), points);
+                                lpFunc(Button = button = 0, points);
                             }
                             else if (Input.GetMouseButtonUp(1))
                             {
                                 Operation lpFunc = func_list[1];
-                                lpFunc((int)(Button = button = 1), points);
+                                lpFunc(Button = button = 1, points);
                                 // After a release Button goes back to 2, so a later move with no
                                 // button held reports 2.
-                                Button = (int)2;
+                                Button = 2;
                             }
                             else if (Input.GetMouseButtonUp(0))
                             {
                                 Operation lpFunc = func_list[1];
-                                lpFunc((int)(Button = button = 0), points);
-                                Button = (int)2;
+                                lpFunc(Button = button = 0, points);
+                                Button = 2;
                             }
                             else if ((Input.GetAxis("Mouse X") != 0 || Input.GetAxis("Mouse Y") != 0))
                             {
@@ -128,17 +128,17 @@ namespace VR_UI_SYSTEM
                                     Operation lpFunc = func_list[0];
                                     // Touches always report button 0 and never set Button back to
                                     // 2.
-                                    lpFunc((int)(Button = button = 0), points);
+                                    lpFunc(Button = button = 0, points);
                                 }
                                 else if (single_touch.phase == TouchPhase.Moved)
                                 {
                                     Operation lpFunc = func_list[2];
-                                    lpFunc((int)(Button = button = 0), points);
+                                    lpFunc(Button = button = 0, points);
                                 }
                                 else if (single_touch.phase == TouchPhase.Ended)
                                 {
                                     Operation lpFunc = func_list[1];
-                                    lpFunc((int)(Button = button = 0), points);
+                                    lpFunc(Button = button = 0, points);
                                 }
                             }
                         }
@@ -160,24 +160,24 @@ namespace VR_UI_SYSTEM
                             if (Input.GetMouseButtonDown(1))
                             {
                                 Operation lpFunc = func_list[0];
-                                lpFunc((int)(Button = button = 1), points);
+                                lpFunc(Button = button = 1, points);
                             }
                             else if (Input.GetMouseButtonDown(0))
                             {
                                 Operation lpFunc = func_list[0];
-                                lpFunc((int)(Button = button = 0), points);
+                                lpFunc(Button = button = 0, points);
                             }
                             else if (Input.GetMouseButtonUp(1))
                             {
                                 Operation lpFunc = func_list[1];
-                                lpFunc((int)(Button = button = 1), points);
-                                Button = (int)2;
+                                lpFunc(Button = button = 1, points);
+                                Button = 2;
                             }
                             else if (Input.GetMouseButtonUp(0))
                             {
                                 Operation lpFunc = func_list[1];
-                                lpFunc((int)(Button = button = 0), points);
-                                Button = (int)2;
+                                lpFunc(Button = button = 0, points);
+                                Button = 2;
                             }
                             else if ((Input.GetAxis("Mouse X") != 0 || Input.GetAxis("Mouse Y") != 0))
                             {
