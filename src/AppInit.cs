@@ -77,7 +77,7 @@ public class AppInit : MonoBehaviour {
         if (accessToken.Length > 0 && refreshToken.Length > 0)
         {
             HttpGetUserInfo mng = HttpGetUserInfo.GetInstance();
-            HttpGetUserInfo.am param = new HttpGetUserInfo.am();                     
+            HttpGetUserInfo.SendData param = new HttpGetUserInfo.SendData();                     
             param.accesstoken = accessToken;
             mng.mark = "getUserInfo";
             param.device_id = PluginInterface.getDeviceToken();

@@ -9,12 +9,12 @@ public class HttpActivityConsult : HttpSignedSendBase
 {
     private static HttpActivityConsult instance = null;
     //发送
-    public class aa
+    public class SendData
     {
         public string code;
     }
     public  ReceiveData m_stReceiveData;
-    public  aa m_stSendData=new aa();
+    public  SendData m_stSendData=new SendData();
 
     /// <summary>
     /// Starts at 1 but is overwritten by the first reply before any comparison is made.

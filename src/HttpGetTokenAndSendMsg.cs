@@ -9,7 +9,7 @@ public class HttpGetTokenAndSendMsg : HttpBase
 {
   private static HttpGetTokenAndSendMsg instance = null;
   public ReceiveData m_stReceiveData;
-  public al m_stSendData = new al();
+  public SendData m_stSendData = new SendData();
   public string mobilePhone;
   private HttpGetTokenAndSendMsg()
   {
@@ -25,7 +25,7 @@ public class HttpGetTokenAndSendMsg : HttpBase
     return instance;
   }
 
-  public class al
+  public class SendData
   {
     public string device_id;
   }

@@ -11,7 +11,7 @@ public class HttpGetUserInfo : HttpBase
 {
   private static HttpGetUserInfo instance = null;
   public HttpUserLogin.ReceiveData m_stReceiveData;
-  public am m_stSendData = new am();
+  public SendData m_stSendData = new SendData();
   /// <summary>
   /// Tells the GET_USERINFO_RESULT listeners which caller asked ("getUserInfo", "SetPara").
   /// </summary>
@@ -29,7 +29,7 @@ public class HttpGetUserInfo : HttpBase
     return instance;
   }
 
-  public class am
+  public class SendData
   {
     public string accesstoken;
     public string device_id;

@@ -40,7 +40,7 @@ public class MsgLoginView : ViewUIInteract
     {
 
         HttpGetTokenAndSendMsg msg = HttpGetTokenAndSendMsg.GetInstance();
-        HttpGetTokenAndSendMsg.al data = new HttpGetTokenAndSendMsg.al();
+        HttpGetTokenAndSendMsg.SendData data = new HttpGetTokenAndSendMsg.SendData();
         data.device_id = PluginInterface.getDeviceToken();
         msg.m_stSendData = data;
         msg.mobilePhone = username.text;

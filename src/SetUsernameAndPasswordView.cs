@@ -48,7 +48,7 @@ public class SetUsernameAndPasswordView : UIlayerView
         if (accesstoken.Length > 0 && refreshtoken.Length > 0)
         {
             HttpGetUserInfo msg = HttpGetUserInfo.GetInstance();
-            HttpGetUserInfo.am data = new HttpGetUserInfo.am();
+            HttpGetUserInfo.SendData data = new HttpGetUserInfo.SendData();
             data.accesstoken = accesstoken;
             data.device_id = PluginInterface.getDeviceToken();
             msg.mark = "SetPara";
