@@ -182,7 +182,7 @@ public class CinemaQualityEx : MonoBehaviour {
         var transf = qualityBtn[qualitMode];
 
         if (null != transf.GetComponent<RectTransform>())
-            NotificationCenter.GetInstance().PostNotification((int)RecvMsgEventCode.EVENT_MOVIE_QUALITY_INFORM, transf.transform.FindChild("Img_Icon").GetComponent<Text>().text);
+            NotificationCenter.GetInstance().PostNotification(RecvMsgEventCode.EVENT_MOVIE_QUALITY_INFORM, transf.transform.FindChild("Img_Icon").GetComponent<Text>().text);
     }
 
     /// <summary>
