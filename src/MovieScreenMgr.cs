@@ -47,15 +47,15 @@ public class MovieScreenMgr
 
 	public static void Regist(SpaceMode sm, FormatMode fm, IScreenInterface screen)
 	{
-		Dictionary<FormatMode, IScreenInterface> value;
+		Dictionary<FormatMode, IScreenInterface> screens;
 		// A space is created on first registration; a second screen with the same space and format
 		// replaces the first.
-		if (!S_screenList_.TryGetValue(sm, out value))
+		if (!S_screenList_.TryGetValue(sm, out screens))
 		{
-			value = new Dictionary<FormatMode, IScreenInterface>();
-			S_screenList_[sm] = value;
+			screens = new Dictionary<FormatMode, IScreenInterface>();
+			S_screenList_[sm] = screens;
 		}
-		value[fm] = screen;
+		screens[fm] = screen;
 		if (S_CurrentScreen != null)
 		{
 			S_CurrentScreen.End();
@@ -100,27 +100,27 @@ public class MovieScreenMgr
 	public static void SetActiveScreen(FormatMode fm)
 	{
 		Debug.LogWarning("SetActiveScreen" + S_CurrentIndex + ":" + fm + S_SpaceMode);
-		Dictionary<FormatMode, IScreenInterface> value;
-		if (!S_screenList_.TryGetValue(S_SpaceMode, out value))
+		Dictionary<FormatMode, IScreenInterface> screens;
+		if (!S_screenList_.TryGetValue(S_SpaceMode, out screens))
 		{
 			Debug.Log("no such space registered!  " + S_SpaceMode);
 			return;
 		}
-		IScreenInterface value2;
-		if (!value.TryGetValue(fm, out value2))
+		IScreenInterface screen;
+		if (!screens.TryGetValue(fm, out screen))
 		{
 			Debug.Log("no such screen registered!  " + fm);
 			return;
 		}
 		// Activates the new screen before ending the old one; the old one is not ended when it is
 		// the same screen.
-		value2.ActivateSelf();
+		screen.ActivateSelf();
 		S_CurrentIndex = fm;
-		if (S_CurrentScreen != null && S_CurrentScreen != value2)
+		if (S_CurrentScreen != null && S_CurrentScreen != screen)
 		{
 			S_CurrentScreen.End();
 		}
-		S_CurrentScreen = value2;
+		S_CurrentScreen = screen;
 	}
 
 	public static IScreenInterface GetCurrentActiveScreen()
