@@ -29,7 +29,7 @@ public class ISceneManager : MonoBehaviour
 {
     // 这个场景中的位置
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-    private int vx;
+    private int position;
     /// <summary>
     /// Only 0 or 1. It names the spot the viewer is not at: the viewer stands at paths[1 -
     /// Position], so paths needs at least two entries.
@@ -38,12 +38,12 @@ public class ISceneManager : MonoBehaviour
     {
         get
         {
-            return vx;
+            return position;
         }
 
         set
         {
-            vx = value;
+            position = value;
         }
     }
 

@@ -15,7 +15,7 @@ public class TreatureBoxManager {
     /// </summary>
     private static TreatureBoxManager instance = null;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-    private GameObject zt;
+    private GameObject _treasureBox;
 
     public TreatureBoxManager() { }
 
@@ -71,8 +71,8 @@ public class TreatureBoxManager {
     /// 宝箱UI
     /// </summary>
     public GameObject treasureBox {
-        set { zt = value; }
-        get { return zt; }
+        set { _treasureBox = value; }
+        get { return _treasureBox; }
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ namespace VideoPlayer{
 		protected static readonly TimeSpan CaptionTimeOffset = new TimeSpan(-8, 0, 0);
 		protected int StartupDay;
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-		private bool ako;
+		private bool isPublicCode;
 		protected RenderTexture Target;
 		protected Material TargetMaterial;
 		protected Mesh TargetMesh;
@@ -37,8 +37,8 @@ namespace VideoPlayer{
 		protected long timeCodeResult;
 
 		public bool IsPublicCode{
-			get{ return ako; }
-			set{ ako = value; }
+			get{ return isPublicCode; }
+			set{ isPublicCode = value; }
 		}
 		private void Start()
 		{
