@@ -59,7 +59,7 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
             liveTime.rectTransform.localPosition.z);
             }
 
-        NotificationCenter.GetInstance().AddObsever((int)ProtoMsg.MsgCode.NORMAL_INVITAION, ResetUIView);
+        NotificationCenter.GetInstance().AddObsever(ProtoMsg.MsgCode.NORMAL_INVITAION, ResetUIView);
     }
 
     //设置mIMOV影片内容
@@ -373,7 +373,7 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
 
 	public void OnDestroy(){
         NotificationCenter.GetInstance().RemoveObsever(RecvMsgEventCode.EVENT_PLAY_MOVIE_END, MovieEnd);
-        NotificationCenter.GetInstance().RemoveObsever((int)ProtoMsg.MsgCode.NORMAL_INVITAION, ResetUIView);
+        NotificationCenter.GetInstance().RemoveObsever(ProtoMsg.MsgCode.NORMAL_INVITAION, ResetUIView);
         NotificationCenter.GetInstance().RemoveObsever(RecvMsgEventCode.EVENT_MOVIE_CURPLAY_INFORM, SetCurrentProgress);
 	}
 }
