@@ -239,8 +239,8 @@ public class CinemaBottomBarEx : MonoBehaviour, IExceptionHandler
         InitBtnState();
 
         // Init is called through the interface here, after the handlers above are subscribed.
-        IExceptionHandler mThis = this as IExceptionHandler;
-        (mThis as IExceptionHandler).Init();
+        IExceptionHandler mThis = this;
+        mThis.Init();
 
         head = VrInterface.GetHead().transform;
 

@@ -837,7 +837,7 @@ public class CinemaPlayer : Singleton_Des<CinemaPlayer>, IExceptionHandler
             {
                 if (SynSingleton<MovieMgr>.Instance.CurrentUserData.CurrentVideoDetail.IsInteractShow)
                 {
-                    SetProgressTime((float)ps_.CurrentProgress + 3000);
+                    SetProgressTime(ps_.CurrentProgress + 3000);
                 }else
                 {
                     SetProgress(ps_.CurrentProgress);

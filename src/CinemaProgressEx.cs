@@ -81,7 +81,7 @@ public class CinemaProgressEx : MonoBehaviour, CustomEvent.IHoverHandler {
 
             if (MovieMgr.Instance.GetIsTrySee())
             {
-                currentTime.text = TimeForMatMode(GetMovieTime((long)MovieMgr.Instance.SeeTime));
+                currentTime.text = TimeForMatMode(GetMovieTime(MovieMgr.Instance.SeeTime));
                 // For a trial viewing the total shown is SeeTime divided by GetTrySeeTime().
                 float j = MovieMgr.Instance.SeeTime / MovieMgr.Instance.GetTrySeeTime();
                 totalTime.text = TimeForMatMode(GetMovieTime((long)j));

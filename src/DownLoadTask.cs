@@ -482,7 +482,7 @@ public static class JsonDataExt
             var value = defaultValue;
             try
             {
-                long.TryParse((string)jsonData.GetValue(key, "0"), out value);
+                long.TryParse(jsonData.GetValue(key, "0"), out value);
             }
             catch
             {

@@ -64,7 +64,7 @@ public class FilmDetailPanel : BasePanel
     /// <returns>返回自己</returns>
     public override BasePanel InitData(WData d)
     {
-        panelData = d as WData;
+        panelData = d;
 
         // The cast is not checked, so any WData that is not a FilmDetailData makes the VideoType
         // read throw.

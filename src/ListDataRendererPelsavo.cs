@@ -243,7 +243,7 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
                     {
                         var index = SelectedIndexs[0];
                         var item = GetItem(index);
-                        var data = (WData)m_data[index];
+                        var data = m_data[index];
                         UIEvent(UEventType.SELECTED, new ListUEventData(null, index, item, data));
                     }
                 }
@@ -253,7 +253,7 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
                     SelectedIndexs.Add(index);
                     if (UIEvent != null)
                     {
-                        var data = (WData)m_data[index];
+                        var data = m_data[index];
                         UIEvent(UEventType.SELECTED, new ListUEventData(null, index, go, data));
                     }
                 }
@@ -273,7 +273,7 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
                 SelectedIndexs.Remove(index);
                 if (UIEvent != null)
                 {
-                    var data = (WData)m_data[index];
+                    var data = m_data[index];
                     UIEvent(UEventType.SELECTED, new ListUEventData(null, index, go, data));
                 }
             }
@@ -288,7 +288,7 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
                     SelectedIndexs.Add(index);
                     if (UIEvent != null)
                     {
-                        var data = (WData)m_data[index];
+                        var data = m_data[index];
                         UIEvent(UEventType.SELECTED, new ListUEventData(null, index, go, data));
 
                     }
@@ -302,7 +302,7 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
             {
                 var index = ItemList.IndexOf(go);
                 var item = go;
-                var data = (WData)m_data[index];
+                var data = m_data[index];
                 UIEvent(UEventType.ITEM_CLICK, new ListUEventData(null, index, go, data));
             }
         }
@@ -319,7 +319,7 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
                 var iData = go.GetComponent<IData>();
                 var iIndex = go.GetComponent<IIndex>();
                 if (iIndex != null) iIndex.index = i;
-                iData.data = (WData)m_data[i];
+                iData.data = m_data[i];
                 go.transform.SetParent(this.gameObject.transform, false);
                 ItemList.Add(go);
             }

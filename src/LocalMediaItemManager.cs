@@ -36,7 +36,7 @@ public class LocalMediaItemManager : MonoBehaviour,IPointerEnterHandler,IPointer
     void OnReceiveLocalMediaDetail(object x)
     {
         IVideoDetailContainer container = (IVideoDetailContainer)x;
-        VideoDetail detail = (VideoDetail)container.GetDetail();
+        VideoDetail detail = container.GetDetail();
 		detail.ContainerStype = ShopWindowType.LocalMedia;
         Debug.Log("localPath==> " + detail.LocalPath);
 

@@ -372,12 +372,12 @@ public class MivetixGvrReticle : MonoBehaviour, IGvrGazePointer
         int curIndex = 0;
         for (int i = 0; i < segments; ++i)
         {
-            indices[curIndex++] = (int)vi + 1;
-            indices[curIndex++] = (int)vi + 0;
-            indices[curIndex++] = (int)vi + 2;
-            indices[curIndex++] = (int)vi + 1;
-            indices[curIndex++] = (int)vi + 2;
-            indices[curIndex++] = (int)vi + 3;
+            indices[curIndex++] = vi + 1;
+            indices[curIndex++] = vi + 0;
+            indices[curIndex++] = vi + 2;
+            indices[curIndex++] = vi + 1;
+            indices[curIndex++] = vi + 2;
+            indices[curIndex++] = vi + 3;
 
             vi += 2;
         }

@@ -239,7 +239,7 @@ public class TreatureBoxController1 : MonoBehaviour, IPointerClickHandler, IPoin
     private IEnumerator CountDown(int sec)
     {
 
-        ShowTime((int)sec);
+        ShowTime(sec);
 
         // A starting value of zero or less skips the wait; exactly zero unlocks the box at once,
         // while a negative value leaves it locked.
@@ -247,7 +247,7 @@ public class TreatureBoxController1 : MonoBehaviour, IPointerClickHandler, IPoin
         {
             yield return new WaitForSeconds(1f);
             sec--;
-            ShowTime((int)sec);
+            ShowTime(sec);
         }
 
         if (sec == 0)

@@ -149,7 +149,7 @@ namespace VideoPlayer {
 
 		public static void AttachPipToMesh(VideoInterface instance,Renderer rend,Material mat)
 		{
-			VideoRendererVirtualScreen  render = rend.gameObject.AddComponent<VideoRendererVirtualScreen>() as VideoRendererVirtualScreen;
+			VideoRendererVirtualScreen  render = rend.gameObject.AddComponent<VideoRendererVirtualScreen>();
 			render.TargetRender = rend;
 			if (mat != null)
 				render.TargetMaterial = mat;

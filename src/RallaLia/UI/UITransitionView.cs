@@ -24,7 +24,7 @@ namespace RallaLia.UI
         {
             trans = GetComponent<RectTransform>();
             posShow = trans.anchoredPosition3D;
-            posHide = trans.anchoredPosition3D + (Vector3)trans.forward * fMoveDistance;
+            posHide = trans.anchoredPosition3D + trans.forward * fMoveDistance;
         }
         public virtual void Start()
         {
