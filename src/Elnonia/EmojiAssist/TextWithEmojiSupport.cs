@@ -305,16 +305,16 @@ namespace Elnonia.EmojiAssist
             Vector2 textAnchorPivot = GetTextAnchorPivot(alignment);
 
 
-            Vector2 zero = Vector2.zero;
+            Vector2 refPoint = Vector2.zero;
 
             // Picks the rect corner given by the alignment pivot; the snapping offset is measured
             // there.
-            zero.x = textAnchorPivot.x == 1 ? rect.xMax : rect.xMin;
-            zero.y = textAnchorPivot.y == 0 ? rect.yMin : rect.yMax;
+            refPoint.x = textAnchorPivot.x == 1 ? rect.xMax : rect.xMin;
+            refPoint.y = textAnchorPivot.y == 0 ? rect.yMin : rect.yMax;
 
             // Offset that pixel-snaps that corner. When it is non-zero, it is added to every
             // vertex.
-            Vector2 vector2 = PixelAdjustPoint(zero) - zero;
+            Vector2 roundingOffset = PixelAdjustPoint(refPoint) - refPoint;
 
 
             IList<UIVertex> verts = cachedTextGenerator.verts;
@@ -328,7 +328,7 @@ namespace Elnonia.EmojiAssist
             toFill.Clear();
 
 
-            if (vector2 != Vector2.zero)
+            if (roundingOffset != Vector2.zero)
             {
 
 
@@ -341,8 +341,8 @@ namespace Elnonia.EmojiAssist
 
                     m_TempVerts[tempVertsIndex] = verts[i];
                     m_TempVerts[tempVertsIndex].position *= unitsPerPixel;
-                    m_TempVerts[tempVertsIndex].position.x += vector2.x;
-                    m_TempVerts[tempVertsIndex].position.y += vector2.y;
+                    m_TempVerts[tempVertsIndex].position.x += roundingOffset.x;
+                    m_TempVerts[tempVertsIndex].position.y += roundingOffset.y;
                     if (tempVertsIndex == 3) { 
 
                         toFill.AddUIVertexQuad(m_TempVerts);    
@@ -423,11 +423,11 @@ namespace Elnonia.EmojiAssist
             Vector2 textAnchorPivot = GetTextAnchorPivot(alignment);
 
 
-            Vector2 zero = Vector2.zero;
-            zero.x = textAnchorPivot.x == 1 ? rect.xMax : rect.xMin;
-            zero.y = textAnchorPivot.y == 0 ? rect.yMin : rect.yMax;
+            Vector2 refPoint = Vector2.zero;
+            refPoint.x = textAnchorPivot.x == 1 ? rect.xMax : rect.xMin;
+            refPoint.y = textAnchorPivot.y == 0 ? rect.yMin : rect.yMax;
 
-            Vector2 vector2 = PixelAdjustPoint(zero) - zero;
+            Vector2 roundingOffset = PixelAdjustPoint(refPoint) - refPoint;
 
 
             IList<UIVertex> verts = cachedTextGenerator.verts;
@@ -439,7 +439,7 @@ namespace Elnonia.EmojiAssist
             toFill.Clear();
 
 
-            if (vector2 != Vector2.zero)
+            if (roundingOffset != Vector2.zero)
             {
 
 
@@ -450,8 +450,8 @@ namespace Elnonia.EmojiAssist
 
                     m_TempVerts[tempVertsIndex] = verts[i];
                     m_TempVerts[tempVertsIndex].position *= unitsPerPixel;
-                    m_TempVerts[tempVertsIndex].position.x += vector2.x;
-                    m_TempVerts[tempVertsIndex].position.y += vector2.y;
+                    m_TempVerts[tempVertsIndex].position.x += roundingOffset.x;
+                    m_TempVerts[tempVertsIndex].position.y += roundingOffset.y;
                     if (tempVertsIndex == 3) { 
 
                         toFill.AddUIVertexQuad(m_TempVerts);    
