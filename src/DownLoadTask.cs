@@ -525,23 +525,21 @@ public static class JsonDataExt
 
     public static bool ContainsKey(this JsonData jsonData, string key)
     {
-        bool flag = false;
-
         if (jsonData == null)
-            return flag;
+            return false;
         if(!jsonData.IsObject)
         {
-            return flag;
+            return false;
         }
 
         var obj = jsonData as System.Collections.IDictionary;
         if (obj == null)
-            return flag;
+            return false;
         if (obj.Contains(key))
         {
             return true;
         }
-        return flag;
+        return false;
     }
 
 }

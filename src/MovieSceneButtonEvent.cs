@@ -391,7 +391,6 @@ public class MovieSceneButtonEvent : MonoBehaviour, IPointerClickHandler, IPoint
     public float UpdatePercent(float per, ulong size)
     {
         // The return value is always 0.
-        float num = 0f;
         FreshDowLoadPer(per);
         // Estimates the total size once from the first nonzero report, e.g. 0.25 and 5 MB gives 20
         // MB; the zero check avoids a division by zero.
@@ -400,6 +399,6 @@ public class MovieSceneButtonEvent : MonoBehaviour, IPointerClickHandler, IPoint
             DownLoadSize = (ulong)(size / per);
             UnityEngine.Debug.LogError("per = " + per + " size=" + size);
         }
-        return num;
+        return 0f;
     }
 }
