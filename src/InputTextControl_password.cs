@@ -80,7 +80,7 @@ public class InputTextControl_password : MonoBehaviour, IPointerClickHandler
 
         if (inputField.text.Length >= LegalMinPasswordLength)
         {
-            if (InputTextControl_userName._instance.inputField.text.Length == 11)
+            if (InputTextControl_userName._instance.inputField.text.Length == InputTextControl_userName.LegalUserLength)
             {
                 b1 = true;
             }

@@ -44,11 +44,11 @@ public class InputTextControl_safeWord : InputTextControlBase, IPointerClickHand
         }
         else
         {
-            if (inputField.text.Length > 6)
+            if (inputField.text.Length > LegalSafeWordLength)
             {
                 currentView.SetStateShow("安全码格式不正确", Color.red);
             }
-            else if (inputField.text.Length < 6)
+            else if (inputField.text.Length < LegalSafeWordLength)
             {
                 if (currentView.GetState() == TextState.IlegalSafeCode)
                     currentView.SetStateShow(currentView.GetViewTitle(), Color.white);
@@ -117,6 +117,6 @@ public class InputTextControl_safeWord : InputTextControlBase, IPointerClickHand
         //显示键盘的中间部分代码
         KeyboardManager_new._instance.TransformKeyboardShape(KeyBoardType.OnlyNumber);
 
-        KeyboardManager_new._instance.MaxInputLength = 6;
+        KeyboardManager_new._instance.MaxInputLength = LegalSafeWordLength;
     }
 }

@@ -93,7 +93,7 @@ public class InputTextControl_userName : MonoBehaviour,IPointerClickHandler
             {
                 // The password field must have at least 6 characters. It is read through its
                 // static instance, which must already exist.
-                if (InputTextControl_password._instance.inputField.text.Length >= 6)
+                if (InputTextControl_password._instance.inputField.text.Length >= InputTextControl_password.LegalMinPasswordLength)
                 {
                     light = true;
                 }
