@@ -198,7 +198,7 @@ public class LocalMediaPageManager : UITransitionView,ISlideHandler
 
 	protected void CreateItems()
 	{
-		int itemCount = 9;//单页视频数量
+		int itemCount = LocalMediaData.perPageItemNum;//单页视频数量
 		// Tiles are built only when grid 1 does not already hold exactly 9 children; both grids
 		// get 9 each, hidden until data arrives.
 		int childCount = ItemViewContent_1.GetComponent<GridLayoutGroup>().transform.childCount;
