@@ -15,9 +15,9 @@ public class CinemaPanoScreen : MonoBehaviour, IScreenInterface
 
 	public void Awake()
 	{
-		MeshFilter component = GetComponent<MeshFilter>();
+		MeshFilter meshFilter = GetComponent<MeshFilter>();
 		SphereMesh = new Mesh();
-		SphereMesh = component.mesh;
+		SphereMesh = meshFilter.mesh;
 		Init();
 	}
 
@@ -41,21 +41,21 @@ public class CinemaPanoScreen : MonoBehaviour, IScreenInterface
 	public void ResetMesh()
 	{
 		Debug.Log("进来了");
-		MeshFilter component = GetComponent<MeshFilter>();
+		MeshFilter meshFilter = GetComponent<MeshFilter>();
 		if (SynSingleton<MovieMgr>.getSingleton().CurrentPlaySetting.CurrentCBMode == ModelMode.CM_OCTAHEDRON)
 		{
 			Octahedron octahedron = new Octahedron(1f, 1f);
 			if (octahedron != null)
 			{
 				Debug.Log("ResetMesh otch");
-				component.mesh = octahedron.Build();
+				meshFilter.mesh = octahedron.Build();
 				base.transform.rotation = Quaternion.Euler(0f, 180f, 180f);
 			}
 		}
 		else
 		{
 			Debug.LogWarning("ResetMesh sphere");
-			component.mesh = SphereMesh;
+			meshFilter.mesh = SphereMesh;
 			base.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
 		}
 	}
@@ -74,9 +74,9 @@ public class CinemaPanoScreen : MonoBehaviour, IScreenInterface
 	public void ActivateSelf()
 	{
 		base.gameObject.SetActive(true);
-		MeshRenderer component = base.gameObject.GetComponent<MeshRenderer>();
-		component.material.EnableKeyword("android");
-		component.material.DisableKeyword("iphone");
+		MeshRenderer meshRenderer = base.gameObject.GetComponent<MeshRenderer>();
+		meshRenderer.material.EnableKeyword("android");
+		meshRenderer.material.DisableKeyword("iphone");
 	}
 
 	public void SetVRMode(bool flag)

@@ -43,9 +43,9 @@ public class CinemaScreen : MonoBehaviour, IScreenInterface
 	public void ActivateSelf()
 	{
 		base.gameObject.SetActive(true);
-		MeshRenderer component = base.gameObject.GetComponent<MeshRenderer>();
-		component.material.EnableKeyword("android");
-		component.material.DisableKeyword("iphone");
+		MeshRenderer meshRenderer = base.gameObject.GetComponent<MeshRenderer>();
+		meshRenderer.material.EnableKeyword("android");
+		meshRenderer.material.DisableKeyword("iphone");
 	}
 
 	public void SetVRMode(bool flag)

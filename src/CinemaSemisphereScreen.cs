@@ -15,10 +15,10 @@ public class CinemaSemisphereScreen : MonoBehaviour, IScreenInterface
 
 	public void Awake()
 	{
-		MeshFilter component = GetComponent<MeshFilter>();
+		MeshFilter meshFilter = GetComponent<MeshFilter>();
 		SphereMesh = new Mesh();
 		// The mesh read from the filter is the one kept; the new Mesh before it is dropped.
-		SphereMesh = component.mesh;
+		SphereMesh = meshFilter.mesh;
 		Init();
 	}
 
@@ -37,7 +37,7 @@ public class CinemaSemisphereScreen : MonoBehaviour, IScreenInterface
 
 	public void ResetMesh()
 	{
-		MeshFilter component = GetComponent<MeshFilter>();
+		MeshFilter meshFilter = GetComponent<MeshFilter>();
 		Debug.Log("进入切换");
 		if (SynSingleton<MovieMgr>.getSingleton().CurrentPlaySetting.CurrentCBMode == ModelMode.CM_OCTAHEDRON)
 		{
@@ -46,13 +46,13 @@ public class CinemaSemisphereScreen : MonoBehaviour, IScreenInterface
 			if (octahedron != null)
 			{
 				Debug.Log("ResetMesh otch");
-				component.mesh = octahedron.Build();
+				meshFilter.mesh = octahedron.Build();
 			}
 		}
 		else
 		{
 			Debug.LogWarning("ResetMesh sphere");
-			component.mesh = SphereMesh;
+			meshFilter.mesh = SphereMesh;
 		}
 	}
 
@@ -69,9 +69,9 @@ public class CinemaSemisphereScreen : MonoBehaviour, IScreenInterface
 	public void ActivateSelf()
 	{
 		base.gameObject.SetActive(true);
-		MeshRenderer component = base.gameObject.GetComponent<MeshRenderer>();
-		component.material.EnableKeyword("android");
-		component.material.DisableKeyword("iphone");
+		MeshRenderer meshRenderer = base.gameObject.GetComponent<MeshRenderer>();
+		meshRenderer.material.EnableKeyword("android");
+		meshRenderer.material.DisableKeyword("iphone");
 	}
 
 	public void SetVRMode(bool flag)
