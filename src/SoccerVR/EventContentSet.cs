@@ -140,9 +140,9 @@ namespace SoccerVR
             var action = item.Action;
             var actionKey = "";
             // Only the last key is kept, so a message is expected to carry a single action key.
-            foreach (var item2 in action.Keys)
+            foreach (var key in action.Keys)
             {
-                actionKey = item2.ToString();
+                actionKey = key.ToString();
             }
             switch (actionKey)
             {
@@ -198,20 +198,20 @@ namespace SoccerVR
                     ActionIcon.SetNativeSize();
                     ActionIcon.color = Color.white;
                     //修改body位置
-                    var vector3 = PlayerNum.gameObject.transform.localPosition;
-                    PlayerNum.gameObject.transform.localPosition = new Vector3(-538, vector3.y, vector3.z);
+                    var position = PlayerNum.gameObject.transform.localPosition;
+                    PlayerNum.gameObject.transform.localPosition = new Vector3(-538, position.y, position.z);
                     PlayerNum.color = Color.green;
-                    vector3 = PlayerName.gameObject.transform.localPosition;
-                    PlayerName.gameObject.transform.localPosition = new Vector3(-446, vector3.y, vector3.z);
+                    position = PlayerName.gameObject.transform.localPosition;
+                    PlayerName.gameObject.transform.localPosition = new Vector3(-446, position.y, position.z);
 
-                    vector3 = ActionIcon.gameObject.transform.localPosition;
-                    ActionIcon.gameObject.transform.localPosition = new Vector3(93, vector3.y, vector3.z);
+                    position = ActionIcon.gameObject.transform.localPosition;
+                    ActionIcon.gameObject.transform.localPosition = new Vector3(93, position.y, position.z);
 
-                    vector3 = PlayerNumExchange.gameObject.transform.localPosition;
-                    PlayerNumExchange.gameObject.transform.localPosition = new Vector3(291, vector3.y, vector3.z);
+                    position = PlayerNumExchange.gameObject.transform.localPosition;
+                    PlayerNumExchange.gameObject.transform.localPosition = new Vector3(291, position.y, position.z);
 
-                    vector3 = ActionName.gameObject.transform.localPosition;
-                    ActionName.gameObject.transform.localPosition = new Vector3(377, vector3.y, vector3.z);
+                    position = ActionName.gameObject.transform.localPosition;
+                    ActionName.gameObject.transform.localPosition = new Vector3(377, position.y, position.z);
                     break;
                 default:
                     Debug.LogError("收到未定义Action类型" + actionKey);
