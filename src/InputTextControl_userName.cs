@@ -45,8 +45,8 @@ public class InputTextControl_userName : MonoBehaviour,IPointerClickHandler
        
             // The pattern is anchored only at the start, e.g. "13812345678" matches. The
             // 11-character limit comes from LegalUserLength, not from the pattern.
-            bool flag = System.Text.RegularExpressions.Regex.IsMatch(inputField.text, @"^[1]+[3,5,7,8]+\d{9}");
-            if (!flag)
+            bool isPhoneNumber = System.Text.RegularExpressions.Regex.IsMatch(inputField.text, @"^[1]+[3,5,7,8]+\d{9}");
+            if (!isPhoneNumber)
             {
                 redRectangle.SetActive(true);
                 UserLoginView._instance.SetStateShow("手机号格式有误", Color.red);
@@ -57,7 +57,7 @@ public class InputTextControl_userName : MonoBehaviour,IPointerClickHandler
                 UserLoginView._instance.SetStateShow("登录", Color.white);
             }
 
-            return flag;
+            return isPhoneNumber;
     }
     void OnTextChange(string s)
     {

@@ -222,7 +222,7 @@ public class MivetixGvrReticle : MonoBehaviour, IGvrGazePointer
     public bool OnGazeStay(
             Camera camera, GameObject targetObject, Vector3 intersectionPosition, bool isInteractive)
     {
-        bool flag = false;
+        bool gazeClicked = false;
         //通过gaze的方式点击
         IPointerClickHandler currButton = targetObject.GetComponentInParent<IPointerClickHandler>();
         // Without auto click, or when nothing under the gaze takes clicks, the reticle only
@@ -235,7 +235,7 @@ public class MivetixGvrReticle : MonoBehaviour, IGvrGazePointer
         else if (!gazing && currButton != null)
         {
             // Reports a gaze finished by the previous timer before the new timer clears the flag.
-            flag = buttonGazeFinish;
+            gazeClicked = buttonGazeFinish;
             buttonGazeFinish = false;
             task = new Task( GazeTargetOnButton( targetObject, autoGazeTime ),false,true );
             gazing = true;
@@ -245,11 +245,11 @@ public class MivetixGvrReticle : MonoBehaviour, IGvrGazePointer
             // Reports the finished gaze once, then clears the flag so later frames return false.
             if (buttonGazeFinish)
             {
-                flag = true;
+                gazeClicked = true;
                 buttonGazeFinish = false;
             }
         }
-        return flag;
+        return gazeClicked;
     }
 
     private bool isDisplay = true;

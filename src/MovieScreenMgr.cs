@@ -29,11 +29,11 @@ public class MovieScreenMgr
 
 	public static void SwitchVRMode(object msg)
 	{
-		bool flag = (bool)msg;
-		Debug.Log("SwitchVRMode" + flag);
+		bool vrMode = (bool)msg;
+		Debug.Log("SwitchVRMode" + vrMode);
 		if (S_CurrentScreen != null)
 		{
-			S_CurrentScreen.SetVRMode(flag);
+			S_CurrentScreen.SetVRMode(vrMode);
 		}
 	}
 

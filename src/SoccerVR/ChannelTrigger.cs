@@ -28,8 +28,8 @@ namespace SoccerVR
         /// </summary>
         public void Init()
         {
-            var flag = SceneManager.CurScene.Get<FootballCameraSlot>().ExistSlots(cameraSlot);
-            gameObject.SetActive(flag);
+            var hasSlot = SceneManager.CurScene.Get<FootballCameraSlot>().ExistSlots(cameraSlot);
+            gameObject.SetActive(hasSlot);
         }
 
         public void ChangeStateSprite(Sprite s)
