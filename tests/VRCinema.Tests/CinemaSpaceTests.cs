@@ -180,6 +180,7 @@ public class CinemaSpaceTests : EngineTest
         Assert.Equal(SpaceMode.SM_CHURCH, space);
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n====\n", TestStart.Exceptions));
     }
+
     [Fact]
     public void ATheatreHiddenAndShownAgainWhileItDownloadsIsFetchedOnce()
     {

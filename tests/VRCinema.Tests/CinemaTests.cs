@@ -89,10 +89,7 @@ public class CinemaTests : CinemaTest
     public void AnOnlineFilmPlaysFromTheAddressTheLauncherTranslates()
     {
         TestStart.Splash();
-        var detail = new VideoDetail { Id = "film-2", Title = "Film 2", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-2.mp4" };
-        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
-
-        MovieMgr.Instance.PlayVideo(detail);
+        PlayFilm(2, "PLANE_2D");
 
         Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
         Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
@@ -245,16 +242,8 @@ public class CinemaTests : CinemaTest
             return space;
         };
         CinemaFormatEx format = null;
-        PlayerLoop.Scenes["new_theater"] += scene =>
-        {
-            var menu = new GameObject("CinemaFormat");
-            Transform group = TestStart.Child(menu.transform, "Buttons");
-            foreach (string name in new[] { "2D", "3DLR", "3DUD" }) TestStart.Child(group, name).gameObject.AddComponent<Button>();
-            format = menu.AddComponent<CinemaFormatEx>();
-        };
-        var detail = new VideoDetail { Id = "film-8", Title = "Film 8", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-8.mp4" };
-        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
-        MovieMgr.Instance.PlayVideo(detail);
+        PlayerLoop.Scenes["new_theater"] += scene => format = FormatMenu();
+        PlayFilm(8, "PLANE_2D");
         Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
         Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
         MeshRenderer flat = GameObject.Find("Sreen").GetComponent<MeshRenderer>();
@@ -279,16 +268,8 @@ public class CinemaTests : CinemaTest
         TestStart.Splash();
         PlayerLoop.Prefabs["Normal/Cinema/IMAX"] = () => Space(SpaceMode.SM_IMAX);
         CinemaFormatEx format = null;
-        PlayerLoop.Scenes["new_theater"] += scene =>
-        {
-            var menu = new GameObject("CinemaFormat");
-            Transform group = TestStart.Child(menu.transform, "Buttons");
-            foreach (string name in new[] { "2D", "3DLR", "3DUD" }) TestStart.Child(group, name).gameObject.AddComponent<Button>();
-            format = menu.AddComponent<CinemaFormatEx>();
-        };
-        var detail = new VideoDetail { Id = "film-8", Title = "Film 8", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-8.mp4" };
-        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_3D_LR" });
-        MovieMgr.Instance.PlayVideo(detail);
+        PlayerLoop.Scenes["new_theater"] += scene => format = FormatMenu();
+        PlayFilm(8, "PLANE_3D_LR");
         Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
         Assert.Equal(FormatMode.FM_3DLR, MovieMgr.Instance.CurrentPlaySetting.CurrentFormatMode);
         PlayerLoop.RunFrames(2);
@@ -303,9 +284,7 @@ public class CinemaTests : CinemaTest
     public void SwitchingToTheLayoutAlreadyShownKeepsTheScreenUp()
     {
         TestStart.Splash();
-        var detail = new VideoDetail { Id = "film-9", Title = "Film 9", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-9.mp4" };
-        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
-        MovieMgr.Instance.PlayVideo(detail);
+        PlayFilm(9, "PLANE_2D");
         Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
         Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
         GameObject flat = GameObject.Find("Sreen");
@@ -432,6 +411,23 @@ public class CinemaTests : CinemaTest
         Assert.True(menu.transform.Find("Control/Q2/Img_btn").GetComponent<Button>().interactable);
     }
 
+    /// Plays "Film n", a Lewo film with one media in the given format.
+    static void PlayFilm(int number, string format)
+    {
+        var detail = new VideoDetail { Id = "film-" + number, Title = "Film " + number, VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-" + number + ".mp4" };
+        detail.Medias.Add(new VideoDetail.Media { Format = format });
+        MovieMgr.Instance.PlayVideo(detail);
+    }
+
+    /// The format menu: the 2D, left-right and up-down buttons under "Buttons".
+    static CinemaFormatEx FormatMenu()
+    {
+        var menu = new GameObject("CinemaFormat");
+        Transform group = TestStart.Child(menu.transform, "Buttons");
+        foreach (string name in new[] { "2D", "3DLR", "3DUD" }) TestStart.Child(group, name).gameObject.AddComponent<Button>();
+        return menu.AddComponent<CinemaFormatEx>();
+    }
+
     /// The progress bar as the control window holds it: the bar, the hover bar, the times and the hover cursor.
     static CinemaProgressEx ProgressBar()
     {
@@ -456,10 +452,8 @@ public class CinemaTests : CinemaTest
         TestStart.Splash();
         CinemaProgressEx progress = null;
         PlayerLoop.Scenes["new_theater"] += scene => progress = ProgressBar();
-        var detail = new VideoDetail { Id = "film-10", Title = "Film 10", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-10.mp4" };
-        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
         EasyMovieTexture.Length = 60000;
-        MovieMgr.Instance.PlayVideo(detail);
+        PlayFilm(10, "PLANE_2D");
         Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
         Assert.True(PlayerLoop.RunUntil(() => progress.slider.value > 0f, 5f));
         Assert.Equal("01:00", progress.totalTime.text);
@@ -486,9 +480,7 @@ public class CinemaTests : CinemaTest
             foreach (string name in new[] { "Plane", "Sphere", "SemiSphere" }) TestStart.Child(group, name).gameObject.AddComponent<Button>();
             mode = menu.AddComponent<CinemaModeEx>();
         };
-        var detail = new VideoDetail { Id = "film-11", Title = "Film 11", VideoFrom = VideoFrom.Lewo, Url = "http://media.example/film-11.mp4" };
-        detail.Medias.Add(new VideoDetail.Media { Format = "PLANE_2D" });
-        MovieMgr.Instance.PlayVideo(detail);
+        PlayFilm(11, "PLANE_2D");
         Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
         Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 5f));
         GameObject imax = CinemaPlayer.Instance.space.GetComponentInChildren<BaseSpace>().gameObject;

@@ -25,12 +25,7 @@ public class DanmakuTests : EngineTest
         Assert.True(joined);
         Assert.Equal(UserModel.Instance.MineData.Uid, TestStart.Server.Show.Logins.Last(l => l.Key == "video-42").Value);
 
-        GameObject go = new GameObject("DanMuWindow");
-        go.SetActive(false);
-        DanMuWindow window = go.AddComponent<DanMuWindow>();
-        for (int i = 0; i < 3; i++) window.DanMuPaths[i] = Lane("Path" + i);
-        window.m_TopDanmu = Lane("Top");
-        go.SetActive(true);
+        GameObject go = Window().gameObject;
         TestStart.Server.Show.Push("video-42", "danmaku", new { status = 0, danmakudata = new { message = "hello", uid = "other", type = 0, color = "#ff0000" } });
         TestStart.Server.Show.Push("video-42", "danmaku", new { status = 0, danmakudata = new { message = "pinned", uid = "admin", type = 2 } });
 
@@ -47,12 +42,7 @@ public class DanmakuTests : EngineTest
     public void OtherViewersCommentsShowInTheOrderTheyCame()
     {
         TestStart.Splash();
-        GameObject go = new GameObject("DanMuWindow");
-        go.SetActive(false);
-        DanMuWindow window = go.AddComponent<DanMuWindow>();
-        for (int i = 0; i < 3; i++) window.DanMuPaths[i] = Lane("Path" + i);
-        window.m_TopDanmu = Lane("Top");
-        go.SetActive(true);
+        DanMuWindow window = Window();
         window.HandleTextMessage("first", false, BarrageType.Normal, "#ffffff");
         window.HandleTextMessage("second", false, BarrageType.Normal, "#ffffff");
 
@@ -60,7 +50,19 @@ public class DanmakuTests : EngineTest
         Assert.True(PlayerLoop.RunUntil(() => Shown(window, "first") != null || Shown(window, "second") != null, 5f));
         Assert.Null(Shown(window, "second"));
         Assert.True(PlayerLoop.RunUntil(() => Shown(window, "second") != null, 5f));
-        Object.Destroy(go);
+        Object.Destroy(window.gameObject);
+    }
+
+    /// The comment window with its three lanes and the top lane, open.
+    static DanMuWindow Window()
+    {
+        GameObject go = new GameObject("DanMuWindow");
+        go.SetActive(false);
+        DanMuWindow window = go.AddComponent<DanMuWindow>();
+        for (int i = 0; i < 3; i++) window.DanMuPaths[i] = Lane("Path" + i);
+        window.m_TopDanmu = Lane("Top");
+        go.SetActive(true);
+        return window;
     }
 
     static GameObject Lane(string name)

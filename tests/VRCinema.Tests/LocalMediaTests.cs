@@ -165,7 +165,7 @@ public class LocalMediaTests : EngineTest
     }
 
     /// The "VRPlayer" scene with a plain home page, as the player holds it.
-    static RallaLia.UI.ContextManager Scene()
+    internal static RallaLia.UI.ContextManager Scene()
     {
         PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<RallaLia.UI.UIView>(); return go; };
         PlayerLoop.Scenes["VRPlayer"] = scene =>

@@ -35,30 +35,10 @@ public class MediaTests : EngineTest
     [Fact]
     public void LocalLibraryPagesTheHeadsetFolderNineAPage()
     {
-        string folder = Path.Combine(PersistentPath, "Movies");
-        Directory.CreateDirectory(folder);
-        for (int i = 1; i <= 11; i++) File.WriteAllBytes(Path.Combine(folder, "clip" + i.ToString("00") + ".mp4"), new byte[i * 100]);
-        LocalMediaTool.MediaFolder = folder;
         try
         {
-            TestStart.Splash();
-            GameObject view = new GameObject("LocalMedia", typeof(RectTransform));
-            view.SetActive(false);
-            LocalMediaPageManager page = view.AddComponent<LocalMediaPageManager>();
-            page.ItemViewContent_1 = Grid(view.transform, "Grid1");
-            page.ItemViewContent_2 = Grid(view.transform, "Grid2");
-            page.NullItemTips = TestStart.Child(view.transform, "NullTips").gameObject;
-            page.localMediaItem_Prefab = PlayerLoop.BuildAsset(() =>
-            {
-                GameObject item = new GameObject("LocalMediaItem");
-                LocalMediaItemManager tile = item.AddComponent<LocalMediaItemManager>();
-                tile.MediaAppImge = TestStart.Child(item.transform, "Icon").gameObject.AddComponent<RawImage>();
-                tile.default_texture = TestStart.Child(item.transform, "DefaultIcon").gameObject;
-                tile.MediaAppName = TestStart.Child(item.transform, "Name").gameObject.AddComponent<MaskScrollText>();
-                TestStart.Child(tile.MediaAppName.transform, "Text").gameObject.AddComponent<Text>();
-                return item;
-            });
-            view.SetActive(true);
+            LocalMediaPageManager page = LibraryPage(11);
+            page.gameObject.SetActive(true);
 
             Assert.True(PlayerLoop.RunUntil(() => page.Items[0].activeSelf));
             Assert.Equal(Enumerable.Range(1, 9).Select(i => "clip0" + i), page.Items.Select(Title));
@@ -77,29 +57,10 @@ public class MediaTests : EngineTest
     [Fact]
     public void LocalLibraryShownAgainFillsTheGridThatRollsInWhenThePageJumps()
     {
-        string folder = Path.Combine(PersistentPath, "Movies");
-        Directory.CreateDirectory(folder);
-        for (int i = 1; i <= 20; i++) File.WriteAllBytes(Path.Combine(folder, "clip" + i.ToString("00") + ".mp4"), new byte[i * 100]);
-        LocalMediaTool.MediaFolder = folder;
         try
         {
-            TestStart.Splash();
-            GameObject view = new GameObject("LocalMedia", typeof(RectTransform));
-            view.SetActive(false);
-            LocalMediaPageManager page = view.AddComponent<LocalMediaPageManager>();
-            page.ItemViewContent_1 = Grid(view.transform, "Grid1");
-            page.ItemViewContent_2 = Grid(view.transform, "Grid2");
-            page.NullItemTips = TestStart.Child(view.transform, "NullTips").gameObject;
-            page.localMediaItem_Prefab = PlayerLoop.BuildAsset(() =>
-            {
-                GameObject item = new GameObject("LocalMediaItem");
-                LocalMediaItemManager tile = item.AddComponent<LocalMediaItemManager>();
-                tile.MediaAppImge = TestStart.Child(item.transform, "Icon").gameObject.AddComponent<RawImage>();
-                tile.default_texture = TestStart.Child(item.transform, "DefaultIcon").gameObject;
-                tile.MediaAppName = TestStart.Child(item.transform, "Name").gameObject.AddComponent<MaskScrollText>();
-                TestStart.Child(tile.MediaAppName.transform, "Text").gameObject.AddComponent<Text>();
-                return item;
-            });
+            LocalMediaPageManager page = LibraryPage(20);
+            GameObject view = page.gameObject;
             view.SetActive(true);
             Assert.True(PlayerLoop.RunUntil(() => page.Items[0].activeSelf));
             view.SetActive(false);
@@ -113,6 +74,33 @@ public class MediaTests : EngineTest
         {
             LocalMediaTool.MediaFolder = null;
         }
+    }
+
+    /// The local library page, built inactive, over a headset folder of the given number of clips (clip01.mp4, ...).
+    LocalMediaPageManager LibraryPage(int clips)
+    {
+        string folder = Path.Combine(PersistentPath, "Movies");
+        Directory.CreateDirectory(folder);
+        for (int i = 1; i <= clips; i++) File.WriteAllBytes(Path.Combine(folder, "clip" + i.ToString("00") + ".mp4"), new byte[i * 100]);
+        LocalMediaTool.MediaFolder = folder;
+        TestStart.Splash();
+        GameObject view = new GameObject("LocalMedia", typeof(RectTransform));
+        view.SetActive(false);
+        LocalMediaPageManager page = view.AddComponent<LocalMediaPageManager>();
+        page.ItemViewContent_1 = Grid(view.transform, "Grid1");
+        page.ItemViewContent_2 = Grid(view.transform, "Grid2");
+        page.NullItemTips = TestStart.Child(view.transform, "NullTips").gameObject;
+        page.localMediaItem_Prefab = PlayerLoop.BuildAsset(() =>
+        {
+            GameObject item = new GameObject("LocalMediaItem");
+            LocalMediaItemManager tile = item.AddComponent<LocalMediaItemManager>();
+            tile.MediaAppImge = TestStart.Child(item.transform, "Icon").gameObject.AddComponent<RawImage>();
+            tile.default_texture = TestStart.Child(item.transform, "DefaultIcon").gameObject;
+            tile.MediaAppName = TestStart.Child(item.transform, "Name").gameObject.AddComponent<MaskScrollText>();
+            TestStart.Child(tile.MediaAppName.transform, "Text").gameObject.AddComponent<Text>();
+            return item;
+        });
+        return page;
     }
 
     static string Title(GameObject tile)

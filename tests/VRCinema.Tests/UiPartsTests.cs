@@ -107,21 +107,7 @@ public class UiPartsTests : EngineTest
             UiChild(go.transform, "Text").gameObject.AddComponent<Text>();
             return go;
         };
-        PlayerLoop.Prefabs["Prefabs/Items/GlobalWarningInfo"] = () =>
-        {
-            var go = new GameObject("GlobalWarningInfo", typeof(RectTransform));
-            go.AddComponent<UIGlobalWarning>();
-            Transform bg = UiChild(go.transform, "Bg");
-            Transform button = UiChild(bg, "Button");
-            button.gameObject.AddComponent<Button>();
-            UiChild(button, "Label").gameObject.AddComponent<Text>();
-            UiChild(bg, "TopText").gameObject.AddComponent<Text>();
-            UiChild(bg, "BtnText").gameObject.AddComponent<Text>();
-            Transform icon = UiChild(bg, "Icon");
-            icon.gameObject.AddComponent<Image>();
-            UiChild(icon, "Image").gameObject.AddComponent<Image>();
-            return go;
-        };
+        GlobalWarning();
         const int timedId = 9101, buttonId = 9102, replacedId = 9103;
         var posted = new List<int>();
         foreach (int id in new[] { timedId, buttonId, replacedId })
@@ -163,7 +149,6 @@ public class UiPartsTests : EngineTest
     public void DialogsAndToastsRunTheirCallbacksAndCloseThemselves()
     {
         TestStart.Splash();
-        PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<RallaLia.UI.UIView>(); return go; };
         PlayerLoop.Prefabs["UI/HomeView/GlobalWarning"] = () =>
         {
             var go = new GameObject("GlobalWarning");
@@ -176,38 +161,8 @@ public class UiPartsTests : EngineTest
             go.AddComponent<Http.HttpWaitting>().image = UiChild(go.transform, "Spinner").gameObject.AddComponent<Image>();
             return go;
         };
-        PlayerLoop.Prefabs["Normal/View_new/ToastViewManage"] = () =>
-        {
-            var go = new GameObject("ToastViewManage", typeof(RectTransform));
-            var t = go.AddComponent<ToastViewManager>();
-            t.mMaskAnimation = UiChild(go.transform, "Mask").gameObject.AddComponent<MeshRenderer>();
-            t.TwoButtonItem = UiChild(go.transform, "TwoButton").gameObject;
-            t.SingleBTnItem = UiChild(go.transform, "SingleButton").gameObject;
-            t.AutoDisappearItem = UiChild(go.transform, "AutoDisappear").gameObject;
-            t.TakeOffItem = UiChild(go.transform, "TakeOff").gameObject;
-            foreach (string f in new[] { "TwobtnTitle", "TwoBtnContext", "singleBtnTitle", "singleBtnContext", "AutoBtnContext", "TwoSurebtnText", "TwocanclBtnText", "singleBTntext" })
-                Set(t, f, UiChild(go.transform, f).gameObject.AddComponent<Text>());
-            foreach (GameObject item in new[] { t.TwoButtonItem, t.SingleBTnItem, t.AutoDisappearItem, t.TakeOffItem }) item.SetActive(false);
-            return go;
-        };
-        PlayerLoop.Prefabs["Prefabs/Items/MessageBox"] = () =>
-        {
-            var go = new GameObject("MessageBox", typeof(RectTransform));
-            var box = go.AddComponent<UIMessageBox>();
-            box.buttonWithCancelPanel = UiChild(go.transform, "OkCancel").gameObject;
-            box.buttonOnlyOKPanel = UiChild(go.transform, "Ok").gameObject;
-            box.message = UiChild(go.transform, "Message").gameObject.AddComponent<Text>();
-            return go;
-        };
-        PlayerLoop.Scenes["VRPlayer"] = scene =>
-        {
-            RallaLia.UI.UINormalScene s = new GameObject("VRPlayer").AddComponent<RallaLia.UI.UINormalScene>();
-            s.rootView = TestStart.Child(s.transform, "Views");
-            s.rootDialog = TestStart.Child(s.transform, "Dialogs");
-        };
-        RallaLia.UI.ContextManager cm = RallaLia.UI.ContextManager.Instance;
-        cm.Show(RallaLia.UI.ContextDefine.scene_VRPlayer);
-        Assert.True(PlayerLoop.RunUntil(() => cm.ActiveContext == RallaLia.UI.ContextDefine.page_Home, 5f));
+        ToastAndMessageBox();
+        RallaLia.UI.ContextManager cm = LocalMediaTests.Scene();
         var mainCanvas = new List<bool>();
         System.Action<object> onCanvas = n => mainCanvas.Add((bool)n);
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.ENABLE_MAINCANVAS_EVENT, onCanvas);
@@ -266,17 +221,7 @@ public class UiPartsTests : EngineTest
     {
         TestStart.Splash();
         PlayerLoop.Prefabs["Prefabs/Items/FullScreenMask"] = () => new GameObject("FullScreenMask").AddComponent<UIFullScreenMask>().gameObject;
-        PlayerLoop.Prefabs["Prefabs/Items/GlobalWarningInfo"] = () =>
-        {
-            var go = new GameObject("GlobalWarningInfo", typeof(RectTransform));
-            go.AddComponent<UIGlobalWarning>();
-            Transform bg = UiChild(go.transform, "Bg");
-            UiChild(bg, "Button").gameObject.AddComponent<Button>();
-            UiChild(bg, "TopText").gameObject.AddComponent<Text>();
-            UiChild(bg, "BtnText").gameObject.AddComponent<Text>();
-            UiChild(bg, "Icon").gameObject.AddComponent<Image>();
-            return go;
-        };
+        GlobalWarning();
         UIGlobalWarning.Show("first", false, "", null, null, 2);
         PlayerLoop.RunFrames(10, 0.1f);
         UIGlobalWarning.Show("second", false, "", null, null, 2);
@@ -293,26 +238,7 @@ public class UiPartsTests : EngineTest
     public void ADialogOpenedFromAnOkCallbackStaysOpen()
     {
         TestStart.Splash();
-        PlayerLoop.Prefabs["Normal/View_new/ToastViewManage"] = () =>
-        {
-            var go = new GameObject("ToastViewManage", typeof(RectTransform));
-            var t = go.AddComponent<ToastViewManager>();
-            t.mMaskAnimation = UiChild(go.transform, "Mask").gameObject.AddComponent<MeshRenderer>();
-            t.TwoButtonItem = UiChild(go.transform, "TwoButton").gameObject;
-            t.SingleBTnItem = UiChild(go.transform, "SingleButton").gameObject;
-            foreach (string f in new[] { "TwobtnTitle", "TwoBtnContext", "singleBtnTitle", "singleBtnContext", "TwoSurebtnText", "TwocanclBtnText", "singleBTntext" })
-                Set(t, f, UiChild(go.transform, f).gameObject.AddComponent<Text>());
-            return go;
-        };
-        PlayerLoop.Prefabs["Prefabs/Items/MessageBox"] = () =>
-        {
-            var go = new GameObject("MessageBox", typeof(RectTransform));
-            var box = go.AddComponent<UIMessageBox>();
-            box.buttonWithCancelPanel = UiChild(go.transform, "OkCancel").gameObject;
-            box.buttonOnlyOKPanel = UiChild(go.transform, "Ok").gameObject;
-            box.message = UiChild(go.transform, "Message").gameObject.AddComponent<Text>();
-            return go;
-        };
+        ToastAndMessageBox();
         ToastViewManager.GetInstence().ShowTwoBtnDialog("删除提示", "确定要删除吗？", "确定", "取消", () => ToastViewManager.GetInstence().ShowSingleBtnDialog("提示", "已删除", "好的"));
         GameObject.Find("ToastViewManage").GetComponent<ToastViewManager>().ConfirmBtnCallback();
         PlayerLoop.RunFrames(1);
@@ -330,16 +256,7 @@ public class UiPartsTests : EngineTest
         TestStart.Splash();
         foreach (string name in new[] { "Test/ModalDialog", "Test/Dialog" })
             PlayerLoop.Prefabs[name] = () => new GameObject(name, typeof(RectTransform)).AddComponent<RallaLia.UI.UITransitionDialog>().gameObject;
-        PlayerLoop.Prefabs["UI/HomeView/MainView"] = () => { var go = new GameObject("MainView"); go.AddComponent<RallaLia.UI.UIView>(); return go; };
-        PlayerLoop.Scenes["VRPlayer"] = scene =>
-        {
-            RallaLia.UI.UINormalScene s = new GameObject("VRPlayer").AddComponent<RallaLia.UI.UINormalScene>();
-            s.rootView = TestStart.Child(s.transform, "Views");
-            s.rootDialog = TestStart.Child(s.transform, "Dialogs");
-        };
-        RallaLia.UI.ContextManager cm = RallaLia.UI.ContextManager.Instance;
-        cm.Show(RallaLia.UI.ContextDefine.scene_VRPlayer);
-        Assert.True(PlayerLoop.RunUntil(() => cm.ActiveContext == RallaLia.UI.ContextDefine.page_Home, 5f));
+        RallaLia.UI.ContextManager cm = LocalMediaTests.Scene();
         var mainCanvas = new List<bool>();
         System.Action<object> onCanvas = n => mainCanvas.Add((bool)n);
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.ENABLE_MAINCANVAS_EVENT, onCanvas);
@@ -393,5 +310,53 @@ public class UiPartsTests : EngineTest
         {
             NotificationCenter.GetInstance().RemoveObsever(answerId, onAnswer);
         }
+    }
+
+    /// The global warning's prefab (Prefabs/Items/GlobalWarningInfo): a button with a label, the two texts and an icon under "Bg".
+    static void GlobalWarning()
+    {
+        PlayerLoop.Prefabs["Prefabs/Items/GlobalWarningInfo"] = () =>
+        {
+            var go = new GameObject("GlobalWarningInfo", typeof(RectTransform));
+            go.AddComponent<UIGlobalWarning>();
+            Transform bg = UiChild(go.transform, "Bg");
+            Transform button = UiChild(bg, "Button");
+            button.gameObject.AddComponent<Button>();
+            UiChild(button, "Label").gameObject.AddComponent<Text>();
+            UiChild(bg, "TopText").gameObject.AddComponent<Text>();
+            UiChild(bg, "BtnText").gameObject.AddComponent<Text>();
+            Transform icon = UiChild(bg, "Icon");
+            icon.gameObject.AddComponent<Image>();
+            UiChild(icon, "Image").gameObject.AddComponent<Image>();
+            return go;
+        };
+    }
+
+    /// The pop-up dialog's prefab (Normal/View_new/ToastViewManage) and the message box's (Prefabs/Items/MessageBox).
+    static void ToastAndMessageBox()
+    {
+        PlayerLoop.Prefabs["Normal/View_new/ToastViewManage"] = () =>
+        {
+            var go = new GameObject("ToastViewManage", typeof(RectTransform));
+            var t = go.AddComponent<ToastViewManager>();
+            t.mMaskAnimation = UiChild(go.transform, "Mask").gameObject.AddComponent<MeshRenderer>();
+            t.TwoButtonItem = UiChild(go.transform, "TwoButton").gameObject;
+            t.SingleBTnItem = UiChild(go.transform, "SingleButton").gameObject;
+            t.AutoDisappearItem = UiChild(go.transform, "AutoDisappear").gameObject;
+            t.TakeOffItem = UiChild(go.transform, "TakeOff").gameObject;
+            foreach (string f in new[] { "TwobtnTitle", "TwoBtnContext", "singleBtnTitle", "singleBtnContext", "AutoBtnContext", "TwoSurebtnText", "TwocanclBtnText", "singleBTntext" })
+                Set(t, f, UiChild(go.transform, f).gameObject.AddComponent<Text>());
+            foreach (GameObject item in new[] { t.TwoButtonItem, t.SingleBTnItem, t.AutoDisappearItem, t.TakeOffItem }) item.SetActive(false);
+            return go;
+        };
+        PlayerLoop.Prefabs["Prefabs/Items/MessageBox"] = () =>
+        {
+            var go = new GameObject("MessageBox", typeof(RectTransform));
+            var box = go.AddComponent<UIMessageBox>();
+            box.buttonWithCancelPanel = UiChild(go.transform, "OkCancel").gameObject;
+            box.buttonOnlyOKPanel = UiChild(go.transform, "Ok").gameObject;
+            box.message = UiChild(go.transform, "Message").gameObject.AddComponent<Text>();
+            return go;
+        };
     }
 }
