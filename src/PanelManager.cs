@@ -438,6 +438,8 @@ public class PanelManager : MonoBehaviour, ISlideHandler
     /// <param name="justRefresh">If set to <c>true</c> just refresh.</param>
     public void OpenLevel2Panel(ShopWindowData data, int pageNum = 1, bool justRefresh = false)
     {
+        // A brand zone has no entry data; it is refetched with the first level.
+        if (data == null) return;
         if (!justRefresh)
         {
             mainView.exitBtn.SetActive(false);
@@ -553,9 +555,8 @@ public class PanelManager : MonoBehaviour, ISlideHandler
         ActiveLevel2Panel(type);
         currentLevelTwoPanel.InitData(wd).Open(pageNum);
         // The saved data is shown at once, then refetched in refresh mode, so the rebuilt panel
-        // keeps its page; a brand zone has no entry data and is refetched with the first level.
-        if (enterData != null)
-            OpenLevel2Panel(enterData, pageNum, true);
+        // keeps its page.
+        OpenLevel2Panel(enterData, pageNum, true);
     }
 
 
@@ -572,7 +573,7 @@ public class PanelManager : MonoBehaviour, ISlideHandler
         {
             OpenOneLevelPanel(LevelOneEnterCode, LevelOneEnterType, currentLevelOnePanel.CurrentPageNum, true);
 
-            if (currentLevelTwoPanel != null && LevelTwoEnterData != null)
+            if (currentLevelTwoPanel != null)
             {
                 // The second level is refetched with its own entry data and current page.
                 OpenLevel2Panel(LevelTwoEnterData, currentLevelTwoPanel.CurrentPageNum, true);
