@@ -88,8 +88,8 @@ namespace SoccerVR
             get
             {
                 if (IODevice.AllowClickFromTouch())
-                    return Input.GetMouseButton (0) || IODevice.TouchDown ();
-				return Input.GetMouseButtonUp(0);
+                    return Input.GetMouseButton (0) || IODevice.ClickButtonDown () || IODevice.TouchDown ();
+				return Input.GetMouseButton(0) || IODevice.ClickButtonDown();
             }
         }
 

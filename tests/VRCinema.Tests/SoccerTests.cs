@@ -275,4 +275,25 @@ public class SoccerTests : MatchTest
         football.Unload();
         Assert.Empty(TestStart.Exceptions);
     }
+
+    [Fact]
+    public void TheHeadsetControllerReportsTheClickButtonHeldWhileTheMouseOrTheDeviceButtonIsDown()
+    {
+        TestStart.Splash();
+        var controller = new LauncherController();
+        Input.PressKey(KeyCode.Mouse0);
+        PlayerLoop.RunFrames(2);
+        Assert.True(controller.ClickBtn);
+        Input.ReleaseKey(KeyCode.Mouse0);
+        PlayerLoop.RunFrames(2);
+        Assert.False(controller.ClickBtn);
+
+        APPMessageOperate.getInstace();
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "split_click_hot_spot^0");
+        PlayerLoop.RunFrames(2);
+        Assert.True(controller.ClickBtn);
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "split_click_hot_spot^1");
+        PlayerLoop.RunFrames(2);
+        Assert.False(controller.ClickBtn);
+    }
 }
