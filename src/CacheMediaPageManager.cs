@@ -292,6 +292,7 @@ public class CacheMediaPageManager : UITransitionView
             // Selecting all adds every item to DeleteList, so DeleteList mirrors the selected
             // flags.
             SelectNum = MediaTotalNum;
+            DeleteList.Clear();
             for (int i = 0; i < ReciveCacheList.Count; i++)
             {
                 DeleteList.Add(ReciveCacheList[i]);
