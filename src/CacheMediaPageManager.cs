@@ -73,9 +73,11 @@ public class CacheMediaPageManager : UITransitionView
     //重置为第一页
     void OnEnable()
     {
-        // Every time the page is shown it restarts at page one and reloads the list from the
-        // download manager.
+        // Every time the page is shown it restarts at page one with nothing selected and reloads
+        // the list from the download manager.
         PageIndex = 1;
+        SelectNum = 0;
+        DeleteList.Clear();
         GetTotalData();
         // Adds nine more item objects on every enable, so the Items list grows with each show;
         // only the first nine are filled by AssignCacheItem.

@@ -295,6 +295,33 @@ public class MediaTests : EngineTest
         Assert.Equal(new[] { "film-02.mp4" }, Directory.GetFiles(store).Select(Path.GetFileName));
     }
 
+    [Fact]
+    public void AFilmSelectedBeforeTheCacheScreenWasHiddenIsNotDeletedAfterItIsShownAgain()
+    {
+        string store = Path.Combine(PersistentPath, "store");
+        Directory.CreateDirectory(store);
+        string[] names = { "film-01.mp4", "film-02.mp4", "film-03.mp4" };
+        foreach (string n in names) File.WriteAllBytes(Path.Combine(store, n), new byte[16]);
+        PlayerPrefs.SetString("downLoadList", "[" + string.Join(",", names.Select(n => Downloaded(n, 3))) + "]");
+        TestStart.Splash();
+        Dialog();
+        CacheMediaPageManager page = CachePage();
+        page.gameObject.SetActive(true);
+        CacheMediaItemManager[] tiles = Tiles(page);
+        Assert.True(PlayerLoop.RunUntil(() => tiles[0].gameObject.activeSelf));
+        Click(page.EditBtn);
+        Assert.True(PlayerLoop.RunUntil(() => tiles[0].Select_btn.gameObject.activeSelf));
+        Click(tiles[0].Select_btn);
+        page.gameObject.SetActive(false);
+        page.gameObject.SetActive(true);
+        Assert.True(PlayerLoop.RunUntil(() => !tiles[0].selectImg.activeSelf));
+        Assert.Equal("全选 (0/3)", page.SelectText.text);
+        Click(tiles[1].Select_btn);
+        Click(page.DeletBtn);
+        ToastViewManager.GetInstence().ConfirmBtnCallback();
+        Assert.Equal(new[] { "film-01.mp4", "film-03.mp4" }, Directory.GetFiles(store).Select(Path.GetFileName).OrderBy(n => n));
+    }
+
     static CacheMediaItemManager Tile(CacheMediaItemManager[] tiles, DownloadData data)
     {
         return tiles.First(t => t.gameObject.activeSelf && t.data == data);
