@@ -79,9 +79,8 @@ public class CacheMediaPageManager : UITransitionView
         SelectNum = 0;
         DeleteList.Clear();
         GetTotalData();
-        // Adds nine more item objects on every enable, so the Items list grows with each show;
-        // only the first nine are filled by AssignCacheItem.
-        CreatItems();
+        // The nine item objects are made on the first show and reused on later ones.
+        if (Items.Count == 0) CreatItems();
         RequestData(PageIndex);
         SetStoreSpace();
     }

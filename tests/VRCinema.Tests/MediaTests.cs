@@ -322,6 +322,17 @@ public class MediaTests : EngineTest
         Assert.Equal(new[] { "film-01.mp4", "film-03.mp4" }, Directory.GetFiles(store).Select(Path.GetFileName).OrderBy(n => n));
     }
 
+    [Fact]
+    public void TheCacheScreenShownAgainKeepsItsNineTiles()
+    {
+        TestStart.Splash();
+        CacheMediaPageManager page = CachePage();
+        page.gameObject.SetActive(true);
+        page.gameObject.SetActive(false);
+        page.gameObject.SetActive(true);
+        Assert.Equal(9, page.CacheContent.transform.childCount);
+    }
+
     static CacheMediaItemManager Tile(CacheMediaItemManager[] tiles, DownloadData data)
     {
         return tiles.First(t => t.gameObject.activeSelf && t.data == data);
