@@ -175,8 +175,8 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
     }
 
     /// <summary>
-    /// Only the item is removed; m_data keeps its entry, so data indexes and item indexes can drift
-    /// apart afterward.
+    /// The item and its m_data entry are removed together, and the selected indexes after it move
+    /// down by one, so data, item and selection indexes stay in step.
     /// </summary>
     public void DeleteItem(int Index)
     {
@@ -184,6 +184,12 @@ public class ListDataRendererPelsavo : MonoBehaviour, IUEventListener
         if (curGo == null) return;
 
         ItemList.RemoveAt(Index);
+        m_data.ListData.RemoveAt(Index);
+        SelectedIndexs.Remove(Index);
+        for (int i = 0; i < SelectedIndexs.Count; i++)
+        {
+            if (SelectedIndexs[i] > Index) SelectedIndexs[i]--;
+        }
         curGo.transform.SetParent(null);
         UnityEngine.Object.Destroy(curGo);
     }

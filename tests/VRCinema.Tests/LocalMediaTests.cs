@@ -164,6 +164,27 @@ public class LocalMediaTests : EngineTest
         Assert.True(TestStart.Exceptions.Count == 0, string.Join("\n", TestStart.Exceptions));
     }
 
+    [Fact]
+    public void AClickAfterATileIsDeletedReportsTheClickedVideo()
+    {
+        Videos("beach.mp4", "city.mp4", "forest.mp4");
+        TestStart.Splash();
+        LocalMediaPage page = LocalPage(null);
+        page.gameObject.SetActive(true);
+        Assert.True(PlayerLoop.RunUntil(() => !page.VideoInfo.activeSelf));
+        Click(page.NoVideoImportBtn);
+        ListDataRendererPelsavo grid = page.List.Renderer;
+        Click(grid.ItemList[2].transform);
+        grid.DeleteItem(0);
+        WData reported = null;
+        grid.UIEvent += (type, e) => reported = e.selectedData;
+        Click(grid.ItemList[0].transform);
+        Assert.Equal("city", ((LocalMediaWData)reported).Title);
+        Click(grid.ItemList[1].transform);
+        Assert.Equal("forest", ((LocalMediaWData)reported).Title);
+        Assert.Equal(new[] { 0 }, grid.SelectedIndexs);
+    }
+
     /// The "VRPlayer" scene with a plain home page, as the player holds it.
     internal static RallaLia.UI.ContextManager Scene()
     {
