@@ -77,6 +77,7 @@ public class InputTextControl_exchangeCode : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        KeyboardManager_new._instance.keyboardInputField = inputField;
         //对键盘的操作和动画，将键盘放在视线正中
         KeyboardManager_new._instance.HideKeyboardANDSetCenter(false, 41f);
         KeyboardManager_new._instance.gameObject.GetComponent<CanvasGroup>().alpha = 1;

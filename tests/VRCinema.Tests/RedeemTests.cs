@@ -35,7 +35,7 @@ public class RedeemTests : EngineTest
             v.keyboard.gameObject.AddComponent<CanvasGroup>();
             v.keyboard.enterKeyobj = Part<Button>(v.keyboard.transform, "Enter").gameObject;
             Part<Image>(v.keyboard.enterKeyobj.transform, "Imagecircle");
-            v.keyboard.inputobj = TestStart.Child(go.transform, "Input").gameObject;
+            v.keyboard.inputobj = Part<Image>(go.transform, "Input").gameObject;
             v.keyboard.leftPart = TestStart.Child(v.keyboard.transform, "Left").gameObject;
             v.keyboard.middlePart = TestStart.Child(v.keyboard.transform, "Middle").gameObject;
             v.keyboard.rightPart = TestStart.Child(v.keyboard.transform, "Right").gameObject;
@@ -136,6 +136,25 @@ public class RedeemTests : EngineTest
             AndroidMessageCenter.CodeEntry = "";
             PluginDataManager.GetInstance().userInfo = null;
         }
+    }
+
+    [Fact]
+    public void ClickingTheCodeFieldTakesTheKeyboardFromTheFieldThatHadIt()
+    {
+        TestStart.Splash();
+        HistoryTests.Home();
+        Prefabs();
+        ExchangeCodeInputView input = ShowInput();
+        InputField other = Part<InputField>(input.transform, "Other");
+        other.text = "ab";
+        input.keyboard.keyboardInputField = other;
+        input.exchangeCode.text = "p4n8t";
+
+        Click(input.exchangeCode);
+        input.keyboard.OnBackSpaceClicked();
+        Assert.Equal("p4n8", input.exchangeCode.text);
+        Assert.Equal("ab", other.text);
+        Assert.Empty(TestStart.Exceptions);
     }
 
     [Fact]
