@@ -25,7 +25,7 @@ public class MouseMoveHighLight : Button
         {
             case SelectionState.Disabled:
             break;
-            case SelectionState.Highlighted:
+            case SelectionState.Normal:
             {
                 Debug.Log("鼠标移出button上！");
 
@@ -35,7 +35,7 @@ public class MouseMoveHighLight : Button
                 }
             }
             break;
-            case SelectionState.Normal:
+            case SelectionState.Highlighted:
             {
                 Debug.Log("鼠标移到button上！");
 

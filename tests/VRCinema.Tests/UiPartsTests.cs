@@ -58,6 +58,22 @@ public class UiPartsTests : EngineTest
     }
 
     [Fact]
+    public void HoverHighlightShowsWhileThePointerIsOverTheButton()
+    {
+        var go = new GameObject("Button", typeof(RectTransform));
+        go.SetActive(false);
+        GameObject highlight = UiChild(go.transform, "bg_highlight").gameObject;
+        var button = go.AddComponent<MouseMoveHighLight>();
+        go.SetActive(true);
+        Assert.False(highlight.activeSelf);
+
+        button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
+        Assert.True(highlight.activeSelf);
+        button.OnPointerExit(new UnityEngine.EventSystems.PointerEventData(null));
+        Assert.False(highlight.activeSelf);
+    }
+
+    [Fact]
     public void FullKeyboardEditsTheBoundFieldWithinItsLengthAndSwitchesToTheNumberLayout()
     {
         var root = new GameObject("Keyboard", typeof(RectTransform));
