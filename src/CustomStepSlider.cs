@@ -77,6 +77,11 @@ public class CustomStepSlider : MonoBehaviour, CustomEvent.ISlideHandler
         NotificationCenter.GetInstance().AddObsever(NotificationDefine.GLOBAL_NOTIFY_VOLUMN, SetVolumeAddReduce);
     }
 
+    void OnDestroy()
+    {
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.GLOBAL_NOTIFY_VOLUMN, SetVolumeAddReduce);
+    }
+
     void Init()
     {
         if (sliderType == StepSliderType.TYPE_VOLUMN)

@@ -92,6 +92,26 @@ public class DevicePanelTests : EngineTest
     }
 
     [Fact]
+    public void ADestroyedVolumeBarNoLongerChangesTheVolume()
+    {
+        SettingTool.MaxVolume = 15;
+        SettingTool.Volume = 7;
+        CustomStepSlider bar = Bar(CustomStepSlider.StepSliderType.TYPE_VOLUMN);
+        try
+        {
+            PlayerLoop.RunFrames(1);
+            Object.Destroy(bar.gameObject);
+            PlayerLoop.RunFrames(1);
+            NotificationCenter.GetInstance().PostNotification(NotificationDefine.GLOBAL_NOTIFY_VOLUMN, 1);
+            Assert.Equal(7, SettingTool.Volume);
+        }
+        finally
+        {
+            NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.GLOBAL_NOTIFY_VOLUMN, null);
+        }
+    }
+
+    [Fact]
     public void BrightnessBarShowsAndSetsTheScreenBrightnessInTenths()
     {
         SettingTool.Brightness = 102;
