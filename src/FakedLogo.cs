@@ -60,6 +60,8 @@ public class FakedLogo : MonoBehaviour
     {
         NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.HTTP_UPDATE_VIDEO_INFO, OnSuccessed);
         NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.HTTP_UPDATE_LIVE_INFO, OnSuccessed);
+        TimeManager.Instance.DetachOneFun(StartGetPanoImage);
+        TimeManager.Instance.DetachOneFun(StartGetLiveImage);
     }
 
     private void OnSuccessed(System.Object x)
@@ -113,8 +115,8 @@ public class FakedLogo : MonoBehaviour
     {
         HttpLoopVideoInfo.GetInstance().m_stSendData.code = MovieMgr.Instance.CurrentUserData.CurrentVideoDetail.Id;
         HttpLoopVideoInfo.GetInstance().SendRequest(false);
-        // Schedules itself again, so the info request repeats on a 100 timer for as long as the
-        // timer runs.
+        // Schedules itself again, so the info request repeats on a 100 timer until the logo is
+        // destroyed.
         TimeManager.Instance.SetTime(100, StartGetPanoImage);
     }
     private void StartGetLiveImage()

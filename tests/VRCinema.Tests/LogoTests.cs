@@ -34,13 +34,14 @@ public class LogoTests : EngineTest
         return TestStart.Server.Received.Count(r => r.Path.EndsWith("/program/getProgramOps") && r.Param("code") == "f001");
     }
 
+    const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"SD\",\"movieSource\":\"ONLINE\",\"progress\":0," +
+        "\"sid\":\"f001\",\"title\":\"Ocean Deep\",\"videoType\":\"movie\",\"path\":[{\"bittype\":\"SD\",\"url\":\"http://vod.media-cdn.example/vod/ocean_deep.mp4\",\"renderType\":\"PLANE_2D\"}]}";
+
     [Fact]
     public void AFilmsLogoIsPlacedFromItsInfoAndAskedAgainEvery100Seconds()
     {
         TestStart.Splash();
         int before = Requests();
-        const string media = "{\"movieFormat\":\"2D\",\"movieMode\":\"NORMAL\",\"movieQuality\":\"SD\",\"movieSource\":\"ONLINE\",\"progress\":0," +
-            "\"sid\":\"f001\",\"title\":\"Ocean Deep\",\"videoType\":\"movie\",\"path\":[{\"bittype\":\"SD\",\"url\":\"http://vod.media-cdn.example/vod/ocean_deep.mp4\",\"renderType\":\"PLANE_2D\"}]}";
         UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://vod.media-cdn.example/vod/ocean_deep.mp4^" + media);
         Assert.True(PlayerLoop.RunUntil(() => logo != null, 5f));
         RawImage image = logo.GetComponent<RawImage>();
@@ -58,5 +59,19 @@ public class LogoTests : EngineTest
         Assert.True(PlayerLoop.RunUntil(() => image.texture != first, 3f));
         Assert.Equal(new Vector3(1f, 2f, 2f), logo.transform.localPosition);
         Assert.Empty(TestStart.Exceptions);
+    }
+
+    [Fact]
+    public void ADestroyedLogoStopsAskingForItsInfo()
+    {
+        TestStart.Splash();
+        int before = Requests();
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://vod.media-cdn.example/vod/ocean_deep.mp4^" + media);
+        Assert.True(PlayerLoop.RunUntil(() => logo != null && logo.GetComponent<RawImage>().texture != null, 8f));
+        Assert.Equal(before + 1, Requests());
+
+        Object.Destroy(logo.gameObject);
+        PlayerLoop.RunFrames(110, 1f);
+        Assert.False(PlayerLoop.RunUntil(() => Requests() > before + 1, 3f));
     }
 }
