@@ -14,6 +14,7 @@ public class FakedLogo : MonoBehaviour
     string picURL;
     float zDist = 0;
     float startZ;
+    Texture2D loadedTex;
 
     // Use this for initialization
     void Start()
@@ -95,6 +96,9 @@ public class FakedLogo : MonoBehaviour
                 // size.
                 Texture2D tex = new Texture2D(256, 256, TextureFormat.ARGB32, false);
                 tex.LoadImage(www.bytes);
+                // Releases the previous reply's picture.
+                if (loadedTex != null) Destroy(loadedTex);
+                loadedTex = tex;
                 SetLogo(tex, zDist);
             }
         }

@@ -74,4 +74,19 @@ public class LogoTests : EngineTest
         PlayerLoop.RunFrames(110, 1f);
         Assert.False(PlayerLoop.RunUntil(() => Requests() > before + 1, 3f));
     }
+
+    [Fact]
+    public void ANewLogoPictureReleasesTheOneItReplaces()
+    {
+        TestStart.Splash();
+        UnityPlayer.UnitySendMessage("PluginInterface", "MessageFromPlugin", "StartScene^startPlayer^http://vod.media-cdn.example/vod/ocean_deep.mp4^" + media);
+        Assert.True(PlayerLoop.RunUntil(() => logo != null && logo.GetComponent<RawImage>().texture != null, 8f));
+        RawImage image = logo.GetComponent<RawImage>();
+        Texture first = image.texture;
+
+        PlayerLoop.RunFrames(105, 1f);
+        Assert.True(PlayerLoop.RunUntil(() => image.texture != first, 5f));
+        PlayerLoop.RunFrames(1);
+        Assert.True(first == null);
+    }
 }
