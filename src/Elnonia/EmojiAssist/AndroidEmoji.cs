@@ -167,7 +167,7 @@ namespace Elnonia.EmojiAssist
 
 			var tex		 = new Texture2D(2,2);
 			// LoadImage resizes the texture to the decoded image.
-			tex.LoadImage(bytes);
+			if (bytes != null) tex.LoadImage(bytes);
 			tex.Apply();
 
 

@@ -170,7 +170,7 @@ namespace Elnonia.EmojiAssist
 
 
 			Texture2D tex = new Texture2D(2, 2);
-			tex.LoadImage(bytes);
+			if (bytes != null) tex.LoadImage(bytes);
 			tex.Apply();
 
 
