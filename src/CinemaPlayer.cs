@@ -246,7 +246,8 @@ public class CinemaPlayer : Singleton_Des<CinemaPlayer>, IExceptionHandler
     {
         PlaySetting ps_ = SynSingleton<MovieMgr>.Instance.CurrentPlaySetting;
         // When MovieException reports a URL problem, no plugin is created and AndroidPlugin stays
-        // null. PlayMovie and UpdateMovie check for that null; most other members do not.
+        // null. PlayMovie, UpdateMovie and InitAndroidMoviePlayer check for that null; most other
+        // members do not.
         if (SynSingleton<MovieException>.Instance.AssetMovieURL())
         {
             return;
@@ -467,11 +468,14 @@ public class CinemaPlayer : Singleton_Des<CinemaPlayer>, IExceptionHandler
 
         ((IExceptionHandler)this).Init();
 
-        // Subscribes through AndroidPlugin without checking for null. If InitMediaPlayer returned
-        // early or the platform is not Android, this line throws.
-        AndroidPlugin.OnReady += OnMovieReadyCB;
-        AndroidPlugin.OnEnd += OnMovieEndCB;
-        AndroidPlugin.OnSeekComplte += OnSeekComplete;
+        // No plugin exists when InitMediaPlayer returned early or the platform is not Android;
+        // then there are no plugin events to subscribe to.
+        if (AndroidPlugin != null)
+        {
+            AndroidPlugin.OnReady += OnMovieReadyCB;
+            AndroidPlugin.OnEnd += OnMovieEndCB;
+            AndroidPlugin.OnSeekComplte += OnSeekComplete;
+        }
 
         bSeekComplete = false;
         tempProgress = 0f;

@@ -98,6 +98,19 @@ public class CinemaTests : CinemaTest
         Assert.Equal("http://media.example/film-2.mp4", CinemaPlayer.Instance.AndroidPlugin.m_strFileName);
     }
 
+    [Fact]
+    public void APlayerLeftOnItsWindowsDefaultStartsWithoutAPlugin()
+    {
+        TestStart.Splash();
+        PlayerLoop.Scenes["new_theater"] = scene => Player().platformFlag = CinemaPlayer.PLATFORM.WIN;
+        PlayFilm(3, "PLANE_2D");
+        Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "new_theater", 5f));
+        PlayerLoop.RunFrames(60);
+
+        Assert.Null(CinemaPlayer.Instance.AndroidPlugin);
+        Assert.DoesNotContain(TestStart.Exceptions, e => e.Contains("CinemaPlayer.Start"));
+    }
+
     /// The control window as the cinema prefab holds it: play, pause, previous/next with their tips, quality, setting and sound.
     /// (The class is internal to the program, so its Inspector fields are set by name.)
     internal static GameObject ControlWindow()
