@@ -715,9 +715,18 @@ public class CinemaPlayer : Singleton_Des<CinemaPlayer>, IExceptionHandler
         seekPosition_ = progress * MovieLength;
     }
 
+    private float appProgress_ = 0f;
+
     public void SetAppProgress(float progress)
     {
-        Invoke("SetProgress", 0.5f);
+        // Invoke passes no argument, so the fraction is kept for SetAppProgressLater.
+        appProgress_ = progress;
+        Invoke("SetAppProgressLater", 0.5f);
+    }
+
+    private void SetAppProgressLater()
+    {
+        SetProgress(appProgress_);
     }
 
     public float GetProgress()

@@ -481,6 +481,19 @@ public class CinemaTests : CinemaTest
     }
 
     [Fact]
+    public void TheHostAppsSeekMovesTheFilmToTheFractionItGives()
+    {
+        TestStart.Splash();
+        EasyMovieTexture.Length = 60000;
+        PlayFilm(12, "PLANE_2D");
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin != null && CinemaPlayer.Instance.AndroidPlugin.GetCurrentState() == MEDIAPLAYER_STATE.PLAYING, 8f));
+
+        CinemaPlayer.Instance.SetAppProgress(0.5f);
+
+        Assert.True(PlayerLoop.RunUntil(() => CinemaPlayer.Instance.AndroidPlugin.GetSeekPosition() >= 30000, 3f));
+    }
+
+    [Fact]
     public void ChoosingTheSphereModeMovesTheFilmIntoThePanoramicSpace()
     {
         TestStart.Splash();
