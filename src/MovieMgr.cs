@@ -122,8 +122,10 @@ public class MovieMgr : SynSingleton<MovieMgr>
     }
     public void OnDestroy()
     {
-        // The singleton reference is cleared here, so the next Instance access builds a fresh
-        // manager and registers its observers again.
+        // The observers added in the constructor are removed, so this manager's handlers no longer
+        // run once it is gone. The singleton reference is cleared here.
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.PLAYER_LOAD_MOVIE, OnTranslateURLCallabck);
+        NotificationCenter.GetInstance().RemoveObsever(NotificationDefine.PLAYER_LOADPROGRESS, LoadProgressBuffer);
         SynSingleton<MovieMgr>.mSingleton = null;
         ps_ = null;
     }

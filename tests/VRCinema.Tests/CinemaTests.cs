@@ -111,6 +111,18 @@ public class CinemaTests : CinemaTest
         Assert.DoesNotContain(TestStart.Exceptions, e => e.Contains("CinemaPlayer.Start"));
     }
 
+    [Fact]
+    public void ADestroyedMovieManagerStopsObservingTheLoadedAddresses()
+    {
+        MovieMgr manager = MovieMgr.Instance;
+
+        manager.OnDestroy();
+
+        foreach (int name in new[] { NotificationDefine.PLAYER_LOAD_MOVIE, NotificationDefine.PLAYER_LOADPROGRESS })
+            if (NotificationCenter.GetInstance().notificationDelegateDict.TryGetValue(name, out System.Action<object> observers) && observers != null)
+                Assert.DoesNotContain(observers.GetInvocationList(), d => d.Target == manager);
+    }
+
     /// The control window as the cinema prefab holds it: play, pause, previous/next with their tips, quality, setting and sound.
     /// (The class is internal to the program, so its Inspector fields are set by name.)
     internal static GameObject ControlWindow()
