@@ -123,9 +123,8 @@ public class FileHelper
         {
             return null;
         }
-        // Reads with Encoding.Default, while the writers without an encoding argument write UTF-8,
-        // so non-ASCII text may read back differently.
-        return File.ReadAllText(filePath, Encoding.Default);
+        // Reads UTF-8, the encoding the writers without an encoding argument write.
+        return File.ReadAllText(filePath, Encoding.UTF8);
     }
 
 
@@ -136,7 +135,7 @@ public class FileHelper
         {
             return null;
         }
-        return File.ReadAllLines(filePath, Encoding.Default);
+        return File.ReadAllLines(filePath, Encoding.UTF8);
     }
 
 
