@@ -268,10 +268,9 @@ public class MediaTests : EngineTest
         }
     }
 
-    [Fact]
-    public void AFilmUnselectedAfterSelectAllIsKeptWhenTheRestAreDeleted()
+    // Three downloaded films in the store, the cache screen shown and put in edit mode.
+    static CacheMediaPageManager ThreeFilmsInEditMode(string store, out CacheMediaItemManager[] tiles)
     {
-        string store = Path.Combine(PersistentPath, "store");
         Directory.CreateDirectory(store);
         string[] names = { "film-01.mp4", "film-02.mp4", "film-03.mp4" };
         foreach (string n in names) File.WriteAllBytes(Path.Combine(store, n), new byte[16]);
@@ -280,9 +279,19 @@ public class MediaTests : EngineTest
         Dialog();
         CacheMediaPageManager page = CachePage();
         page.gameObject.SetActive(true);
-        CacheMediaItemManager[] tiles = Tiles(page);
-        Assert.True(PlayerLoop.RunUntil(() => tiles[0].gameObject.activeSelf));
+        CacheMediaItemManager[] shown = Tiles(page);
+        Assert.True(PlayerLoop.RunUntil(() => shown[0].gameObject.activeSelf));
         Click(page.EditBtn);
+        tiles = shown;
+        return page;
+    }
+
+    [Fact]
+    public void AFilmUnselectedAfterSelectAllIsKeptWhenTheRestAreDeleted()
+    {
+        string store = Path.Combine(PersistentPath, "store");
+        CacheMediaItemManager[] tiles;
+        CacheMediaPageManager page = ThreeFilmsInEditMode(store, out tiles);
         Assert.True(PlayerLoop.RunUntil(() => tiles[1].Select_btn.gameObject.activeSelf));
         Click(tiles[0].Select_btn);
         Click(tiles[1].Select_btn);
@@ -299,17 +308,8 @@ public class MediaTests : EngineTest
     public void AFilmSelectedBeforeTheCacheScreenWasHiddenIsNotDeletedAfterItIsShownAgain()
     {
         string store = Path.Combine(PersistentPath, "store");
-        Directory.CreateDirectory(store);
-        string[] names = { "film-01.mp4", "film-02.mp4", "film-03.mp4" };
-        foreach (string n in names) File.WriteAllBytes(Path.Combine(store, n), new byte[16]);
-        PlayerPrefs.SetString("downLoadList", "[" + string.Join(",", names.Select(n => Downloaded(n, 3))) + "]");
-        TestStart.Splash();
-        Dialog();
-        CacheMediaPageManager page = CachePage();
-        page.gameObject.SetActive(true);
-        CacheMediaItemManager[] tiles = Tiles(page);
-        Assert.True(PlayerLoop.RunUntil(() => tiles[0].gameObject.activeSelf));
-        Click(page.EditBtn);
+        CacheMediaItemManager[] tiles;
+        CacheMediaPageManager page = ThreeFilmsInEditMode(store, out tiles);
         Assert.True(PlayerLoop.RunUntil(() => tiles[0].Select_btn.gameObject.activeSelf));
         Click(tiles[0].Select_btn);
         page.gameObject.SetActive(false);
